@@ -1,0 +1,8 @@
+using Dorroza.Notification.Site;
+
+namespace Dorroza.Prediction.Site;
+
+/// <summary>
+/// Carries no data; it only announces that items changed, so receivers must fetch current state.
+/// </summary>
+public class ItemsChangedMessage : IMessage;

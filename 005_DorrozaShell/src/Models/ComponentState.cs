@@ -1,0 +1,5 @@
+namespace Dorroza.Shell.Models {
+    public enum ComponentState {
+        Rendered, Processing, Error
+    }
+}

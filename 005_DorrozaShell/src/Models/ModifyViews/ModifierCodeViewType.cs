@@ -1,0 +1,5 @@
+namespace Dorroza.Shell.Models.ModifyViews {
+    public enum ModifierCodeViewType:byte {
+        Normal, No
+    }
+}

@@ -1,0 +1,16 @@
+using Dorroza.Ordering.State;
+using Dorroza.Shell.Menus;
+using Device = Dorroza.Shared.Device.Device;
+
+namespace Dorroza.Shell.Services.UI.Menus;
+
+public interface IMenuService : IBaseMenuService
+{
+    /// <summary>
+    /// Both dictionaries are mutable, so callers can add or replace menus directly.
+    /// </summary>
+    Dictionary<Destination, StaticMenu> DestinationMenus { get; }
+
+    Dictionary<Device, StaticMenu> DeviceMenus { get; }
+
+}

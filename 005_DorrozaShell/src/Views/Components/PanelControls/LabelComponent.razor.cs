@@ -1,0 +1,112 @@
+using Microsoft.AspNetCore.Components;
+using Dorroza.Shell.Services.UI;
+using Dorroza.Shell.TemporarySettings.PanelControls;
+
+namespace Dorroza.Shell.Views.Components.PanelControls;
+
+public partial class LabelComponent
+{
+    [Inject]
+    public IOrderingUIState OrderingUIState { get; set; } = null!;
+
+    [Parameter]
+    public Label Settings { get; set; } = null!;
+
+    // When the settings change, then update the UI.
+    protected override void OnParametersSet()
+    {
+        base.OnParametersSet();
+
+        // Handlers are lambdas added on every parameter set, so they cannot be unsubscribed and
+        // each parameter change adds another set.
+        OrderingUIState.CurrentPartyChanged += (s, e) => UpdateParameterizedElements();
+        OrderingUIState.CurrentOrderChanged += (s, e) => UpdateParameterizedElements();
+        OrderingUIState.CurrentOrderUpdated += (s, e) =>
+        {
+            // Only the default update type refreshes the text; other order updates are ignored
+            // here.
+            if (e.Type == default)
+            {
+                UpdateParameterizedElements();
+            }
+        };
+        OrderingUIState.UIUpdated += (s, e) =>
+        {
+            if (e.Type == UIUpdateType.Quantity)
+            {
+                UpdateParameterizedElements();
+            }
+        };
+
+        UpdateParameterizedElements();
+    }
+
+    public string ContainerStyle => GetContainerStyle(Settings);
+
+    public string TextToDisplay { get; set; } = null!;
+
+    public string Style => GetContainerStyle(Settings) + GetFontStyle(Settings.Font) + GetBorderStyle(Settings.Border);
+
+    // Replaces the placeholders in the label text with the current values.
+    private void UpdateParameterizedElements()
+    {
+        string employeeToken = "%CurrentEmployeeDisplayName%";
+        string queueToken = "%CurrentQueue%";
+        string destinationToken = "%OrderDestination%";
+        string quantityToken = "%Quantity%";
+
+        // Each token branch below replaces from Settings.Text rather than from TextToDisplay, so
+        // when several tokens appear only the last matching branch's replacement survives.
+        TextToDisplay = Settings.Text;
+
+        if (Settings.Text.Contains(destinationToken))
+        {
+            var orderView = OrderingUIState.GetCurrentOrderView();
+            if (orderView == null)
+            {
+                // With no current order the whole label is blanked, not just the destination
+                // token; a missing destination leaves the raw text.
+                TextToDisplay = string.Empty;
+            }
+            else
+            {
+                var destination = SettingsService.GetDestination(orderView.DestinationId);
+                if (destination != null)
+                {
+                    // Replace here ignores case using the current culture, so "%orderdestination%"
+                    // also matches.
+                    TextToDisplay = Settings.Text.Replace(destinationToken, destination.Name, true, null);
+                }
+            }
+
+            InvokeAsync(StateHasChanged);
+        }
+
+        if (Settings.Text.Contains(quantityToken))
+        {
+            TextToDisplay = Settings.Text.Replace(quantityToken, OrderingUIState.Quantity.ToString(), true, null);
+            InvokeAsync(StateHasChanged);
+        }
+
+        if (Settings.Text.Contains(employeeToken))
+        {
+            // Always shows the first configured employee; throws if the employee list is empty.
+            var employee = SettingsService.GetEmployees()[0];
+            TextToDisplay = Settings.Text.Replace(employeeToken, employee.Name, true, null);
+            InvokeAsync(StateHasChanged);
+        }
+
+        if (Settings.Text.Contains(queueToken))
+        {
+            // With no current queue, or an unknown queue id, the token is replaced by empty text.
+            string? queueName = string.Empty;
+            if (OrderingUIState.CurrentQueueId.HasValue)
+            {
+                queueName = SettingsService.GetQueue(OrderingUIState.CurrentQueueId.Value)?.Name;
+            }
+
+            TextToDisplay = Settings.Text.Replace(queueToken, queueName, true, null);
+            InvokeAsync(StateHasChanged);
+        }
+    }
+}

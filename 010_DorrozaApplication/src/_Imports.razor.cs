@@ -1,0 +1,17 @@
+using Dorroza.Application;
+using Dorroza.Application.Pages;
+using Dorroza.Components.Device;
+using Dorroza.Components;
+using Microsoft.AspNetCore.Components;
+
+namespace Dorroza.Application;
+
+/// <summary>
+/// Namespace-import holder for the Razor components in this assembly.
+/// </summary>
+public class _Imports
+{
+    protected void Execute()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Dorroza.Communication.Peer.Peering;
+
+internal interface IMonitoringService
+{
+    void Start( );
+    void Stop( );
+}

@@ -1,0 +1,6 @@
+namespace Dorroza.Webhooks.Inbound;
+
+public class CancelledOrder
+{
+    public string IntegrationOrderId { get; init; }
+}

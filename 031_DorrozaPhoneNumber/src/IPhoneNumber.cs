@@ -1,0 +1,10 @@
+using PhoneNumbers;
+
+namespace Dorroza.PhoneNumber;
+
+public interface IPhoneNumber
+{
+   string? Extension { get; }
+   string ToString(PhoneNumberFormat format);
+   bool IsValidNumber();
+}

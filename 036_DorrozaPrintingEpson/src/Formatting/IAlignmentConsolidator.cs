@@ -1,0 +1,7 @@
+namespace Dorroza.Printing.Epson.Formatting
+{
+    internal interface IAlignmentConsolidator
+    {
+        void Consolidate();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Dorroza.Printing.Epson.Formatting
+{
+    internal interface ITextFiller
+    {
+        void Fill();
+    }
+}

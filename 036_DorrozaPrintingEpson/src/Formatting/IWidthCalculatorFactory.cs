@@ -1,0 +1,7 @@
+namespace Dorroza.Printing.Epson.Formatting
+{
+    internal interface IWidthCalculatorFactory
+    {
+        IWidthCalculator CreateCalculator(Model model);
+    }
+}

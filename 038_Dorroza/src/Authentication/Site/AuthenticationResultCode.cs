@@ -1,0 +1,11 @@
+namespace Dorroza.Authentication.Site;
+
+/// <summary>
+/// Success is zero, so default reads as Success.
+/// </summary>
+public enum AuthenticationResultCode
+{
+    Success,
+
+    Error
+}

@@ -1,0 +1,8 @@
+using Dorroza.Persistence.Model;
+
+namespace Dorroza.Settings.Persistence.Model;
+
+/// <summary>
+/// Holds the stored row for an OrderingChannel; it inherits all of its columns from SettingInfo.
+/// </summary>
+class OrderingChannelSettingInfo : SettingInfo { }

@@ -1,0 +1,28 @@
+using Dorroza.Settings.Persistence.Conversion;
+using Dorroza.Settings.Persistence.Model;
+using Dorroza.Settings.Site;
+using Microsoft.EntityFrameworkCore;
+
+namespace Dorroza.Settings.Persistence.Repositories
+{
+    /// <summary>
+    /// The typeName and schema version are passed to the shared base. Keep the name matching
+    /// requests.
+    /// </summary>
+    internal class IPEndpointRepository
+        : SettingRepository<IPEndpoint, IPEndpointSettingInfo, SettingsDbContext>
+        , IIPEndpointRepository
+    {
+        public IPEndpointRepository(
+            IDbContextFactory contextFactory,
+            ISettingConverter converter)
+            : base(
+                typeName: "IPEndpoint",
+                contextFactory,
+                converter,
+                contextSetSelector: i => i.Set<IPEndpointSettingInfo>(),
+                schemaVersion: 1)
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Dorroza.Settings.Site;
+
+/// <summary>
+/// Normal is 0, so it is the default value.
+/// </summary>
+public enum MakeStationMode
+{
+    Normal = 0,
+    StartOnly = 1,
+    FinishOnly = 2
+}

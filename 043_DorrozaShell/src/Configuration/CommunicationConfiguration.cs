@@ -1,0 +1,9 @@
+namespace Dorroza.Shell.Configuration;
+
+/// <summary>
+/// Communication settings bound from configuration.
+/// </summary>
+internal class CommunicationConfiguration
+{
+    public bool PeerlessLeader { get; set; }
+}

@@ -1,0 +1,1 @@
+global using Component = Dorroza.Shell.Components.Component;

@@ -1,0 +1,16 @@
+using System;
+
+namespace Dorroza.State.Commands;
+
+internal class CommandResolver : ICommandResolver
+{
+    /// <summary>
+    /// Reverses CommandNameHelper by name. Returns null when no matching type is found.
+    /// </summary>
+    public Type? Resolve(string name)
+    {
+        string assemblyQualifiedName = $"Dorroza.State.Commands.{name}Command, Dorroza.State";
+        var type = Type.GetType(assemblyQualifiedName);
+        return type;
+    }
+}

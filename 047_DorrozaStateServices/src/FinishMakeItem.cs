@@ -1,0 +1,15 @@
+using Dorroza.Settings.DataAnnotations;
+using Dorroza.State.Services.DataAnnotations;
+
+namespace Dorroza.State.Services;
+
+/// <summary>
+/// Request to finish a make item at a station.
+/// </summary>
+public class FinishMakeItem
+{
+    [SettingAttribute]
+    public int Station { get; set; }
+    [State(Type = "MakeItem")]
+    public Guid Item { get; set; }
+}

@@ -1,0 +1,9 @@
+namespace Dorroza.State.Services;
+
+public interface IStateMaintenanceService
+{
+    /// <summary>
+    /// Turns automatic offset advancement on or off.
+    /// </summary>
+    void EnableOffsetAdvancement(bool enable);
+}

@@ -1,0 +1,10 @@
+#nullable enable
+namespace Dorroza.State.Services.Notifications;
+
+internal interface INotificationDispatcher
+{
+    /// <summary>
+    /// Sets up notification routing once before any notifications are expected to be handled.
+    /// </summary>
+    void Initialize();
+}

@@ -1,0 +1,15 @@
+using Dorroza.Settings.DataAnnotations;
+using Dorroza.State.Services.DataAnnotations;
+
+namespace Dorroza.State.Services;
+
+/// <summary>
+/// Request to print a make item at a station.
+/// </summary>
+public class PrintMakeItem
+{
+    [SettingAttribute]
+    public int Station { get; set; }
+    [State(Type = "MakeItem")]
+    public Guid Item { get; set; }
+}

@@ -1,0 +1,7 @@
+#nullable enable
+namespace Dorroza.State.Services.Synchronization.Listening;
+
+internal interface IReceivedEventProcessor
+{
+    Task<bool> ExecuteAsync(CancellationToken cancellationToken);
+}

@@ -1,0 +1,7 @@
+#nullable enable
+namespace Dorroza.State.Services.Synchronization.Tasks.Leader;
+
+internal interface IPushEventsToLeaderTask
+{
+    Task<bool> ExecuteAsync(CancellationToken cancellationToken);
+}

@@ -1,0 +1,9 @@
+namespace Dorroza.State.Timing.Priority.Scenarios;
+
+/// <summary>
+/// Runs a single priority scenario.
+/// </summary>
+interface IScenario
+{
+    ScenarioResult Execute();
+}

@@ -1,0 +1,72 @@
+using Dorroza.Logging;
+using Dorroza.State.Timing.Calculators;
+using Microsoft.Extensions.Logging;
+
+namespace Dorroza.State.Timing.Recalculation;
+
+internal class OrderRecalculator : IOrderRecalculator
+{
+    private readonly ICalculatedOrderFactory _calculatedOrderFactory;
+
+    private readonly IOrderCalculatorFactoryInternal _calculatorFactory;
+
+    private readonly ICalculationContext _context;
+
+    private readonly ILogger _logger;
+
+    private readonly IEnumerable<IOrder> _orders;
+
+    private readonly IOrderPrioritizer _prioritizer;
+
+    private readonly IRankAdjustor _rankAdjustor;
+
+    public OrderRecalculator(IEnumerable<IOrder> orders, ICalculationContext context,
+        IOrderPrioritizer prioritizer, IOrderCalculatorFactoryInternal calculatorFactory, ICalculatedOrderFactory calculatedOrderFactory,
+        IRankAdjustor rankAdjustor, ILogger logger)
+    {
+        _calculatedOrderFactory = calculatedOrderFactory;
+        _calculatorFactory = calculatorFactory;
+        _context = context;
+        _logger = logger;
+        _orders = orders;
+        _prioritizer = prioritizer;
+        _rankAdjustor = rankAdjustor;
+    }
+
+    /// <summary>
+    /// Orders are added one at a time, and each is prioritized against those already placed. The
+    /// input order therefore affects the final ranking.
+    /// </summary>
+    public IEnumerable<ICalculatedOrder> Execute()
+    {
+        List<ICalculatedOrder> calulatedOrders = [];
+
+        foreach (IOrder order in _orders)
+        {
+            IOrderCalculatorInternal calculator = _calculatorFactory.CreateCalculator(order, _context);
+            IOrderCalculationInternal calculation;
+
+            try
+            {
+                calculation = (IOrderCalculationInternal)calculator.Calculate();
+            }
+            catch (Exception ex)
+            {
+                _logger.LogAndReportError(ex, "Unexpected error calculating timing for order {OrderId}.", order.Id);
+                continue;
+            }
+
+            ICalculatedOrder calulatedOrder = _calculatedOrderFactory.Create(calculator, calculation);
+
+            ValueTuple<ICalculatedOrder, int> position = _prioritizer.Execute(calulatedOrder, calulatedOrders);
+            calulatedOrder = position.Item1;
+            int index = position.Item2;
+
+            calulatedOrders.Insert(index, calulatedOrder);
+        }
+
+        // Ranks are evened out once every order has its position.
+        _rankAdjustor.Adjust(calulatedOrders);
+        return calulatedOrders;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Dorroza.State.Timing.Stations;
+
+interface IStationLimitsProviderFactory
+{
+    /// <summary>
+    /// Creates the limits for one station.
+    /// </summary>
+    IStationLimitsProvider Create(int station);
+}
