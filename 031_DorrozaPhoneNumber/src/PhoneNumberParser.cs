@@ -15,12 +15,8 @@ public class PhoneNumberParser : IPhoneNumberParser
       //  try to see if it a valid number
       if (TryParseNumber(value, out var number))
       {
-         string formatted = number!.ToString(PhoneNumberFormat.NATIONAL);
-         if (!string.IsNullOrWhiteSpace(number.Extension))
-         {
-            formatted += " x" + number.Extension;
-         }
-         return formatted;
+         //  The national format already carries the extension ("ext. 45")
+         return number!.ToString(PhoneNumberFormat.NATIONAL);
       }
 
       //   This might return a number like 888
