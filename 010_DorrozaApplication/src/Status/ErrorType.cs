@@ -1,0 +1,20 @@
+namespace Dorroza.Application.Status;
+
+/// <summary>
+/// The source of a blocking application error.
+/// </summary>
+public enum ErrorType
+{
+    General,
+    Device,
+    DeviceNotConfigured,
+    LocalState,
+    PeerDiscovery,
+    PeerHosting,
+    Server,
+    Settings,
+    SiteMismatch,
+    State,
+    TimeZone,
+    Welcome,
+}

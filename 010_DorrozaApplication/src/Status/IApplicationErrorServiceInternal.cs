@@ -1,0 +1,10 @@
+namespace Dorroza.Application.Status;
+
+internal interface IApplicationErrorServiceInternal : IApplicationErrorService
+{
+    void AddError(ErrorType type, string message);
+
+    void Start();
+
+    void Stop();
+}
