@@ -6,7 +6,7 @@ namespace Dorroza.Persistence;
 internal class SqlitePragmaInterceptor : DbConnectionInterceptor
 {
     public override async Task ConnectionOpenedAsync(
-        System.Data.Common.DbConnection connection,
+        global::System.Data.Common.DbConnection connection,
         ConnectionEndEventData eventData,
         CancellationToken cancellationToken = default
     )

@@ -1,6 +1,4 @@
-using Dorroza.Integrations.Shared;
 using Dorroza.Persistence.System;
-using Dorroza.Persistence.System.Devices;
 using Dorroza.Persistence.System.Encryption;
 using Dorroza.Site;
 using Microsoft.EntityFrameworkCore;

@@ -1,7 +1,6 @@
 using System;
 using System.Security.Cryptography;
 using System.Text;
-using Dorroza.Security.Site;
 namespace Dorroza.Persistence.System.Encryption;
 
 public class Encryptor : IEncryptor, IDisposable
