@@ -1,4 +1,3 @@
-using Dorroza.Api.Order.Site;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
