@@ -372,7 +372,7 @@ internal class OrderingService(
             order: newOrder,
             id: id ?? Guid.NewGuid(),
             application: application ?? Guid.Empty,
-            acceptanceWillRetry: false);
+            wasAdvanceOrder: false);
 
         // Report the error.
         RaiseOrderAcceptanceFailed(order);

@@ -31,6 +31,8 @@ public static class ServiceCollectionExtensions
         services.AddSingleton<Communication.Api.Routing.IRouteRegistrar, Api.ApiOrderRouteRegistrar>();
         services.AddSingleton<Api.IApiOrderTranslator, Api.ApiOrderTranslator>();
         services.AddSingleton<Api.IAutomationTranslator, Api.AutomationTranslator>();
+        services.AddSingleton<Dorroza.Api.Order.IOrderValidator, Dorroza.Api.Order.OrderValidator>();
+        services.AddSingleton<Dorroza.Api.Order.IUpdateOrderValidator, Dorroza.Api.Order.UpdateOrderValidator>();
         
         services.AddSingleton<AdvanceOrders.IAdvanceOrderService, AdvanceOrders.AdvanceOrderService>();
         services.AddSingleton<AdvanceOrders.IAdvanceOrderTranslator, AdvanceOrders.AdvanceOrderTranslator>();

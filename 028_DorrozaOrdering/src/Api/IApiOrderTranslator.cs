@@ -23,7 +23,7 @@ internal interface IApiOrderTranslator
         NewOrderInternal order,
         Guid id,
         Guid application,
-        bool wasAdvanceOrder
+        bool wasAdvanceOrder = false
     );
 
     NewOrder ToState(OrderInfo order);

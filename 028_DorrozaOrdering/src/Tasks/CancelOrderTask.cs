@@ -68,7 +68,7 @@ internal class CancelOrderTask : ICancelOrderTask
         // orders below.
         if (advanceOrder.Status == AdvanceOrderStatus.Canceled) return true;
         // An advance order already being prepared can no longer be cancelled.
-        if (advanceOrder.Status == AdvanceOrderStatus.Preparing) return false;
+        if (advanceOrder.Status == AdvanceOrderStatus.Queued) return false;
             
         await _advanceOrderService.CancelOrderAsync(advanceOrder.Id);
         return true;

@@ -1,6 +1,6 @@
-using Dorroza.State.AdvanceOrders.Site;
 
 namespace Dorroza.Ordering.AdvanceOrders.Synchronization;
+using Dorroza.State.AdvanceOrders.Site;
 
 internal class AdvanceOrderPusher : IAdvanceOrderPusher
 {

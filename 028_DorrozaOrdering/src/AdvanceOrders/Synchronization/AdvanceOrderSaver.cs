@@ -1,9 +1,9 @@
 using Dorroza.Ordering.Persistence;
 using Dorroza.State.AdvanceOrders;
-using Dorroza.State.AdvanceOrders.Site;
 using Microsoft.Extensions.Logging;
 
 namespace Dorroza.Ordering.AdvanceOrders.Synchronization;
+using Dorroza.State.AdvanceOrders.Site;
 
 internal class AdvanceOrderSaver : IAdvanceOrderSaver
 {
@@ -50,8 +50,8 @@ internal class AdvanceOrderSaver : IAdvanceOrderSaver
 
           AdvanceOrderInfo order = _translator.ToPersistence(incoming);
 
-          // Only new orders that have already started preparation go into the list.
-          if (order.Status == AdvanceOrderStatus.PreparationStarted)
+          // Only new orders that still wait to be queued go into the list.
+          if (order.Status is AdvanceOrderStatus.Internal or AdvanceOrderStatus.Received)
           {
             _list.Add(order);
           }

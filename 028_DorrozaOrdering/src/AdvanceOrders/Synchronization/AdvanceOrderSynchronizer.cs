@@ -3,11 +3,11 @@ using Dorroza.Ordering.AdvanceOrders.Peering;
 using Dorroza.Communication.Peer.Leadership;
 using Dorroza.Communication.Peer.Notifications;
 using Dorroza.Logging;
-using Dorroza.State.AdvanceOrders.Site;
 using Dorroza.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 
 namespace Dorroza.Ordering.AdvanceOrders.Synchronization;
+using Dorroza.State.AdvanceOrders.Site;
 
 internal class AdvanceOrderSynchronizer : IAdvanceOrderSynchronizer
 {
@@ -62,7 +62,7 @@ internal class AdvanceOrderSynchronizer : IAdvanceOrderSynchronizer
     _notificationService.Subscribe<AdvanceOrderMessage>(Leader_AdvanceOrder);
   }
 
-  public void Queue(Dorroza.State.AdvanceOrders.AdvanceOrder order, bool full)
+  public void Queue(Dorroza.Ordering.AdvanceOrders.AdvanceOrder order, bool full)
   {
     AdvanceOrder? siteOrder = null;
 

@@ -1,7 +1,7 @@
 using Dorroza.Ordering.Persistence;
-using Dorroza.State.AdvanceOrders.Site;
 
 namespace Dorroza.Ordering.AdvanceOrders.Tasks;
+using Dorroza.State.AdvanceOrders.Site;
 
 internal class GetOrdersTask
 {

@@ -40,9 +40,9 @@ internal class ReconcileOrdersTask
       }
       else if (i.Status != result.Status)
       {
-        // When the local status is PreparationStarted, the caller only sends its status change;
+        // When the local order still waits to be queued, the caller only sends its status change;
         // any other mismatch is pulled.
-        if (result.Status == AdvanceOrderStatus.PreparationStarted)
+        if (result.Status is AdvanceOrderStatus.Internal or AdvanceOrderStatus.Received)
         {
           AdvanceOrderRequest item = new() { Id = i.Id, Full = false };
 

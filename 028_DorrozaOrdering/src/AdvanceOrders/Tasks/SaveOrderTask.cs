@@ -1,9 +1,9 @@
 using Dorroza.Ordering.AdvanceOrders.Synchronization;
 using Dorroza.Communication.Peer.Leadership;
-using Dorroza.State.AdvanceOrders.Site;
 using Microsoft.Extensions.Logging;
 
 namespace Dorroza.Ordering.AdvanceOrders.Tasks;
+using Dorroza.State.AdvanceOrders.Site;
 
 internal class SaveOrderTask
 {
