@@ -33,7 +33,7 @@ namespace Dorroza.Printing.Templates.Parsing
                     {
                         // close previous variable
                         lookingForVariableEnd = lookingForComment = false;
-                        tokens.Add(new TextToken(text: variableText, isReplaceable: true));
+                        tokens.Add(new TextToken(Value: variableText, IsReplaceable: true));
                     }
 
                     // Within a placeholder name a "{" is ignored and not added to the name.
@@ -73,7 +73,7 @@ namespace Dorroza.Printing.Templates.Parsing
                 if (lookingForVariableEnd)
                 {
                     lookingForVariableEnd = lookingForComment = false;
-                    tokens.Add(new TextToken(text: variableText, isReplaceable: true));
+                    tokens.Add(new TextToken(Value: variableText, IsReplaceable: true));
                 }
 
                 if (lookingForComment)
@@ -91,7 +91,7 @@ namespace Dorroza.Printing.Templates.Parsing
                     // starts, keeping tokens in text order.
                     if (literalText.Length > 0)
                     {
-                        tokens.Add(new TextToken(text: literalText, isReplaceable: false));
+                        tokens.Add(new TextToken(Value: literalText, IsReplaceable: false));
                         literalText = string.Empty;
                     }
                 }
@@ -105,12 +105,12 @@ namespace Dorroza.Printing.Templates.Parsing
             // would differ from the text; placeholders ending the text are still emitted.
             if (literalText.Length > 0)
             {
-                tokens.Add(new TextToken(text: literalText, isReplaceable: false));
+                tokens.Add(new TextToken(Value: literalText, IsReplaceable: false));
             }
 
             if (lookingForVariableEnd)
             {
-                tokens.Add(new TextToken(text: variableText, isReplaceable: true));
+                tokens.Add(new TextToken(Value: variableText, IsReplaceable: true));
             }
 
             return tokens;
