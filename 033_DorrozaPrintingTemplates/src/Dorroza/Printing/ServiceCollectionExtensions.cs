@@ -7,7 +7,7 @@ namespace Dorroza.Printing
     /// <summary>
     /// Provides extension methods for <see cref="IServiceCollection"/>.
     /// </summary>
-    public static class ServiceCollectionExtensions
+    public static partial class ServiceCollectionExtensions
     {
         /// <summary>
         /// Adds the printer template services to the service collection.
