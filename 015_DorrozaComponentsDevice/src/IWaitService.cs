@@ -1,0 +1,18 @@
+namespace Dorroza.Components.Device;
+
+/// <summary>
+/// Shows a modal wait indicator with a message while long work runs.
+/// </summary>
+public interface IWaitService
+{
+    /// <summary>
+    /// Opens a wait indicator showing the message; it stays until the instance is disposed or
+    /// EndWait is called.
+    /// </summary>
+    Task<IWaitInstance> StartWaitAsync(string message);
+
+    /// <summary>
+    /// Closes every open wait indicator.
+    /// </summary>
+    void EndWait();
+}
