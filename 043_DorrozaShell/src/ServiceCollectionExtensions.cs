@@ -69,7 +69,7 @@ namespace Dorroza.Shell
                 enableAutoUpgrade,
                 configureBackgroundError,
                 enableSentryReporting,
-                backgroundCrashDetection: diagnosticsConfig.CrashDetection);
+                enableCrashDetection: diagnosticsConfig.CrashDetection);
 
             services.AddOrdering();
             services.AddSharedSettings();

@@ -26,7 +26,7 @@ public class ActionableSoundProvider<T> : ComponentBase, IDisposable
         ActionableQueueItemsService.Changed -= OnChanged;
 
     int GetCount() =>
-        ActionableQueueItemsService.GetData().items.Count;
+        ActionableQueueItemsService.GetData().ActionableIds.Count;
 
     void OnChanged()
     {

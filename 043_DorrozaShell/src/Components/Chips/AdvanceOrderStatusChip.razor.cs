@@ -1,6 +1,5 @@
 using Dorroza.Components.Device;
 using Dorroza.State.AdvanceOrders;
-using Dorroza.Shell.Resources;
 using Microsoft.AspNetCore.Components;
 using MudBlazor;
 
@@ -25,9 +24,9 @@ public class AdvanceOrderStatusChip : ComponentBase
     {
         _text = Status switch
         {
-            AdvanceOrderStatus.Scheduled => Resources.Resources.Scheduled,
-            AdvanceOrderStatus.Queued => Resources.Resources.Queued,
-            AdvanceOrderStatus.Canceled => Resources.Resources.Canceled,
+            AdvanceOrderStatus.Scheduled => Resources.Scheduled,
+            AdvanceOrderStatus.Queued => Resources.Queued,
+            AdvanceOrderStatus.Canceled => Resources.Canceled,
             _ => ""
         };
 

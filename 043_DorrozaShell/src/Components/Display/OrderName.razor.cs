@@ -1,5 +1,4 @@
 using Dorroza.State;
-using Dorroza.Shell.Resources;
 using Dorroza.State.Changes;
 using Dorroza.Shell.Utilities;
 using Microsoft.AspNetCore.Components;
@@ -81,7 +80,7 @@ public class OrderName : BaseComponent
                 __builder2.CloseComponent();
             }
             else {
-                __builder2.AddContent(14, Resources.Resources.Unknown);
+                __builder2.AddContent(14, Resources.Unknown);
             }
         }
         ));

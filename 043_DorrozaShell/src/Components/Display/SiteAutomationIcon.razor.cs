@@ -37,7 +37,7 @@ public class SiteAutomationIcon : BaseComponent
             __builder.OpenComponent<MudTooltip>(0);
             __builder.AddComponentParameter(1, "Arrow", true);
             __builder.AddComponentParameter(2, "Placement", (object)((MudBlazor.Placement.Top)));
-            __builder.AddComponentParameter(3, "Text", Resources.Resources.AutomationEnabled);
+            __builder.AddComponentParameter(3, "Text", Resources.AutomationEnabled);
             __builder.AddAttribute(4, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                 __builder2.OpenComponent<MudIcon>(5);
                 __builder2.AddComponentParameter(6, "Class", "mr-3 mt-1 pulse");

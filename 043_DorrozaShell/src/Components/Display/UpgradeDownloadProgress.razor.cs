@@ -1,5 +1,4 @@
 using Dorroza.Components.Device;
-using Dorroza.Shell.Resources;
 using Dorroza.Upgrade;
 using Microsoft.AspNetCore.Components;
 using MudBlazor;
@@ -32,7 +31,7 @@ public class UpgradeDownloadProgress : ComponentBase, IDisposable
                 __builder2.AddComponentParameter(7, "Color", (object)((MudBlazor.Color.Default)));
                 __builder2.AddComponentParameter(8, "Class", "mb-1");
                 __builder2.AddAttribute(9, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
-                    __builder3.AddContent(10, String.Format(Resources.Resources.UpgradeStarting, UpgradeService.ActiveUpgrade.Version));
+                    __builder3.AddContent(10, String.Format(Resources.UpgradeStarting, UpgradeService.ActiveUpgrade.Version));
                 }
                 ));
                 __builder2.CloseComponent();

@@ -15,7 +15,6 @@ using MudBlazor;
 namespace Dorroza.Shell.Components.Filters;
 
 public partial class FiltersContainer<T> : BaseComponent
-    where T : IOrderData, IOrderDispatcher<T>, IOrderDispatcherItem<T>
 {
     #region Inject
 

@@ -1,6 +1,5 @@
 using Dorroza.Components.Device;
 using Dorroza.Device.Services;
-using Dorroza.Resources.Strings;
 using Dorroza.Settings.Site;
 using Dorroza.Shell.Extensions;
 using Dorroza.State;

@@ -1,6 +1,5 @@
 using Dorroza.Shell.Calculators;
 using Dorroza.Shell.Dialogs.Sys;
-using Dorroza.Shell.Resources;
 using Dorroza.Shell.Services;
 using Dorroza.Shell.Utilities;
 using Dorroza.Threading;

@@ -7,7 +7,6 @@ using Components;
 using Components.Buttons;
 using Components.Device;
 using Dorroza.Shell.Resolvers;
-using Resources.NotificationDialogs;
 using State;
 using State.Changes;
 using State.Services;

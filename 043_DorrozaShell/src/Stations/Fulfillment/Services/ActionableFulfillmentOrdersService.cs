@@ -51,7 +51,7 @@ internal sealed class ActionableFulfillmentOrdersService : IActionableQueueItems
 
     public event Action? Changed;
 
-    public (IReadOnlyList<Guid> All, IReadOnlyList<Guid> Actionable) GetData()
+    public (IReadOnlyList<Guid> AllIds, IReadOnlyList<Guid> ActionableIds) GetData()
     {
         lock (_lock)
         {

@@ -9,7 +9,6 @@ using Dorroza.Shell.Extensions;
 using Dorroza.Shell.Handlers;
 using Dorroza.Shell.Providers;
 using Dorroza.Shell.Resolvers;
-using Dorroza.Shell.Resources;
 using Dorroza.Shell.Utilities;
 using Dorroza.Shell.Validation;
 using Dorroza.Shell.Versioning;

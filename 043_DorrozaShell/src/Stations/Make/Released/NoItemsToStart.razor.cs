@@ -2,7 +2,6 @@ using Dorroza.Settings.Site;
 using Dorroza.Shell.Components;
 using Dorroza.Shell.Components.Display;
 using Dorroza.Shell.Providers;
-using Dorroza.Shell.Resources;
 using Dorroza.Shell.Settings.Components;
 using Dorroza.Shell.Stations.Make.Providers;
 using Dorroza.Shell.Stations.Make.Services;

@@ -1,0 +1,9 @@
+namespace Dorroza.Shell.Handlers;
+
+/// <summary>
+/// Uploads the device's diagnostics.
+/// </summary>
+internal interface IDiagnosticSubmissionHandler
+{
+    Task SubmitDiagnosticsAsync();
+}

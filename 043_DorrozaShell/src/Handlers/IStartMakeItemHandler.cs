@@ -1,0 +1,11 @@
+using Dorroza.State;
+
+namespace Dorroza.Shell.Handlers;
+
+/// <summary>
+/// Starts a make item.
+/// </summary>
+internal interface IStartMakeItemHandler
+{
+    Task ExecuteAsync(IMakeItem makeItem);
+}

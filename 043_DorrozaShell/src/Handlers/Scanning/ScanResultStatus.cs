@@ -1,0 +1,11 @@
+namespace Dorroza.Shell.Handlers.Scanning;
+
+/// <summary>
+/// How a scan ended.
+/// </summary>
+internal enum ScanResultStatus
+{
+    Success,
+    Warning,
+    Error
+}

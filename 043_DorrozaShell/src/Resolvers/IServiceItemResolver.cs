@@ -1,0 +1,11 @@
+using Dorroza.State;
+
+namespace Dorroza.Shell.Resolvers;
+
+/// <summary>
+/// The service items an order needs, such as cutlery or bags.
+/// </summary>
+internal interface IServiceItemResolver
+{
+    Dictionary<int, int> GetServiceItems(IOrder order);
+}

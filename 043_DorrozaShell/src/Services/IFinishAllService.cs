@@ -1,0 +1,11 @@
+namespace Dorroza.Shell.Services;
+
+/// <summary>
+/// Finishes every order of the current station.
+/// </summary>
+internal interface IFinishAllService
+{
+    bool DelayDisabled { get; set; }
+    bool Running { get; }
+    Task FinishAllAsync();
+}

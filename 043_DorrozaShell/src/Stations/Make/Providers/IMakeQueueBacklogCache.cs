@@ -1,0 +1,14 @@
+using Dorroza.State;
+
+namespace Dorroza.Shell.Stations.Make.Providers;
+
+/// <summary>
+/// The backlog of a make station's queue.
+/// </summary>
+internal interface IMakeQueueBacklogCache
+{
+    event Action? Changed;
+    bool ShouldConsiderItem(IMakeItem makeItem);
+    DateTimeOffset? GetNextExpectedReleaseTime();
+    ICollection<IMakeItem> GetItems();
+}

@@ -1,0 +1,11 @@
+using Dorroza.Printing.Documents;
+
+namespace Dorroza.Shell.Utilities;
+
+/// <summary>
+/// Renders a print document as HTML.
+/// </summary>
+internal interface IDocumentConverter
+{
+    MarkupString ToHtml(Document document);
+}

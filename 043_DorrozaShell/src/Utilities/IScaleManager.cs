@@ -1,0 +1,12 @@
+namespace Dorroza.Shell.Utilities;
+
+/// <summary>
+/// The display scale of the screen.
+/// </summary>
+internal interface IScaleManager
+{
+    event EventHandler<int>? ScaleChanged;
+    bool ScaleAffectsPixels { get; set; }
+    int Scale { get; }
+    int AdjustToScale(int pixels);
+}
