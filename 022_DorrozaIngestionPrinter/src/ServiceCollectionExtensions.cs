@@ -1,4 +1,5 @@
 using System.Text;
+using Microsoft.Extensions.Configuration;
 using Dorroza.Communication.Api.Routing;
 using Dorroza.Ingestion.Printer.Commands;
 using Dorroza.Ingestion.Printer.Communication;

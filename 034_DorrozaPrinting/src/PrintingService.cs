@@ -4,6 +4,7 @@ using Dorroza.Printing.Persistence;
 using Dorroza.Printing.Printer;
 using Dorroza.Printing.Processing;
 using Dorroza.Printing.Status;
+using PrinterStatus = Dorroza.Printing.Status.PrinterStatus;
 using Dorroza.Settings;
 using Dorroza.Threading;
 using Microsoft.Extensions.Logging;

@@ -8,7 +8,6 @@ using Dorroza.Printing.Printer;
 using Dorroza.Printing.Printer.Connections;
 using Dorroza.Printing.Documents;
 using Dorroza.Printing.Epson.Formatting;
-using Dorroza.Printing.Templates.Elements;
 using Microsoft.Extensions.Logging;
 using Dorroza.Settings.Site;
 
@@ -1066,11 +1065,11 @@ internal class EpsonPrinter: IPrinter
         
         // Set the Error Correction Level
         byte ecLevel = qrCode.ErrorCorrectionLevel switch {
-            Templates.Elements.ErrorCorrectionLevel.LevelL => 0x1E, 
-            ErrorCorrectionLevel.LevelM => 0x1F,
-            ErrorCorrectionLevel.LevelQ => 0x20,
-            ErrorCorrectionLevel.LevelH => 0x21,
-            _ => 0x21, // Level H 
+            Templates.Elements.ErrorCorrectionLevel.L => 0x30,
+            Templates.Elements.ErrorCorrectionLevel.M => 0x31,
+            Templates.Elements.ErrorCorrectionLevel.Q => 0x32,
+            Templates.Elements.ErrorCorrectionLevel.H => 0x33,
+            _ => 0x33, // Level H
         };
         await _connection.SendAsync(new byte[] { 0x1d, 0x28, 0x6b, 0x03, 0x00, 0x31, 0x45, ecLevel }, cancellationToken);
         

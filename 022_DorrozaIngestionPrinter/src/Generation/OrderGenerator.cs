@@ -4,10 +4,11 @@ using Dorroza.Printing.Templates.Elements;
 using Dorroza.Ingestion.Printer.Generation.Exceptions;
 using Dorroza.Ingestion.Printer.Generation.Replaceables;
 using Dorroza.Ingestion.Printer.Generation.Resolution;
-using Dorroza.Printing.Extensions;
 
 namespace Dorroza.Ingestion.Printer.Generation
 {
+	using Text = Dorroza.Printing.Templates.Elements.Text;
+
 	/// <summary>
 	/// Builds one order from the template matches of a single receipt. Its state is kept across
 	/// calls, so each instance serves one generation only.

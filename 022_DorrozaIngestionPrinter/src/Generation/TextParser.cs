@@ -7,6 +7,7 @@ using System.Collections.Generic;
 
 namespace Dorroza.Ingestion.Printer.Generation
 {
+    using Text = Dorroza.Printing.Templates.Elements.Text;
   /// <summary>
   /// Matches one template text line against one printed text block and pulls out its replaceable
   /// values; a null result means no match.

@@ -30,7 +30,7 @@ internal class ApiPrintDocumentRouteRegistrar : IRouteRegistrar
         {
             // Queued rather than processed inline, so the response does not wait for order
             // generation and any later failure is not reported to the caller.
-            _documentProcessor.Queue(document, reformat: true);
+            _documentProcessor.Queue(document, clearPhone: true);
 
             // 204 only confirms the document was accepted into the queue.
             return Task.FromResult(new Response(HttpStatusCode.NoContent));

@@ -26,7 +26,7 @@ public class QRCode
 
     public Alignment Align { get; set; } = Alignment.Center;
 
-    public ErrorCorrectionLevel ErrorCorrectionLevel { get; set; } = ErrorCorrectionLevel.High;
+    public ErrorCorrectionLevel ErrorCorrectionLevel { get; set; } = ErrorCorrectionLevel.H;
 
     public string? Data { get; set; }
 

@@ -1,6 +1,7 @@
 using Microsoft.EntityFrameworkCore.Design;
 
 using Dorroza.Persistence;
+using Microsoft.EntityFrameworkCore;
 
 namespace Dorroza.Printing.Persistence;
 

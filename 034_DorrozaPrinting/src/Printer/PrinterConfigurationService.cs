@@ -2,6 +2,7 @@ using Dorroza.Communication.Peer.Notifications;
 using Dorroza.Logging;
 using Dorroza.Printing.Processing;
 using Dorroza.Printing.Processing.Notifications;
+using Dorroza.Settings;
 using Dorroza.Threading.Tasks;
 
 namespace Dorroza.Printing.Printer;

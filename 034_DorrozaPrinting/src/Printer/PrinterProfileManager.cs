@@ -1,5 +1,7 @@
 using Dorroza.Logging;
 using Dorroza.Printing.Persistence;
+using Dorroza.Settings;
+using Dorroza.Settings.Site;
 using Dorroza.Threading.Tasks;
 
 namespace Dorroza.Printing.Printer;

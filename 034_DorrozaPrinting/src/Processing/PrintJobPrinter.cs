@@ -1,5 +1,4 @@
 using Dorroza.Application;
-using Dorroza.Printing.Client;
 using Dorroza.Printing.Documents;
 using Dorroza.Printing.Printer;
 using Dorroza.Printing.Status;

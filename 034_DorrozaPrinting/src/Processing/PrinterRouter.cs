@@ -1,6 +1,5 @@
 using Dorroza.Printing.Persistence;
 using Dorroza.Printing.Processing.Notifications;
-using Dorroza.Site.Printing;
 using Dorroza.Communication.Peer.Notifications;
 using Dorroza.Logging;
 using Microsoft.Extensions.Logging;

@@ -1,5 +1,7 @@
+using Dorroza.Application;
 using Dorroza.Communication;
 using Dorroza.Printing.Persistence;
+using Dorroza.Settings;
 
 namespace Dorroza.Printing.Processing;
 

@@ -4,6 +4,8 @@ using Dorroza.Settings;
 
 namespace Dorroza.Printing.Documents.Generation;
 
+using Text = Dorroza.Printing.Templates.Elements.Text;
+
 /// <summary>
 /// Walks a template tree once and appends lines to a single document, so an instance serves one
 /// Generate call; state such as the current item, modifier and nesting level is shared across the

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dorroza.Printing.Device;
 using Dorroza.Printing.Templates;
 using Dorroza.Printing.Templates.Elements;
 

@@ -23,10 +23,10 @@ internal class ReplaceableValidator(IReplaceableRegistry replaceableRegistry, IP
 
         return replaceable.Type switch
         {
-            ReplaceableType.Decimal => decimal.TryParse(value, out _),
+            ReplaceableType.Currency => decimal.TryParse(value, out _),
             ReplaceableType.Date => DateOnly.TryParse(value, out _),
             ReplaceableType.DateTime => DateTime.TryParse(value, out _),
-            ReplaceableType.Integer => int.TryParse(value, out _),
+            ReplaceableType.Number => int.TryParse(value, out _),
             ReplaceableType.Phone => _phoneNumberParser.TryParseNumber(value, out _),
             ReplaceableType.String => value == string.Empty || value[0] != ' ',//leading spaces indicate a misread value.
             ReplaceableType.Time => TimeOnly.TryParse(value, out _),

@@ -3,6 +3,8 @@ using Dorroza.Printing.Templates.Elements;
 
 namespace Dorroza.Ingestion.Printer.Generation.Resolution;
 
+using Text = Dorroza.Printing.Templates.Elements.Text;
+
 internal interface ITokenExtractorFactory
 {
     /// <summary>

@@ -3,6 +3,8 @@ using Dorroza.Printing.Templates.Elements;
 
 namespace Dorroza.Ingestion.Printer.Generation.Resolution;
 
+using Text = Dorroza.Printing.Templates.Elements.Text;
+
 /// <summary>
 /// Reshapes a document line's text blocks so their count matches the template line's elements,
 /// mutating the block list in place.

@@ -2,6 +2,8 @@ using Dorroza.Printing.Templates.Elements;
 
 namespace Dorroza.Ingestion.Printer.Generation.Resolution;
 
+using Text = Dorroza.Printing.Templates.Elements.Text;
+
 internal class LineComparer(ITextParser textParser) : ILineComparer
 {
     private readonly ITextParser _textParser = textParser;

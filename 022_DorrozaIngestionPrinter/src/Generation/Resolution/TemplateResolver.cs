@@ -9,7 +9,7 @@ namespace Dorroza.Ingestion.Printer.Generation.Resolution;
 /// <summary>
 ///     Exception that occurs when a template cannot be resolved against a document
 /// </summary>
-public class ResolverException : Exception
+public class ResolverException : System.Exception
 {
     public ResolverException(string message) : base(message)
     { }

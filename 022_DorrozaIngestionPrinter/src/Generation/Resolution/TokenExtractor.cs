@@ -4,6 +4,8 @@ using Dorroza.Printing.Templates.Elements;
 
 namespace Dorroza.Ingestion.Printer.Generation.Resolution;
 
+using Text = Dorroza.Printing.Templates.Elements.Text;
+
 /// <summary>
 /// Splits one document text block across the template's text elements and their tokens, yielding
 /// one string per element, or null when the text cannot be matched.

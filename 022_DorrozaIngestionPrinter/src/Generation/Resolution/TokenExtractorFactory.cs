@@ -4,6 +4,8 @@ using Dorroza.Printing.Templates.Elements;
 
 namespace Dorroza.Ingestion.Printer.Generation.Resolution;
 
+using Text = Dorroza.Printing.Templates.Elements.Text;
+
 /// <summary>
 /// Builds a new extractor for each text block; the validator is shared across extractors.
 /// </summary>

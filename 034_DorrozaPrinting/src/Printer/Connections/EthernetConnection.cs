@@ -1,5 +1,7 @@
 using System.Net;
 using System.Net.Sockets;
+using Dorroza.Settings;
+using Dorroza.Settings.Site;
 using Dorroza.Sockets;
 
 namespace Dorroza.Printing.Printer.Connections;

@@ -1,3 +1,5 @@
+using Dorroza.Settings;
+using Dorroza.Settings.Site;
 using Dorroza.Sockets;
 
 namespace Dorroza.Printing.Printer.Connections;
