@@ -68,7 +68,8 @@ namespace Dorroza.Printing.Epson
 
             // The factories and downloader are passed on, not used here, so each printer builds
             // its own formatting helpers.
-            IPrinterConnection connection = _connectionFactory.CreateConnection(ipEndpointSetting, EpsonPort);
+            // The endpoint's port, when set, replaces the printer's standard raw port.
+            IPrinterConnection connection = _connectionFactory.CreateConnection(ipEndpointSetting, ipEndpointSetting.Port ?? EpsonPort);
             EpsonPrinter printer = new EpsonPrinter(
                 settings.Number,
                 settings.Name,

@@ -180,8 +180,8 @@ internal class VirtualPrinter : IPrinter
 		if (!_connected)
 			throw new InvalidOperationException("Printer is not connected.");
 
-		// Always Idle while connected, so callers polling for readiness never wait.
-		return await Task.FromResult(PrinterStatus.Idle);
+		// Always Normal while connected, so callers polling for readiness never wait.
+		return await Task.FromResult(PrinterStatus.Normal);
 	}
 
 	/// <summary>

@@ -214,7 +214,7 @@ internal class PrintJobPrinter : IPrintJobPrinter
     #region public methods
     
     /// <summary>
-    /// Network printers are built from their settings alone; every other type needs a resolvable IP
+    /// Virtual printers are built from their settings alone; every other type needs a resolvable IP
     /// endpoint or null is returned.
     /// </summary>
     private IPrinter? CreatePrinter(Dorroza.Settings.Site.Printer setting)
@@ -228,9 +228,9 @@ internal class PrintJobPrinter : IPrintJobPrinter
             return null;
         }
         
-        // if network printer, use factory to create its printer
-        if (setting.Type == PrinterType.Network)
-            return printerFactory.CreatePrinter(setting);
+        // a virtual printer needs no endpoint, so its factory creates it from the settings alone
+        if (setting.Type == PrinterType.Virtual)
+            return printerFactory.CreatePrinter(setting, null);
             
         // if local printer, get IP endpoint settings
         return TryGetIpEndpointSettings(setting, out var ipEndpointSettings) 
