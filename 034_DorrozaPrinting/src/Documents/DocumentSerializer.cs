@@ -1,6 +1,5 @@
 using System;
 using System.Text.Json;
-using Dorroza.Settings.Device;
 using Dorroza.Settings.Site;
 using Microsoft.Extensions.Logging;
 

@@ -5,7 +5,6 @@ using Dorroza.Printing.Peering;
 using Dorroza.Printing.Persistence;
 using Dorroza.Printing.Printer;
 using Dorroza.Printing.Status;
-using Dorroza.Settings.Device;
 
 namespace Dorroza.Printing.Processing;
 
