@@ -1,3 +1,5 @@
+using Dorroza.Shell.Components;
+using MudBlazor;
 using Dorroza.Shell.Extensions;
 
 namespace Dorroza.Shell.Stations.Make.Metrics;

@@ -9,5 +9,5 @@ internal interface IKeyIngredientsProvider : IDisposable
 {
     event Action? Changed;
     bool ShouldConsiderItem(IMakeItem makeItem);
-    Dictionary<int, KeyIngredientCount> GetCounts();
+    Dictionary<int, KeyIngredientsProvider.KeyIngredientCount> GetCounts();
 }

@@ -1,3 +1,4 @@
+using Station = Dorroza.Settings.Site.Station;
 using Dorroza.Shell.Extensions;
 using Dorroza.Settings.Site;
 using Dorroza.State;

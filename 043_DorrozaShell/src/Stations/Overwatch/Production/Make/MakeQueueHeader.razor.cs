@@ -1,3 +1,4 @@
+using Station = Dorroza.Settings.Site.Station;
 using Dorroza.Shell.Calculators;
 using Dorroza.Shell.Components;
 using Dorroza.Shell.Extensions;

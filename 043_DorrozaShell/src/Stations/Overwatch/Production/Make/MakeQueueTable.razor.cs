@@ -1,3 +1,4 @@
+using Station = Dorroza.Settings.Site.Station;
 using Dorroza.State;
 using Dorroza.Settings.Site;
 using Dorroza.Shell.Components;
