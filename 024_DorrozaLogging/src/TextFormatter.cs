@@ -38,7 +38,7 @@ internal abstract class TextFormatter(FormatterOptions options) : ITextFormatter
 
         if (_options.HasFlag(FormatterOptions.IncludeThreadId))
         {
-            AddThreadId(builder, Environment.CurrentManagedThreadId);
+            AddThreadId(builder, System.Environment.CurrentManagedThreadId);
             AddSeparator(builder);
         }
 

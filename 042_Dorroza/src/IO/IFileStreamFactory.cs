@@ -1,0 +1,9 @@
+namespace Dorroza.IO;
+
+/// <summary>
+/// Opens file streams.
+/// </summary>
+public interface IFileStreamFactory
+{
+    Stream Create(string path, FileMode mode, FileAccess access);
+}
