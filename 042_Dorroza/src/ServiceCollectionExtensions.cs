@@ -1,8 +1,11 @@
+using Dorroza.Diagnostics;
 using Dorroza.IO;
 using Dorroza.IO.Compression;
 using Dorroza.Net.Http;
 using Dorroza.Net.Sockets;
 using Dorroza.Sockets;
+using Dorroza.Testing;
+using Dorroza.Text;
 using Dorroza.Text.Json;
 using Dorroza.Threading;
 using Dorroza.Threading.Tasks;
@@ -13,7 +16,7 @@ public static class ServiceCollectionExtensions
 {
     /// <summary>
     /// Registers the shared services that stand in front of the runtime's static classes: threading,
-    /// files, JSON and sockets.
+    /// time, processes, files, JSON, text, HTTP and sockets.
     /// </summary>
     public static IServiceCollection AddSharedServices(this IServiceCollection services)
     {
@@ -25,13 +28,22 @@ public static class ServiceCollectionExtensions
         services.AddSingleton<ITimerFactory, TimerFactory>();
         services.AddSingleton<IWaitHandleExtensions, Threading.WaitHandleExtensions>();
 
+        // Time, processes and test mode
+        services.AddSingleton<ITimeProvider, SystemTimeProvider>();
+        services.AddSingleton<IProcessFactory, ProcessFactory>();
+        services.AddSingleton<ITesting, Testing.Testing>();
+
         // IO
         services.AddSingleton<IFileStreamFactory, FileStreamFactory>();
         services.AddSingleton<IFileSystem, FileSystem>();
         services.AddSingleton<IZipFile, ZipFile>();
 
         // JSON
+        services.AddSingleton<IJsonDocumentParser, JsonDocumentParser>();
         services.AddSingleton<IJsonSerializer, TextJsonSerializer>();
+
+        // Text
+        services.AddSingleton<IEncodingFactory, EncodingFactory>();
 
         // HTTP
         services.AddSingleton<IHttpFileDownloader, HttpFileDownloader>();
