@@ -15,7 +15,7 @@ namespace Dorroza.Printing.Templates.Parsing.Elements
         {
             // The content is read before the attributes, because the emptiness check below needs
             // both the value and Ignore.
-            Text text = new()
+            Templates.Elements.Text text = new()
             {
                 Value = ParseContentText(element)
             };
