@@ -2,11 +2,14 @@ using System.Net.Mime;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using Dorroza.Api.Order.Events;
-using Dorroza.Integrations.Site;
 using Dorroza.Text.Json;
 using Dorroza.Webhooks;
 
 namespace Dorroza.Messaging.Webhooks;
+
+// Inside the namespace, so that Application names the integration application, not the
+// Dorroza.Application namespace.
+using Dorroza.Integrations.Site;
 
 /// <summary>
 /// Builds one signed webhook job per application for a single event, all sharing the same creation

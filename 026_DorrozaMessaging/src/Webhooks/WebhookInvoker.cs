@@ -8,6 +8,7 @@ using Polly.Timeout;
 using System.Net.Http;
 using System.Net.Mime;
 using System.Security.Authentication;
+using IHttpClientFactory = Dorroza.Net.Http.IHttpClientFactory;
 
 namespace Dorroza.Messaging.Webhooks;
 

@@ -1,15 +1,19 @@
 using Dorroza.Api.Order.Events;
-using Dorroza.Integrations.Site;
 using Dorroza.Logging;
 using Dorroza.Messaging.Persistence;
 using Dorroza.Ordering.AdvanceOrders;
 using Dorroza.State;
 using Dorroza.Threading;
+using Dorroza.Webhooks;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Concurrent;
 
 namespace Dorroza.Messaging.Webhooks;
+
+// Inside the namespace, so that Application names the integration application, not the
+// Dorroza.Application namespace.
+using Dorroza.Integrations.Site;
 
 /// <summary>
 /// Keeps a persisted FIFO queue of webhook jobs and drains it on a background worker.

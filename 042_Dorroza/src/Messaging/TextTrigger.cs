@@ -9,12 +9,17 @@ public enum TextTrigger
     OrderReceived,
     OrderStarted,
     OrderFinished,
-    OrderCancelled,
+    OrderCanceled,
     ExpectedFinishTimeLater,
     OrderReady,
     ExpectedFinishTimeEarlier,
     OrderFulfilled,
     AdvanceOrderReceived,
     AdvanceOrderQueued,
-    AdvanceOrderCanceled
+    AdvanceOrderCanceled,
+    OrderExpectedFinishTimeChanged,
+    TimedUpdate,
+    GuestApproaching,
+    GroupDeleteItems,
+    GroupRejectItems
 }
