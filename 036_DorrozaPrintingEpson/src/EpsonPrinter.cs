@@ -327,7 +327,7 @@ internal class EpsonPrinter: IPrinter
             // ERR_MASK is 0110 1000
             if ((status & 0b0110_1000) != 0)
             {
-                return PrinterStatus.Error;
+                return PrinterStatus.NoPaper;
             }
 
             // The model is unknown after every reset, so the first successful status check after a
@@ -339,7 +339,7 @@ internal class EpsonPrinter: IPrinter
                 // GetStatusAsync throws instead of returning Ready.
                 await IdentifyPrinterAsync(cancellationToken);
             }
-            return PrinterStatus.Ready;
+            return PrinterStatus.Normal;
         }
         finally
         {
@@ -398,7 +398,7 @@ internal class EpsonPrinter: IPrinter
 
     private async Task CutAsync(Cut type, CancellationToken cancellationToken)
     {
-        var mode = type == Cut.PartialCut ? (byte)0x41 : (byte)0x42; // 1 for Full Cut, 2 for Partial Cut
+        var mode = type == Cut.Full ? (byte)0x41 : (byte)0x42; // 1 for Full Cut, 2 for Partial Cut
         await _connection.SendAsync(new byte[] { 0x1d, 0x56, mode, 0 }, cancellationToken);
     }
 
@@ -478,7 +478,7 @@ internal class EpsonPrinter: IPrinter
     {
         return alignment switch {
             Alignment.Left => 0,
-            Alignment.Centre => 1,
+            Alignment.Center => 1,
             _ => 2
         };
     }
@@ -642,7 +642,7 @@ internal class EpsonPrinter: IPrinter
     {
         return underline switch {
             Documents.Underline.None => 0,
-            Documents.Underline.SingleThickness => 1,
+            Documents.Underline.Single => 1,
             _ => 2
         };
     }
@@ -1036,7 +1036,7 @@ internal class EpsonPrinter: IPrinter
     /// <param name="cancellationToken">A cancellation token to cancel the operation.</param>
     private async Task PrintImageAsync(Image image, CancellationToken cancellationToken)
     {
-        await SetJustificationAsync(Alignment.Centre, cancellationToken);
+        await SetJustificationAsync(Alignment.Center, cancellationToken);
         byte pL = 6;
         // pL = 6 covers m, fn, the two key codes and the two scale bytes that follow the header,
         // and the scale is fixed at 1 x 1. The image is always centred, and that justification
@@ -1133,7 +1133,7 @@ internal class EpsonPrinter: IPrinter
             _state.IsBold = isBold;
             // 2 => 1 because while we support (for now) text with a thicker underline (probably because some other
             // printer model does so), we can only support an underline of the same thickness as the text.
-            _state.Underline = underline == Underline.DoubleThickness ? Underline.SingleThickness : underline;
+            _state.Underline = underline == Underline.Double ? Underline.Single : underline;
             _state.Width = width;
         }
     }

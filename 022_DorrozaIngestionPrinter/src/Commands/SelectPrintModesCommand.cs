@@ -83,7 +83,7 @@ internal class SelectPrintModesCommand(IDocumentBuilder documentBuilder) : IComm
     {
         if ((n & 0x80) == 0x80)
         {
-            return Underline.Continuous;
+            return Underline.Single;
         }
 
         return Underline.None;

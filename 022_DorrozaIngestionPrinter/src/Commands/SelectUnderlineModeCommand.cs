@@ -33,11 +33,11 @@ internal class SelectUnderlineModeCommand(IDocumentBuilder documentBuilder) : IC
     {
         if (n == 2 || n == '2')
         {
-            return Underline.Thick;
+            return Underline.Double;
         }
         else if (n == 1 || n == '1')
         {
-            return Underline.Continuous;
+            return Underline.Single;
         }
         else
         {

@@ -13,17 +13,17 @@ public class QRCodeData
     #region Methods
 
     /// <summary>
-    /// Every function needs a non-empty OrderId; the packed, racked and sided item functions also
+    /// Every function needs a non-empty OrderId; the finish, approve and process item functions also
     /// need a non-empty ItemId.
     /// </summary>
     public bool IsValid()
     {
-        if (Function == QRCodeFunction.Invalid) return false;
+        if (Function == QRCodeFunction.None) return false;
         if (OrderId == Guid.Empty) return false;
 
-        if (Function == QRCodeFunction.PackedItemCode ||
-            Function == QRCodeFunction.RackedItemCode ||
-            Function == QRCodeFunction.SidedItemCode)
+        if (Function == QRCodeFunction.FinishItem ||
+            Function == QRCodeFunction.ApproveItem ||
+            Function == QRCodeFunction.ProcessItem)
         {
             if (ItemId == Guid.Empty) return false;
         }

@@ -96,18 +96,13 @@ internal class PrinterProfileManager : IPrinterProfileManager
     }
 
     /// <summary>
-    /// Reading printers never get a profile; a profile number that no longer resolves counts as no
+    /// A profile number that no longer resolves counts as no
     /// profile.
     /// </summary>
     private PrinterProfile? GetAssignedProfile(int printer)
     {
         var printerSetting = _settingsService.GetPrinter(printer);
         if (printerSetting == null)
-        {
-            return null;
-        }
-
-        if (printerSetting.Type == PrinterType.Reading)
         {
             return null;
         }

@@ -243,7 +243,7 @@ internal sealed class DocumentRouter (
             await _printJobsServiceClient.AddPrintJobAsync(device.Number, printJob, cancellationToken);
             return RouteResult.Success;
         }
-        catch (Dorroza.Communication.Peer.Peering.PeerCommunicationException ex) when (ex.Result == Dorroza.Communication.Peer.Peering.PeerResult.Unavailable)
+        catch (Dorroza.Communication.Peer.Peering.PeerCommunicationException ex) when (ex.Result == Dorroza.Communication.Peer.Peering.PeerResult.NotAvailable)
         {
             // Only an offline device is retried, and only while the job is younger than
             // OfflineRetryTimeoutSeconds; after that control falls through to local printing.

@@ -166,7 +166,7 @@ internal class PrinterStatusService : IPrinterStatusServiceInternal
                 await _notificationService.SendAsync(
                     leaderDevice,
                     message,
-                    SendOptions.NoWait,
+                    SendOptions.None,
                     CancellationToken.None);
 
                 _logger.LogDebug(
@@ -192,7 +192,7 @@ internal class PrinterStatusService : IPrinterStatusServiceInternal
         {
             try
             {
-                _notificationService.Broadcast(message, SendOptions.NoWait);
+                _notificationService.Broadcast(message, SendOptions.None);
 
                 _logger.LogDebug(
                     "Broadcasted printer {Printer} status change to {Status} to followers.",
@@ -365,7 +365,7 @@ internal class PrinterStatusService : IPrinterStatusServiceInternal
             {
                 // Communication failures are expected during network trouble, so they are logged
                 // at a lower level than other peer errors.
-                if (peerException.Result == PeerResult.Communication)
+                if (peerException.Result == PeerResult.NotAvailable)
                 {
                     _logger.LogWarning(
                         "Communication issue retrieving printer statuses from leader device {LeaderDevice}",

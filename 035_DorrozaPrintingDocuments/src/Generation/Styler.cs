@@ -134,8 +134,8 @@ internal class Styler : IStyler
     {
         return underline switch
         {
-            Templates.Underline.Thick => Underline.Thick,
-            Templates.Underline.Thin => Underline.Thin,
+            Templates.Underline.Double => Underline.Double,
+            Templates.Underline.Single => Underline.Single,
             _ => Underline.None,
         };
     }

@@ -23,7 +23,7 @@ namespace Dorroza.Ingestion.Printer.Generation.Resolution
         TextBlock textBlock = line.Blocks[0];
         // One unaligned block that starts with neither a space nor a tab shows the document is not
         // indented; a document with no such block counts as indented.
-        if (textBlock.Alignment == Alignment.None && textBlock.Text.Length > 0 && textBlock.Text[0] != ' ' && textBlock.Text[0] != '\t')
+        if (textBlock.Alignment == Alignment.Left && textBlock.Text.Length > 0 && textBlock.Text[0] != ' ' && textBlock.Text[0] != '\t')
         {
           return false;
         }
@@ -38,7 +38,7 @@ namespace Dorroza.Ingestion.Printer.Generation.Resolution
         TextBlock textBlock = line.Blocks[0];
         // Lines starting with a tab keep it; the tab is handled later by GetDocumentText for
         // justified templates.
-        if (textBlock.Alignment == Alignment.None && textBlock.Text.Length > 0 && textBlock.Text[0] != '\t')
+        if (textBlock.Alignment == Alignment.Left && textBlock.Text.Length > 0 && textBlock.Text[0] != '\t')
         {
           // Removes exactly one leading character, so an indent of two spaces leaves one.
           textBlock.Text = textBlock.Text[1..];
