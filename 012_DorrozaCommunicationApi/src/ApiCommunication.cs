@@ -1,9 +1,9 @@
 using Dorroza.Devices;
 using Dorroza.Integrations;
 using Microsoft.Extensions.Logging;
-using Device = Dorroza.Application.IDeviceHostConfigProperties;
-
 namespace Dorroza.Communication.Api;
+
+using Device = Dorroza.Application.IDeviceHostConfigProperties;
 
 internal class ApiCommunication : IApiCommunication
 {

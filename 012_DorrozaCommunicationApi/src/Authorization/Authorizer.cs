@@ -89,7 +89,7 @@ namespace Dorroza.Communication.Api.Authorization
 		/// <param name="token">The <see cref="AuthToken"/>.</param>
 		public void Register(
 			string accessKey,
-			Application application,
+			Dorroza.Integrations.Site.Application application,
 			AuthToken token
 		)
 		{

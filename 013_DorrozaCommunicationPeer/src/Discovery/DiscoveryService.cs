@@ -1,4 +1,3 @@
-using Dorroza.Communication.Peer.Server;
 using Dorroza.Devices;
 using Microsoft.Extensions.Logging;
 using System;

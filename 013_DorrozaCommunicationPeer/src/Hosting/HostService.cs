@@ -1,5 +1,6 @@
 using Dorroza.Application;
 using Dorroza.Devices;
+using System.Net;
 using Dorroza.Threading.Tasks;
 
 namespace Dorroza.Communication.Peer.Hosting;

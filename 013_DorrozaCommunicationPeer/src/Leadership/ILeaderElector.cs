@@ -1,10 +1,10 @@
 namespace Dorroza.Communication.Peer.Leadership;
 
 /// <summary>
-/// Returns whether this device leads and, if known, the leader device number.
+/// Returns whether this device should become leader and, if not, when to try again.
 /// </summary>
 internal interface ILeaderElector
 {
-    (bool, int?) ElectLeader( int device );
+    (bool Set, int? RecheckMilliseconds) ElectLeader( int device );
     void OnFollowerDisconnected( );
 }

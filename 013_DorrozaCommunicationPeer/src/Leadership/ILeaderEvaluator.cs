@@ -3,9 +3,9 @@ using System;
 namespace Dorroza.Communication.Peer.Leadership;
 
 /// <summary>
-/// changed is false when the given leader stays; newLeaderDevice is the replacement.
+/// Operable is true when the given leader is to be given up; RecheckMilliseconds is when to evaluate again.
 /// </summary>
 internal interface ILeaderEvaluator
 {
-    (bool changed, int? newLeaderDevice) EvaluateLeader( int leaderDevice, DateTimeOffset setTime );
+    (bool Operable, int? RecheckMilliseconds) EvaluateLeader( int leaderDevice, DateTimeOffset setTime );
 }

@@ -6,6 +6,8 @@ using Microsoft.Extensions.Logging;
 
 namespace Dorroza.Communication.Peer.Leadership;
 
+using Device = Dorroza.Devices.Device;
+
 internal class LeaderEvaluator(
             IConnectedPeers connectPeers,
             LeadershipSettings settings,

@@ -12,6 +12,7 @@ using System.Net;
 
 namespace Dorroza.Communication.Peer.Peering
 {
+    using Device = Dorroza.Devices.Device;
     /// <summary>
     /// Keeps peers connected: the background loop connects outbound only to peers with a lower
     /// device number than this host, toggles discovery, and reacts to network loss and peer

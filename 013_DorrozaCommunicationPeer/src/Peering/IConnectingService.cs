@@ -6,6 +6,8 @@ using Dorroza.Devices;
 
 namespace Dorroza.Communication.Peer.Peering;
 
+using Device = Dorroza.Devices.Device;
+
 /// <summary>
 /// Why a peer connection ended; it is passed to disconnect handlers.
 /// </summary>

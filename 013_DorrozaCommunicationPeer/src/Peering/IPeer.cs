@@ -9,6 +9,8 @@ using Dorroza.Devices;
 
 namespace Dorroza.Communication.Peer.Peering;
 
+using Device = Dorroza.Devices.Device;
+
 public enum ConnectionStatus
 {
     Disconnected,
@@ -68,7 +70,7 @@ internal interface IPeerInternal : IPeer
     /// <summary>
     /// When wait is true the task finishes only after the notifications are delivered.
     /// </summary>
-    Task BroadcastNotificationsAsync( System.Collections.Generic.List<Notifications.NotificationInfo> notifications, bool wait, System.Threading.CancellationToken cancellationToken );
+    Task BroadcastNotificationsAsync( System.Collections.Generic.List<Dorroza.Communication.Peer.Notifications.NotificationInfo> notifications, bool wait, System.Threading.CancellationToken cancellationToken );
     Task<DateTimeOffset?> ConnectAsync( System.Threading.CancellationToken cancellationToken );
     Task DisconnectAsync( DisconnectReason reason );
     Task HeartbeatAsync( System.Threading.CancellationToken cancellationToken );
@@ -116,7 +118,7 @@ internal interface IPeerConnection : IDisposable
     /// </summary>
     Task DisconnectAsync( bool notifyPeer );
     Task HeartbeatAsync( CancellationToken cancellationToken );
-    Task NotifyAsync( System.Collections.Generic.List<Notifications.NotificationInfo> notifications, bool wait, CancellationToken cancellationToken );
+    Task NotifyAsync( System.Collections.Generic.List<Dorroza.Communication.Peer.Notifications.NotificationInfo> notifications, bool wait, CancellationToken cancellationToken );
     Task<SendMessageResult<TReply>> RequestAsync<TRequest, TReply>( string type,
         TRequest payload = default,
         CancellationToken cancellationToken = default );

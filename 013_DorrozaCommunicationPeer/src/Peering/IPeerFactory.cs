@@ -3,6 +3,8 @@ using Microsoft.Extensions.Logging;
 
 namespace Dorroza.Communication.Peer.Peering;
 
+using Device = Dorroza.Devices.Device;
+
 /// <summary>
 /// Creates the peer object for a configured device.
 /// </summary>

@@ -9,6 +9,8 @@ using Dorroza.Devices;
 
 namespace Dorroza.Communication.Peer.Peering;
 
+using Device = Dorroza.Devices.Device;
+
 /// <summary>
 /// One remote device: tracks its connection status and retry schedule and wraps its
 /// IPeerConnection. Status changes happen under _lockObject; network I/O happens outside it.

@@ -9,6 +9,8 @@ using Dorroza.Threading.Tasks;
 
 namespace Dorroza.Communication.Peer.Peering;
 
+using Device = Dorroza.Devices.Device;
+
 /// <summary>
 /// Owns the socket to one peer. Reports loss through OnConnectionLostAsync, raised at most once per
 /// socket.
@@ -126,10 +128,10 @@ internal class PeerConnection(int device, int port,
             null!, true, true, _socket, cancellationToken);
     }
 
-    public async Task NotifyAsync(List<Notifications.NotificationInfo> notifications,
+    public async Task NotifyAsync(List<Dorroza.Communication.Peer.Notifications.NotificationInfo> notifications,
         bool wait, CancellationToken cancellationToken)
     {
-        await RequestAsync<List<Notifications.NotificationInfo>, NoReply>(
+        await RequestAsync<List<Dorroza.Communication.Peer.Notifications.NotificationInfo>, NoReply>(
             "notify", notifications, wait, false, _socket, cancellationToken);
     }
 

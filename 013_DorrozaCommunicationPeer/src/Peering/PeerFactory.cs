@@ -5,6 +5,8 @@ using Microsoft.Extensions.Logging;
 
 namespace Dorroza.Communication.Peer.Peering;
 
+using Device = Dorroza.Devices.Device;
+
 internal class PeerFactory : IPeerFactory
 {
     private readonly IPeerConnectionFactory _connectionFactory;

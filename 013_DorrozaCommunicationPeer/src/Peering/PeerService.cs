@@ -6,11 +6,12 @@ using Dorroza.Communication.Peer.Notifications;
 using Dorroza.Communication.Peer.Sockets;
 using Dorroza.Devices;
 using Dorroza.Application;
-using Dorroza.Communication.Peer.Peering.Messages;
 using Dorroza.Notification.Site;
 using Microsoft.Extensions.Logging;
 
 namespace Dorroza.Communication.Peer.Peering;
+
+using Device = Dorroza.Devices.Device;
 
 /// <summary>
 /// Wires device changes, discovery and connection events into the peer list and the connecting,

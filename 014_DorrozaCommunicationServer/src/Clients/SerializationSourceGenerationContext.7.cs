@@ -15,7 +15,7 @@ namespace Dorroza.Communication.Server.Clients;
 [JsonSerializable(typeof(RegisterRequest))]
 [JsonSerializable(typeof(RegisterResult))]
 [JsonSerializable(typeof(List<Dorroza.Registration.Site.Registration>))]
-[JsonSerializable(typeof(SiteInfo))]
+[JsonSerializable(typeof(Dorroza.Site.SiteInfo))]
 [JsonSerializable(typeof(ActivationRequest))]
 [JsonSerializable(typeof(CheckActivationStatusRequest))]
 [JsonSerializable(typeof(ActivationResult))]

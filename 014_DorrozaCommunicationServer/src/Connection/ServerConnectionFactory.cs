@@ -8,9 +8,9 @@ namespace Dorroza.Communication.Server.Connection
   class ServerConnectionFactory : IServerConnectionFactory
   {
     private readonly IBasicAuthorizationProvider _authorizationProvider;
-    private readonly IHttpClientFactory _httpClientFactory;
+    private readonly Dorroza.Net.Http.IHttpClientFactory _httpClientFactory;
 
-    public ServerConnectionFactory(IHttpClientFactory httpClientFactory, IBasicAuthorizationProvider authorizationProvider)
+    public ServerConnectionFactory(Dorroza.Net.Http.IHttpClientFactory httpClientFactory, IBasicAuthorizationProvider authorizationProvider)
     {
       _authorizationProvider = authorizationProvider;
       _httpClientFactory = httpClientFactory;

@@ -1,4 +1,5 @@
 using Dorroza.Logging;
+using System.Net;
 using Dorroza.Sockets;
 using Dorroza.Threading;
 using Dorroza.Threading.Tasks;
