@@ -1,4 +1,3 @@
-using Dorroza.Api.Site;
 using Dorroza.Api.Validation;
 
 namespace Dorroza.Api.Order;

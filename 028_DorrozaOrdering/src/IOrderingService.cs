@@ -1,5 +1,7 @@
 using Dorroza.Api.Order;
 using Dorroza.State.Services;
+using NewOrder = Dorroza.State.Services.NewOrder;
+using UpdateOrder = Dorroza.Api.Order.UpdateOrder;
 
 namespace Dorroza.Ordering;
 

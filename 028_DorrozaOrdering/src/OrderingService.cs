@@ -12,6 +12,7 @@ using Dorroza.Ordering.Tasks;
 using Dorroza.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
+using AdvanceOrder = Dorroza.Ordering.AdvanceOrders.AdvanceOrder;
 
 namespace Dorroza.Ordering;
 

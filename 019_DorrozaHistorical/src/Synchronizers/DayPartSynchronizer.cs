@@ -5,6 +5,7 @@ using Dorroza.Historical.Site;
 using Dorroza.Historical.Translation;
 using Dorroza.State;
 using Microsoft.Extensions.Logging;
+using DayPart = Dorroza.Historical.Site.DayPart;
 
 /// <summary>
 /// Pushes every day part whose sync time is later than the rewound last push, all in one request

@@ -5,6 +5,7 @@ using Dorroza.Historical.Site;
 using Dorroza.Historical.Translation;
 using Dorroza.State;
 using Microsoft.Extensions.Logging;
+using Order = Dorroza.Historical.Site.Order;
 
 /// <summary>
 /// Pushes orders whose sync time is later than the rewound last push, in batches of 10.

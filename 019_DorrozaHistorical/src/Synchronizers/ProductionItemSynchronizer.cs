@@ -5,6 +5,7 @@ using Dorroza.Historical.Site;
 using Dorroza.Historical.Translation;
 using Dorroza.State;
 using Microsoft.Extensions.Logging;
+using ProductionItem = Dorroza.Historical.Site.ProductionItem;
 
 /// <summary>
 /// Pushes make items and expo items together as production items, in batches of 20.

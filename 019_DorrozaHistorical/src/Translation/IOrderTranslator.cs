@@ -1,5 +1,6 @@
 using Dorroza.Historical.Site;
 using Dorroza.State;
+using Order = Dorroza.Historical.Site.Order;
 
 namespace Dorroza.Historical.Translation;
 

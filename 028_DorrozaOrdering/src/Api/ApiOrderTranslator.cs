@@ -5,6 +5,8 @@ using Dorroza.Settings.Site;
 using Dorroza.State;
 using Dorroza.State.Services;
 using Dorroza.Text.Json;
+using NewOrder = Dorroza.State.Services.NewOrder;
+using OrderItem = Dorroza.Api.Order.OrderItem;
 
 namespace Dorroza.Ordering.Api;
 

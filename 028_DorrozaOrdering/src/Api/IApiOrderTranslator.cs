@@ -3,6 +3,7 @@ using Dorroza.Ordering.Persistence;
 using Dorroza.Settings.Site;
 using Dorroza.State;
 using Dorroza.State.Services;
+using NewOrder = Dorroza.State.Services.NewOrder;
 
 namespace Dorroza.Ordering.Api;
 

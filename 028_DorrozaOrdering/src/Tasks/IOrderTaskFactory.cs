@@ -1,5 +1,6 @@
 using Dorroza.Api.Order;
 using Dorroza.State.Services;
+using UpdateOrder = Dorroza.Api.Order.UpdateOrder;
 
 namespace Dorroza.Ordering.Tasks;
 

@@ -1,3 +1,4 @@
+using Dorroza.Communication.Peer;
 using Dorroza.Communication.Peer.Notifications;
 using Dorroza.Data;
 using Dorroza.Data.Site;
