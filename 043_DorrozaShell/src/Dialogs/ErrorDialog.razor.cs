@@ -6,6 +6,7 @@ using Dorroza.Shell.Handlers;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Logging;
 using MudBlazor;
+using JetBrains.Annotations;
 
 namespace Dorroza.Shell.Dialogs;
 

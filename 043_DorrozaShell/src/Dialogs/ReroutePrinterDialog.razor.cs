@@ -7,6 +7,7 @@ using Dorroza.Shell.Providers;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
+using JetBrains.Annotations;
 
 namespace Dorroza.Shell.Dialogs;
 

@@ -6,7 +6,6 @@ using Dorroza.Shell.Components;
 using Dorroza.Shell.Components.Buttons;
 using Dorroza.Shell.Providers;
 using Dorroza.Shell.Stations.Expo.Dialogs;
-using Dorroza.Shell.Stations.Fulfillment.Dialogs;
 using Dorroza.Shell.Stations.Make.Dialogs;
 using Dorroza.Shell.Dialogs.Sys;
 using Microsoft.AspNetCore.Components;

@@ -1,9 +1,13 @@
+using Station = Dorroza.Settings.Site.Station;
 using Dorroza.Components.Device;
 using Dorroza.Shell.Components.Buttons;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
+using Dorroza.Settings;
+using Dorroza.State;
+using Dorroza.State.Services;
 
 namespace Dorroza.Shell.Dialogs;
 /// <summary>

@@ -3,6 +3,8 @@ using Dorroza.Shell.Components.Buttons;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
+using Dorroza.Shell.Services;
+using Dorroza.Upgrade;
 
 namespace Dorroza.Shell.Dialogs;
 /// <summary>

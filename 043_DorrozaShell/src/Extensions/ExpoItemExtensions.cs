@@ -1,3 +1,4 @@
+using Dorroza.State;
 namespace Dorroza.Shell.Extensions;
 internal static class ExpoItemExtensions
 {

@@ -1,4 +1,5 @@
 using Dorroza.Device;
+using Dorroza.State;
 
 namespace Dorroza.Shell.Extensions;
 internal static class OrderItemExtensions

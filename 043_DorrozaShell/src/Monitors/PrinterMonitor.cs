@@ -104,7 +104,7 @@ namespace Dorroza.Shell.Monitors
 
             // Normal and Online both count as recovery. They clear the error entry and show a
             // success notice for 5 seconds. Every other status is shown until closed.
-            if (change.Status == PrinterStatus.Normal || change.Status == PrinterStatus.Online)
+            if (change.Status == PrinterStatus.Normal)
             {
                 _errorState.Remove(printer.Number);
 
@@ -120,7 +120,7 @@ namespace Dorroza.Shell.Monitors
             // Statuses without their own text, Online included, use the normal message.
             var message = change.Status switch
             {
-                PrinterStatus.OutOfPaper => string.Format(Resources.PrinterIsOutOfPaper, printer.Name),
+                PrinterStatus.NoPaper => string.Format(Resources.PrinterIsOutOfPaper, printer.Name),
                 PrinterStatus.NotReachable => string.Format(Resources.PrinterIsNotReachable, printer.Name),
                 PrinterStatus.NonResponsive => string.Format(Resources.PrinterIsNonResponsive, printer.Name),
                 _ => string.Format(Resources.PrinterIsNormal, printer.Name)

@@ -1,5 +1,6 @@
 namespace Dorroza.Shell.Providers;
 
+using IPrintingService = Dorroza.Printing.IPrintingService;
 using Dorroza.Printing;
 using Dorroza.Printing.Status;
 using Dorroza.Settings;
@@ -53,7 +54,7 @@ internal class PrinterDetailsProvider : IPrinterDetailsProvider
             Number = printer.Number,
             ReroutedToName = "",
             Type = printer.Type,
-            Status = PrinterStatus.Unknown
+            Status = PrinterStatus.NotDetermined
         };
         if (printer.Type != PrinterType.Virtual)
         {

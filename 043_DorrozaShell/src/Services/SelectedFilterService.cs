@@ -1,5 +1,4 @@
 using Dorroza.Settings.Site;
-using Dorroza.UserServices;
 
 namespace Dorroza.Shell.Services;
 

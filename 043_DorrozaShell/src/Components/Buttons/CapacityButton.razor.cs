@@ -1,4 +1,3 @@
-using Dorroza.Shared.Extensions;
 using Microsoft.AspNetCore.Components;
 using MudBlazor;
 

@@ -1,4 +1,3 @@
-using Dorroza.Shell.Models;
 using Dorroza.State;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -37,14 +37,14 @@ public class KonPrinterDetails : ComponentBase
                     // All three branches draw the same circle and differ only in colour. Online is
                     // green, Unknown is amber, and any other status, including values added later,
                     // falls through to red.
-                    if (Value.Status == PrinterStatus.Online) {
+                    if (Value.Status == PrinterStatus.Normal) {
                         __builder3.OpenComponent<MudIcon>(8);
                         __builder3.AddComponentParameter(9, "Size", (object)((MudBlazor.Size.Small)));
                         __builder3.AddComponentParameter(10, "Icon", (object)("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M12 2C6.47 2 2 6.47 2 12s4.47 10 10 10 10-4.47 10-10S17.53 2 12 2z\"/>"));
                         __builder3.AddComponentParameter(11, "Color", (object)((MudBlazor.Color.Success)));
                         __builder3.CloseComponent();
                     }
-                    else if (Value.Status == PrinterStatus.Unknown) {
+                    else if (Value.Status == PrinterStatus.NotDetermined) {
                         __builder3.OpenComponent<MudIcon>(12);
                         __builder3.AddComponentParameter(13, "Size", (object)((MudBlazor.Size.Small)));
                         __builder3.AddComponentParameter(14, "Icon", (object)("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M12 2C6.47 2 2 6.47 2 12s4.47 10 10 10 10-4.47 10-10S17.53 2 12 2z\"/>"));

@@ -1,9 +1,7 @@
 using System.Collections.Immutable;
 using System.Linq.Expressions;
 using Dorroza.Components.Device;
-using Dorroza.Components.Options;
-using Dorroza.PhoneNumber.Shared;
-using Dorroza.Settings.Shared;
+using Dorroza.Settings.Site;
 using Dorroza.Shell.Providers;
 using Dorroza.Shell.Services;
 using Dorroza.State;

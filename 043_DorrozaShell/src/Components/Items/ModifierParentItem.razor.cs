@@ -1,4 +1,3 @@
-using Dorroza.PhoneNumber.Shared;
 using Dorroza.Settings;
 using Dorroza.State;
 using Microsoft.AspNetCore.Components;

@@ -1,4 +1,5 @@
 using Dorroza.Shell.Components.Buttons;
+using MudBlazor;
 
 namespace Dorroza.Shell.Dialogs.Keyboard
 {

@@ -1,3 +1,4 @@
+using MudBlazor;
 namespace Dorroza.Shell.Dialogs.Keyboard
 {
     /// <summary>

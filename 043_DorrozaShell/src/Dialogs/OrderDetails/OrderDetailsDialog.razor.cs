@@ -1,11 +1,9 @@
 using Dorroza.Communication.Peer;
 using Dorroza.Shell.Components;
-using Dorroza.Shared;
 using Dorroza.State;
 using Dorroza.State.Changes;
 using Microsoft.AspNetCore.Components;
 using MudBlazor;
-using Resources = Dorroza.Shell.Localization.Dialogs.OrderDetails.OrderDetailsDialogResources;
 
 namespace Dorroza.Shell.Dialogs.OrderDetails
 {

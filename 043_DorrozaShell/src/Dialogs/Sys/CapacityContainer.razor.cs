@@ -1,7 +1,6 @@
 using Dorroza.Settings.Site;
 using Dorroza.Shell.Components;
 using Dorroza.Shell.Components.Buttons;
-using Dorroza.Shell.Components.Containers;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;

@@ -1,7 +1,6 @@
 #pragma warning disable 1591
 
 using Dorroza.Components.Device;
-using Dorroza.Extensions;
 using Dorroza.Ordering;
 using Dorroza.Ordering.AdvanceOrders;
 using Dorroza.Settings;
@@ -14,7 +13,6 @@ using Dorroza.Shell.Providers;
 using Dorroza.Shell.Resolvers;
 using Dorroza.State;
 using Dorroza.State.AdvanceOrders;
-using Dorroza.State.Extensions;
 using Dorroza.State.Services;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -4,7 +4,6 @@ using Dorroza.Shell.Components;
 using Dorroza.Shell.Components.Display;
 using Dorroza.Shell.Constants;
 using Dorroza.Shell.Providers;
-using Dorroza.Shell.ViewModels;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Dorroza.Security;
 using Dorroza.Shell.Handlers;
 using Microsoft.AspNetCore.Components;
 using MudBlazor;

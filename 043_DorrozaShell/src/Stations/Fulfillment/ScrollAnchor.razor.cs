@@ -8,6 +8,7 @@ using Dorroza.State;
 using Dorroza.State.Changes;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
+using Dorroza.Shell.Utilities;
 
 public partial class ScrollAnchor : ComponentBase, IDisposable
 {

@@ -8,7 +8,6 @@ using Dorroza.Shell.Stations.Expo.ExpoItemDetails;
 using Dorroza.Shell.Stations.Expo.ExpoOrder.Review;
 using Dorroza.Shell.Constants;
 using Dorroza.Shell.Providers;
-using Dorroza.Shell.Providers.Production;
 using Dorroza.Shell.Stations.Expo.Providers;
 using Dorroza.Shell.Utilities;
 using Dorroza.State;

@@ -16,7 +16,7 @@ public partial class ExpoItemsContainerList : BaseComponent
     private Resolvers.IServiceItemResolver ServiceItemResolver { get; set; } = null!;
 
     [Inject]
-    private Services.ILayoutService LayoutService { get; set; } = null!;
+    private Shell.Services.ILayoutService LayoutService { get; set; } = null!;
 
     private List<List<IExpoItem>>? _columns;
 

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Components;
 using Components.Buttons;
-using Components.Device;
+using Dorroza.Components.Device;
 using Dorroza.Shell.Resolvers;
 using State;
 using State.Changes;

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Components;
 using Components.Chips;
-using Components.Device;
+using Dorroza.Components.Device;
 using Dorroza.Shell.Components.Buttons;
 using Dorroza.Shell.Components.Display;
 using Dorroza.Shell.Extensions;

@@ -1,17 +1,13 @@
 using Dorroza.Components.Device;
-using Dorroza.Shell.Branding;
 using Dorroza.Shell.Components;
 using Dorroza.Shell.Components.Buttons;
 using Dorroza.Shell.Components.Chips;
-using Dorroza.Shell.Components.Dialogs;
 using Dorroza.Shell.Components.Display;
 using Dorroza.Shell.Extensions;
 using Dorroza.Shell.Handlers;
 using Dorroza.Shell.Providers;
 using Dorroza.Shell.Resolvers;
 using Dorroza.Shell.Utilities;
-using Dorroza.Shell.Validation;
-using Dorroza.Shell.Versioning;
 using Dorroza.State;
 using Dorroza.State.Services;
 using Dorroza.Threading;

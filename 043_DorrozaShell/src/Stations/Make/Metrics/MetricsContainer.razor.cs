@@ -1,3 +1,5 @@
+using Dorroza.Shell.Components;
+using Dorroza.State;
 namespace Dorroza.Shell.Stations.Make.Metrics;
 
 public partial class MetricsContainer : BaseComponent

@@ -1,5 +1,7 @@
 using Dorroza.Shell.Calculators;
 using Dorroza.Shell.Stations.Make.Dialogs;
+using Dorroza.Shell.Components;
+using MudBlazor;
 
 namespace Dorroza.Shell.Stations.Make.Metrics;
 

@@ -1,4 +1,11 @@
 using Dorroza.Shell.Stations.Make.Dialogs;
+using Dorroza.Components.Device;
+using Dorroza.Shell.Components;
+using Dorroza.Shell.Services;
+using Dorroza.Shell.Stations.Make.Services;
+using Dorroza.State;
+using Dorroza.State.Services;
+using MudBlazor;
 
 namespace Dorroza.Shell.Stations.Make.Monitors;
 

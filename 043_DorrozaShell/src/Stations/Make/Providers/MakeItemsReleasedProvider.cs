@@ -1,5 +1,4 @@
 using System.Collections.Concurrent;
-using Dorroza.Shared;
 using Dorroza.Shell.Services;
 using Dorroza.Shell.Stations.Make.Services;
 using Dorroza.State;

@@ -2,12 +2,10 @@ using Dorroza.Settings.Site;
 using Dorroza.Shell.Components;
 using Dorroza.Shell.Components.Display;
 using Dorroza.Shell.Providers;
-using Dorroza.Shell.Settings.Components;
 using Dorroza.Shell.Stations.Make.Providers;
 using Dorroza.Shell.Stations.Make.Services;
 using Dorroza.State;
 using Dorroza.State.Changes;
-using Dorroza.UserServices;
 using Microsoft.AspNetCore.Components;
 
 namespace Dorroza.Shell.Stations.Make.Released;

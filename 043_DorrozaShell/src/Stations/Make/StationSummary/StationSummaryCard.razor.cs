@@ -7,7 +7,6 @@ using Dorroza.Shell.Services;
 using Dorroza.Shell.Stations.Make.Monitors;
 using Dorroza.Shell.Stations.Make.Providers;
 using Dorroza.Shell.Stations.Make.Services;
-using Dorroza.Shell.Stations.Make.ViewModels;
 using Dorroza.State;
 using Dorroza.State.Services;
 

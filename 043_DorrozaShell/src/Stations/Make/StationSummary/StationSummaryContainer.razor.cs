@@ -11,7 +11,6 @@ using Dorroza.Shell.Services;
 using Dorroza.Shell.Stations.Make.Monitors;
 using Dorroza.Shell.Stations.Make.Providers;
 using Dorroza.Shell.Stations.Make.Services;
-using Dorroza.Shell.Stations.Make.ViewModels;
 using Dorroza.Threading;
 
 namespace Dorroza.Shell.Stations.Make.StationSummary;

@@ -1,5 +1,4 @@
 using Dorroza.Devices.Peering;
-using Dorroza.Localization;
 using Dorroza.Settings.Site;
 using Dorroza.Shell.Services;
 using Microsoft.AspNetCore.Components;

@@ -1,6 +1,5 @@
 using Dorroza.State;
 using Dorroza.State.Changes;
-using Dorroza.Shell.Stations.Common;
 
 namespace Dorroza.Shell.Stations.Overwatch.Providers
 {

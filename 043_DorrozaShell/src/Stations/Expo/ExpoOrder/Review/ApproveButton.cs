@@ -175,7 +175,7 @@ public class ApproveButton : BaseComponent
     #region Injected
 
     [Inject]
-    private Services.IStateService StateService { get; set; } = null!;
+    private Dorroza.State.Services.IStateService StateService { get; set; } = null!;
 
     #endregion
 

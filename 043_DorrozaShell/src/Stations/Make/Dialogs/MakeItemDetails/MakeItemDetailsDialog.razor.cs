@@ -2,7 +2,6 @@ using Dorroza.Components.Device;
 using Dorroza.Shell.Components;
 using Dorroza.Shell.Components.Buttons;
 using Dorroza.Shell.Components.Items;
-using Dorroza.Shell.Properties;
 using Dorroza.Shell.Providers;
 using Dorroza.Shell.Services;
 using Dorroza.State;

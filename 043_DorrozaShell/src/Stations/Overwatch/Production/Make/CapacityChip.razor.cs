@@ -1,5 +1,4 @@
 using Station = Dorroza.Settings.Site.Station;
-using Dorroza.Settings.Device;
 using Dorroza.Settings.Site;
 using Dorroza.Shell.Components;
 using Dorroza.Shell.Providers;

@@ -1,4 +1,3 @@
-using Dorroza.Settings.Device;
 using Dorroza.Settings.Site;
 using Dorroza.Shell.Components;
 using Dorroza.Shell.Components.Chips;
