@@ -25,6 +25,7 @@ internal class PrintingService : IPrintingServiceInternal
         IPrinterProvider printerProvider,
         IPrinterRouter printerRouter,
         IReroutingCoordinator reroutingCoordinator,
+        IReroutingSynchronizer reroutingSynchronizer,
         IPrinterStatusMonitor statusMonitor,
         IPrintJobPrinter printJobPrinter,
         ISettingsService settingsService,
@@ -45,6 +46,7 @@ internal class PrintingService : IPrintingServiceInternal
         _queueProcessor = queueProcessor;
         _repository = repository;
         _reroutingCoordinator = reroutingCoordinator;
+        _reroutingSynchronizer = reroutingSynchronizer;
         _settingsService = settingsService;
         _printerConfigurationService = printerConfigurationService;
         _printerProfileManager = printerProfileManager;
@@ -115,6 +117,7 @@ internal class PrintingService : IPrintingServiceInternal
         _statusService.Initialize();
 
         await _printerRouter.InitializeAsync(cancellationToken);
+        _reroutingSynchronizer.Initialize();
 
         _printerRouter.ReroutingChanged += PrinterRouter_OnReroutingChanged;
 
@@ -247,6 +250,7 @@ internal class PrintingService : IPrintingServiceInternal
     private readonly IPrintQueueProcessor _queueProcessor;
     private readonly IPrintRepository _repository;
     private readonly IReroutingCoordinator _reroutingCoordinator;
+    private readonly IReroutingSynchronizer _reroutingSynchronizer;
     private readonly ISettingsService _settingsService;
     private readonly IPrinterConfigurationService _printerConfigurationService;
     private readonly IPrinterProfileManager _printerProfileManager;

@@ -36,6 +36,7 @@ public static partial class ServiceCollectionExtensions
         services.AddSingleton<IPrinterRouter, PrinterRouter>();
         services.AddSingleton<IReroutingCoordinator, ReroutingCoordinator>();
         services.AddSingleton<IRemoteReroutingComparer, RemoteReroutingComparer>();
+        services.AddSingleton<IReroutingSynchronizer, ReroutingSynchronizer>();
         services.AddSingleton<IPrinterStatusMonitor, PrinterStatusMonitor>();
         services.AddSingleton<IPrinterConfigurationService, PrinterConfigurationService>();
         services.AddSingleton<IPrinterProfileManager, PrinterProfileManager>();
