@@ -49,7 +49,7 @@ public static class ServiceCollectionExtensions
         services.AddSingleton<IIngestRepository, IngestRepository>();
         // Registered as a singleton factory so singleton repositories can create short-lived
         // contexts; a scoped DbContext could not be injected into them.
-        services.AddDbContextFactory<IngestDbContext>(null, ServiceLifetime.Singleton);
+        services.AddDbContextFactory<IngestDbContext>(lifetime: ServiceLifetime.Singleton);
 
         // Loggers
         services.Configure<IngestionSettings>(configuration.GetSection("Logs:Ingestion"));

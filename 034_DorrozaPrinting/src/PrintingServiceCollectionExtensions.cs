@@ -46,7 +46,7 @@ public static partial class ServiceCollectionExtensions
         // Persistence
         services.AddSingleton<IPrintJobConverter, PrintJobConverter>();
         services.AddSingleton<IPrintRepository, PrintRepository>();
-        services.AddDbContextFactory<PrintDbContext>(null, ServiceLifetime.Singleton);
+        services.AddDbContextFactory<PrintDbContext>(lifetime: ServiceLifetime.Singleton);
 
         // Peering
         services.AddSingleton<IPrintJobsServiceClient, PrintJobsServiceClient>();

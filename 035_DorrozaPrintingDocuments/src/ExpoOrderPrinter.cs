@@ -19,7 +19,7 @@ internal class ExpoOrderPrinter : DocumentPrinter, IExpoOrderPrinter
     /// </summary>
     public async Task PrintAsync(IExpoOrder expoOrder)
     {
-        var printExpoOrder = new ExpoOrder() { Id = expoOrder.Id, Order = expoOrder.Order.Id, Station = expoOrder.Station };
+        var printExpoOrder = new State.Services.ExpoOrder() { Id = expoOrder.Id, Order = expoOrder.Order.Id, Station = expoOrder.Station };
         await _stateService.PrintExpoOrderAsync(printExpoOrder);
 
         var document = GenerateDocument(expoOrder);

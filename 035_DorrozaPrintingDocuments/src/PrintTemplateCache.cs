@@ -43,7 +43,7 @@ internal class PrintTemplateCache : IPrintTemplateCache
 
     private Body? LoadStation(int stationNumber)
     {
-        var station = _settingsService.GetStation(stationNumber, throwIfNotFound: false);
+        var station = _settingsService.GetStation(stationNumber);
         if (station == null)
         {
             _logger.LogError("Printing disabled due to station not found.");

@@ -711,12 +711,12 @@ internal class EpsonPrinter: IPrinter
         var pairs = new List<(byte param, int value)>();
 
         // PaperRemovalStandBy: \x0E
-        if (profile.PaperRemovalStandBy != PrinterConfiguration.PaperRemovalStandBy.Default)
+        if (profile.PaperRemovalStandBy != PrinterConfiguration.PaperRemovalStandBy.None)
         {
             int value = profile.PaperRemovalStandBy switch
             {
-                PrinterConfiguration.PaperRemovalStandBy.Seconds1 => 0x40,
-                PrinterConfiguration.PaperRemovalStandBy.Seconds2 => 0x00,
+                PrinterConfiguration.PaperRemovalStandBy.Enabled => 0x40,
+                PrinterConfiguration.PaperRemovalStandBy.Disabled => 0x00,
                 _ => 0x00,
             };
             _logger.LogInformation("Will set PaperRemovalStandBy value on printer {Name}", Name);
@@ -728,9 +728,9 @@ internal class EpsonPrinter: IPrinter
         {
             int value = profile.SelectBuzzer switch
             {
-                PrinterConfiguration.SelectBuzzer.Manual => 0x00,
-                PrinterConfiguration.SelectBuzzer.Automatic => 0x01,
-                PrinterConfiguration.SelectBuzzer.Both => 0x02,
+                PrinterConfiguration.SelectBuzzer.BuzzerDisabled => 0x00,
+                PrinterConfiguration.SelectBuzzer.OptionBuzzer => 0x01,
+                PrinterConfiguration.SelectBuzzer.InternalBuzzer => 0x02,
                 _ => 0x00,
             };
             _logger.LogInformation("Will set SelectBuzzer value on printer {Name}", Name);
@@ -738,14 +738,14 @@ internal class EpsonPrinter: IPrinter
         }
 
         // BuzzerSound: Set parameters 0x78, 0xC0 and 0xC5 to the same value
-        if (profile.BuzzerSound != PrinterConfiguration.BuzzerSound.Default)
+        if (profile.BuzzerSound != PrinterConfiguration.BuzzerSound.None)
         {
             // We don't need to send any value for Single/Double pitch and pitch pattern for the specific values in here.
             int value = profile.BuzzerSound switch
             {
-                PrinterConfiguration.BuzzerSound.Single => 0x0000,
-                PrinterConfiguration.BuzzerSound.Double => 0x1,
-                PrinterConfiguration.BuzzerSound.Pattern => 0xFFFF,
+                PrinterConfiguration.BuzzerSound.OneTime => 0x0000,
+                PrinterConfiguration.BuzzerSound.NoSound => 0x1,
+                PrinterConfiguration.BuzzerSound.Continuous => 0xFFFF,
                 _ => 0x0000,
             };
             _logger.LogInformation("Will set BuzzerSound value on printer {Name}", Name);

@@ -44,14 +44,8 @@ namespace Dorroza.Ingestion.Printer.Generation
 
     private static string GetDocumentText(TextBlock document, Text template)
     {
-      string text = document.Text;
-      // Only justified templates drop a leading tab, since the printed document keeps that tab as
-      // part of the justification.
-      if (text.Length > 0 && text[0] == '\t' && template.Align == Dorroza.Printing.Templates.Alignment.Justified)
-      {
-        text = text[1..];
-      }
-      return text;
+      // Template texts have no justified alignment here, so a leading tab is never dropped.
+      return document.Text;
     }
 
     private bool IsValidReplaceableValue(string name, string value, byte confidence)

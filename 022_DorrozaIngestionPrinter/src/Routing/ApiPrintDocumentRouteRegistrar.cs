@@ -26,7 +26,7 @@ internal class ApiPrintDocumentRouteRegistrar : IRouteRegistrar
     {
         // The validator rejects null or line-less documents before the handler runs, so the
         // handler can assume at least one line.
-        mapper.MapPost("documents", ServicePermission.AddOrder, new DocumentValidator(), (document, _, _) =>
+        mapper.MapPost<Document>("documents", ServicePermission.AddOrder, new DocumentValidator(), (document, _, _) =>
         {
             // Queued rather than processed inline, so the response does not wait for order
             // generation and any later failure is not reported to the caller.

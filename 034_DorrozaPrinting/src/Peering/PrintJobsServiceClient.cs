@@ -18,6 +18,6 @@ internal class PrintJobsServiceClient : IPrintJobsServiceClient
     public async Task AddPrintJobAsync(int device, PrintJob printJob, CancellationToken cancellationToken)
     {
         await _peerService.SendMessageAsync<PrintJob, NoReply>(device, "printJobs", printJob,
-            skipLogging: true, cancellationToken);
+            throwExceptions: true, cancellationToken);
     }
 }

@@ -20,7 +20,7 @@ internal class PrinterStatusServiceClient : IPrinterStatusServiceClient
         CancellationToken cancellationToken)
     {
         var request = new NoRequest();
-        var peerResponse = await _peerService.SendMessageAsync<NoRequest, Dictionary<int, PrinterStatusDetails>>(device, "printerStatuses", request, skipLogging: true, cancellationToken);
+        var peerResponse = await _peerService.SendMessageAsync<NoRequest, Dictionary<int, PrinterStatusDetails>>(device, "printerStatuses", request, throwExceptions: true, cancellationToken);
         return peerResponse.Reply;
     }
 }

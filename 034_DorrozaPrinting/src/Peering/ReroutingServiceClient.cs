@@ -18,7 +18,7 @@ internal class ReroutingServiceClient : IReroutingServiceClient
     public async Task<List<Rerouting>> GetReroutingAsync(int device, CancellationToken cancellationToken)
     {
         var request = new NoRequest();
-        var peerResponse = await _peerService.SendMessageAsync<NoRequest, List<Rerouting>>(device, "reroutings", request, skipLogging: true, cancellationToken);
+        var peerResponse = await _peerService.SendMessageAsync<NoRequest, List<Rerouting>>(device, "reroutings", request, throwExceptions: true, cancellationToken);
         return peerResponse.Reply;
     }
 }

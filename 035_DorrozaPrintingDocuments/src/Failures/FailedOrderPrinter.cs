@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Dorroza.Logging;
 using Dorroza.Printing.Documents.Generation;
 using Dorroza.Printing.Templates.Elements;
 using Dorroza.Printing.Templates.Parsing;
@@ -14,6 +15,9 @@ using TemplateLine = Dorroza.Printing.Templates.Elements.Line;
 using TemplateCut = Dorroza.Printing.Templates.Elements.Cut;
 
 namespace Dorroza.Printing.Documents.Failures;
+
+using Item = Dorroza.Printing.Templates.Elements.Item;
+using Text = Dorroza.Printing.Templates.Elements.Text;
 
 /// <summary>
 /// Prints orders that could not be taken in on the failed-order printer, with an alert header ahead

@@ -5,6 +5,8 @@ using Dorroza.Printing.Templates.Elements;
 
 namespace Dorroza.Ingestion.Printer.Generation.Exceptions;
 
+using Text = Dorroza.Printing.Templates.Elements.Text;
+
 /// <summary>
 /// Stateful across lines. A label line whose item name matches an exception is ignored; the
 /// following ValueLines lines are collected as that exception's value. Call Finish at the end to
@@ -84,7 +86,7 @@ public class ExceptionProcessor(ITextParser textParser) : IExceptionProcessor
         Text templateText = (Text)templateMatch.Element.Elements[_itemNameIndex!.Value.Item1];
         TextBlock documentText = documentLine.Blocks![_itemNameIndex!.Value.Item1];
 
-        TextParseResult? textParseResult = _textParser.Parse(templateText, documentText);
+        ParsedText? textParseResult = _textParser.Parse(templateText, documentText);
 
         return textParseResult?.ParsedValues[_itemNameIndex!.Value.Item2];
     }

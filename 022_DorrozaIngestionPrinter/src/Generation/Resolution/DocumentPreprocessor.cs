@@ -36,8 +36,7 @@ namespace Dorroza.Ingestion.Printer.Generation.Resolution
       foreach (Line line in document.Lines.Where(i => i.Blocks?.Count > 0))
       {
         TextBlock textBlock = line.Blocks[0];
-        // Lines starting with a tab keep it; the tab is handled later by GetDocumentText for
-        // justified templates.
+        // Lines starting with a tab keep it.
         if (textBlock.Alignment == Alignment.Left && textBlock.Text.Length > 0 && textBlock.Text[0] != '\t')
         {
           // Removes exactly one leading character, so an indent of two spaces leaves one.

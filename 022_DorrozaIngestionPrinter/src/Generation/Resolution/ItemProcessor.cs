@@ -133,7 +133,7 @@ namespace Dorroza.Ingestion.Printer.Generation.Resolution
     {
       // An optional line is never hard-required, even after earlier lines have matched.
       bool hardRequire = require && !line.Optional;
-      TemplateMatch templateMatch = _elementProcessor.ProcessLine(line, TemplateMatchType.Item, index, hardRequire: hardRequire);
+      TemplateMatch templateMatch = _elementProcessor.ProcessLine(line, TemplateMatchType.Item, index, exceptionOnFailure: hardRequire);
       if (templateMatch == null)
       {
         if (line.Optional)
@@ -180,7 +180,7 @@ namespace Dorroza.Ingestion.Printer.Generation.Resolution
         Element element = modifier.Elements[i];
         // Only the first line of a modifier may be missing; once it matches, the rest are
         // hard-required.
-        TemplateMatch templateMatch = _elementProcessor.ProcessLine((Dorroza.Printing.Templates.Elements.Line)element, TemplateMatchType.Modifier, leveler: leveler, hardRequire: i > 0);
+        TemplateMatch templateMatch = _elementProcessor.ProcessLine((Dorroza.Printing.Templates.Elements.Line)element, TemplateMatchType.Modifier, modifierLeveler: leveler, exceptionOnFailure: i > 0);
         if (templateMatch == null)
         {
           break;

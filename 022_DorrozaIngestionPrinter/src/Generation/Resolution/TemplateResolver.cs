@@ -6,6 +6,8 @@ using Dorroza.Printing.Templates.Elements;
 
 namespace Dorroza.Ingestion.Printer.Generation.Resolution;
 
+using Text = Dorroza.Printing.Templates.Elements.Text;
+
 /// <summary>
 ///     Exception that occurs when a template cannot be resolved against a document
 /// </summary>

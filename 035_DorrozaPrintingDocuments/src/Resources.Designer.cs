@@ -1,0 +1,85 @@
+namespace Dorroza.Printing.Documents
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
+    [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    internal class Resources
+    {
+        
+        private static global::System.Resources.ResourceManager resourceMan;
+        
+        private static global::System.Globalization.CultureInfo resourceCulture;
+        
+        [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
+        internal Resources()
+        {
+        }
+        
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Resources.ResourceManager ResourceManager
+        {
+            get
+            {
+                if ((resourceMan == null))
+                {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Dorroza.Printing.Documents.Resources", typeof(Resources).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
+        }
+
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Globalization.CultureInfo Culture
+        {
+            get
+            {
+                return resourceCulture;
+            }
+            set
+            {
+                resourceCulture = value;
+            }
+        }
+
+        internal static string Alert
+        {
+            get
+            {
+                return ResourceManager.GetString("Alert", resourceCulture);
+            }
+        }
+
+        internal static string IngestionFailureHeaderMessage1
+        {
+            get
+            {
+                return ResourceManager.GetString("IngestionFailureHeaderMessage1", resourceCulture);
+            }
+        }
+
+        internal static string IngestionFailureHeaderMessage2
+        {
+            get
+            {
+                return ResourceManager.GetString("IngestionFailureHeaderMessage2", resourceCulture);
+            }
+        }
+
+        internal static string IngestionFailureHeaderMessage3
+        {
+            get
+            {
+                return ResourceManager.GetString("IngestionFailureHeaderMessage3", resourceCulture);
+            }
+        }
+
+        internal static string IngestionFailureHeaderMessage4
+        {
+            get
+            {
+                return ResourceManager.GetString("IngestionFailureHeaderMessage4", resourceCulture);
+            }
+        }
+    }
+}
