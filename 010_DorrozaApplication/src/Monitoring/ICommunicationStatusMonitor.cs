@@ -1,0 +1,11 @@
+namespace Dorroza.Application.Monitoring;
+
+/// <summary>
+/// Follows the device's network status while initialized.
+/// </summary>
+internal interface ICommunicationStatusMonitor
+{
+    void Initialize();
+
+    void Terminate();
+}

@@ -1,0 +1,38 @@
+using System.Diagnostics;
+
+namespace Dorroza.Diagnostics;
+
+/// <summary>
+/// Implementation of <see cref="IProcessFactory"/> over <see cref="System.Diagnostics.Process"/>.
+/// </summary>
+internal class ProcessFactory : IProcessFactory
+{
+    public IProcess CreateProcess() => new ProcessAdapter(new Process());
+
+    public IProcess GetCurrentProcess() => new ProcessAdapter(Process.GetCurrentProcess());
+
+    private class ProcessAdapter(Process process) : IProcess
+    {
+        public int ExitCode => process.ExitCode;
+
+        public int Id => process.Id;
+
+        public StreamReader StandardError => process.StandardError;
+
+        public StreamReader StandardOutput => process.StandardOutput;
+
+        public ProcessStartInfo StartInfo
+        {
+            get => process.StartInfo;
+            set => process.StartInfo = value;
+        }
+
+        public void Dispose() => process.Dispose();
+
+        public bool Start() => process.Start();
+
+        public void WaitForExit() => process.WaitForExit();
+
+        public Task WaitForExitAsync(CancellationToken cancellationToken = default) => process.WaitForExitAsync(cancellationToken);
+    }
+}
