@@ -1,8 +1,8 @@
 namespace Dorroza.Upgrade.Server
 {
     [global::System.Text.Json.Serialization.JsonSourceGenerationOptionsAttribute(UseStringEnumConverter = true)]
-    [global::System.Text.Json.Serialization.JsonSerializable(typeof(global::Dorroza.Upgrade.Server.DeviceInfo))]
-    [global::System.Text.Json.Serialization.JsonSerializable(typeof(global::Dorroza.Upgrade.Server.UpgradeInfo))]
+    [global::System.Text.Json.Serialization.JsonSerializable(typeof(global::Dorroza.Upgrade.DeviceInfo))]
+    [global::System.Text.Json.Serialization.JsonSerializable(typeof(global::Dorroza.Upgrade.UpgradeInfo))]
     internal partial class SerializationSourceGenerationContext : global::System.Text.Json.Serialization.JsonSerializerContext
     {
     }

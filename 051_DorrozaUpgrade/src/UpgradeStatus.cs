@@ -1,0 +1,12 @@
+namespace Dorroza.Upgrade;
+
+/// <summary>
+/// Where this device's upgrade stands.
+/// </summary>
+public enum UpgradeStatus
+{
+    None,
+    Downloading,
+    Complete,
+    Running,
+}
