@@ -31,6 +31,8 @@ public static class ServiceCollectionExtensions
         // Time, processes and test mode
         services.AddSingleton<ITimeProvider, SystemTimeProvider>();
         services.AddSingleton<IProcessFactory, ProcessFactory>();
+        services.AddSingleton<IGCStatics, GCStatics>();
+        services.AddSingleton<IOperatingSystem, OperatingSystemStatics>();
         services.AddSingleton<ITesting, Testing.Testing>();
 
         // IO
