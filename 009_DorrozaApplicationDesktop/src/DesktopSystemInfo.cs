@@ -4,7 +4,7 @@ namespace Dorroza.Application.Desktop;
 
 internal class DesktopSystemInfo : ISystemInfo
 {
-    public string DeviceName => Environment.MachineName;
+    public string DeviceName => System.Environment.MachineName;
 
     public string Platform => _platform.Value;
 
