@@ -35,7 +35,7 @@ internal interface ISettingsHandler : IPurgeTarget
     /// <typeparam name="T">The ISetting class to get.</typeparam>
     /// <returns>The specified setting.</returns>
     public T? GetSingle<T>(int number, bool includeInactive)
-        where T : class, ISetting;
+        where T : class, ISetting, new();
 
 
     /// <summary>

@@ -16,7 +16,7 @@ using Dorroza.Upgrade;
 
 namespace Dorroza.Settings;
 
-public static class ServiceCollectionExtensions
+public static partial class ServiceCollectionExtensions
 {
     /// <summary>
     /// Every registration here is a singleton, so each type gets one instance for the whole

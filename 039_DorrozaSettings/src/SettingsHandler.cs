@@ -105,7 +105,7 @@ internal class SettingsHandler : ISettingsHandler, IPurgeTarget
     return [.. results];
   }
 
-  public T? GetSingle<T>(int number, bool includeInactive) where T : class, ISetting => GetHandler<T>().GetSingle<T>(number, includeInactive);
+  public T? GetSingle<T>(int number, bool includeInactive) where T : class, ISetting, new() => GetHandler<T>().GetSingle<T>(number, includeInactive);
 
   public async Task InitializeAsync(CancellationToken cancellationToken)
   {

@@ -5,6 +5,7 @@ using Dorroza.Settings.Peering;
 using Dorroza.Settings.Refresh;
 using Dorroza.Settings.Server;
 using Dorroza.Settings.Site;
+using Path = Dorroza.Settings.Site.Path;
 using Dorroza.Shared;
 using Microsoft.Extensions.DependencyInjection;
 using System.Collections.Concurrent;

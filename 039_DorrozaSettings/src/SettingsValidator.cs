@@ -46,7 +46,7 @@ namespace Dorroza.Settings
                 {
                     // Only a set default workflow id is looked up; a null settings object or an
                     // unset default both count as valid.
-                    if (_settingsService.GetWorkflow(defaultWorkflowId, track: false) is null)
+                    if (_settingsService.GetWorkflow(defaultWorkflowId, includeInactive: false) is null)
                     {
                         return false;
                     }

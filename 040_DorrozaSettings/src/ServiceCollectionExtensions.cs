@@ -4,7 +4,7 @@ using Microsoft.Extensions.DependencyInjection;
 namespace Dorroza.Settings;
 
 
-public static class ServiceCollectionExtensions
+public static partial class ServiceCollectionExtensions
 {
     public static IServiceCollection AddSharedSettings(this IServiceCollection services)
     {

@@ -1,3 +1,4 @@
+using Dorroza.Settings.Site;
 using Dorroza.SiteInfo;
 
 

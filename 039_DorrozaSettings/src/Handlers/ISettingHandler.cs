@@ -23,7 +23,7 @@ internal interface ISettingHandler
     /// A null updatedSince asks for every record instead of only recent changes.
     /// </summary>
     Task<List<ISetting>> GetSettingsAsync(DateTimeOffset? updatedSince);
-    TSetting GetSingle<TSetting>(int number, bool includeInactive) where TSetting : class, ISetting;
+    TSetting? GetSingle<TSetting>(int number, bool includeInactive) where TSetting : class, ISetting, new();
     Task InitializeAsync(CancellationToken cancellationToken);
     Task<bool> LoadAsync(CancellationToken cancellationToken);
     /// <summary>

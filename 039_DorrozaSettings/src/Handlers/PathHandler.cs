@@ -1,5 +1,6 @@
 using Dorroza.Settings.Persistence;
 using Dorroza.Settings.Site;
+using Path = Dorroza.Settings.Site.Path;
 using Microsoft.Extensions.Logging;
 
 

@@ -308,7 +308,7 @@ internal abstract class SettingHandler<T> : ISettingHandler
     ///   The setting or null if not found or inactive.
     ///   When inactive settings are included and none is found, a new setting named unknown is returned.
     /// </returns>
-    TSetting? ISettingHandler.GetSingle<TSetting>(int number, bool includeInactive)
+    TSetting? ISettingHandler.GetSingle<TSetting>(int number, bool includeInactive) where TSetting : class
     {
         // The double cast through object lets T be converted to TSetting; it throws if TSetting is
         // an unrelated type.

@@ -1,6 +1,7 @@
 using Dorroza.Settings.Persistence.Conversion;
 using Dorroza.Settings.Persistence.Model;
 using Dorroza.Settings.Site;
+using Path = Dorroza.Settings.Site.Path;
 namespace Dorroza.Settings.Persistence;
 
 /// <summary>

@@ -8,7 +8,7 @@ namespace Dorroza.Settings.Persistence;
 [Prefer<ISettingsRepository>]
 
 class SettingsRepository(IDbContextFactory<SettingsDbContext> contextFactory, IServiceProvider serviceProvider)
-    : Repository<SettingsDbContext>(contextFactory, serviceProvider), ISettingsRepository
+    : Dorroza.Persistence.Repository<SettingsDbContext>(contextFactory, serviceProvider), ISettingsRepository
 {
     private readonly IDbContextFactory<SettingsDbContext> _contextFactory = contextFactory;
 

@@ -1,6 +1,7 @@
 using Dorroza.Data.Conversion.Attributes;
 using Dorroza.Persistence;
 using Dorroza.Settings.Persistence.Conversion;
+using Dorroza.Settings.Persistence.Model;
 using Dorroza.Settings.Site;
 using Microsoft.EntityFrameworkCore;
 

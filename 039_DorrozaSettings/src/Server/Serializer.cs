@@ -60,5 +60,5 @@ namespace Dorroza.Settings.Server;
 [JsonSerializable(typeof(Site.WorkflowDuration))]
 [JsonSerializable(typeof(Site.WorkflowTarget))]
 internal partial class
-    SerializationSourceGenerationContext
+    SettingsSerializationSourceGenerationContext
 	: JsonSerializerContext;

@@ -18,7 +18,7 @@ namespace Dorroza.Settings.Validation
         /// </summary>
         public bool Validate(int number, IValidationContext context)
         {
-            return _settingsService.GetCapacitySchedule(number, track: false) is not null;
+            return _settingsService.GetCapacitySchedule(number, includeInactive: false) is not null;
         }
     }
 }

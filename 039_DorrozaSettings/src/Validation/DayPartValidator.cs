@@ -17,7 +17,7 @@ namespace Dorroza.Settings.Validation
         /// </summary>
         public bool Validate(int number, IValidationContext context)
         {
-            return _settingsService.GetDayPart(number, track: false) is not null;
+            return _settingsService.GetDayPart(number, includeInactive: false) is not null;
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Dorroza.Settings.Validation
         /// </summary>
         public bool Validate(int number, IValidationContext context)
         {
-            return _settingsService.GetItemFormat(number, track: false) is not null;
+            return _settingsService.GetItemFormat(number, includeInactive: false) is not null;
         }
     }
 }

@@ -1,3 +1,4 @@
+using Dorroza.Settings.Persistence.Model;
 using Dorroza.Settings.Site;
 
 namespace Dorroza.Settings.Persistence.Conversion;

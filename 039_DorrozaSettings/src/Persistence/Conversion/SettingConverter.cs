@@ -1,4 +1,5 @@
 using Dorroza.Json;
+using Dorroza.Settings.Persistence.Model;
 using Dorroza.Settings.Site;
 using Dorroza.Text.Json;
 using System.Text.Json;
@@ -10,7 +11,7 @@ class SettingConverter(IJsonSerializer jsonSerializer, ISettingUpgrader upgrader
     private readonly IJsonSerializer _jsonSerializer = jsonSerializer;
     private readonly ISettingUpgrader _upgrader = upgrader;
 
-    public (TSetting setting, UpgradeResult result) GetSetting<TSetting, TSettingInfo>(TSettingInfo settingInfo, int currentVersion)
+    public (TSetting Setting, UpgradeResult UpgradeResult) GetSetting<TSetting, TSettingInfo>(TSettingInfo settingInfo, int currentVersion)
         where TSetting : ISetting
         where TSettingInfo : SettingInfo
     {

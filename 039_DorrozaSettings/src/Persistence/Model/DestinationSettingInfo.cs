@@ -1,5 +1,3 @@
-using Dorroza.Persistence.Model;
-
 namespace Dorroza.Settings.Persistence.Model;
 
 /// <summary>

@@ -19,6 +19,6 @@ public class PrinterSettings : ISystemApplicationSettings
     /// Uses the project's RequiredValue attribute because a plain int can never be null for
     /// Required.
     /// </summary>
-    [DataAnnotations.RequiredValue]
+    [Dorroza.DataAnnotations.RequiredValue]
     public int PrintTemplate { get; set; }
 }

@@ -13,6 +13,6 @@ public abstract class WebhookSettings : ISystemApplicationSettings
     /// <summary>
     /// RequiredValue is used because a Guid is never null for Required.
     /// </summary>
-    [DataAnnotations.RequiredValue]
+    [Dorroza.DataAnnotations.RequiredValue]
     public Guid SiteIdentifierCustomField { get; set; }
 }
