@@ -1,7 +1,8 @@
 using System.Net;
-using Dorroza.Site;
 
 namespace Dorroza.Persistence.System;
+
+using SiteInfo = Dorroza.Site.SiteInfo;
 
 /// <summary>
 /// The device's own records: registration and authorization with the site, the site's devices and

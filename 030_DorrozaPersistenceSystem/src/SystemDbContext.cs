@@ -1,7 +1,8 @@
-using Dorroza.Site;
 using Microsoft.EntityFrameworkCore;
 
 namespace Dorroza.Persistence.System;
+
+using SiteInfo = Dorroza.Site.SiteInfo;
 
 internal class SystemDbContext(DbContextOptions<SystemDbContext> options, IServiceProvider serviceProvider) : DeviceDbContext(DatabaseName, options, serviceProvider)
 {

@@ -1,12 +1,13 @@
 using Dorroza.Persistence.System;
 using Dorroza.Persistence.System.Encryption;
-using Dorroza.Site;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 using System.Net;
 using System.Security.Cryptography;
 
 namespace Dorroza.Persistence.System;
+
+using SiteInfo = Dorroza.Site.SiteInfo;
 
 internal class SystemRepository : Repository<SystemDbContext>, ISystemRepository
 {

@@ -6,7 +6,6 @@ using Dorroza.Settings.Refresh;
 using Dorroza.Settings.Server;
 using Dorroza.Settings.Site;
 using Path = Dorroza.Settings.Site.Path;
-using Dorroza.Shared;
 using Microsoft.Extensions.DependencyInjection;
 using System.Collections.Concurrent;
 

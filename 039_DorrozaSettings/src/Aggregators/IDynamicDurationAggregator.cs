@@ -1,7 +1,6 @@
 using Dorroza.Device;
 using Dorroza.Settings.Handlers;
 using Dorroza.Settings.Site;
-using Dorroza.Shared;
 using System.Collections.Concurrent;
 using System.Collections.Immutable;
 
