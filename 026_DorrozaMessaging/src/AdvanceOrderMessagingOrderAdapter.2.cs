@@ -11,7 +11,7 @@ internal partial class AdvanceOrderMessagingOrderAdapter {
     public IEnumerable<IGuestMessage> GuestMessages => [];
 
     /// <summary>
-    /// Like <see cref="ExpectedFinishTime"/>, null until the advance order becomes an order.
+    /// The time the guest asked for, which the order's first expected finish time starts from.
     /// </summary>
-    public DateTimeOffset? InitialExpectedFinishTime => null;
+    public DateTimeOffset InitialExpectedFinishTime => _advanceOrder.RequestedTime;
 }

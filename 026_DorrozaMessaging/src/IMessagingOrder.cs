@@ -15,7 +15,7 @@ internal interface IMessagingOrder {
     /// </summary>
     IEnumerable<IGuestMessage> GuestMessages { get; }
     Guid Id { get; }
-    DateTimeOffset? InitialExpectedFinishTime { get; }
+    DateTimeOffset InitialExpectedFinishTime { get; }
     string Name { get; }
     string Phone { get; }
     DateTimeOffset? RequestedFinishTime { get; }
