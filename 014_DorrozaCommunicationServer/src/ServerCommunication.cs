@@ -1,4 +1,3 @@
-using Dorroza.Action.Site;
 using Dorroza.Activation.Site;
 using Dorroza.Application;
 using Dorroza.Authentication.Site;
@@ -19,9 +18,7 @@ using System.Text.Json.Serialization;
 using System.Text.Json.Serialization.Metadata;
 using System.Text.Json;
 using System.Reflection;
-using Dorroza.Communication.Server.Notifications.Models;
 using Dorroza.Json;
-using Dorroza.Communication.Server.Clients.Models;
 using Dorroza.Persistence.Device.Services;
 
 namespace Dorroza.Communication.Server;

@@ -1,5 +1,3 @@
-using Dorroza.Security.Site;
-
 using System;
 using System.Net.Http;
 
