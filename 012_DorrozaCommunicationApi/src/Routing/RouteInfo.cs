@@ -1,4 +1,3 @@
-using Dorroza.Api.Security;
 using Dorroza.Api.Validation;
 using Dorroza.Integrations.Site;
 using System.Net.Http;

@@ -6,8 +6,6 @@ using Device = Dorroza.Settings.Site.Device;
 
 namespace Dorroza.Communication.Peer.Devices;
 
-using Device = Dorroza.Devices.Device;
-
 internal class DeviceService : IDeviceService, IDisposable
 {
     private readonly Dictionary<byte, Persistence.System.Device> _deviceLookup = new();

@@ -19,6 +19,8 @@ internal class HttpClientFactory(System.Net.Http.IHttpClientFactory httpClientFa
     /// </summary>
     private sealed class HttpClientAdapter(HttpClient client) : IHttpClient
     {
+        public System.Net.Http.Headers.HttpRequestHeaders DefaultRequestHeaders => client.DefaultRequestHeaders;
+
         public Task<HttpResponseMessage> GetAsync(string? requestUri, CancellationToken cancellationToken) =>
             client.GetAsync(requestUri, cancellationToken);
 

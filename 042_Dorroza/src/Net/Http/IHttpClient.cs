@@ -8,6 +8,7 @@ namespace Dorroza.Net.Http;
 /// </summary>
 public interface IHttpClient
 {
+    System.Net.Http.Headers.HttpRequestHeaders DefaultRequestHeaders { get; }
     Task<HttpResponseMessage> GetAsync(string? requestUri, CancellationToken cancellationToken);
     Task<HttpResponseMessage> PostAsync(string? requestUri, HttpContent? content, CancellationToken cancellationToken);
     Task<HttpResponseMessage> PostAsJsonAsync<TValue>(string? requestUri, TValue value, JsonSerializerOptions? options, CancellationToken cancellationToken);
