@@ -19,7 +19,6 @@ using System.Text.Json.Serialization.Metadata;
 using System.Text.Json;
 using System.Reflection;
 using Dorroza.Json;
-using Dorroza.Persistence.Device.Services;
 
 namespace Dorroza.Communication.Server;
 
