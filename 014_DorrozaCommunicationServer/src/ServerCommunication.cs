@@ -184,7 +184,7 @@ public static class ServiceCollectionExtensions
 	/// operator, so a null reaches SetUserAgent unchanged.
 	/// </summary>
 	public static IServiceCollection AddServerConnection(this IServiceCollection services,
-		string serverUrl, bool enableNotifications = true, Assembly? applicationAssembly = null)
+		string serverUrl, bool autoConnect = true, Assembly? applicationAssembly = null)
 	{
 		static void ConfigureHttpClient(HttpClient httpClient, string server,
 			Assembly applicationAssembly)
@@ -204,10 +204,10 @@ public static class ServiceCollectionExtensions
 
 		var notificationSettings = new NotificationSettings
 		{
-			Enabled = enableNotifications,
+			Enabled = autoConnect,
 		};
 
-		if (enableNotifications)
+		if (autoConnect)
 		{
 			notificationSettings.ServerUrl =
 				new Uri(serverUrl.Replace("https://", "wss://ws-"));
