@@ -1,5 +1,6 @@
 using Dorroza.Application;
 using Dorroza.Devices;
+using Device = Dorroza.Devices.Device;
 using System.Net;
 using Dorroza.Threading.Tasks;
 
