@@ -1,10 +1,11 @@
 using Dorroza.Application;
 using Dorroza.Devices;
-using Device = Dorroza.Devices.Device;
 using System.Net;
 using Dorroza.Threading.Tasks;
 
 namespace Dorroza.Communication.Peer.Hosting;
+
+using Device = Dorroza.Devices.Device;
 
 /// <summary>
 ///     Represents an object who hosts the Peer Service.
