@@ -1,0 +1,249 @@
+// Stand-in for the site server's storage (see Program.cs): what the device and the back office
+// sent, kept in memory for as long as the stand-in runs.
+using System.Collections.Concurrent;
+using System.Security.Cryptography;
+using System.Text.Json.Nodes;
+
+namespace Dorroza.SiteServer;
+
+public class SiteStore
+{
+    private static readonly TimeSpan ActivationLifetime = TimeSpan.FromMinutes(15);
+    private static readonly TimeSpan TokenLifetime = TimeSpan.FromHours(12);
+
+    private readonly ConcurrentDictionary<string, Activation> _activations = new();
+    private readonly ConcurrentDictionary<int, Registration> _registrations = new();
+    private readonly ConcurrentDictionary<string, (int Device, DateTimeOffset Expiry)> _tokens = new();
+    private readonly ConcurrentDictionary<Guid, SortedDictionary<int, byte[]>> _uploads = new();
+    private readonly ConcurrentDictionary<string, List<JsonNode>> _records = new();
+    private readonly ConcurrentDictionary<string, DateTimeOffset> _lastPush = new();
+
+    private record Activation(string SystemId, DateTimeOffset Expires, Guid? Site = null, int? Device = null);
+
+    private record Registration(int Device, string SystemId, string AuthCode, DateTimeOffset Updated, bool IsDeleted = false);
+
+    /// <summary>
+    /// The device number that the request's bearer token was issued to, or null.
+    /// </summary>
+    public int? Authorize(HttpContext context)
+    {
+        var header = context.Request.Headers.Authorization.ToString();
+        return header.StartsWith("Bearer ") && _tokens.TryGetValue(header[7..], out var token) && token.Expiry > DateTimeOffset.UtcNow
+            ? token.Device
+            : null;
+    }
+
+    public JsonObject CreateActivation(string systemId)
+    {
+        var code = RandomNumberGenerator.GetString("ABCDEFGHJKLMNPQRSTUVWXYZ23456789", 6);
+        var activation = new Activation(systemId, DateTimeOffset.UtcNow + ActivationLifetime);
+        _activations[code] = activation;
+        return new JsonObject { ["code"] = code, ["expires"] = activation.Expires };
+    }
+
+    public JsonObject? GetActivation(string systemId, string code)
+    {
+        if (!_activations.TryGetValue(code, out var activation) || activation.SystemId != systemId
+            || activation.Expires < DateTimeOffset.UtcNow)
+        {
+            return null;
+        }
+
+        return new JsonObject { ["success"] = activation.Device != null, ["site"] = activation.Site, ["device"] = activation.Device };
+    }
+
+    public bool RedeemActivation(string code, Guid site, int device)
+    {
+        if (!_activations.TryGetValue(code, out var activation) || activation.Expires < DateTimeOffset.UtcNow)
+        {
+            return false;
+        }
+
+        _activations[code] = activation with { Site = site, Device = device };
+        return true;
+    }
+
+    public JsonObject Register(JsonObject request)
+    {
+        var device = (int)request["device"]!;
+        var systemId = (string)request["systemId"]!;
+        if (_registrations.TryGetValue(device, out var existing) && !existing.IsDeleted && existing.SystemId != systemId)
+        {
+            return new JsonObject { ["resultCode"] = 2, ["authCode"] = null };
+        }
+
+        var registration = new Registration(device, systemId, Convert.ToHexString(RandomNumberGenerator.GetBytes(16)), DateTimeOffset.UtcNow);
+        _registrations[device] = registration;
+        return new JsonObject { ["resultCode"] = 0, ["authCode"] = registration.AuthCode };
+    }
+
+    public bool Unregister(int device)
+    {
+        if (!_registrations.TryGetValue(device, out var registration))
+        {
+            return false;
+        }
+
+        _registrations[device] = registration with { IsDeleted = true, Updated = DateTimeOffset.UtcNow };
+        return true;
+    }
+
+    public IEnumerable<JsonObject> GetRegistrations(DateTimeOffset? updatedSince) =>
+        _registrations.Values.Where(i => updatedSince == null || i.Updated > updatedSince).Select(i => new JsonObject
+        {
+            ["device"] = i.Device, ["isDeleted"] = i.IsDeleted, ["systemId"] = i.SystemId, ["updated"] = i.Updated,
+        });
+
+    public IEnumerable<JsonObject> GetDevices(DateTimeOffset? updatedSince) =>
+        _registrations.Values.Where(i => updatedSince == null || i.Updated > updatedSince).Select(i => new JsonObject
+        {
+            ["number"] = i.Device, ["authCode"] = i.AuthCode, ["updated"] = i.Updated,
+            ["deleted"] = i.IsDeleted ? i.Updated : null,
+        });
+
+    public JsonObject Authenticate(JsonObject request)
+    {
+        var device = (int)request["device"]!;
+        if (!_registrations.TryGetValue(device, out var registration) || registration.IsDeleted
+            || registration.SystemId != (string?)request["systemId"] || registration.AuthCode != (string?)request["authCode"])
+        {
+            return new JsonObject { ["code"] = 1, ["token"] = null };
+        }
+
+        var token = Convert.ToHexString(RandomNumberGenerator.GetBytes(32));
+        var expiry = DateTimeOffset.UtcNow + TokenLifetime;
+        _tokens[token] = (device, expiry);
+        return new JsonObject { ["code"] = 0, ["token"] = new JsonObject { ["token"] = token, ["expiry"] = expiry } };
+    }
+
+    public void SetRecords(string key, JsonArray records) =>
+        _records[key] = records.Select(i => i!.DeepClone()).ToList();
+
+    public void Append(string key, JsonNode record)
+    {
+        var list = _records.GetOrAdd(key, _ => []);
+        lock (list)
+        {
+            list.Add(record.DeepClone());
+        }
+    }
+
+    public List<JsonNode> GetRecords(string key)
+    {
+        var list = _records.GetOrAdd(key, _ => []);
+        lock (list)
+        {
+            return list.Select(i => i.DeepClone()).ToList();
+        }
+    }
+
+    /// <summary>
+    /// For each type asked for, the stored records updated since the time that the device gives.
+    /// </summary>
+    public JsonObject GetSettings(JsonObject request)
+    {
+        var types = new JsonArray();
+        foreach (var type in request["types"]!.AsArray())
+        {
+            var name = (string)type!["type"]!;
+            var since = (DateTimeOffset?)type["updatedSince"];
+            var records = GetRecords("settings:" + name);
+            var changed = records.Where(i => since == null || Updated(i) is not { } updated || updated > since);
+            types.Add(new JsonObject
+            {
+                ["type"] = name,
+                ["success"] = true,
+                ["lastUpdated"] = records.Select(Updated).Max() ?? since,
+                ["records"] = new JsonArray(changed.ToArray()),
+            });
+        }
+
+        return new JsonObject { ["types"] = types };
+    }
+
+    /// <summary>
+    /// The stored records that the device doesn't hold, or holds older than stored.
+    /// </summary>
+    public IEnumerable<JsonNode> GetChanged(string key, JsonArray known)
+    {
+        var held = known.ToDictionary(i => (Guid)i!["id"]!, i => (DateTimeOffset?)i!["updated"]);
+        return GetRecords(key).Where(i => !held.TryGetValue((Guid)i["id"]!, out var updated) || Updated(i) > updated);
+    }
+
+    public JsonObject InitiateUpload(JsonObject request)
+    {
+        var id = Guid.NewGuid();
+        _uploads[id] = new SortedDictionary<int, byte[]>();
+        return new JsonObject { ["uploadId"] = id, ["nextPartNumber"] = 1, ["fileSize"] = 0 };
+    }
+
+    public bool UploadPart(Guid uploadId, int number, byte[] bytes)
+    {
+        if (!_uploads.TryGetValue(uploadId, out var parts))
+        {
+            return false;
+        }
+
+        lock (parts)
+        {
+            parts[number] = bytes;
+        }
+
+        return true;
+    }
+
+    /// <summary>
+    /// A completed upload is kept as one file of its parts in order; an aborted one is dropped.
+    /// </summary>
+    public bool EndUpload(Guid uploadId, bool complete)
+    {
+        if (!_uploads.TryRemove(uploadId, out var parts))
+        {
+            return false;
+        }
+
+        if (complete)
+        {
+            var bytes = parts.Values.SelectMany(i => i).ToArray();
+            Append("files", new JsonObject { ["uploadId"] = uploadId, ["size"] = bytes.Length, ["content"] = Convert.ToBase64String(bytes) });
+        }
+
+        return true;
+    }
+
+    public JsonNode? GetUpgrade(JsonObject device)
+    {
+        var version = Version.Parse((string)device["version"]!);
+        return GetRecords("upgrades")
+            .Where(i => (string?)i["platform"] == (string?)device["platform"] && Version.Parse((string)i["version"]!) > version)
+            .MaxBy(i => Version.Parse((string)i["version"]!));
+    }
+
+    public void Push(string key, JsonArray records)
+    {
+        foreach (var record in records)
+        {
+            Append(key, record!);
+        }
+
+        _lastPush[key] = DateTimeOffset.UtcNow;
+    }
+
+    public DateTimeOffset? LastPush(string key) => _lastPush.TryGetValue(key, out var time) ? time : null;
+
+    public IEnumerable<JsonNode> GetEvents(JsonObject request)
+    {
+        var from = request["devices"]?.AsArray().ToDictionary(i => (int)i!["device"]!, i => (int)i!["fromSequence"]!) ?? [];
+        return GetRecords("events").Where(i => from.TryGetValue((int)i["device"]!, out var sequence) && (int)i["sequence"]! >= sequence);
+    }
+
+    public IEnumerable<JsonNode> GetPage(string key, JsonObject request)
+    {
+        var since = (DateTimeOffset?)request["updatedSince"];
+        var page = (int?)request["page"] ?? 0;
+        var size = (int?)request["pageSize"] ?? 100;
+        return GetRecords(key).Where(i => since == null || Updated(i) > since).Skip(page * size).Take(size);
+    }
+
+    private static DateTimeOffset? Updated(JsonNode record) => (DateTimeOffset?)record["updated"];
+}
