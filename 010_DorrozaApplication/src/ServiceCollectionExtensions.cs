@@ -49,7 +49,7 @@ public static class ServiceCollectionExtensions
         bool enableAutoUpgrade = true,
         Action<LoggerConfiguration>? configureSerilog = null,
         bool enableSentryReporting = true,
-        bool enableCrashDetection = true
+        bool backgroundCrashDetection = true
     )
     {
         IConfiguration configuration = ApplicationContext.Configuration;
@@ -69,7 +69,7 @@ public static class ServiceCollectionExtensions
 
         // App
         services.AddUpgradeServices(enableAutoUpgrade);
-        services.AddDeviceServices(enableCrashDetection);
+        services.AddDeviceServices(backgroundCrashDetection);
 
         // Local
         services.AddPeerCommunication();
@@ -112,6 +112,8 @@ public static class ServiceCollectionExtensions
         services.AddSingleton<IInitializationStatusServiceInternal, InitializationStatusService>();
         services.AddSingleton<IApplicationRestarterHandler, ApplicationRestarterHandler>();
         services.AddSingleton<IApplicationStatusManager, ApplicationStatusManager>();
+        services.AddSingleton<ICommunicationStatusMonitor, CommunicationStatusMonitor>();
+        services.AddSingleton<IDeviceHost, DeviceHost>();
         services.AddSingleton<ITimeZoneMonitor, TimeZoneMonitor>();
         services.AddSingleton<ISystemMonitor, SystemMonitor>();
         // Several ISystemCheck registrations are added on purpose; resolving
