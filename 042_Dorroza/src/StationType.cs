@@ -8,7 +8,7 @@ namespace Dorroza;
 public enum StationType
 {
     [Display(Name = "Make station")] Make = 1,
-    Expediter,
+    Expo,
     Fulfillment,
     Overwatch
 }

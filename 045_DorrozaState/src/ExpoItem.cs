@@ -188,7 +188,7 @@ internal class ExpoItem : ProductionItem, IExpoItemInternal, IStationItemModifie
 
         foreach (var step in OrderItemInternal.WorkflowInternal
                                               .Steps
-                                              .Where(i => i.StationType != StationType.Pack))
+                                              .Where(i => i.StationType != StationType.Fulfillment))
         {
             if (IsExpoOnly ||
                 step.StationType != StationType.Expo)

@@ -233,9 +233,9 @@ internal class ExpoOrder : IExpoOrderInternal
     {
         _startedTime = time;
 
-        // Status moves to in progress only from Unknown, so a later start call never downgrades a
+        // Status moves to in progress only from Pending, so a later start call never downgrades a
         // finished order.
-        if (Status == Status.Unknown)
+        if (Status == Status.Pending)
         {
             SetStatus(Status.InProgress);
         }

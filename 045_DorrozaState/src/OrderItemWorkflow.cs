@@ -154,7 +154,7 @@ namespace Dorroza.State
             
             // Only prep steps carry a current-step flag; the cast assumes every prep step holds a
             // make item.
-            if (step.StationType == StationType.Prep)
+            if (step.StationType == StationType.Make)
             {
                 ((IMakeItemInternal)step.StationItem).SetIsCurrentStep(isCurrent);
             }

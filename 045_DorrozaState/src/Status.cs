@@ -13,7 +13,7 @@ public enum Status
     /// <summary>
     /// Status is unavailable due to timing.
     /// </summary>
-    Backlog,
+    Pending,
 
     /// <summary>
     /// Status implies work is occurring.

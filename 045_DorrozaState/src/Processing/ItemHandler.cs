@@ -91,7 +91,7 @@ internal class ItemHandler : IItemHandler
     {
         var workflow = GetWorkflow(expoItem);
         // A pending fulfillment step is reopened together with the expo item.
-        if (workflow.GetCurrentStep().StationType == StationType.Fulfill)
+        if (workflow.GetCurrentStep().StationType == StationType.Fulfillment)
         {
             var fulfillmentItem = (IFulfillmentItemInternal)workflow.GetCurrentStep().StationItem;
             Resume(fulfillmentItem);
@@ -152,7 +152,7 @@ internal class ItemHandler : IItemHandler
 
     private static void CancelStationItem(IOrderItemStep step, ICommandContext context)
     {
-        if (step.StationType == StationType.Fulfill)
+        if (step.StationType == StationType.Fulfillment)
         {
             var fulfillmentItem = (IFulfillmentItemInternal)step.StationItem;
             fulfillmentItem.Cancel();
@@ -247,7 +247,7 @@ internal class ItemHandler : IItemHandler
     /// </summary>
     private bool FinishStationItem(IOrderItemStep step, ICommandContext context)
     {
-        if (step.StationType == StationType.Fulfill)
+        if (step.StationType == StationType.Fulfillment)
         {
             return true;
         }
@@ -379,7 +379,7 @@ internal class ItemHandler : IItemHandler
         var step = workflow.GetCurrentStep();
         // When the workflow has moved on to fulfillment, that step is reopened and the expo step
         // before it is recalled.
-        if (step.StationType == StationType.Fulfill)
+        if (step.StationType == StationType.Fulfillment)
         {
             var fulfillmentItem = (IFulfillmentItemInternal)step.StationItem;
             Resume(fulfillmentItem);
@@ -489,7 +489,7 @@ internal class ItemHandler : IItemHandler
     {
         var workflow = GetWorkflow(expoItem);
         var step = workflow.GetCurrentStep();
-        if (step.StationType == StationType.Fulfill)
+        if (step.StationType == StationType.Fulfillment)
         {
             var fulfillmentItem = (IFulfillmentItemInternal)step.StationItem;
             Resume(fulfillmentItem);

@@ -266,7 +266,7 @@ internal class NewItemConverter : INewItemConverter
             int duration = GetDuration(step, durations);
             if (stationType == StationType.Make)
                 stationItem = UpdateMakeQueue(station, stationOriginal, duration, step.PrintTrigger, orderItem, isModifier, step.Number, isFirstStep);
-            else if (stationType == StationType.Expediting)
+            else if (stationType == StationType.Expo)
                 stationItem = UpdateExpoQueue(station, stationOriginal, duration, step.PrintTrigger, orderItem, isModifier, step.Number);
             else
                 stationItem = UpdateFulfillmentQueue(station, stationOriginal, orderItem, isModifier, step.Number);

@@ -109,7 +109,7 @@ internal class OrderTimingHelper : IOrderTimingHelper
             // First throws if an item timing names a station missing from the item's workflow.
             IOrderItemStep step = item.WorkflowInternal.Steps.First(i => i.StationItem.Station == stationTiming.Station);
             // Production steps are skipped here, and UpdateStationTiming handles only make steps.
-            if (step.StationType != StationType.Production)
+            if (step.StationType != StationType.Make)
             {
                 UpdateStationTiming(step, stationTiming);
             }

@@ -78,7 +78,7 @@ internal class QueueItemMover : IQueueItemMover
     private void Process(int fromStation, int toStation, bool restore, bool backlog, bool inProgress)
     {
         StationType stationType = GetStationType(fromStation);
-        if (stationType == StationType.Production)
+        if (stationType == StationType.Make)
         {
             ProcessFulfillment(fromStation, toStation, restore, backlog, inProgress);
         }
@@ -140,7 +140,7 @@ internal class QueueItemMover : IQueueItemMover
         IMakeQueueInternal queueTo = state.GetMakeQueueInternal(toStation, true)!;
         // Items are moved in a single batch; with inProgress false any item with status InProgress
         // is kept at the source station.
-        List<IMakeItemInternal> items = queueFrom.GetItemsInternal().Where(i => !i.IsFinished && (!restore || i.OriginalStation == toStation) && (backlog || i.Status != Status.New) && (inProgress || i.Status != Status.InProgress)).ToList();
+        List<IMakeItemInternal> items = queueFrom.GetItemsInternal().Where(i => !i.IsFinished && (!restore || i.OriginalStation == toStation) && (backlog || i.Status != Status.Pending) && (inProgress || i.Status != Status.InProgress)).ToList();
         Move(items, queueFrom, queueTo);
     }
 }

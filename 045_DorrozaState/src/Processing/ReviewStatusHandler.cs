@@ -99,7 +99,7 @@ internal class ReviewStatusHandler : IReviewStatusHandler
         var review = expoItem.OrderItemInternal.OrderItemReviewInternal;
 
         // Resetting a pending review is a no-op and does not notify the item handler.
-        if (review.Status == OrderItemReviewStatus.Pending)
+        if (review.Status == OrderItemReviewStatus.None)
         {
             return;
         }

@@ -66,7 +66,7 @@ internal class MakeItemTimingVarianceDetector : IMakeItemTimingVarianceDetector
 	                                    IOrder               order)
 	{
 		// Every change other than Added is treated as a removal and unsubscribes the order.
-		if (type == CollectionChangeType.Added)
+		if (type == CollectionChangeType.ItemAdded)
 		{
 			Subscribe(order);
 		}

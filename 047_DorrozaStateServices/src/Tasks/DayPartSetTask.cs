@@ -38,9 +38,9 @@ internal class DayPartSetTask : Task<DayPartSet, DayPartSetCommand>
                                                  .GroupBy(i => i.Station)
                                                  .ToDictionary(i => i.Key, i => i.AsEnumerable());
 
-        // Stations of type Invalid are left out of the snapshot entirely.
+        // Stations with no type set are left out of the snapshot entirely.
         Command.Stations = _settingsService.GetStations()
-                                           .Where(i => i.Type != StationType.Invalid)
+                                           .Where(i => i.Type != default(StationType))
                                            .Select(i => new StationInfo
                                                         {
                                                             Capacity = _settingsService.GetCapacityValue(i.Capacity),

@@ -40,9 +40,9 @@ internal class ExpoItemRejectTask : Task<ExpoItemReject, ExpoItemRejectCommand>
         // Throws if the station, expo order or item does not exist.
         var item = _validationHelper.GetValidExpoItem(Model.Station, Model.ExpoOrder, Model.Item, _state);
 
-        if (item.MakeStatus == Status.Active)
+        if (item.MakeStatus == Status.InProgress)
         {
-            throw new StateException($"Cannot reject Expo Item {Model.Item}. Item is in make status {Status.Active}.");
+            throw new StateException($"Cannot reject Expo Item {Model.Item}. Item is in make status {Status.InProgress}.");
         }
     }
 }

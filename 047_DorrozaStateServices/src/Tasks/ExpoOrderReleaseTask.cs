@@ -42,9 +42,9 @@ internal class ExpoOrderReleaseTask : Task<ReleaseExpoOrder, ExpoOrderReleaseCom
             throw new AlreadyReleasedException(Model.Id);
         }
 
-        // Only active expo orders can be released, which is checked after the already-released
+        // Only pending expo orders can be released, which is checked after the already-released
         // case.
-        if (expoOrder.Status != Status.Active)
+        if (expoOrder.Status != Status.Pending)
         {
             throw new StateException($"Cannot release Expo Order {Model.Id} that is on state {expoOrder.Status}.");
         }

@@ -44,9 +44,9 @@ internal class MakeItemCancelTask : Task<CancelMakeItem, OrderItemCancelCommand>
 
         // A ready item cannot be cancelled; the already-cancelled check runs first so that case
         // gets its own message.
-        if (item.Status == Status.Ready)
+        if (item.Status == Status.Finished)
         {
-            throw new StateException($"Cannot cancel Make Item {Model.Item} that is on state {Status.Ready}.");
+            throw new StateException($"Cannot cancel Make Item {Model.Item} that is on state {Status.Finished}.");
         }
 
         _item = item;

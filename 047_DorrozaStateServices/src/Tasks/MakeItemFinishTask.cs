@@ -41,7 +41,7 @@ internal class MakeItemFinishTask : Task<FinishMakeItem, MakeItemFinishCommand>
         if (makeItem.Status == Status.Finished)
             throw new StateException($"Make Item {Model.Item} already finished.");
 
-        if (makeItem.Status != Status.Started && !makeItem.IsRejected && !makeItem.IsCanceled)
+        if (makeItem.Status != Status.InProgress && !makeItem.IsRejected && !makeItem.IsCanceled)
             throw new StateException($"Cannot finish Make Item {Model.Item} that is at state {makeItem.Status}.");
 
         // Stored only after every check passes, so mapping never sees an item that failed

@@ -43,7 +43,7 @@ internal class MakeItemReleaseTask : Task<ReleaseMakeItem, MakeItemReleaseComman
         if (makeItem.IsReleased)
             throw new AlreadyReleasedException(Model.Item);
 
-        if (makeItem.Status != Status.NotYetProcessed)
+        if (makeItem.Status != Status.Pending)
             throw new StateException($"Cannot release Make Item {Model.Item} that is on state {makeItem.Status}.");
 
         _item = makeItem;

@@ -22,7 +22,7 @@ internal class StepCalculation : TimeCalculation, IStepCalculation
 
     public StationTiming ToTiming(int? threshold)
     {
-        if (_step.StationType != StationType.Assembly)
+        if (_step.StationType != StationType.Make)
         {
             return null;
         }

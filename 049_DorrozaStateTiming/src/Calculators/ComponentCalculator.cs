@@ -140,7 +140,7 @@ internal class ComponentCalculator : IComponentCalculator
     private void CreateCalculators()
     {
         var stepItems = Component.Workflow.Steps
-            .Where(i => i.StationType != StationType.Link && !IsFinished(i));
+            .Where(i => i.StationType != StationType.Fulfillment && !IsFinished(i));
 
         foreach (var stepItem in stepItems) {
             var stepCalculator = _calculatorFactory.CreateCalculator(stepItem, _context, _logger);
@@ -150,7 +150,7 @@ internal class ComponentCalculator : IComponentCalculator
 
     private static bool IsFinished(IOrderItemStep step)
     {
-        if (step.StationType == StationType.Production) {
+        if (step.StationType == StationType.Make) {
             // Production steps carry make items and every other non-link step is assumed to carry
             // an expo item; other types throw on the cast.
             return ((IMakeItem)step.StationItem).IsFinished;
@@ -162,7 +162,7 @@ internal class ComponentCalculator : IComponentCalculator
     private static bool IsReleased(IOrderItemWorkflow workflow)
     {
         var firstStep = workflow.Steps[0];
-        if (firstStep.StationType == StationType.Link) {
+        if (firstStep.StationType == StationType.Fulfillment) {
             return true;
         }
 

@@ -130,7 +130,7 @@ internal class ItemCalculator : IItemCalculator
     {
         // Only items with a timed production step count as components; modifiers are searched even
         // when their parent does not count.
-        if (item.Workflow.Steps.Any(i => i.StationType != StationType.Link && ((IProductionItem)i.StationItem).Duration > 0)) {
+        if (item.Workflow.Steps.Any(i => i.StationType != StationType.Fulfillment && ((IProductionItem)i.StationItem).Duration > 0)) {
             components.Add(item);
         }
 
@@ -150,7 +150,7 @@ internal class ItemCalculator : IItemCalculator
         }
 
         var lastStep = steps[currentStep];
-        if (lastStep.StationType == StationType.Production) {
+        if (lastStep.StationType == StationType.Make) {
             return ((IMakeItem)lastStep.StationItem).IsFinished;
         }
 

@@ -88,7 +88,7 @@ internal class StationTimingProvider : IStationTimingProvider
 
             // A scheduled item goes to released or consecutive depending on whether it was
             // released; every other status goes to the scheduled list.
-            if (i.Status == Status.Scheduled)
+            if (i.Status == Status.Pending)
                 if (i.IsReleased)
                     released.Add(si);
                 else

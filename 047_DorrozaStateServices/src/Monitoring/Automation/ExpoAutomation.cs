@@ -149,7 +149,7 @@ internal class ExpoAutomation : IStationAutomation
     {
         // Only newly added orders that have automation wake the loop, so their times get
         // scheduled.
-        if (type == CollectionChangeType.Added && order.Order.Automation != null)
+        if (type == CollectionChangeType.ItemAdded && order.Order.Automation != null)
         {
             _host.RequestWake();
         }

@@ -90,7 +90,7 @@ internal class FulfillmentAutomation : IStationAutomation
     {
         // The queue wakes the loop when an order is added, but an order that becomes finished
         // later does not, so its fulfillment waits for the next pass.
-        if (type == CollectionChangeType.Added && order.Order.Automation?.FulfillTime.HasValue == true)
+        if (type == CollectionChangeType.ItemAdded && order.Order.Automation?.FulfillTime.HasValue == true)
         {
             _host.RequestWake();
         }

@@ -126,7 +126,7 @@ internal class MakeAutomation : IStationAutomation
     private void Queue_Changed(CollectionChangeType type, IMakeItem item)
     {
         // Wakes the loop only for newly added items that have automation.
-        if (type == CollectionChangeType.Added && item.Automation != null)
+        if (type == CollectionChangeType.ItemAdded && item.Automation != null)
         {
             _host.RequestWake();
         }

@@ -55,11 +55,11 @@ internal class ExpoQueueMonitor :
 
 	private void ExpoItem_Changed(IExpoItem item, ExpoItemChangeType type)
 	{
-		// Only duration and release changes can alter the item's evaluation, so other change types
+		// Only make status and cancel changes can alter the item's evaluation, so other change types
 		// are ignored.
 		if (type
-			is ExpoItemChangeType.Duration
-			or ExpoItemChangeType.IsReleased)
+			is ExpoItemChangeType.MakeStatusChanged
+			or ExpoItemChangeType.Canceled)
 		{
 			if (this._processor.EvaluateItem(item))
 			{
@@ -78,7 +78,7 @@ internal class ExpoQueueMonitor :
 
 	private void ExpoQueue_QueueChanged(CollectionChangeType type, IExpoOrder order)
 	{
-		if (type == CollectionChangeType.AddOrUpdate)
+		if (type == CollectionChangeType.ItemAdded)
 		{
 			// Entering and leaving the state lock waits for any state update in progress before
 			// the order is inspected.
@@ -93,7 +93,7 @@ internal class ExpoQueueMonitor :
 				this.Backgrounder.Wake();
 			}
 		}
-		else if (type == CollectionChangeType.Remove)
+		else if (type == CollectionChangeType.ItemRemoved)
 		{
 			this.DetachOrder(order);
 		}

@@ -56,15 +56,15 @@ internal class ExpoQueueMonitorProcessor : IExpoQueueMonitorProcessor
     }
 
     /// <summary>
-    /// Only Added and Modify changes can queue a print. Canceled or recalled orders are never
+    /// Only Released and Status changes can queue a print. Canceled or recalled orders are never
     /// printed, even when the trigger matches.
     /// </summary>
     public bool OnOrderChanged(ExpoOrderChangeType type, IExpoOrder order)
     {
         switch (type)
         {
-            case ExpoOrderChangeType.Added:
-            case ExpoOrderChangeType.Modify:
+            case ExpoOrderChangeType.Released:
+            case ExpoOrderChangeType.Status:
                 if (order.PrintTrigger == PrintTrigger.None)
                 {
                     _logger.LogTrace("Not processing {Type} change to order {OrderId} due to no print trigger.", type, order.Id);
@@ -119,16 +119,16 @@ internal class ExpoQueueMonitorProcessor : IExpoQueueMonitorProcessor
     }
 
     /// <summary>
-    /// NewOrders fires on Added only. ProcessingOrders and FinishedOrders fire on Modify, so an
+    /// Release fires on Released only. Start and Finish fire on Status, so an
     /// order that is added already started or finished does not print.
     /// </summary>
     private static bool IsPrintTriggered(IExpoOrder order, ExpoOrderChangeType changeType)
     {
         return order.PrintTrigger switch
         {
-            PrintTrigger.NewOrders => changeType == ExpoOrderChangeType.Added,
-            PrintTrigger.ProcessingOrders => changeType == ExpoOrderChangeType.Modify && order.Status == Status.Released && order.IsStarted,
-            PrintTrigger.FinishedOrders => changeType == ExpoOrderChangeType.Modify && order.Status == Status.Finished,
+            PrintTrigger.Release => changeType == ExpoOrderChangeType.Released,
+            PrintTrigger.Start => changeType == ExpoOrderChangeType.Status && order.Status == Status.InProgress && order.IsStarted,
+            PrintTrigger.Finish => changeType == ExpoOrderChangeType.Status && order.Status == Status.Finished,
             _ => false,
         };
     }

@@ -56,7 +56,7 @@ internal class MakeQueueMonitor : QueueMonitor
 
     private void MakeQueue_QueueChanged(CollectionChangeType type, IMakeItem item)
     {
-        if (type == CollectionChangeType.Add)
+        if (type == CollectionChangeType.ItemAdded)
         {
             AttachItem(item);
             // Entering and leaving the state lock before OnItemAdded means any writer holding it
@@ -71,7 +71,7 @@ internal class MakeQueueMonitor : QueueMonitor
                 return;
             }
         }
-        else if (type == CollectionChangeType.Remove)
+        else if (type == CollectionChangeType.ItemRemoved)
         {
             DetachItem(item);
         }

@@ -52,19 +52,19 @@ internal class MakeQueueMonitorProcessor : IMakeQueueMonitorProcessor
             return false;
 
         var wake = false;
-        if (type == MakeItemChangeType.Modify)
+        if (type == MakeItemChangeType.ExpectedTiming)
         {
             if (!item.IsReleased)
                 wake = UpdateNextProcess(item.ExpectedReleaseTime);
         }
-        else if (type == MakeItemChangeType.Move)
+        else if (type == MakeItemChangeType.IsCurrentStep)
         {
             // An item moving into its current step is checked at once rather than at its expected
             // time.
             if (item.IsCurrentStep)
                 wake = UpdateNextProcess(_timeProvider.GetLocalNow());
         }
-        else if (type == MakeItemChangeType.Add || type == MakeItemChangeType.Restore)
+        else if (type == MakeItemChangeType.Status || type == MakeItemChangeType.Released)
         {
             if (IsPrintTriggered(item))
             {
@@ -73,7 +73,7 @@ internal class MakeQueueMonitorProcessor : IMakeQueueMonitorProcessor
                 wake = true;
             }
 
-            if (item.Status == Status.Released && !item.IsRejected && !item.IsRecalled)
+            if (item.Status == Status.InProgress && !item.IsRejected && !item.IsRecalled)
                 wake |= UpdateNextProcess(_timeProvider.GetLocalNow());
             else if (item.Status == Status.Finished && item.IsReleased && !item.IsStarted)
                 wake |= UpdateNextProcess(_timeProvider.GetLocalNow());
@@ -136,9 +136,9 @@ internal class MakeQueueMonitorProcessor : IMakeQueueMonitorProcessor
 
         return makeItem.PrintTrigger switch
         {
-            PrintTrigger.NewItems => makeItem.Status == Status.Pending && makeItem.IsReleased,
-            PrintTrigger.ProcessingItems => makeItem.Status == Status.Released,
-            PrintTrigger.FinishedItems => makeItem.Status == Status.Finished,
+            PrintTrigger.Release => makeItem.Status == Status.Pending && makeItem.IsReleased,
+            PrintTrigger.Start => makeItem.Status == Status.InProgress,
+            PrintTrigger.Finish => makeItem.Status == Status.Finished,
             _ => false,
         };
     }

@@ -112,7 +112,7 @@ internal class VirtualExpoQueueMonitorProcessor : IExpoQueueMonitorProcessor
         {
             // Only orders waiting for release whose release is driven by expo-only items are
             // released here; every other order is released elsewhere.
-            if (order.Status == Status.ExpectedRelease &&
+            if (order.Status == Status.Pending &&
                 (order.IsExpoOnly || order.FirstReleasingItemIsExpoOnly()))
             {
                 _ordersToRelease.Enqueue(order);
@@ -298,9 +298,9 @@ internal class VirtualExpoQueueMonitorProcessor : IExpoQueueMonitorProcessor
     {
         return order.PrintTrigger switch
         {
-            PrintTrigger.Released => released,
-            PrintTrigger.Started => order.Status == Status.Started,
-            PrintTrigger.Finished => order.Status == Status.Finished,
+            PrintTrigger.Release => released,
+            PrintTrigger.Start => order.Status == Status.InProgress,
+            PrintTrigger.Finish => order.Status == Status.Finished,
             _ => false
         };
     }
@@ -315,7 +315,7 @@ internal class VirtualExpoQueueMonitorProcessor : IExpoQueueMonitorProcessor
         {
             // Status is checked again because the order may have changed between being queued and
             // this pass; an order that fails the check is dropped from the release queue.
-            if (expoOrder.Status == Status.ExpectedRelease && !expoOrder.IsReleased)
+            if (expoOrder.Status == Status.Pending && !expoOrder.IsReleased)
             {
                 await ReleaseOrderAsync(expoOrder);
             }

@@ -52,21 +52,21 @@ internal class VirtualMakeQueueMonitorProcessor : IMakeQueueMonitorProcessor
         {
             updated = UpdateNextProcess(_timeProvider.GetLocalNow());
         }
-        else if (type == MakeItemChangeType.Prioritized)
+        else if (type == MakeItemChangeType.ExpectedTiming)
         {
             // Picks the time of the item's next transition: release if not released, start if
             // released but not started, otherwise finish.
             var expectedProcessTime = !item.IsReleased ? item.ExpectedReleaseTime : (!item.IsStarted ? item.ExpectedStartTime : item.ExpectedFinishTime);
             updated = UpdateNextProcess(expectedProcessTime);
         }
-        else if (type == MakeItemChangeType.Recalled)
+        else if (type == MakeItemChangeType.IsCurrentStep)
         {
             if (item.IsCurrentStep)
             {
                 updated = UpdateNextProcess(_timeProvider.GetLocalNow());
             }
         }
-        else if (type == MakeItemChangeType.Starting || type == MakeItemChangeType.Releasing)
+        else if (type == MakeItemChangeType.Status || type == MakeItemChangeType.Released)
         {
             // Printing is queued here and done later in ProcessAsync, so the printer is never
             // called from the change notification.
@@ -75,7 +75,7 @@ internal class VirtualMakeQueueMonitorProcessor : IMakeQueueMonitorProcessor
                 _itemsToPrint.Enqueue(item);
                 updated = true;
             }
-            if (item.Status == Status.Started)
+            if (item.Status == Status.InProgress)
             {
                 var expectedFinishTime = GetExpectedFinishTime(item);
                 updated |= UpdateNextProcess(expectedFinishTime);
@@ -126,9 +126,9 @@ internal class VirtualMakeQueueMonitorProcessor : IMakeQueueMonitorProcessor
         }
         return makeItem.PrintTrigger switch
         {
-            PrintTrigger.Releasing => makeItem.Status == Status.Pending && makeItem.IsReleased,
-            PrintTrigger.Starting => makeItem.Status == Status.Started,
-            PrintTrigger.Finishing => makeItem.Status == Status.Finished,
+            PrintTrigger.Release => makeItem.Status == Status.Pending && makeItem.IsReleased,
+            PrintTrigger.Start => makeItem.Status == Status.InProgress,
+            PrintTrigger.Finish => makeItem.Status == Status.Finished,
             _ => false,
         };
     }
@@ -193,7 +193,7 @@ internal class VirtualMakeQueueMonitorProcessor : IMakeQueueMonitorProcessor
                         nextProcess = expectedStart;
                     }
                     break;
-                case Status.Started:
+                case Status.InProgress:
                     var expectedFinish = GetExpectedFinishTime(item);
                     // An item whose finish time has been reached is finished now; otherwise its
                     // finish time becomes a candidate for the next due time.

@@ -54,9 +54,9 @@ namespace Dorroza.State.Services.Tasks.OrderAddTask
             // not listed falls through to the default of the command enum.
             return trigger switch
             {
-                Dorroza.Settings.Site.PrintTrigger.Automatic => PrintTrigger.Automatic,
-                Dorroza.Settings.Site.PrintTrigger.Manual => PrintTrigger.Manual,
-                Dorroza.Settings.Site.PrintTrigger.Skip => PrintTrigger.Skip,
+                Dorroza.Settings.Site.PrintTrigger.Start => PrintTrigger.Start,
+                Dorroza.Settings.Site.PrintTrigger.Finish => PrintTrigger.Finish,
+                Dorroza.Settings.Site.PrintTrigger.Release => PrintTrigger.Release,
                 _ => default
             };
         }

@@ -191,11 +191,10 @@ namespace Dorroza.State.Services.Tasks.OrderAddTask
 
         private void UpdateStationIds(int station, StationType type, int referenceCount)
         {
-            if (type == StationType.Multiple)
+            if (type == StationType.Make)
             {
-                // Repeat copies one GUID, so all referenceCount entries from this call share the
-                // same ID. A count of 3 adds the same GUID three times.
-                var ids = Enumerable.Repeat(Guid.NewGuid(), referenceCount);
+                // Each of the referenceCount entries gets its own GUID, one make item per reference.
+                var ids = Enumerable.Range(0, referenceCount).Select(_ => Guid.NewGuid());
 
                 if (_stationIds.TryGetValue(station, out var stationIds))
                 {
@@ -215,7 +214,7 @@ namespace Dorroza.State.Services.Tasks.OrderAddTask
                 return;
             }
 
-            // Stations that are not of the multiple type keep a single ID per order, however many
+            // Stations that are not make stations keep a single ID per order, however many
             // references or workflows use them.
             if (!_stationIds.ContainsKey(station))
             {

@@ -87,7 +87,7 @@ internal class Scenario : IScenario
 
         if (current.IsLate) {
             // A late order gives way only to a late target, and never under the OnTime objective.
-            if (_objective == Objective.OnTime || !_targetOrder.IsLate) {
+            if (_objective == Objective.TargetTime || !_targetOrder.IsLate) {
                 return false;
             }
         }
@@ -168,7 +168,7 @@ internal class Scenario : IScenario
         }
 
         if (movedOrder.IsLate) {
-            if (_objective == Objective.OnTime || !_targetOrder.IsLate ||
+            if (_objective == Objective.TargetTime || !_targetOrder.IsLate ||
                 _targetOrder.ComparePriority(movedOrder) <= 0) {
                 return false;
             }
