@@ -10,6 +10,18 @@ internal class OrderCalculation : TimeCalculation, IOrderCalculationInternal
 {
     private readonly IOrder _order;
 
+    public OrderCalculation(
+        DateTimeOffset release,
+        DateTimeOffset start,
+        DateTimeOffset finish,
+        IItemsCalculation itemsCalculation,
+        IOrder order
+    ) : base(release, start, finish)
+    {
+        ItemsCalculation = itemsCalculation;
+        _order = order;
+    }
+
     public IItemsCalculation ItemsCalculation { get; }
 
     public int Rank { get; set; }

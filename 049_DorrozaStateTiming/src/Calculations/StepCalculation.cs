@@ -10,6 +10,17 @@ internal class StepCalculation : TimeCalculation, IStepCalculation
 {
     private readonly IOrderItemStep _step;
 
+    public StepCalculation(
+        IOrderItemStep step,
+        StationReservation reservation,
+        IStepCalculator calculator
+    ) : base(reservation.Release, reservation.Start, reservation.Finish)
+    {
+        _step = step;
+        Calculator = calculator;
+        Reservation = reservation;
+    }
+
     public IStepCalculator Calculator { get; }
 
     public bool IsExpo => _step.StationType == StationType.Expo;

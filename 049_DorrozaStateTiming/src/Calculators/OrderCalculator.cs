@@ -35,12 +35,12 @@ internal class OrderCalculator : IOrderCalculatorInternal
         _order = order;
     }
 
-    public IOrderCalculation? Calculate(OrderCalculatorOptions options = OrderCalculatorOptions.Default)
+    public IOrderCalculation? Calculate(OrderCalculatorOptions options = OrderCalculatorOptions.None)
     {
         return CalculateInternal(options);
     }
 
-    public IOrderCalculationInternal? CalculateInternal(OrderCalculatorOptions options = OrderCalculatorOptions.Default)
+    public IOrderCalculationInternal? CalculateInternal(OrderCalculatorOptions options = OrderCalculatorOptions.None)
     {
         IOrderCalculationInternal? orderCalculation = null;
         // The first pass always starts at the context's truncated current time.
@@ -134,7 +134,7 @@ internal class OrderCalculator : IOrderCalculatorInternal
     /// </summary>
     private static DateTimeOffset? GetRequestedTime(IOrder order, OrderCalculatorOptions options)
     {
-        if (options.HasFlag(OrderCalculatorOptions.DisableRequestedTime))
+        if (options.HasFlag(OrderCalculatorOptions.IgnoreRequestedTime))
         {
             return null;
         }

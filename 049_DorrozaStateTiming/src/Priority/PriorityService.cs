@@ -1,4 +1,5 @@
 using Dorroza.State.Timing.Priority.Strategies;
+using Dorroza.State.Timing.Calculations;
 
 namespace Dorroza.State.Timing.Priority;
 

@@ -1,5 +1,6 @@
 using Dorroza.Logging;
 using Dorroza.State.Timing.Calculators;
+using Dorroza.State.Timing.Calculations;
 using Microsoft.Extensions.Logging;
 
 namespace Dorroza.State.Timing.Recalculation;

@@ -44,9 +44,9 @@ internal class MakeItemReleaseEvaluator : IMakeItemReleaseEvaluator
         if (!calculations.TryGetValue(orderId, out var calculation))
         {
             var order = _state.GetOrder(orderId);
-            // Active items are included only in the calculation for orders that are already
+            // The requested time is ignored only in the calculation for orders that are already
             // released.
-            var options = order.IsReleased ? OrderCalculatorOptions.IncludeActiveItems : OrderCalculatorOptions.None;
+            var options = order.IsReleased ? OrderCalculatorOptions.IgnoreRequestedTime : OrderCalculatorOptions.None;
             calculation = _orderCalculatorFactory
                 .CreateCalculator(order, currentTime)
                 .Calculate(options);

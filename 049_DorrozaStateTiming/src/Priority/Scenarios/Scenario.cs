@@ -62,7 +62,7 @@ internal class Scenario : IScenario
     {
         // Each call books a new calculation and records it, so Failed can release every booking
         // this scenario made.
-        var calculation = order.Calculator.CalculateInternal(OrderCalculatorOptions.Review);
+        var calculation = order.Calculator.CalculateInternal(OrderCalculatorOptions.IgnoreRequestedTime);
         var calculatedOrder = _calculatedOrderFactory.Create(
             order.Calculator,
             calculation,
