@@ -12,6 +12,7 @@ using Dorroza.Ordering.Tasks;
 using Dorroza.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
+using AdvanceOrder = Dorroza.Ordering.AdvanceOrders.AdvanceOrder;
 
 namespace Dorroza.Ordering;
 
@@ -372,7 +373,7 @@ internal class OrderingService(
             order: newOrder,
             id: id ?? Guid.NewGuid(),
             application: application ?? Guid.Empty,
-            acceptanceWillRetry: false);
+            wasAdvanceOrder: false);
 
         // Report the error.
         RaiseOrderAcceptanceFailed(order);

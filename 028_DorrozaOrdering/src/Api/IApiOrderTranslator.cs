@@ -3,6 +3,7 @@ using Dorroza.Ordering.Persistence;
 using Dorroza.Settings.Site;
 using Dorroza.State;
 using Dorroza.State.Services;
+using NewOrder = Dorroza.State.Services.NewOrder;
 
 namespace Dorroza.Ordering.Api;
 
@@ -23,7 +24,7 @@ internal interface IApiOrderTranslator
         NewOrderInternal order,
         Guid id,
         Guid application,
-        bool wasAdvanceOrder
+        bool wasAdvanceOrder = false
     );
 
     NewOrder ToState(OrderInfo order);

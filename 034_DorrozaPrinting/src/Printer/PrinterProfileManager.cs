@@ -1,5 +1,7 @@
 using Dorroza.Logging;
 using Dorroza.Printing.Persistence;
+using Dorroza.Settings;
+using Dorroza.Settings.Site;
 using Dorroza.Threading.Tasks;
 
 namespace Dorroza.Printing.Printer;
@@ -94,18 +96,13 @@ internal class PrinterProfileManager : IPrinterProfileManager
     }
 
     /// <summary>
-    /// Reading printers never get a profile; a profile number that no longer resolves counts as no
+    /// A profile number that no longer resolves counts as no
     /// profile.
     /// </summary>
     private PrinterProfile? GetAssignedProfile(int printer)
     {
         var printerSetting = _settingsService.GetPrinter(printer);
         if (printerSetting == null)
-        {
-            return null;
-        }
-
-        if (printerSetting.Type == PrinterType.Reading)
         {
             return null;
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dorroza.Printing.Device;
 using Dorroza.Printing.Templates;
 using Dorroza.Printing.Templates.Elements;
 
@@ -135,8 +134,8 @@ internal class Styler : IStyler
     {
         return underline switch
         {
-            Templates.Underline.Thick => Underline.Thick,
-            Templates.Underline.Thin => Underline.Thin,
+            Templates.Underline.Double => Underline.Double,
+            Templates.Underline.Single => Underline.Single,
             _ => Underline.None,
         };
     }

@@ -1,4 +1,4 @@
-using Dorroza.Settings.Device;
+using Station = Dorroza.Settings.Site.Station;
 using Dorroza.Settings.Site;
 using Dorroza.Shell.Components;
 using Dorroza.Shell.Providers;
