@@ -1,4 +1,3 @@
-using Dorroza.Client;
 
 namespace Dorroza.State;
 

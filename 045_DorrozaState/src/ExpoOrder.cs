@@ -1,4 +1,3 @@
-using Dorroza.Client;
 using System.Collections.ObjectModel;
 
 namespace Dorroza.State;

@@ -1,4 +1,3 @@
-using Dorroza.Shared;
 
 namespace Dorroza.State
 

@@ -1,5 +1,4 @@
 using Dorroza.State.Commands;
-using Dorroza.State.Entities;
 using Dorroza.State.Processing;
 
 namespace Dorroza.State.Handlers;

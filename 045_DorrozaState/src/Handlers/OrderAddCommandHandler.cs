@@ -1,5 +1,4 @@
 using Dorroza.State.Commands;
-using Dorroza.State.Entities;
 using Dorroza.State.Processing;
 using Dorroza.State.Timing.Calculators;
 using Dorroza.Threading;

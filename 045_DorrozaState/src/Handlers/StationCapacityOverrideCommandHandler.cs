@@ -1,5 +1,4 @@
 using Dorroza.State.Commands;
-using Dorroza.State.Entities;
 
 namespace Dorroza.State.Handlers;
 

@@ -1,6 +1,5 @@
 namespace Dorroza.State.Processing;
 
-using Dorroza.Order;
 using Dorroza.State.Commands;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ using System.Threading.Tasks;
 
 using Dorroza.Communication.Server.Connection;
 using Dorroza.State.Site;
-using Dorroza.Shared;
 using Microsoft.Extensions.Logging;
 
 namespace Dorroza.State.Services.Server

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dorroza.Shared;
 
 namespace Dorroza.State.AdvanceOrders.Site
 {
