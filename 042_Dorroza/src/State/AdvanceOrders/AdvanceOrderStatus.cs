@@ -7,5 +7,6 @@ public enum AdvanceOrderStatus
 {
     Received,
     Queued,
-    Canceled
+    Canceled,
+    Internal
 }

@@ -13,6 +13,9 @@ internal class TextJsonSerializer : IJsonSerializer
     public object? Deserialize(string json, Type returnType, JsonSerializerOptions? options = null) =>
         JsonSerializer.Deserialize(json, returnType, options);
 
+    public T? Deserialize<T>(JsonDocument document, JsonSerializerOptions? options = null) =>
+        document.Deserialize<T>(options);
+
     public string Serialize<T>(T value, JsonSerializerOptions? options = null) =>
         JsonSerializer.Serialize(value, options);
 
