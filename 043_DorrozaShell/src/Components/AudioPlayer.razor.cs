@@ -105,9 +105,9 @@ public class AudioPlayer : ComponentBase, IAsyncDisposable
         {
             Sound.WorkReady => CurrentDevice.Settings.SoundWorkReady,
             Sound.SystemMessage => CurrentDevice.Settings.SoundSystemMessage,
-            Sound.Error => CurrentDevice.Settings.SoundScanError,
-            Sound.Success => CurrentDevice.Settings.SoundScanSuccess,
-            Sound.Warning => CurrentDevice.Settings.SoundScanWarning,
+            Sound.ScanError => CurrentDevice.Settings.SoundScanError,
+            Sound.ScanSuccess => CurrentDevice.Settings.SoundScanSuccess,
+            Sound.ScanWarning => CurrentDevice.Settings.SoundScanWarning,
             _ => throw new ArgumentOutOfRangeException(nameof(sound), sound, null)
         };
     }

@@ -74,7 +74,7 @@ public class UpgradeConfirmationDialog : ComponentBase
     protected override void OnInitialized()
     {
         // Plays an attention sound once, when the dialog first initialises, not on each render.
-        SoundService.Trigger(Sound.Attention);
+        SoundService.Trigger(Sound.SystemMessage);
     }
 
     private async Task UpgradeAsync()

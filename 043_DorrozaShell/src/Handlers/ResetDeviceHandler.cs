@@ -8,6 +8,7 @@ using Dorroza.Components.Device;
 using Dorroza.IO;
 
 using ApplicationInitializationService = Dorroza.Application.Initialization.IInitializationService;
+using Dorroza.Application;
 
 internal class ResetDeviceHandler
     (   IMessageDialogService messageDialogService,

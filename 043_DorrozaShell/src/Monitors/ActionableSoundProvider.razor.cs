@@ -33,7 +33,7 @@ public class ActionableSoundProvider<T> : ComponentBase, IDisposable
         int count = GetCount();
         if (_count == 0 && count > 0)
         {
-            SoundService.Trigger(Sound.Tada);
+            SoundService.Trigger(Sound.WorkReady);
         }
 
         _count = count;

@@ -75,10 +75,10 @@ namespace Dorroza.Shell.Monitors
             // Make effective sound
             var sound = result.Status switch
             {
-                ScanResultStatus.Error => Sound.Error,
-                ScanResultStatus.Warning => Sound.Warning,
-                ScanResultStatus.Success => Sound.Success,
-                _ => Sound.Error,
+                ScanResultStatus.Error => Sound.ScanError,
+                ScanResultStatus.Warning => Sound.ScanWarning,
+                ScanResultStatus.Success => Sound.ScanSuccess,
+                _ => Sound.ScanError,
             };
 
             // Unknown statuses play the error sound.

@@ -135,7 +135,7 @@ public class AlertMonitor : BaseComponent
         var parameters = new DialogParameters<ItemRejectedDialog>();
         parameters.Add("MakeItem", makeItem);
 
-        SoundService.Trigger(Sound.ItemRejected);
+        SoundService.Trigger(Sound.SystemMessage);
         _currentDialogReference = await DialogService.ShowAsync<ItemCancelledDialog>(null, parameters, DialogConstants.OptionsBlurred);
         // Waiting for the dialog result keeps the next alert from opening until this dialog has
         // been dismissed.
@@ -147,7 +147,7 @@ public class AlertMonitor : BaseComponent
         var parameters = new DialogParameters<ItemRejectedDialog>();
         parameters.Add("MakeItem", makeItem);
 
-        SoundService.Trigger(Sound.ItemRejected);
+        SoundService.Trigger(Sound.SystemMessage);
         _currentDialogReference = await DialogService.ShowAsync<ItemRejectedDialog>(null, parameters, DialogConstants.OptionsBlurred);
         var result = await _currentDialogReference.Result;
     }

@@ -242,7 +242,7 @@ internal class MakeItemsReleasedProvider : IMakeItemsReleasedProvider, IDisposab
             return;
         }
 
-        _soundService.Trigger(Sound.Order);
+        _soundService.Trigger(Sound.WorkReady);
     }
 
     private void InvalidateCache()
