@@ -1,4 +1,3 @@
-using Dorroza.Action.Site;
 using Dorroza.Activation.Site;
 using Dorroza.Application;
 using Dorroza.Authentication.Site;
@@ -19,10 +18,7 @@ using System.Text.Json.Serialization;
 using System.Text.Json.Serialization.Metadata;
 using System.Text.Json;
 using System.Reflection;
-using Dorroza.Communication.Server.Notifications.Models;
 using Dorroza.Json;
-using Dorroza.Communication.Server.Clients.Models;
-using Dorroza.Persistence.Device.Services;
 
 namespace Dorroza.Communication.Server;
 
@@ -188,7 +184,7 @@ public static class ServiceCollectionExtensions
 	/// operator, so a null reaches SetUserAgent unchanged.
 	/// </summary>
 	public static IServiceCollection AddServerConnection(this IServiceCollection services,
-		string serverUrl, bool enableNotifications = true, Assembly? applicationAssembly = null)
+		string serverUrl, bool autoConnect = true, Assembly? applicationAssembly = null)
 	{
 		static void ConfigureHttpClient(HttpClient httpClient, string server,
 			Assembly applicationAssembly)
@@ -208,10 +204,10 @@ public static class ServiceCollectionExtensions
 
 		var notificationSettings = new NotificationSettings
 		{
-			Enabled = enableNotifications,
+			Enabled = autoConnect,
 		};
 
-		if (enableNotifications)
+		if (autoConnect)
 		{
 			notificationSettings.ServerUrl =
 				new Uri(serverUrl.Replace("https://", "wss://ws-"));

@@ -327,7 +327,7 @@ internal class EpsonPrinter: IPrinter
             // ERR_MASK is 0110 1000
             if ((status & 0b0110_1000) != 0)
             {
-                return PrinterStatus.Error;
+                return PrinterStatus.NoPaper;
             }
 
             // The model is unknown after every reset, so the first successful status check after a
@@ -339,7 +339,7 @@ internal class EpsonPrinter: IPrinter
                 // GetStatusAsync throws instead of returning Ready.
                 await IdentifyPrinterAsync(cancellationToken);
             }
-            return PrinterStatus.Ready;
+            return PrinterStatus.Normal;
         }
         finally
         {
@@ -398,7 +398,7 @@ internal class EpsonPrinter: IPrinter
 
     private async Task CutAsync(Cut type, CancellationToken cancellationToken)
     {
-        var mode = type == Cut.PartialCut ? (byte)0x41 : (byte)0x42; // 1 for Full Cut, 2 for Partial Cut
+        var mode = type == Cut.Full ? (byte)0x41 : (byte)0x42; // 1 for Full Cut, 2 for Partial Cut
         await _connection.SendAsync(new byte[] { 0x1d, 0x56, mode, 0 }, cancellationToken);
     }
 
@@ -478,7 +478,7 @@ internal class EpsonPrinter: IPrinter
     {
         return alignment switch {
             Alignment.Left => 0,
-            Alignment.Centre => 1,
+            Alignment.Center => 1,
             _ => 2
         };
     }
@@ -642,7 +642,7 @@ internal class EpsonPrinter: IPrinter
     {
         return underline switch {
             Documents.Underline.None => 0,
-            Documents.Underline.SingleThickness => 1,
+            Documents.Underline.Single => 1,
             _ => 2
         };
     }
@@ -711,12 +711,12 @@ internal class EpsonPrinter: IPrinter
         var pairs = new List<(byte param, int value)>();
 
         // PaperRemovalStandBy: \x0E
-        if (profile.PaperRemovalStandBy != PrinterConfiguration.PaperRemovalStandBy.Default)
+        if (profile.PaperRemovalStandBy != PrinterConfiguration.PaperRemovalStandBy.None)
         {
             int value = profile.PaperRemovalStandBy switch
             {
-                PrinterConfiguration.PaperRemovalStandBy.Seconds1 => 0x40,
-                PrinterConfiguration.PaperRemovalStandBy.Seconds2 => 0x00,
+                PrinterConfiguration.PaperRemovalStandBy.Enabled => 0x40,
+                PrinterConfiguration.PaperRemovalStandBy.Disabled => 0x00,
                 _ => 0x00,
             };
             _logger.LogInformation("Will set PaperRemovalStandBy value on printer {Name}", Name);
@@ -728,9 +728,9 @@ internal class EpsonPrinter: IPrinter
         {
             int value = profile.SelectBuzzer switch
             {
-                PrinterConfiguration.SelectBuzzer.Manual => 0x00,
-                PrinterConfiguration.SelectBuzzer.Automatic => 0x01,
-                PrinterConfiguration.SelectBuzzer.Both => 0x02,
+                PrinterConfiguration.SelectBuzzer.BuzzerDisabled => 0x00,
+                PrinterConfiguration.SelectBuzzer.OptionBuzzer => 0x01,
+                PrinterConfiguration.SelectBuzzer.InternalBuzzer => 0x02,
                 _ => 0x00,
             };
             _logger.LogInformation("Will set SelectBuzzer value on printer {Name}", Name);
@@ -738,14 +738,14 @@ internal class EpsonPrinter: IPrinter
         }
 
         // BuzzerSound: Set parameters 0x78, 0xC0 and 0xC5 to the same value
-        if (profile.BuzzerSound != PrinterConfiguration.BuzzerSound.Default)
+        if (profile.BuzzerSound != PrinterConfiguration.BuzzerSound.None)
         {
             // We don't need to send any value for Single/Double pitch and pitch pattern for the specific values in here.
             int value = profile.BuzzerSound switch
             {
-                PrinterConfiguration.BuzzerSound.Single => 0x0000,
-                PrinterConfiguration.BuzzerSound.Double => 0x1,
-                PrinterConfiguration.BuzzerSound.Pattern => 0xFFFF,
+                PrinterConfiguration.BuzzerSound.OneTime => 0x0000,
+                PrinterConfiguration.BuzzerSound.NoSound => 0x1,
+                PrinterConfiguration.BuzzerSound.Continuous => 0xFFFF,
                 _ => 0x0000,
             };
             _logger.LogInformation("Will set BuzzerSound value on printer {Name}", Name);
@@ -1036,7 +1036,7 @@ internal class EpsonPrinter: IPrinter
     /// <param name="cancellationToken">A cancellation token to cancel the operation.</param>
     private async Task PrintImageAsync(Image image, CancellationToken cancellationToken)
     {
-        await SetJustificationAsync(Alignment.Centre, cancellationToken);
+        await SetJustificationAsync(Alignment.Center, cancellationToken);
         byte pL = 6;
         // pL = 6 covers m, fn, the two key codes and the two scale bytes that follow the header,
         // and the scale is fixed at 1 x 1. The image is always centred, and that justification
@@ -1133,7 +1133,7 @@ internal class EpsonPrinter: IPrinter
             _state.IsBold = isBold;
             // 2 => 1 because while we support (for now) text with a thicker underline (probably because some other
             // printer model does so), we can only support an underline of the same thickness as the text.
-            _state.Underline = underline == Underline.DoubleThickness ? Underline.SingleThickness : underline;
+            _state.Underline = underline == Underline.Double ? Underline.Single : underline;
             _state.Width = width;
         }
     }
