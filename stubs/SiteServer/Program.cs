@@ -54,6 +54,7 @@ app.MapGet("/siteInfo/", () => store.GetRecords("siteInfo").FirstOrDefault() is 
 // Messaging: texts and webhook requests are recorded, and the back office can read them.
 app.MapPost("/texts/", (JsonObject request) => store.Append("texts", request));
 app.MapPost("/webhooks/", (JsonObject request) => store.Append("webhooks", request));
+app.MapPost("/webhooks/local", (JsonObject request) => store.Append("webhookAttempts", request));
 app.MapGet("/backoffice/{service}", (string service) => store.GetRecords(service));
 
 // Diagnostics uploads.
