@@ -5,6 +5,8 @@ using Dorroza.Threading.Tasks;
 
 namespace Dorroza.Communication.Peer.Hosting;
 
+using Device = Dorroza.Devices.Device;
+
 /// <summary>
 ///     Represents an object who hosts the Peer Service.
 /// </summary>
