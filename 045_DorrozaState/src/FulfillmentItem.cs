@@ -7,12 +7,16 @@ namespace Dorroza.State
     /// </summary>
     class FulfillmentItem : StationItem, IFulfillmentItemInternal
     {
-        /// <summary>
-        /// Never assigned in the shown code, so FulfillmentOrder returns null as constructed here.
-        /// </summary>
         private readonly IFulfillmentOrderInternal _fulfillmentOrder;
         private bool _isCanceled;
         private Status _makeStatus;
+
+        internal FulfillmentItem(int station, int originalStation, IOrderItemInternal orderItem,
+                                 IFulfillmentOrderInternal fulfillmentOrder, int step) :
+            base(orderItem.Id, station, originalStation, orderItem, step)
+        {
+            _fulfillmentOrder = fulfillmentOrder;
+        }
 
         public IFulfillmentOrderInternal FulfillmentOrder => _fulfillmentOrder;
 

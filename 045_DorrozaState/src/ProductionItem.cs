@@ -1,5 +1,3 @@
-using Dorroza.Device;
-using Dorroza.Shared.Configuration;
 
 namespace Dorroza.State;
 

@@ -1,4 +1,3 @@
-using Dorroza.Shared.Configuration;
 
 namespace Dorroza.State;
 

@@ -60,6 +60,7 @@ namespace Dorroza.State
 
             // Register other services (singleton scope).
             services.AddSingleton<IActivityTracker, ActivityTracker>();
+            services.AddSingleton<Dorroza.Services.IDurationCalculator, Dorroza.Services.DurationCalculator>();
             services.AddSingleton<ICommandHandlerValidator, CommandHandlerValidator>();
             services.AddSingleton<IFulfillmentBatchHandler, FulfillmentBatchHandler>();
             services.AddSingleton<IItemHandler, ItemHandler>();

@@ -5,5 +5,10 @@ namespace Dorroza.State.Services;
 /// </summary>
 public class AlreadyReleasedException : StateException
 {
+    public AlreadyReleasedException(Guid itemId) : base($"Item {itemId} is already released.")
+    {
+        ItemId = itemId;
+    }
+
     public Guid ItemId { get;  }
 }

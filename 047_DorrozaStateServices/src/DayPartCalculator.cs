@@ -3,6 +3,7 @@ using Dorroza.Settings;
 using Dorroza.Settings.Site;
 
 namespace Dorroza.State.Services;
+using DayPart = Dorroza.Settings.Site.DayPart;
 
 /// <summary>
 /// Picks the current or next day part from the enabled parts in settings, walking across days of

@@ -2,6 +2,7 @@ using Dorroza.Settings.Site;
 using System;
 
 namespace Dorroza.State.Services;
+using DayPart = Dorroza.Settings.Site.DayPart;
 
 public interface IDayPartCalculator
 {
@@ -11,7 +12,7 @@ public interface IDayPartCalculator
     /// </summary>
     DayPart CalculateCurrent(DateTimeOffset time, int? current);
 
-    (DateTimeOffset, DateTimeOffset) CalculateDuration(DayPart part, DateTimeOffset time);
+    (DateTimeOffset Start, DateTimeOffset End) CalculateDuration(DayPart part, DateTimeOffset time);
 
     DayPart CalculateNext(DayPart part, Days day);
 }

@@ -337,7 +337,7 @@ internal class StateInitializer : IStateInitializer
     {
         // The leader flag selects the step and is passed through. Completed and waiting-for-leader
         // always report false.
-        var step = isLeader ? SynchronizationStep.SynchronizingLeader : SynchronizationStep.Synchronizing;
+        var step = isLeader ? SynchronizationStep.SynchronizingWithServer : SynchronizationStep.SynchronizingWithLeader;
         RaiseSynchronizationStepChanged(step, isLeader);
     }
 

@@ -207,7 +207,7 @@ public class OrderAddCommand : ICommand
 
         public int Station { get; set; }
          
-        public PrintTrigger PrintTrigger { get; set; } = null!;
+        public PrintTrigger PrintTrigger { get; set; }
 
         public int Duration { get; set; }
     }

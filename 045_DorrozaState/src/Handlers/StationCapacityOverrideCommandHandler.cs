@@ -15,7 +15,7 @@ internal class StationCapacityOverrideCommandHandler : CommandHandler<StationCap
 			return;
 
 		foreach (StationCapacityOverrideCommand.Override o in command.Overrides)
-			if (o.Action == StationCapacityOverrideCommand.OverrideAction.Create)
+			if (o.Action == StationCapacityOverrideCommand.OverrideAction.Add)
 			{
 				// If one already exists for this schedule, just skip it.
 				// This needs to be idempotent because when the device starts up it synchronizes with the server.

@@ -1,6 +1,6 @@
 namespace Dorroza.State.Processing;
 
-using Dorroza.State.Timing.Stations;
+using Dorroza.Services;
 using Dorroza.State.Commands;
 using Microsoft.Extensions.DependencyInjection;
 using System;

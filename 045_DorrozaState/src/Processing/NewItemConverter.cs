@@ -72,7 +72,7 @@ internal class NewItemConverter : INewItemConverter
         List<IOrderItemKeyIngredient> customizedKeyIngredients = [];
         if (keyIngredients != null)
             foreach (ItemKeyIngredient keyIngredient in keyIngredients)
-                customizedKeyIngredients.Add(new OrderItemKeyIngredient(keyIngredient.KeyIngredient, keyIngredient.Multiplier));
+                customizedKeyIngredients.Add(new OrderItemKeyIngredient { KeyIngredient = keyIngredient.KeyIngredient, Multiplier = keyIngredient.Multiplier });
         return customizedKeyIngredients;
     }
 
@@ -190,7 +190,7 @@ internal class NewItemConverter : INewItemConverter
             return;
         IMakeItemInternal makeItem = (IMakeItemInternal)step.StationItem;
         // Timing is matched on the original station, so a reroute keeps the planned times.
-        StationTiming? stationTiming = timing?.Stations?.FirstOrDefault(s => s.Number == makeItem.OriginalStation);
+        Commands.OrderAddCommand.StationTiming? stationTiming = timing?.Stations?.FirstOrDefault(s => s.Number == makeItem.OriginalStation);
         if (stationTiming != null)
         {
             // Release, Start and Finish must all be set when a station entry exists; Start and

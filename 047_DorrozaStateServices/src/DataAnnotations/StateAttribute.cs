@@ -11,8 +11,7 @@ public class StateAttribute : ValidateGuidIdAttribute<IStateValidationProvider>
 {
     public StateAttribute() : base() { }
 
-    public StateAttribute(string type) : 
-        base(type) { }
+    public StateAttribute(string type) { Type = type; }
 
     public string? WhenPropertyName { get; set; }
 

@@ -157,7 +157,7 @@ internal class EventService : IEventService
 
     private async Task<bool> AddEventAsync(IEvent evt, bool wasGenerated)
     {
-        var options = wasGenerated ? ProcessEventOptions.Generated : ProcessEventOptions.None;
+        var options = wasGenerated ? ProcessEventOptions.SetSourceInfo : ProcessEventOptions.None;
         var added = false;
         try
         {
@@ -168,7 +168,7 @@ internal class EventService : IEventService
                 evt.Received = _timeProvider.GetLocalNow();
                 var result = _eventProcessor.ProcessEvent(evt, options);
                 // An event that already exists is neither stored again nor reported as a success.
-                if (result != EventProcessResult.AlreadyExists)
+                if (result != EventProcessResult.Duplicate)
                 {
                     added = true;
                     _repository.AddEvent((Event)evt);

@@ -8,6 +8,7 @@ using Dorroza.State.Site;
 using Dorroza.State.Site.Api;
 
 namespace Dorroza.State.Services.Monitoring;
+using DayPart = Dorroza.Settings.Site.DayPart;
 
 /// <summary>
 /// Sets the current day part when it is due and returns how long the host should wait before the

@@ -210,11 +210,11 @@ internal class OrderTimingMonitor :
 
 		using (this._lockObject.EnterScope())
 		{
-			// A Full trigger forces every order to be re-evaluated and is consumed here; other
+			// An OrderPrioritized trigger forces every order to be re-evaluated and is consumed here; other
 			// triggers leave _trigger set but still use None.
-			if (this._trigger == RecalculateOrderTimingTrigger.Full)
+			if (this._trigger == RecalculateOrderTimingTrigger.OrderPrioritized)
 			{
-				changeOptions = OrderTimingChangeIdentifierOptions.Force;
+				changeOptions = OrderTimingChangeIdentifierOptions.CaptureAll;
 				this._trigger = null;
 			}
 			else

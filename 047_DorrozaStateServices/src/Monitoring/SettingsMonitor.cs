@@ -161,7 +161,7 @@ internal class SettingsMonitor :
 		}
 
 		// A station removed from settings is ignored rather than throwing.
-		Station? station = this._settingsService.GetStation(stationNumber, throwIfMissing: false);
+		Station? station = this._settingsService.GetStation(stationNumber, includeInactive: false);
 
 		if (station is null)
 		{

@@ -27,7 +27,7 @@ internal interface ISynchronizationProcessor
     /// flushPendingOnly restricts the pass to pushing pending work; onPullProgress reports pull
     /// progress as it runs.
     /// </summary>
-    Task<(SynchronizationStatus Status, int SyncType)> ProcessAsync(
+    Task<(SynchronizationStatus Status, int WaitTime)> ProcessAsync(
         CancellationToken cancellationToken,
         Action<int, int, bool>? onPullProgress = null,
         bool flushPendingOnly = false);

@@ -146,7 +146,7 @@ internal class SynchronizationProcessor(
                 // ignored events need only an Events pull.
                 var syncType = changeType == LeaderStateChangeType.Offset
                     ? Synchronization.LeaderSyncType.Full
-                    : Synchronization.LeaderSyncType.Events;
+                    : Synchronization.LeaderSyncType.EventsOnly;
                 TriggerLeaderSync(syncType);
                 return true;
             }

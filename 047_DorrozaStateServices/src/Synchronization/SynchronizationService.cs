@@ -192,7 +192,7 @@ internal class SynchronizationService : ISynchronizationService
             _logger.LogInformation("Pushing pending state events to server as part of shutdown.");
             // Unlike the background pass, this call ignores _upgradeRequired and passes no
             // progress callback, and its status is not passed to SetStatus.
-            var (status, _) = await _processor.ProcessAsync(cancellationToken, force: true);
+            var (status, _) = await _processor.ProcessAsync(cancellationToken, flushPendingOnly: true);
 
             if (status == SynchronizationStatus.Success)
             {

@@ -35,9 +35,9 @@ internal class StationCapacityOverrideTask : Task<StationCapacityOverride, Stati
     {
         base.Validate();
 
-        // Delete actions are skipped, so a delete may name any schedule.
+        // Remove actions are skipped, so a remove may name any schedule.
         var invalidScheduleOverrides = Model.Overrides
-            .Where(i => i.Action != StationCapacityOverrideCommand.OverrideAction.Delete);
+            .Where(i => i.Action != StationCapacityOverrideCommand.OverrideAction.Remove);
         foreach (var scheduleOverride in invalidScheduleOverrides)
         {
             var capacitySchedule = _settingsService.GetCapacitySchedule(scheduleOverride.Schedule);

@@ -31,8 +31,8 @@ internal class ExpoItemValidator(IState state) : IStateValidator, IGuidIdValidat
             return false;
         }
 
-        // The state is read without taking its lock.
-        var expoQueue = state.GetExpoQueue(station.Value, withLock: false);
+        // A station without an expo queue gets none created here.
+        var expoQueue = state.GetExpoQueue(station.Value, createIfMissing: false);
 
         if (expoQueue == null)
         {

@@ -7,5 +7,5 @@ using System.Numerics;
 /// </summary>
 interface IOrderPrioritizer
 {
-    (ICalculatedOrder Order, int Rank) Execute(ICalculatedOrder targetOrder, List<ICalculatedOrder> existingOrders);
+    (ICalculatedOrder TargetOrder, int Position) Execute(ICalculatedOrder targetOrder, List<ICalculatedOrder> existingOrders);
 }

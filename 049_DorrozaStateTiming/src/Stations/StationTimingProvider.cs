@@ -127,7 +127,7 @@ internal class StationTimingProvider : IStationTimingProvider
 
     private int GetReactionTime(int station)
     {
-        IStationProperties? properties = _state.GetStation(station);
+        IStation? properties = _state.GetStation(station);
         // A station with no properties gets a reaction time of zero.
         return properties?.ReactionTime ?? 0;
     }

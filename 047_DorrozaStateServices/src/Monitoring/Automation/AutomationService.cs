@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 namespace Dorroza.State.Services.Monitoring.Automation;
+using Station = Dorroza.Settings.Site.Station;
 
 /// <summary>
 /// Manages the lifecycle of a <see cref="IStationAutomation"/> instance.  Monitors the site configuration for automation

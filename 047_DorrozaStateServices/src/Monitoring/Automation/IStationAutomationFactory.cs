@@ -2,6 +2,7 @@ using Dorroza.Settings.Site;
 using Dorroza.State.Services.Monitoring.Queue;
 
 namespace Dorroza.State.Services.Monitoring.Automation;
+using Station = Dorroza.Settings.Site.Station;
 
 internal interface IStationAutomationFactory
 {

@@ -1,6 +1,7 @@
 using Dorroza.State.Services.Monitoring.Queue;
 
 namespace Dorroza.State.Services.Monitoring.Automation;
+using Station = Dorroza.Settings.Site.Station;
 
 /// <summary>
 /// Creates the <see cref="IStationAutomation"/> instance for an expo, fulfillment or make station.

@@ -89,7 +89,7 @@ internal class CapacityOverrideReconciler : ICapacityOverrideReconciler
         {
             var o = new StationCapacityOverrideCommand.Override
             {
-                Action = StationCapacityOverrideCommand.OverrideAction.Modify,
+                Action = StationCapacityOverrideCommand.OverrideAction.Update,
                 Schedule = calculated.CapacitySchedule,
                 Active = active,
                 Start = start,

@@ -9,6 +9,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 namespace Dorroza.State.Services.Monitoring.CapacitySchedules;
+using Station = Dorroza.Settings.Site.Station;
 
 /// <summary>
 /// Recomputes station capacity overrides from the configured schedules and reports how long the

@@ -1,6 +1,7 @@
 using Dorroza.Settings.Site;
 
 namespace Dorroza.State.Services.Monitoring.Queue;
+using Station = Dorroza.Settings.Site.Station;
 
 internal interface IMakeQueueMonitorProcessor : IQueueMonitorProcessor
 {

@@ -4,6 +4,7 @@ using Dorroza.Threading;
 using Microsoft.Extensions.Logging;
 
 namespace Dorroza.State.Services.Monitoring.Queue;
+using Station = Dorroza.Settings.Site.Station;
 
 /// <summary>
 /// Feeds make queue, item and station-setting changes to the processor. It wakes the backgrounder

@@ -10,6 +10,7 @@ using Dorroza.State.Services.Monitoring.Automation;
 using Microsoft.Extensions.Logging;
 
 namespace Dorroza.State.Services.Monitoring.Queue;
+using Station = Dorroza.Settings.Site.Station;
 
 /// <summary>
 /// Tracks the earliest time release processing is next due in _nextProcess, where null means

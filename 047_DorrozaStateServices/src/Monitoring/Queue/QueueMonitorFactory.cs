@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 
 namespace Dorroza.State.Services.Monitoring.Queue;
+using Station = Dorroza.Settings.Site.Station;
 
 /// <summary>
 /// Concrete implementation of <see cref="IQueueMonitorFactory"/>.

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace Dorroza.State.Services.Monitoring.Queue;
+using Station = Dorroza.Settings.Site.Station;
 
 /// <summary>
 /// Keeps the set of running queue monitors in step with the host device's station, its printers and

@@ -4,6 +4,7 @@ using Dorroza.Settings.Site;
 using Microsoft.Extensions.Logging;
 
 namespace Dorroza.State.Services.Monitoring.Queue;
+using Station = Dorroza.Settings.Site.Station;
 
 /// <summary>
 /// Simulates a station: releases, starts and finishes queued items on their expected times and

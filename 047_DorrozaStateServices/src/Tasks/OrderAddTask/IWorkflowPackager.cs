@@ -17,6 +17,6 @@ internal interface IWorkflowPackager
 
     (
         List<OrderAddCommand.Workflow> Workflows,
-        List<OrderAddCommand.StationIdList> StationIdLists
+        List<OrderAddCommand.StationIdList> StationIds
     ) Package();
 }

@@ -14,7 +14,7 @@ internal interface ISynchronizeServerStateTask
 
     bool LocalOffsetChanged { get; }
 
-    Task<(SynchronizationStatus Status, EventSummary Summary)> ExecuteAsync(
+    Task<(SynchronizationStatus Status, EventSummary SiteSummary)> ExecuteAsync(
         CancellationToken cancellationToken,
         Action<int, int, bool>? onPullProgress = null);
 }
