@@ -1,4 +1,5 @@
 using System.Text.Json.Serialization;
+using Dorroza.Json;
 
 namespace Dorroza.Api.Order.Events
 {
