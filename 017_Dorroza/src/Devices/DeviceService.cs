@@ -8,7 +8,6 @@ using Dorroza.Communication.Peer.Notifications;
 using Dorroza.Communication.Server;
 using Dorroza.Data;
 using Dorroza.Persistence.System;
-using Dorroza.Collections;
 using Dorroza.Application;
 using Dorroza.Devices.Synchronization;
 using Dorroza.Registration.Site;

@@ -10,6 +10,7 @@ using Dorroza.Application;
 using Dorroza.Extensions;
 using Dorroza.Logging;
 using Microsoft.Extensions.Logging;
+using INotificationService = Dorroza.Communication.Peer.Notifications.INotificationService;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Dorroza.Device.Services.Tests")]
 namespace Dorroza.Diagnostic;
 

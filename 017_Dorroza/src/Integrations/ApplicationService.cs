@@ -4,9 +4,10 @@ using Dorroza.Encryption;
 using Dorroza.Integrations.Site;
 using Dorroza.Persistence.System;
 using Microsoft.Extensions.Logging;
-using Application = Dorroza.Persistence.System.Application;
 
 namespace Dorroza.Integrations;
+
+using Application = Dorroza.Persistence.System.Application;
 
 internal class ApplicationService : IApplicationServiceInternal
 {

@@ -2,6 +2,8 @@ using Dorroza.Persistence.System;
 
 namespace Dorroza.Integrations;
 
+using Application = Dorroza.Persistence.System.Application;
+
 /// <summary>
 /// Copies application fields one by one between the site model and the persisted model; a field
 /// added to either model must be added to both ToRemote and Update.

@@ -7,6 +7,8 @@ using Microsoft.Extensions.Logging;
 
 namespace Dorroza.Integrations;
 
+using Application = Dorroza.Integrations.Site.Application;
+
 /// <summary>
 /// Chooses the source of the applications list by role: the leader peer for followers, the central
 /// server for the leader.

@@ -4,7 +4,6 @@ using Microsoft.Extensions.Logging;
 using Dorroza.Communication.Peer.Leadership;
 using Dorroza.Data;
 using Dorroza.Persistence.System;
-using Dorroza.Collections;
 using Dorroza.Communication.Peer.Notifications;
 using Dorroza.Authentication.Site;
 using Dorroza.Registration.Site;

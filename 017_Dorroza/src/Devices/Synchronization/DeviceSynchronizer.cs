@@ -1,5 +1,4 @@
 using Dorroza.Authentication.Site;
-using Dorroza.Collections;
 using Dorroza.Communication.Peer;
 using Dorroza.Communication.Peer.Leadership;
 using Dorroza.Communication.Peer.Peering;

@@ -5,6 +5,8 @@ using Dorroza.Logging;
 
 namespace Dorroza.Integrations.Peering;
 
+using Application = Dorroza.Integrations.Site.Application;
+
 internal class ApplicationsServiceClient : IApplicationsServiceClient
 {
     private readonly IPeerService _peerService;

@@ -7,6 +7,8 @@ using Dorroza.Logging;
 
 namespace Dorroza.Integrations.Server;
 
+using Application = Dorroza.Integrations.Site.Application;
+
 /// <summary>
 /// Server-side client for the applications service, authenticated with the device login.
 /// </summary>
