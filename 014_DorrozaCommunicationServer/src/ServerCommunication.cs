@@ -32,7 +32,7 @@ internal static class JsonSerializerOptionsCache
 		JsonSerializerDefaults.Web)
 	{
 		DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingDefault,
-		TypeInfoResolver = SerializationSourceGenerationContext.Default
+		TypeInfoResolver = ServerSerializationSourceGenerationContext.Default
 	};
 }
 

@@ -12,7 +12,7 @@ namespace Dorroza.Communication.Server.Clients
     private static readonly JsonSerializerOptions _web = new(JsonSerializerDefaults.Web)
     {
       DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingDefault,
-      TypeInfoResolver = SerializationSourceGenerationContext.Default
+      TypeInfoResolver = ServerSerializationSourceGenerationContext.Default
     };
 
     internal static JsonSerializerOptions Web

@@ -9,6 +9,10 @@ using System.Text.Json.Serialization;
 
 namespace Dorroza.Communication.Server.Clients;
 
+/// <summary>
+/// Named apart from the other parts' contexts: in one assembly the JSON source generator names its
+/// files after the class name alone.
+/// </summary>
 [JsonSourceGenerationOptions(UseStringEnumConverter = true)]
 [JsonSerializable(typeof(AuthenticationInfo))]
 [JsonSerializable(typeof(AuthenticationResult))]
@@ -22,4 +26,4 @@ namespace Dorroza.Communication.Server.Clients;
 [JsonSerializable(typeof(ActivationStatusResult))]
 [JsonSerializable(typeof(AcknowledgeMessage))]
 [JsonSerializable(typeof(StatusMessage))]
-internal partial class SerializationSourceGenerationContext : JsonSerializerContext;
+internal partial class ServerSerializationSourceGenerationContext : JsonSerializerContext;
