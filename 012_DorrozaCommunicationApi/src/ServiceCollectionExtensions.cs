@@ -3,6 +3,7 @@ using Dorroza.Communication.Api.Authorization;
 using Dorroza.Communication.Api.Http;
 using Dorroza.Communication.Api.Listening;
 using Dorroza.Communication.Api.Routing;
+using Dorroza.Security.Principal;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Dorroza.Communication.Api;
@@ -23,6 +24,7 @@ public static class ServiceCollectionExtensions
         services.AddSingleton<IRouteRegistrar, AuthenticationRouteRegistrar>();
         services.AddSingleton<ITokenGenerator, TokenGenerator>();
         services.AddSingleton<IAuthorizer, Authorizer>();
+        services.AddSingleton<IWindowsIdentityStatics, WindowsIdentityStatics>();
         return services;
     }
 }

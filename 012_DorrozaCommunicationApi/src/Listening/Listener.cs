@@ -116,7 +116,7 @@ namespace Dorroza.Communication.Api.Listening
 			try
 			{
 				_listener = listener;
-				var listenStatus = full ? ListeningStatus.Full : ListeningStatus.Localhost;
+				var listenStatus = full ? ListeningStatus.AllAddresses : ListeningStatus.LocalHostOnly;
 
 				SetStatus(listenStatus);
 

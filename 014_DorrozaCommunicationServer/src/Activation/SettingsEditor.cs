@@ -15,7 +15,7 @@ class SettingsEditor(IApplicationDirectories applicationDirectories) : ISettings
     /// <summary>
     /// Gets or sets the settings file name.
     /// </summary>
-    public string FileName { get; set; } = default!;
+    public string FileName { get; set; } = "appsettings.json";
 
     private const string _sitePropertyName = "Site";
     private const string _devicePropertyName = "Number";
