@@ -36,6 +36,7 @@ public static partial class ServiceCollectionExtensions
         services.AddSingleton<IPrinterRouter, PrinterRouter>();
         services.AddSingleton<IReroutingCoordinator, ReroutingCoordinator>();
         services.AddSingleton<IRemoteReroutingComparer, RemoteReroutingComparer>();
+        services.AddSingleton<IReroutingSynchronizer, ReroutingSynchronizer>();
         services.AddSingleton<IPrinterStatusMonitor, PrinterStatusMonitor>();
         services.AddSingleton<IPrinterConfigurationService, PrinterConfigurationService>();
         services.AddSingleton<IPrinterProfileManager, PrinterProfileManager>();
@@ -45,7 +46,7 @@ public static partial class ServiceCollectionExtensions
         // Persistence
         services.AddSingleton<IPrintJobConverter, PrintJobConverter>();
         services.AddSingleton<IPrintRepository, PrintRepository>();
-        services.AddDbContextFactory<PrintDbContext>(null, ServiceLifetime.Singleton);
+        services.AddDbContextFactory<PrintDbContext>(lifetime: ServiceLifetime.Singleton);
 
         // Peering
         services.AddSingleton<IPrintJobsServiceClient, PrintJobsServiceClient>();
