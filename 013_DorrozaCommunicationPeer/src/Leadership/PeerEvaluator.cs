@@ -10,6 +10,8 @@ using Dorroza.Communication.Peer.Peering.Clients;
 using Dorroza.Devices;
 
 namespace Dorroza.Communication.Peer.Leadership;
+
+using Device = Dorroza.Devices.Device;
 /// <summary>
 /// Queries newly connected peers about their leader before treating them as connected, and settles
 /// disputes over the leader with peers.

@@ -23,7 +23,7 @@ internal class NotificationService(
     : INotificationService,
       INotificationServiceInternal
 {
-    private readonly IBackgrounder _backgrounder = backgrounderFactory.Create(ProcessAsync, logger);
+    private IBackgrounder _backgrounder => field ??= backgrounderFactory.Create(ProcessAsync, logger);
     private readonly ICommunicationStatus _communicationStatus = communicationStatus;
     private readonly Version _currentVersion = hostDevice.Version;
     private readonly ILogger _logger = logger;

@@ -27,7 +27,7 @@ namespace Dorroza.Communication.Peer.Peering
             ITimeProvider timeProvider,
             ILogger<MonitoringService> logger)
         {
-            _backgrounder = backgrounderFactory.Create<int>(ProcessAsync, logger);
+            _backgrounder = backgrounderFactory.Create(ProcessAsync, logger);
             _communicationStatus = communicationStatus;
             _frequencyMilliseconds = settings.HeartbeatFrequencyMilliseconds;
             _logger = logger;

@@ -164,7 +164,7 @@ internal class PeerConnection(int device, int port,
 
         // Evaluate authentication.
         var authenticationResult = result.Reply!;
-        if (authenticationResult.Code == AuthenticationResultCode.Authenticated)
+        if (authenticationResult.Code == AuthenticationResultCode.Success)
         {
             return await ProcessAuthenticationSuccessAsync(
                 authenticationResult, device, socket!);

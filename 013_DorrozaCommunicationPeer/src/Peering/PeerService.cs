@@ -315,7 +315,7 @@ public class SendMessageResult<T>
     public PeerResult Result => _result;
     public T? Reply => _reply;
 
-    public SendMessageResult(PeerResult result, T? reply)
+    public SendMessageResult(PeerResult result, T? reply = default)
     {
         _result = result;
         _reply = reply;

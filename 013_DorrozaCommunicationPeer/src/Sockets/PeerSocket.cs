@@ -186,12 +186,12 @@ internal class PeerSocket : IPeerSocket, IMessageSource, IReplySender
                                                                                                      TRequest? payload,
                                                                                                      CancellationToken cancellationToken)
     {
-        var id = await _sender.SendAsync(type, payload, cancellationToken);
+        var id = await _sender.SendAsync(type, payload, cancellationToken: cancellationToken);
 
         return await _receiver.WaitForReplyAsync<TReply>(id, cancellationToken);
     }
 
-    public async Task SendAsync<TRequest>(string? type, TRequest? payload, CancellationToken cancellationToken) => await _sender.SendAsync(type, payload, cancellationToken);
+    public async Task SendAsync<TRequest>(string? type, TRequest? payload, CancellationToken cancellationToken) => await _sender.SendAsync(type, payload, cancellationToken: cancellationToken);
 
     public async Task SendReplyAsync(int id,
                                      SerializedReply replyResult,

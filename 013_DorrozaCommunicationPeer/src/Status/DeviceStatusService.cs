@@ -230,8 +230,8 @@ internal class DeviceStatusService : IDeviceStatusService
 
             if (deviceNumber == _hostDevice)
             {
-                deviceStatus.ConnectionStatus = ConnectionStatus.Server;
-                // The host device is reported as the server; without an ActiveSince time it falls
+                deviceStatus.ConnectionStatus = ConnectionStatus.Leader;
+                // The host device is reported as the leader; without an ActiveSince time it falls
                 // back to now.
                 deviceStatus.ConnectionTime = _peerService.ActiveSince ?? _timeProvider.GetLocalNow();
                 deviceStatus.IPAddress = GetHostIPAddress();
@@ -248,7 +248,7 @@ internal class DeviceStatusService : IDeviceStatusService
                 // was built.
                 if (peer == null)
                 {
-                    deviceStatus.ConnectionStatus = ConnectionStatus.NotConnected;
+                    deviceStatus.ConnectionStatus = ConnectionStatus.Disconnected;
                     deviceStatus.ConnectionTime = connectionTime;
                     _logger.LogDebug("Reporting device status for device: {DeviceNumber} ({DeviceName}): No peer found - Status: {Status}", deviceNumber, device.Name, deviceStatus.ConnectionStatus);
                 }
@@ -256,12 +256,12 @@ internal class DeviceStatusService : IDeviceStatusService
                 {
                     if (peer.ConnectionStatus == Communication.Peer.Peering.ConnectionStatus.Connected)
                     {
-                        deviceStatus.ConnectionStatus = ConnectionStatus.Peer;
+                        deviceStatus.ConnectionStatus = ConnectionStatus.Connected;
                         deviceStatus.ConnectionTime = peer.Connected ?? connectionTime;
                     }
                     else
                     {
-                        deviceStatus.ConnectionStatus = ConnectionStatus.NotConnected;
+                        deviceStatus.ConnectionStatus = ConnectionStatus.Disconnected;
                         // For a peer that is not connected, the time of last communication stands
                         // in for the connection time.
                         deviceStatus.ConnectionTime = peer.LastCommunication ?? connectionTime;

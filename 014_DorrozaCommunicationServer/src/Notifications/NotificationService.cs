@@ -231,9 +231,9 @@ namespace Dorroza.Communication.Server.Notifications
 
       using (_lockObject.EnterScope())
       {
-        // Any status other than Success closes the socket, since the connection was authorized
+        // Any status other than Authorized closes the socket, since the connection was authorized
         // with the old login.
-        if (newStatus == AuthenticationStatus.Success)
+        if (newStatus == AuthenticationStatus.Authorized)
         {
           stopCommunication = false;
 
@@ -271,7 +271,7 @@ namespace Dorroza.Communication.Server.Notifications
         return (-1, null);
       }
 
-      if (_authenticationService.Status != AuthenticationStatus.Success)
+      if (_authenticationService.Status != AuthenticationStatus.Authorized)
       {
         _logger.LogTrace("Unable to connect due to no authorization.");
         return (-1, null);

@@ -28,7 +28,7 @@ public sealed class CounterEvent : IDisposable
     /// </summary>
     public bool Wait(int value, int millisecondsTimeout = Timeout.Infinite)
     {
-        var deadline = millisecondsTimeout == Timeout.Infinite ? long.MaxValue : Environment.TickCount64 + millisecondsTimeout;
+        var deadline = millisecondsTimeout == Timeout.Infinite ? long.MaxValue : System.Environment.TickCount64 + millisecondsTimeout;
         while (true)
         {
             using (_lock.EnterScope())
@@ -38,7 +38,7 @@ public sealed class CounterEvent : IDisposable
                 _changed.Reset();
             }
 
-            var remaining = deadline == long.MaxValue ? Timeout.Infinite : (int)Math.Max(0, deadline - Environment.TickCount64);
+            var remaining = deadline == long.MaxValue ? Timeout.Infinite : (int)Math.Max(0, deadline - System.Environment.TickCount64);
             if (remaining == 0 || !_changed.Wait(remaining))
                 return Count == value;
         }

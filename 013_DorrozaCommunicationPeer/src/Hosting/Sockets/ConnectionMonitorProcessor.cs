@@ -1,5 +1,6 @@
 using Dorroza.Communication.Peer.Sockets;
 using Dorroza.Sockets;
+using System.Net.Sockets;
 
 namespace Dorroza.Communication.Peer.Hosting.Sockets;
 

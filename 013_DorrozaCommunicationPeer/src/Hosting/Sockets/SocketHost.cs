@@ -1,5 +1,6 @@
 using Dorroza.Logging;
 using System.Net;
+using System.Net.Sockets;
 using Dorroza.Sockets;
 using Dorroza.Threading;
 using Dorroza.Threading.Tasks;

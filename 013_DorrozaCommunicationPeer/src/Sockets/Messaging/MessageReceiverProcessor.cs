@@ -144,7 +144,7 @@ internal class MessageReceiverProcessor : IMessageReceiverProcessor
         if (result.Code == EvaluateResultCode.Invalid)
             return false;
 
-        if (result.Code == EvaluateResultCode.PartialMessage)
+        if (result.Code == EvaluateResultCode.Partial)
         {
             _logger.LogDebug("Partial message received.");
             return true;

@@ -9,5 +9,7 @@ public enum RegisterResultCode
 
     Error,
 
-    AlreadyRegistered
+    AlreadyRegistered,
+
+    AuthCodeNotAvailable
 }
