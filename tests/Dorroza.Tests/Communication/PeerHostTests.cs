@@ -1,0 +1,155 @@
+using System.Net;
+using System.Net.Sockets;
+using Dorroza.Application;
+using Dorroza.Communication;
+using Dorroza.Communication.Peer;
+using Dorroza.Communication.Peer.Authentication;
+using Dorroza.Communication.Peer.Hosting;
+using Dorroza.Communication.Peer.Hosting.Sockets.Routing;
+using Dorroza.Communication.Peer.Peering;
+using Dorroza.Communication.Peer.Sockets;
+using Dorroza.Communication.Server;
+using Dorroza.Persistence.System;
+using Dorroza.Devices;
+using Dorroza.Upgrade;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace Dorroza.Tests.Communication;
+
+using Device = Dorroza.Devices.Device;
+
+public class PeerHostTests
+{
+    private sealed class Host : IDeviceHost
+    {
+        public int Number => 1;
+        public Guid Site { get; } = Guid.NewGuid();
+        public Version Version { get; } = new(1, 0);
+        public DateTimeOffset LaunchedTime { get; } = DateTimeOffset.Now;
+        public string AuthCode => "host-code";
+        public Task<string> GetSystemIdAsync(CancellationToken cancellationToken) => Task.FromResult("host-system");
+    }
+
+    private sealed class Devices : IDeviceService
+    {
+        private readonly List<Device> _devices =
+        [
+            new() { Number = 1, AuthCode = "host-code", IsRegistered = true, SystemId = "host-system" },
+            new() { Number = 2, AuthCode = "peer-code", IsRegistered = true, SystemId = "peer-system" }
+        ];
+
+        public int DeviceCount => _devices.Count;
+        public event Action<DeviceChange>? DeviceChanged { add { } remove { } }
+        public event Action? DevicesLoaded { add { } remove { } }
+        public Device? GetDevice(int id) => _devices.Find(i => i.Number == id);
+        public List<Device> GetDevices() => [.. _devices];
+        public Task InitializeAsync(CancellationToken cancellationToken) => Task.CompletedTask;
+        public void Terminate() { }
+        public Task UpdateDeviceConnectionFromAsync(int device, IPAddress address) => Task.CompletedTask;
+        public Task UpdateDeviceConnectionToAsync(int device, IPAddress address) => Task.CompletedTask;
+    }
+
+    private sealed class Settings : IDeviceSettingsProvider
+    {
+        public bool IsSettingsLoaded => true;
+        public event Action<int>? IPEndpointSettingChanged { add { } remove { } }
+        public event Action<int>? SettingsChanged { add { } remove { } }
+        public event Action? SettingsLoaded { add { } remove { } }
+        public DeviceSettings? GetSettings(int number) => new();
+    }
+
+    private sealed class Network : ICommunicationStatus
+    {
+        public bool IsNetworkAvailable => true;
+        public IReadOnlyList<IPAddress> LocalIPAddresses => [IPAddress.Loopback];
+        public event Action<bool>? NetworkAvailabilityChanged { add { } remove { } }
+    }
+
+    private sealed class System : ISystemInfo
+    {
+        public string DeviceName => "kitchen-1";
+        public string Platform => "Linux";
+    }
+
+    private sealed class Upgrade : IUpgradeStatus
+    {
+        public UpgradeStatus Status => UpgradeStatus.None;
+    }
+
+    private sealed class Directories(string root) : IApplicationDirectories
+    {
+        public string GetCacheDirectory() => Path.Combine(root, "cache");
+        public string GetDatabase() => Path.Combine(root, "data");
+        public string GetLog() => Path.Combine(root, "logs");
+        public string GetRoot() => root;
+        public string GetUpgrade() => Path.Combine(root, "upgrade");
+    }
+
+    private static ServiceProvider CreateServices(int port)
+    {
+        var host = new Host();
+        return new ServiceCollection()
+            .AddLogging()
+            .AddSharedServices()
+            .AddSystemPersistence()
+            .AddServerCommunication()
+            .AddServerConnection("http://127.0.0.1:9/", autoConnect: false)
+            .AddPeerCommunication()
+            .AddSingleton<IApplicationDirectories>(new Directories(Directory.CreateTempSubdirectory().FullName))
+            .AddSingleton(new PeerCommunicationSettings
+            {
+                Hosting = new HostingSettings { Port = port },
+                Peering = new PeeringSettings { RequestPort = port }
+            })
+            .AddSingleton<IDeviceHost>(host)
+            .AddSingleton<IDeviceHostConfigProperties>(host)
+            .AddSingleton<IDeviceHostRuntimeProperties>(host)
+            .AddSingleton<IDeviceService, Devices>()
+            .AddSingleton<IDeviceSettingsProvider, Settings>()
+            .AddSingleton<ICommunicationStatus, Network>()
+            .AddSingleton<ISystemInfo, System>()
+            .AddSingleton<IUpgradeStatus, Upgrade>()
+            .BuildServiceProvider();
+    }
+
+    private static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
+    [Fact]
+    public async Task PeerRequests_ReachTheirRoutesOnLoopback_AndAPeerOfAnotherNumberIsRefused()
+    {
+        var port = FreePort();
+        using var services = CreateServices(port);
+        var router = services.GetRequiredService<IMessageRouter>();
+        var host = services.GetRequiredService<IHost>();
+        router.Start();
+        var running = new TaskCompletionSource();
+        host.StatusChanged += status => { if (status == HostingStatus.Running) running.TrySetResult(); };
+        host.Start(IPAddress.Loopback, port);
+        try
+        {
+            await running.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            using var socket = services.GetRequiredService<IPeerSocketFactory>().CreateSocket(2);
+            await socket.ConnectAsync(IPAddress.Loopback, port, CancellationToken.None);
+
+            var leader = await socket.SendAndReceiveAsync<NoRequest, int?>("leader.get", default, CancellationToken.None);
+            var refused = await socket.SendAndReceiveAsync<AuthenticationInfo, AuthenticationResult>("authenticate",
+                new AuthenticationInfo { SourceDevice = 2, DestinationDevice = 3, AuthCode = "peer-code", SystemId = "peer-system" },
+                CancellationToken.None);
+
+            Assert.Null(leader.Reply);
+            Assert.Equal(AuthenticationResultCode.Mismatch, refused.Reply!.Code);
+        }
+        finally
+        {
+            host.Stop();
+            router.Stop();
+        }
+    }
+}
