@@ -15,7 +15,7 @@ internal interface ISettingsHandler : IPurgeTarget
     /// <param name="includeInactive">Whether to include deleted and disabled settings.</param>
     /// <typeparam name="T">The ISetting class to get.</typeparam>
     /// <returns>A list of settings.</returns>
-    public IReadOnlyList<T> GetList<T>(bool includeInactive)
+    public IReadOnlyList<T> GetList<T>(bool includeInactive = false)
         where T : ISetting;
 
 
@@ -34,7 +34,7 @@ internal interface ISettingsHandler : IPurgeTarget
     /// <param name="includeInactive">Whether to include deleted and disabled settings.</param>
     /// <typeparam name="T">The ISetting class to get.</typeparam>
     /// <returns>The specified setting.</returns>
-    public T? GetSingle<T>(int number, bool includeInactive)
+    public T? GetSingle<T>(int number, bool includeInactive = false)
         where T : class, ISetting, new();
 
 

@@ -13,7 +13,7 @@ internal interface ISettingRepository<TSetting> where TSetting : ISetting
     /// <summary>
     /// A null updatedSince returns all stored records.
     /// </summary>
-    Task<List<TSetting>> GetSettingsAsync(DateTimeOffset? updatedSince, CancellationToken cancellationToken);
+    Task<List<TSetting>> GetSettingsAsync(DateTimeOffset? updatedSince = null, CancellationToken cancellationToken = default);
     Task ResetAsync(CancellationToken cancellationToken);
     /// <summary>
     /// Sets the mark that later incremental reads compare against.

@@ -17,11 +17,11 @@ namespace Dorroza.Settings.Persistence.Repositories
             IDbContextFactory contextFactory,
             ISettingConverter converter)
             : base(
-                typeName: "ButtonConfig",
+                "ButtonConfig",
                 contextFactory,
                 converter,
-                contextSetSelector: i => i.Set<ButtonConfigSettingInfo>(),
-                schemaVersion: 1)
+                i => i.Set<ButtonConfigSettingInfo>(),
+                currentVersion: 1)
         {
         }
     }

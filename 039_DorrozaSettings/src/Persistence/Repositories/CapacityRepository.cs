@@ -17,11 +17,11 @@ namespace Dorroza.Settings.Persistence.Repositories
             IDbContextFactory contextFactory,
             ISettingConverter converter)
             : base(
-                typeName: "Capacity",
+                "Capacity",
                 contextFactory,
                 converter,
-                contextSetSelector: i => i.Set<CapacitySettingInfo>(),
-                schemaVersion: 1)
+                i => i.Set<CapacitySettingInfo>(),
+                currentVersion: 1)
         {
         }
     }

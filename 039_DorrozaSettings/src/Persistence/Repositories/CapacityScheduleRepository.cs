@@ -17,11 +17,11 @@ namespace Dorroza.Settings.Persistence.Repositories
             IDbContextFactory contextFactory,
             ISettingConverter converter)
             : base(
-                typeName: "CapacitySchedule",
+                "CapacitySchedule",
                 contextFactory,
                 converter,
-                contextSetSelector: i => i.Set<CapacityScheduleSettingInfo>(),
-                schemaVersion: 1)
+                i => i.Set<CapacityScheduleSettingInfo>(),
+                currentVersion: 1)
         {
         }
     }

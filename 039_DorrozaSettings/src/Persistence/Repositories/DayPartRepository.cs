@@ -17,11 +17,11 @@ namespace Dorroza.Settings.Persistence.Repositories
             IDbContextFactory contextFactory,
             ISettingConverter converter)
             : base(
-                typeName: "DayPart",
+                "DayPart",
                 contextFactory,
                 converter,
-                contextSetSelector: i => i.Set<DayPartSettingInfo>(),
-                schemaVersion: 1)
+                i => i.Set<DayPartSettingInfo>(),
+                currentVersion: 1)
         {
         }
     }

@@ -16,11 +16,11 @@ namespace Dorroza.Settings.Persistence.Repositories
             IDbContextFactory contextFactory,
             ISettingConverter converter)
             : base(
-                typeName: "Destination",
+                "Destination",
                 contextFactory,
                 converter,
-                contextSetSelector: i => i.Set<DestinationSettingInfo>(),
-                schemaVersion: 2)
+                i => i.Set<DestinationSettingInfo>(),
+                currentVersion: 2)
         {
         }
     }

@@ -17,11 +17,11 @@ namespace Dorroza.Settings.Persistence.Repositories
             IDbContextFactory contextFactory,
             ISettingConverter converter)
             : base(
-                typeName: "Device",
+                "Device",
                 contextFactory,
                 converter,
-                contextSetSelector: i => i.Set<DeviceSettingInfo>(),
-                schemaVersion: 6)
+                i => i.Set<DeviceSettingInfo>(),
+                currentVersion: 6)
         {
         }
     }

@@ -16,11 +16,11 @@ namespace Dorroza.Settings.Persistence.Repositories
             IDbContextFactory contextFactory,
             ISettingConverter converter)
             : base(
-                typeName: "GuestMessage",
+                "GuestMessage",
                 contextFactory,
                 converter,
-                contextSetSelector: i => i.Set<GuestMessageSettingInfo>(),
-                schemaVersion: 2)
+                i => i.Set<GuestMessageSettingInfo>(),
+                currentVersion: 2)
         {
         }
     }

@@ -17,11 +17,11 @@ namespace Dorroza.Settings.Persistence.Repositories
             IDbContextFactory contextFactory,
             ISettingConverter converter)
             : base(
-                typeName: "IPEndpoint",
+                "IPEndpoint",
                 contextFactory,
                 converter,
-                contextSetSelector: i => i.Set<IPEndpointSettingInfo>(),
-                schemaVersion: 1)
+                i => i.Set<IPEndpointSettingInfo>(),
+                currentVersion: 1)
         {
         }
     }

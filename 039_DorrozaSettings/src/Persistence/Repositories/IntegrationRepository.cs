@@ -16,11 +16,11 @@ namespace Dorroza.Settings.Persistence.Repositories
             IDbContextFactory contextFactory,
             ISettingConverter converter)
             : base(
-                typeName: "Integration",
+                "Integration",
                 contextFactory,
                 converter,
-                contextSetSelector: i => i.Set<IntegrationSettingInfo>(),
-                schemaVersion: 2)
+                i => i.Set<IntegrationSettingInfo>(),
+                currentVersion: 2)
         {
         }
     }

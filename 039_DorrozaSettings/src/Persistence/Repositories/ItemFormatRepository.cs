@@ -17,11 +17,11 @@ namespace Dorroza.Settings.Persistence.Repositories
             IDbContextFactory contextFactory,
             ISettingConverter converter)
             : base(
-                typeName: "ItemFormat",
+                "ItemFormat",
                 contextFactory,
                 converter,
-                contextSetSelector: i => i.Set<ItemFormatSettingInfo>(),
-                schemaVersion: 1)
+                i => i.Set<ItemFormatSettingInfo>(),
+                currentVersion: 1)
         {
         }
     }
