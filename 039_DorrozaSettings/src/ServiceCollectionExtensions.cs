@@ -9,6 +9,7 @@ using Microsoft.EntityFrameworkCore;
 using Dorroza.Settings.Handlers;
 using Dorroza.Settings.Persistence;
 using Dorroza.Settings.Persistence.Conversion;
+using Dorroza.Settings.Persistence.Repositories;
 using Dorroza.Settings.Persistence.Conversion.Upgrades;
 using Dorroza.Settings.Validation;
 using Dorroza.Settings.Aggregators;
@@ -189,7 +190,7 @@ public static partial class ServiceCollectionExtensions
 
         // Registered under its concrete type, so consumers must request UpgradeDataResetState
         // itself and all of them share one instance.
-        services.AddSingleton<UpgradeDataResetState>();
+        services.AddSingleton<Refresh.UpgradeDataResetState>();
         services.AddSingleton<IUpgradeDataResetTarget, SettingsDataResetTarget>();
 
         return services;

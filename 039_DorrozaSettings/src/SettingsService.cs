@@ -251,7 +251,7 @@ class SettingsService : ISettingsServiceInternal, IDeviceSettingsProvider
     {
         var values = new List<Printer>();
         values.AddRange(_handler.GetList<Printer>().Where(i => i.Device == device));
-        return new ReadOnlyList<Printer>(values);
+        return values.AsReadOnly();
     }
 
     public Priority? GetPriority(int number, bool includeInactive = false)

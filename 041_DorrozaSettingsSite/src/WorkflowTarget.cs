@@ -7,5 +7,6 @@ public enum WorkflowTarget
 {
     Items = 0,
     Modifiers = 1,
-    Both = 2
+    Both = 2,
+    Manual = 3
 }

@@ -30,9 +30,9 @@ internal class OrderIgnoreResolver(ISettingsService settingsService, IChannelRes
             return false;
         }
         var channel = _channelResolver.Resolve(sourceChannelName, sourceChannelId);
-        // With IncludeChannels, an order whose channel cannot be resolved to a number is ignored,
+        // With Inclusive, an order whose channel cannot be resolved to a number is ignored,
         // because it cannot be proven to be on the allow list.
-        if (integration.ChannelLimitType == ChannelLimitType.IncludeChannels)
+        if (integration.ChannelLimitType == ChannelLimitType.Inclusive)
         {
             if (integration.Channels == null || !channel.Number.HasValue)
             {

@@ -33,11 +33,11 @@ internal class WorkflowResolver(ISettingsService settingsService,
         {
             // Child items can never get a PrepTop workflow, and top-level items can never get a
             // Child workflow.
-            workflows = workflows.Where(i => i.Target != WorkflowTarget.PrepTop).ToList();
+            workflows = workflows.Where(i => i.Target != WorkflowTarget.Items).ToList();
         }
         else
         {
-            workflows = workflows.Where(i => i.Target != WorkflowTarget.Child).ToList();
+            workflows = workflows.Where(i => i.Target != WorkflowTarget.Modifiers).ToList();
         }
         var matches = FindByItemGroup(workflows, name, sourceId, sourceGroupId, item);
         if (matches.Count != 0)

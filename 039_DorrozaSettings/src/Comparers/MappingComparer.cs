@@ -59,7 +59,7 @@ internal class MappingComparer : IMappingComparer
         foreach (var mapping in mappings)
         {
             // Exact.
-            if (mapping.MappingValueType == MappingValueType.Value)
+            if (mapping.MappingValueType == MappingValueType.ExactMatch)
             {
                 foreach (var value in mapping.Values)
                 {
@@ -74,7 +74,7 @@ internal class MappingComparer : IMappingComparer
             // Might be misleading to have prefix matched on name but it was decided this was weird in the first place
             // so new options should make this work the way they wanted it to.
             // Worked this way with a lot of Hob stuff, we had 100s of entries following this scheme.
-            if (mapping.MappingValueType == MappingValueType.Start)
+            if (mapping.MappingValueType == MappingValueType.StartsWithWord)
             {
                 foreach (var value in mapping.Values)
                 {
@@ -122,9 +122,9 @@ internal class MappingComparer : IMappingComparer
             id = parsed;
         }
 
-        foreach (var mapping in mappings.Where(i => i.MappingProperty == MappingProperty.SourceId))
+        foreach (var mapping in mappings.Where(i => i.MappingProperty == MappingProperty.RecordId))
         {
-            if (mapping.MappingValueType == MappingValueType.Value)
+            if (mapping.MappingValueType == MappingValueType.ExactMatch)
             {
                 foreach (var value in mapping.Values)
                 {
@@ -172,9 +172,9 @@ internal class MappingComparer : IMappingComparer
             id = parsed;
         }
 
-        foreach (var mapping in mappings.Where(i => i.MappingProperty == MappingProperty.SourceGroupId))
+        foreach (var mapping in mappings.Where(i => i.MappingProperty == MappingProperty.GroupId))
         {
-            if (mapping.MappingValueType == MappingValueType.Value)
+            if (mapping.MappingValueType == MappingValueType.ExactMatch)
             {
                 foreach (var value in mapping.Values)
                 {

@@ -39,7 +39,7 @@ namespace Dorroza.Settings.Server
 
                 return result;
             }
-            catch (ServerCommunicationException ex) when (ex.Result == ServerResult.CommunicationIssue)
+            catch (ServerCommunicationException ex) when (ex.Result == ServerResult.NotAvailable)
             {
                 _logger.LogWarning(
                     "Communication issue retrieving settings from server: {Message}",

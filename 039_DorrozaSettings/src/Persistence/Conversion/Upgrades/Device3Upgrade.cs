@@ -14,7 +14,7 @@ sealed class Device3Upgrade() : SettingUpgrade<DeviceSettings>(2, 3)
         var root = jsonDocument.RootElement;
         if (root.TryGetProperty("StartOnly", out var startOnlyProp) && startOnlyProp.GetBoolean())
         {
-            setting.MakeStationMode = MakeStationMode.Start;
+            setting.MakeStationMode = MakeStationMode.StartOnly;
         }
     }
 }

@@ -11,12 +11,12 @@ internal class Integration2Upgrade : SettingUpgrade<Integration>
 	protected override void Upgrade(Integration setting, System.Text.Json.JsonDocument jsonDocument, int version)
 	{
 		var root = jsonDocument.RootElement;
-		// The old flag becomes an enum: true means AnyChannel and false means None. When the flag
+		// The old flag becomes an enum: true means Inclusive and false means None. When the flag
 		// is absent, ChannelLimitType stays unchanged.
 		if (root.TryGetProperty("LimitedByChannel", out var limitedByChannel))
 		{
 			var value = limitedByChannel.GetBoolean();
-			setting.ChannelLimitType = value ? ChannelLimitType.AnyChannel : ChannelLimitType.None;
+			setting.ChannelLimitType = value ? ChannelLimitType.Inclusive : ChannelLimitType.None;
 		}
 	}
 }
