@@ -11,7 +11,7 @@ namespace Dorroza.State.Persistence
          // Every service here is a singleton, so the repository gets contexts from the factory
          // instead of sharing one context.
          services.AddSingleton<IStateRepository, StateRepository>();
-         services.AddDbContextFactory<StateDbContext>(null, ServiceLifetime.Singleton);
+         services.AddDbContextFactory<StateDbContext>(lifetime: ServiceLifetime.Singleton);
 
          services.AddSingleton<IEventConverter, EventConverter>();
 

@@ -98,8 +98,8 @@ internal class StateRepository : Repository<StateDbContext>, IStateRepository
         var sequences = context.Events
             .GroupBy(i => i.Device)
             .Select(i => new DeviceSequence(
-                device: i.Key,
-                sequence: i.Max(i => i.Sequence)
+                Device: i.Key,
+                Sequence: i.Max(i => i.Sequence)
                 ))
             .ToList();
         return sequences;
@@ -150,7 +150,7 @@ internal class StateRepository : Repository<StateDbContext>, IStateRepository
             .GroupBy(i => i.Device)
             .Select(i => new DeviceEventSummary(
                 device: i.Key,
-                min: i.Min(i => i.Sequence),
+                startingSequence: i.Min(i => i.Sequence),
                 count: i.Count()
                 ))
             .ToListAsync(cancellationToken);
