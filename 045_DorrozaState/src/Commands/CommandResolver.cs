@@ -9,7 +9,7 @@ internal class CommandResolver : ICommandResolver
     /// </summary>
     public Type? Resolve(string name)
     {
-        string assemblyQualifiedName = $"Dorroza.State.Commands.{name}Command, Dorroza.State";
+        string assemblyQualifiedName = $"Dorroza.State.Commands.{name}Command, {typeof(ICommand).Assembly.GetName().Name}";
         var type = Type.GetType(assemblyQualifiedName);
         return type;
     }

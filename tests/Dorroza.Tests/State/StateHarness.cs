@@ -2,6 +2,8 @@ using Dorroza.Application;
 using Dorroza.State;
 using Dorroza.State.Commands;
 using Dorroza.State.Eventing;
+using Dorroza.State.Persistence;
+using Dorroza.Persistence;
 using Dorroza.State.Timing;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -17,15 +19,29 @@ internal sealed class StateHarness : IDisposable
 
     private sealed record HostConfig(int Number, Guid Site) : IDeviceHostConfigProperties;
 
-    public StateHarness()
+    private sealed record Directories(string Root) : IApplicationDirectories
     {
-        Services = new ServiceCollection()
+        public string GetCacheDirectory() => Path.Combine(Root, "cache");
+        public string GetDatabase() => Path.Combine(Root, "data");
+        public string GetLog() => Path.Combine(Root, "logs");
+        public string GetRoot() => Root;
+        public string GetUpgrade() => Path.Combine(Root, "upgrade");
+    }
+
+    /// <summary>
+    /// With a root, the state database of AddStatePersistence lives under it.
+    /// </summary>
+    public StateHarness(string? root = null)
+    {
+        var services = new ServiceCollection()
             .AddLogging()
             .AddSharedServices()
             .AddSingleton<IDeviceHostConfigProperties>(new HostConfig(1, Guid.NewGuid()))
             .AddState()
-            .AddOrderTiming()
-            .BuildServiceProvider();
+            .AddOrderTiming();
+        if (root is not null)
+            services.AddDatabase().AddStatePersistence().AddSingleton<IApplicationDirectories>(new Directories(root));
+        Services = services.BuildServiceProvider();
         Processor = Services.GetRequiredService<IEventProcessor>();
         State = Services.GetRequiredService<IState>();
         Apply(new DayPartSetCommand
@@ -46,10 +62,13 @@ internal sealed class StateHarness : IDisposable
 
     public IState State { get; }
 
+    public List<IEvent> Applied { get; } = [];
+
     public EventProcessResult Apply(ICommand command)
     {
         var evt = Services.GetRequiredService<IEventFactory>().CreateEvent(Processor.CurrentVersion);
         evt.Command = command;
+        Applied.Add(evt);
         return Processor.ProcessEvent(evt, ProcessEventOptions.SetSourceInfo);
     }
 
