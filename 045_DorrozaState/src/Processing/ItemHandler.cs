@@ -1,6 +1,5 @@
 namespace Dorroza.State.Processing;
 
-using Dorroza.Order;
 using Dorroza.State.Commands;
 using System;
 using System.Collections.Generic;
@@ -91,7 +90,7 @@ internal class ItemHandler : IItemHandler
     {
         var workflow = GetWorkflow(expoItem);
         // A pending fulfillment step is reopened together with the expo item.
-        if (workflow.GetCurrentStep().StationType == StationType.Fulfill)
+        if (workflow.GetCurrentStep().StationType == StationType.Fulfillment)
         {
             var fulfillmentItem = (IFulfillmentItemInternal)workflow.GetCurrentStep().StationItem;
             Resume(fulfillmentItem);
@@ -152,7 +151,7 @@ internal class ItemHandler : IItemHandler
 
     private static void CancelStationItem(IOrderItemStep step, ICommandContext context)
     {
-        if (step.StationType == StationType.Fulfill)
+        if (step.StationType == StationType.Fulfillment)
         {
             var fulfillmentItem = (IFulfillmentItemInternal)step.StationItem;
             fulfillmentItem.Cancel();
@@ -247,7 +246,7 @@ internal class ItemHandler : IItemHandler
     /// </summary>
     private bool FinishStationItem(IOrderItemStep step, ICommandContext context)
     {
-        if (step.StationType == StationType.Fulfill)
+        if (step.StationType == StationType.Fulfillment)
         {
             return true;
         }
@@ -379,7 +378,7 @@ internal class ItemHandler : IItemHandler
         var step = workflow.GetCurrentStep();
         // When the workflow has moved on to fulfillment, that step is reopened and the expo step
         // before it is recalled.
-        if (step.StationType == StationType.Fulfill)
+        if (step.StationType == StationType.Fulfillment)
         {
             var fulfillmentItem = (IFulfillmentItemInternal)step.StationItem;
             Resume(fulfillmentItem);
@@ -489,7 +488,7 @@ internal class ItemHandler : IItemHandler
     {
         var workflow = GetWorkflow(expoItem);
         var step = workflow.GetCurrentStep();
-        if (step.StationType == StationType.Fulfill)
+        if (step.StationType == StationType.Fulfillment)
         {
             var fulfillmentItem = (IFulfillmentItemInternal)step.StationItem;
             Resume(fulfillmentItem);
