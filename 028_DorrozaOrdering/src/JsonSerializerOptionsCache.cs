@@ -20,7 +20,7 @@ internal static class JsonSerializerOptionsCache
     internal static JsonSerializerOptions Default { get; } = new(Json.SerializerOptions.Optimal)
     {
         Converters = { new JsonStringEnumConverter() },
-        TypeInfoResolver = SerializationSourceGenerationContext.Default
+        TypeInfoResolver = OrderingSerializationSourceGenerationContext.Default
     };
 
     /// <summary>
@@ -29,6 +29,6 @@ internal static class JsonSerializerOptionsCache
     internal static JsonSerializerOptions Web { get; } = new(JsonSerializerDefaults.Web)
     {
         DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingDefault,
-        TypeInfoResolver = SerializationSourceGenerationContext.Default
+        TypeInfoResolver = OrderingSerializationSourceGenerationContext.Default
     };
 }

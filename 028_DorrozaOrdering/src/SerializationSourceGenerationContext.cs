@@ -5,6 +5,8 @@ using Dorroza.State.Services;
 
 namespace Dorroza.Ordering;
 
+// Named apart from the other parts' contexts: the JSON source generator names its files after the
+// class, so two contexts of one name in one assembly collide.
 [JsonSourceGenerationOptions(UseStringEnumConverter = true)]
 [JsonSerializable(typeof(List<AdvanceOrder>))]
 [JsonSerializable(typeof(AdvanceOrderDetails))]
@@ -12,4 +14,4 @@ namespace Dorroza.Ordering;
 [JsonSerializable(typeof(ReconcileRequest))]
 [JsonSerializable(typeof(ReconcileReply))]
 [JsonSerializable(typeof(NewOrder))]
-internal partial class SerializationSourceGenerationContext : JsonSerializerContext;
+internal partial class OrderingSerializationSourceGenerationContext : JsonSerializerContext;

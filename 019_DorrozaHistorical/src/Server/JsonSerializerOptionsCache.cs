@@ -12,7 +12,7 @@ internal static class JsonSerializerOptionsCache
     private static readonly JsonSerializerOptions _web = new(JsonSerializerDefaults.Web)
     {
         DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingDefault,
-        TypeInfoResolver = SerializationSourceGenerationContext.Default,
+        TypeInfoResolver = HistoricalSerializationSourceGenerationContext.Default,
     };
 
     internal static JsonSerializerOptions Web

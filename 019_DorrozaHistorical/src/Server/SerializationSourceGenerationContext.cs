@@ -5,6 +5,8 @@ using Dorroza.Historical.Site;
 
 namespace Dorroza.Historical.Server;
 
+// Named apart from the other parts' contexts: the JSON source generator names its files after the
+// class, so two contexts of one name in one assembly collide.
 // This context is used by JSON code generation to support serialization in
 // native AOT and trimmed applications.
 [JsonSourceGenerationOptions(UseStringEnumConverter = true)]
@@ -15,6 +17,6 @@ namespace Dorroza.Historical.Server;
 [JsonSerializable(typeof(List<OrderProduction>))]
 [JsonSerializable(typeof(List<OrderUpdate>))]
 [JsonSerializable(typeof(List<ProductionItem>))]
-partial class SerializationSourceGenerationContext : JsonSerializerContext
+partial class HistoricalSerializationSourceGenerationContext : JsonSerializerContext
 {
 }

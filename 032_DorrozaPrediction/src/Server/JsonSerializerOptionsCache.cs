@@ -15,7 +15,7 @@ namespace Dorroza.Prediction.Server
         private static readonly JsonSerializerOptions _web = new JsonSerializerOptions(JsonSerializerDefaults.Web)
         {
             DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingDefault,
-            TypeInfoResolver = SerializationSourceGenerationContext.Default
+            TypeInfoResolver = PredictionSerializationSourceGenerationContext.Default
         };
         #endregion
 
