@@ -1,4 +1,4 @@
-namespace Dorroza.Components.Device {
+namespace Dorroza.Components {
     using System;
     
     
@@ -24,7 +24,7 @@ namespace Dorroza.Components.Device {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.Equals(null, resourceMan)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Dorroza.Components.Device.Resources", typeof(Resources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Dorroza.Components.Resources", typeof(Resources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

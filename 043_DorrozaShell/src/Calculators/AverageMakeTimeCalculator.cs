@@ -69,11 +69,11 @@ internal class AverageMakeTimeCalculator : IAverageMakeTimeCalculator
     {
         // Items added before they finish are skipped here; they enter the cache later through a
         // status change.
-        if (change == CollectionChangeType.Added && ShouldConsiderItem(makeItem))
+        if (change == CollectionChangeType.ItemAdded && ShouldConsiderItem(makeItem))
         {
             _items[makeItem.Id] = makeItem;
         }
-        else if (change == CollectionChangeType.Removed)
+        else if (change == CollectionChangeType.ItemRemoved)
         {
             // Removal ignores eligibility; TryRemove is a no-op when the item was never cached.
             _items.TryRemove(makeItem.Id, out _);

@@ -107,7 +107,7 @@ internal class ExpoOrderCalculator : IExpoOrderCalculator
     {
         // Only the transition to finished drops the cache entry and detaches the handler; other
         // changes leave the cached height in place.
-        if (type == ExpoOrderChangeType.IsFinished && order.IsFinished)
+        if (type == ExpoOrderChangeType.Status && order.IsFinished)
         {
             // Order is finished, will not be displayed, thus invalidate its caches.
             order.Changed -= OnExpoOrderChanged;

@@ -58,11 +58,11 @@ internal class PredictionSummaryCalculator : IPredictionSummaryCalculator, IDisp
         var notify = false;
         // An added order that is already finished or ready is never tracked. TryAdd returns false
         // for an id already held, so a repeated Add does not notify twice.
-        if (change == CollectionChangeType.Add && ShouldConsiderOrder(order))
+        if (change == CollectionChangeType.ItemAdded && ShouldConsiderOrder(order))
         {
             notify = _orders.TryAdd(order.Id, order);
         }
-        else if (change == CollectionChangeType.Remove)
+        else if (change == CollectionChangeType.ItemRemoved)
         {
             // Removal ignores the filter and notifies only if the order was being tracked.
             notify = _orders.TryRemove(order.Id, out _);

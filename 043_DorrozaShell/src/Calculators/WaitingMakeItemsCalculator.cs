@@ -51,14 +51,14 @@ internal class WaitingMakeItemsCalculator : IWaitingMakeItemsCalculator, IDispos
 
     private void Queue_QueueChanged(CollectionChangeType change, IMakeItem makeItem)
     {
-        if (change == CollectionChangeType.Add && ShouldConsiderItem(makeItem))
+        if (change == CollectionChangeType.ItemAdded && ShouldConsiderItem(makeItem))
         {
             // The indexer replaces any existing entry, so a repeated Add notifies again but never
             // counts the item twice.
             _items[makeItem.Id] = makeItem;
             Notify();
         }
-        else if (change == CollectionChangeType.Remove &&
+        else if (change == CollectionChangeType.ItemRemoved &&
                  _items.TryRemove(makeItem.Id, out _))
         {
             Notify();
@@ -90,7 +90,7 @@ internal class WaitingMakeItemsCalculator : IWaitingMakeItemsCalculator, IDispos
 
     public bool ShouldConsiderItem(IMakeItem makeItem)
     {
-        return !makeItem.IsCanceled && makeItem.Status == Status.Waiting;
+        return !makeItem.IsCanceled && makeItem.Status == Status.Pending;
     }
 
     public int Calculate()
@@ -103,7 +103,7 @@ internal class WaitingMakeItemsCalculator : IWaitingMakeItemsCalculator, IDispos
             // start yet give 2.
             if (makeItem.IsReleased &&
                 !makeItem.IsCanceled &&
-                makeItem.Status == Status.Waiting)
+                makeItem.Status == Status.Pending)
             {
                 result++;
             }

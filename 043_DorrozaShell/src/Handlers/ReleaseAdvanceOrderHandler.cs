@@ -33,7 +33,7 @@ internal class ReleaseAdvanceOrderHandler
                 var orderItemStep = orderItem.Workflow.Steps.FirstOrDefault();
                 // Only the first workflow step is checked, so an item whose first step is at
                 // another station type is not released.
-                if (orderItemStep != null && orderItemStep.StationType == StationType.Makeline) {
+                if (orderItemStep != null && orderItemStep.StationType == StationType.Make) {
                     var releaseMakeItem = new ReleaseMakeItem {
                         Item = orderItemStep.StationItem.Id,
                         Station = orderItemStep.StationItem!.Station,

@@ -1,5 +1,6 @@
 namespace Dorroza.Shell.Handlers;
 
+using Resources = Dorroza.Shell.Resources;
 using Dorroza.Application.Restart;
 using Dorroza.Communication.Server;
 using Dorroza.Communication.Server.Activation;

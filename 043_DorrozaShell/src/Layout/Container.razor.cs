@@ -119,10 +119,10 @@ public partial class Container : BaseComponent
                         
                 // Finish and Start each get their own single-purpose layout; any other mode falls
                 // back to the normal layout.
-                if (CurrentDevice.Settings.MakeStationMode == MakeStationMode.Finish)
+                if (CurrentDevice.Settings.MakeStationMode == MakeStationMode.FinishOnly)
                     return typeof(LayoutFinishOnly);
 
-                if (CurrentDevice.Settings.MakeStationMode == MakeStationMode.Start)
+                if (CurrentDevice.Settings.MakeStationMode == MakeStationMode.StartOnly)
                     return typeof(LayoutStartOnly);
 
                 return typeof(LayoutNormal);

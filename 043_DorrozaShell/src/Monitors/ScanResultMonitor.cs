@@ -58,7 +58,7 @@ namespace Dorroza.Shell.Monitors
             NotifySound(result);
             // On a kitchen station in multiple-configurable make-station mode with in-progress
             // items hidden, only the sound is given.
-            if (CurrentStation.Settings.Type == StationType.Kitchen 
+            if (CurrentStation.Settings.Type == StationType.Make 
                  && CurrentDevice.Settings.MakeStationMode == Settings.Site.MakeStationMode.MultipleConfigurable 
                  && !CurrentDevice.Settings.InProgressItemsVisible)
             {

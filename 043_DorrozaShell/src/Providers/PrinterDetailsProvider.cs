@@ -1,5 +1,6 @@
 namespace Dorroza.Shell.Providers;
 
+using Resources = Dorroza.Shell.Resources;
 using IPrintingService = Dorroza.Printing.IPrintingService;
 using Dorroza.Printing;
 using Dorroza.Printing.Status;

@@ -104,7 +104,7 @@ internal class ActivationCodeDialogService : IActivationCodeDialogService
     /// </summary>
     private void ActivationStatusChanged(ActivationProgress status)
     {
-        if (status == ActivationProgress.Completed)
+        if (status == ActivationProgress.Activated)
         {
             _isSucceed = true;
             NotifyStateChanged();

@@ -91,7 +91,7 @@ public class ReadyButton : BaseComponent
 
     private bool IsVisible()
     {
-        if (CurrentStation.Settings.Type == StationType.ExpoGroup)
+        if (CurrentStation.Settings.Type == StationType.Expo)
         {
             return ButtonInfoProvider.ExpoReadyVisible(Order.DestinationNumber);
         }
@@ -103,7 +103,7 @@ public class ReadyButton : BaseComponent
 
     private string GetLabel()
     {
-        if (CurrentStation.Settings.Type == StationType.ExpoGroup)
+        if (CurrentStation.Settings.Type == StationType.Expo)
         {
             return ButtonInfoProvider.ExpoReadyLabel(Order.DestinationNumber);
         }

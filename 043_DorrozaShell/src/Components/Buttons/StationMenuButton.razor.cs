@@ -33,7 +33,7 @@ public class StationMenuButton : Microsoft.AspNetCore.Components.ComponentBase
             return;
         }
 
-        if (!CurrentStation.IsAssigned || CurrentStation.Settings.Type == StationType.Unknown)
+        if (!CurrentStation.IsAssigned || CurrentStation.Settings.Type == default)
         {
            _currentDialog = await DialogService.ShowAsync<SystemDialog>(null, new DialogParameters(), DialogConstants.OptionsBlurred);
         }

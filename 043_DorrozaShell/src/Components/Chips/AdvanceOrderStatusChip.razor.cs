@@ -24,7 +24,7 @@ public class AdvanceOrderStatusChip : ComponentBase
     {
         _text = Status switch
         {
-            AdvanceOrderStatus.Scheduled => Resources.Scheduled,
+            AdvanceOrderStatus.Received => Resources.Scheduled,
             AdvanceOrderStatus.Queued => Resources.Queued,
             AdvanceOrderStatus.Canceled => Resources.Canceled,
             _ => ""
@@ -32,7 +32,7 @@ public class AdvanceOrderStatusChip : ComponentBase
 
         _color = Status switch
         {
-            AdvanceOrderStatus.Scheduled => Color.Default,
+            AdvanceOrderStatus.Received => Color.Default,
             AdvanceOrderStatus.Queued => Color.Default,
             AdvanceOrderStatus.Canceled => Color.Dark,
             _ => Color.Default

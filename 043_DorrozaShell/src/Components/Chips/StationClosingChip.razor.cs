@@ -76,7 +76,7 @@ public class StationClosingChip : BaseComponent
     {
         // Only a completion while closed can clear the warning, so other status changes skip the
         // rescan.
-        if (!CurrentStation.IsOpen && (status == Status.Complete))
+        if (!CurrentStation.IsOpen && (status == Status.Finished))
         {
             EvaluateInProgress();
             ReRenderDebounced();
@@ -94,7 +94,7 @@ public class StationClosingChip : BaseComponent
 
     private void MakeQueue_ItemStatusChanged(IMakeItem makeItem, Status status)
     {
-        if (!CurrentStation.IsOpen && (status == Status.Complete))
+        if (!CurrentStation.IsOpen && (status == Status.Finished))
         {
             EvaluateInProgress();
             ReRenderDebounced();
@@ -107,9 +107,9 @@ public class StationClosingChip : BaseComponent
         // queue means no work is in progress.
         _workInProgress = CurrentStation.Settings.Type switch
         {
-            StationType.Expo => State.GetExpoQueue(CurrentStation.Settings.Number).GetOrders().Any(i => i.Status != Status.Complete),
+            StationType.Expo => State.GetExpoQueue(CurrentStation.Settings.Number).GetOrders().Any(i => i.Status != Status.Finished),
             StationType.Fulfillment => State.GetFulfillmentQueue(CurrentStation.Settings.Number).GetOrders().Any(i => !i.IsFulfilled),
-            _ => (State.GetMakeQueue(CurrentStation.Settings.Number).GetItems().Any(i => i.Status != Status.Complete))
+            _ => (State.GetMakeQueue(CurrentStation.Settings.Number).GetItems().Any(i => i.Status != Status.Finished))
         };
     }
 

@@ -107,7 +107,7 @@ public class ItemProgressBar : ComponentBase, IDisposable
             return Color.Dark;
         }
 
-        if (Status == Status.Rejected)
+        if (Status == Status.Finished)
         {
             return Color.Success;
         }
@@ -129,7 +129,7 @@ public class ItemProgressBar : ComponentBase, IDisposable
 
     private double GetValue()
     {
-        if (Status == Status.Rejected)
+        if (Status == Status.Finished)
         {
             return _max;
         }

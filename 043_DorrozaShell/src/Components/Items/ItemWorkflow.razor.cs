@@ -1,5 +1,6 @@
 namespace Dorroza.Shell.Components.Items;
 
+using Resources = Dorroza.Shell.Resources;
 using Dorroza.Components.Device;
 using Dorroza.Settings;
 using Dorroza.Settings.Site;

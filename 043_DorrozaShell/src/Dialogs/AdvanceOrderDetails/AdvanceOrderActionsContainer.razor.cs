@@ -51,7 +51,7 @@ public class AdvanceOrderActionsContainer : ComponentBase
         {
             // Released or cancelled orders get neither button, leaving only an empty row in the
             // dialog footer.
-            if (Order.Status != AdvanceOrderStatus.Pending)
+            if (Order.Status != AdvanceOrderStatus.Received)
                 return;
 
             content.OpenComponent<StateActionButton>(4);

@@ -16,7 +16,7 @@ public class CapacityContainer : BaseComponent
         var today = now.DayOfWeek;
 
         var stations = SettingsService.GetStations()
-            .Where(s => s.Type == StationType.MakeStation)
+            .Where(s => s.Type == StationType.Make)
             .OrderBy(s => s.Name);
 
         var schedules = SettingsService.GetCapacitySchedules()
@@ -177,7 +177,7 @@ public class CapacityContainer : BaseComponent
     private void SubscribeToStationChanges()
     {
         var stations = SettingsService.GetStations()
-            .Where(s => s.Type == StationType.MakeStation);
+            .Where(s => s.Type == StationType.Make);
 
         foreach (var station in stations)
         {
@@ -192,7 +192,7 @@ public class CapacityContainer : BaseComponent
     private void UnsubscribeFromStationChanges()
     {
         var stations = SettingsService.GetStations()
-            .Where(s => s.Type == StationType.MakeStation);
+            .Where(s => s.Type == StationType.Make);
 
         foreach (var station in stations)
         {

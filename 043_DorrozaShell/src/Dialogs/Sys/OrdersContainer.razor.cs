@@ -397,7 +397,7 @@ public class OrdersContainer : ComponentBase, IDisposable
         // totals either.
         var advanceRowModels = OrderingService
         .GetAdvanceOrders()
-        .Where(i => i.Status != AdvanceOrderStatus.Cancelled)
+        .Where(i => i.Status != AdvanceOrderStatus.Canceled)
         .Select(i => new RowModel
         {
             AdvanceOrder = i,

@@ -32,7 +32,7 @@ namespace Dorroza.Shell.Dialogs.Sys
 
             // Disabled and virtual stations get no row, and rows are sorted by name.
             List<Station> stations = SettingsService.GetStations()
-                .Where(i => !i.Disabled && i.Type != StationType.Virtual)
+                .Where(i => !i.Disabled && !i.IsVirtual)
                 .OrderBy(i => i.Name)
                 .ToList();
 
@@ -80,8 +80,8 @@ namespace Dorroza.Shell.Dialogs.Sys
 
                         // An order counts as Backlog or Released only while its status is
                         // NotStarted; released but started orders fall into neither column.
-                        listItem.Backlog = items.Count(i => !i.IsReleased && i.Status == Status.NotStarted);
-                        listItem.Released = items.Count(i => i.IsReleased && !i.IsStarted && i.Status == Status.NotStarted);
+                        listItem.Backlog = items.Count(i => !i.IsReleased && i.Status == Status.Pending);
+                        listItem.Released = items.Count(i => i.IsReleased && !i.IsStarted && i.Status == Status.Pending);
                         listItem.InProgress = items.Count(i => i.Status == Status.InProgress);
                         listItem.Finished = items.Count(i => i.Status == Status.Finished);
                     }

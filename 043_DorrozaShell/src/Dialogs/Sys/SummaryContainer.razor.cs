@@ -120,8 +120,8 @@ public partial class SummaryContainer : BaseComponent
         // the view model.
         if (CurrentDevice.IsLeader())
         {
-            var lastHistoricalDayPartTime = HistoricalDataSummary.GetCachedLastPush(SynchronizerType.DayParts);
-            var lastHistoricalOrderTime = HistoricalDataSummary.GetCachedLastPush(SynchronizerType.Orders);
+            var lastHistoricalDayPartTime = HistoricalDataSummary.GetCachedLastPush(SynchronizerType.DayPart);
+            var lastHistoricalOrderTime = HistoricalDataSummary.GetCachedLastPush(SynchronizerType.Order);
 
             // "G" gives the local short date with long time. A missing push shows Unknown, not
             // SeeLeader.

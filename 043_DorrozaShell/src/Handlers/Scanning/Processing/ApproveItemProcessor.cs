@@ -1,5 +1,6 @@
 namespace Dorroza.Shell.Handlers.Scanning.Processing;
 
+using Resources = Dorroza.Shell.Resources;
 using Dorroza.Printing.Templates.Elements;
 using Dorroza.Settings;
 using Dorroza.Shell.Services;
@@ -43,7 +44,7 @@ internal class ApproveItemProcessor(
         }
 
         // A make status of Ready means the item has not been started, so approval is refused.
-        if (expoItem.MakeStatus == Status.Ready) {
+        if (expoItem.MakeStatus == Status.Finished) {
             _logger.LogInformation("QR code expo item not started");
             return new ScanResult(ScanResultStatus.Warning, Resources.ItemNotStarted);
         }

@@ -14,7 +14,7 @@ internal class FocusOrderProcessor(ICurrentStation currentStation) : IScanProces
     /// fulfillment a fulfilled order does.
     /// </summary>
     public async Task<ScanResult> ProcessAsync(ScanContext context) {
-        if (_currentStation.Settings.Type == StationType.Makeline) {
+        if (_currentStation.Settings.Type == StationType.Make) {
             return new ScanResult(ScanResultStatus.Error, Resources.InvalidCodeStation);
         }
 

@@ -493,7 +493,7 @@ public class ExpoOrdersDialog : ComponentBase, IDisposable
             // The title is set again here as well as in OnInitialized, so the finished title holds
             // whenever Mode is Finished at load time.
             _title = Resources.FinishedOrders;
-            rows = CurrentExpoStation.Queue.GetOrders().Where(i => i.Status == Status.Completed).Select(GetRowModel).ToList();
+            rows = CurrentExpoStation.Queue.GetOrders().Where(i => i.Status == Status.Finished).Select(GetRowModel).ToList();
         }
 
         lock (_itemsLock)

@@ -92,7 +92,7 @@ public class ExpoItemDetailsCard : BaseComponent
     /// Expo-only items are never made at a station, so they always show as Made.
     /// </summary>
     private Status GetStatus()
-        => ExpoItem.IsExpoOnly ? Status.Made : ExpoItem.MakeStatus;
+        => ExpoItem.IsExpoOnly ? Status.Finished : ExpoItem.MakeStatus;
 
     /// <summary>
     /// Every item change re-renders, debounced so a burst of changes renders once.

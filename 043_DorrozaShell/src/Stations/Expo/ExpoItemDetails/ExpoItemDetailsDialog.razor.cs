@@ -185,7 +185,7 @@ public class ExpoItemDetailsDialog : BaseComponent
     /// </summary>
     private void ItemChanged(IExpoItem expoItem, ExpoItemChangeType changeType)
     {
-        if (changeType == ExpoItemChangeType.Timing)
+        if (changeType == ExpoItemChangeType.MakeStatusChanged)
         {
             ReRender();
         }

@@ -286,7 +286,7 @@ public class ExpoItemCard : BaseComponent
         if (!CurrentDevice.System.ItemTimingVisible) return false;
         if (ExpoItem.IsExpoOnly) return false;
         if (ExpoItem.OrderItem.OrderItemReview.Status == OrderItemReviewStatus.Approved) return false;
-        if (ExpoItem.MakeStatus == Status.Completed) return false;
+        if (ExpoItem.MakeStatus == Status.Finished) return false;
         if (ExpoItem.TotalDuration == 0) return false;
 
         return ExpoItem.StartedTime.HasValue;
@@ -324,7 +324,7 @@ public class ExpoItemCard : BaseComponent
         return ExpoOrder.IsReleased
             && ExpoItem.OrderItem.OrderItemReview.Status == OrderItemReviewStatus.Pending
             && !ExpoItem.IsCanceled
-            && (ExpoItem.IsExpoOnly || ExpoItem.MakeStatus == Status.Completed);
+            && (ExpoItem.IsExpoOnly || ExpoItem.MakeStatus == Status.Finished);
     }
 
     private bool IsApproved()
@@ -354,7 +354,7 @@ public class ExpoItemCard : BaseComponent
         if (ExpoItem.IsExpoOnly)
         {
             return ExpoItem.IsReleased
-                ? Status.Completed
+                ? Status.Finished
                 : Status.InProgress;
         }
 
@@ -376,7 +376,7 @@ public class ExpoItemCard : BaseComponent
     {
         // Only an approval can change how an expo-only item looks from the order side, so every
         // other order change is ignored.
-        if (change == ExpoOrderChangeType.Approved && ExpoItem.IsExpoOnly) ReRender();
+        if (change == ExpoOrderChangeType.ItemStatus && ExpoItem.IsExpoOnly) ReRender();
     }
 
     /// <summary>
@@ -387,7 +387,7 @@ public class ExpoItemCard : BaseComponent
     {
         if (ExpoItem.IsCanceled) return 0;
         if (ExpoItem.OrderItem.OrderItemReview.Status == OrderItemReviewStatus.Approved) return 0;
-        if (ExpoItem.MakeStatus != Status.Completed && !ExpoItem.IsExpoOnly) return 0;
+        if (ExpoItem.MakeStatus != Status.Finished && !ExpoItem.IsExpoOnly) return 0;
         return 2;
     }
 

@@ -181,7 +181,7 @@ public class ExpoOrderCard : BaseComponent
     {
         // Only release and finish change what this card shows from its own fields; other change
         // kinds are left to the child components that take ExpoOrder.
-        if (changeType is ExpoOrderChangeType.Released or ExpoOrderChangeType.Finished)
+        if (changeType is ExpoOrderChangeType.Released or ExpoOrderChangeType.Status)
             ReRender();
     }
 

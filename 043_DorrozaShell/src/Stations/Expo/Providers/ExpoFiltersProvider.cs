@@ -46,7 +46,7 @@ internal class ExpoFiltersProvider : FiltersProviderBase<IExpoOrder>
     /// </summary>
     private void OnOrderStatusChanged(IExpoOrder item, Status status)
     {
-        if(status == Status.Ready)
+        if(status == Status.Finished)
         {
             RemoveItem(item.Id);
         }
@@ -62,14 +62,14 @@ internal class ExpoFiltersProvider : FiltersProviderBase<IExpoOrder>
     
     private void OnQueueChanged(CollectionChangeType change, IExpoOrder item)
     {
-        if (change == CollectionChangeType.Add)
+        if (change == CollectionChangeType.ItemAdded)
         {
             if (ShouldConsiderItem(item))
             {
                 AddOrUpdateItem(item, item.Id); 
             }
         }
-        else if (change == CollectionChangeType.Remove)
+        else if (change == CollectionChangeType.ItemRemoved)
         {
             RemoveItem(item.Id);
         }
@@ -103,7 +103,7 @@ internal class ExpoFiltersProvider : FiltersProviderBase<IExpoOrder>
     /// Only orders of this queue's station that are not Ready are tracked.
     /// </summary>
     public bool ShouldConsiderItem(IExpoOrder item) => item.Station == _queue.Station 
-                                                       && item.Status != Status.Ready;
+                                                       && item.Status != Status.Finished;
     
 
     protected override FiltersProviderRecord UpdateItem(FiltersProviderRecord existing, IExpoOrder item)

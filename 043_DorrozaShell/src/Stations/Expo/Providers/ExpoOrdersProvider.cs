@@ -142,14 +142,14 @@ internal sealed class ExpoOrdersProvider : IExpoOrdersProvider
 
     private void OnQueueChanged(CollectionChangeType change, IExpoOrder record)
     {
-        if (change == CollectionChangeType.Add)
+        if (change == CollectionChangeType.ItemAdded)
         {
             if (ShouldConsider(record))
             {
                 AddOrUpdate(record, record.Id);
             }
         }
-        else if (change == CollectionChangeType.Remove)
+        else if (change == CollectionChangeType.ItemRemoved)
         {
             Remove(record.Id);
         }
@@ -157,7 +157,7 @@ internal sealed class ExpoOrdersProvider : IExpoOrdersProvider
 
     private void OnOrderStatusChanged(IExpoOrder record, Status status)
     {
-        if (status == Status.Ready)
+        if (status == Status.Finished)
         {
             Remove(record.Id);
         }
@@ -271,7 +271,7 @@ internal sealed class ExpoOrdersProvider : IExpoOrdersProvider
     }
 
     public bool ShouldConsider(IExpoOrder item) => item.Station == _station 
-                                                   && item.Status != Status.Ready;
+                                                   && item.Status != Status.Finished;
 
     /// <summary>
     /// Linear scan; a null cache counts as not containing the order.

@@ -89,7 +89,7 @@ internal sealed class ActionableExpoOrdersService : IActionableQueueItemsService
 			(
 				!expoItem.IsCanceled &&
 				!expoItem.IsExpoOnly &&
-				expoItem.MakeStatus != Status.Ready
+				expoItem.MakeStatus != Status.Finished
 			)
 				return false;
 		}

@@ -49,13 +49,13 @@ internal class FulfillmentFiltersProvider : FiltersProviderBase<IFulfillmentOrde
     /// </summary>
     private void OnQueueChanged(CollectionChangeType change, IFulfillmentOrder item)
     {
-        if (change is CollectionChangeType.Added && ShouldConsiderItem(item))
+        if (change is CollectionChangeType.ItemAdded && ShouldConsiderItem(item))
         {
             AddOrUpdateItem(item, item.Id);
             return;
         }
 
-        if (change is CollectionChangeType.Removed)
+        if (change is CollectionChangeType.ItemRemoved)
             RemoveItem(item.Id);
     }
 

@@ -138,9 +138,9 @@ internal sealed class FulfillmentOrdersProvider : IFulfillmentOrdersProvider, ID
 
     private void OnQueueChanged(CollectionChangeType change, IFulfillmentOrder record)
     {
-        if (change is CollectionChangeType.Added && ShouldConsider(record))
+        if (change is CollectionChangeType.ItemAdded && ShouldConsider(record))
             AddOrUpdate(record, record.Id);
-        else if (change is CollectionChangeType.Removed)
+        else if (change is CollectionChangeType.ItemRemoved)
             Remove(record.Id);
     }
 

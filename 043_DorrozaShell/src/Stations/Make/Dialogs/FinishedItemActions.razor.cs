@@ -48,7 +48,7 @@ public class FinishedItemActions : BaseComponent
         {
             // Recall is only offered in manual make mode; CanRecall also rejects automatic mode,
             // so the button stays hidden or disabled there.
-            if (CurrentDevice.Settings.MakeStationMode == MakeStationMode.ManualMake)
+            if (CurrentDevice.Settings.MakeStationMode == MakeStationMode.Normal)
             {
                 content.OpenComponent<StateActionButton>(4);
                 content.AddComponentParameter(5, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Recall));
@@ -124,7 +124,7 @@ public class FinishedItemActions : BaseComponent
     private void OnExpoOrderChanged(IExpoOrder expoOrder, ExpoOrderChangeType change)
     {
         // Other change types are ignored so that unrelated updates do not redraw the dialog.
-        if (change == ExpoOrderChangeType.StateChanged)
+        if (change == ExpoOrderChangeType.Status)
         {
             ReRender();
         }
@@ -141,7 +141,7 @@ public class FinishedItemActions : BaseComponent
             return false;
         }
 
-        if (CurrentDevice.Settings.MakeStationMode == MakeStationMode.AutomaticMake)
+        if (CurrentDevice.Settings.MakeStationMode == MakeStationMode.StartOnly)
         {
             return false;
         }

@@ -109,7 +109,7 @@ public class InProgressItemActions : BaseComponent
     {
         // Ingredient changes count too, because they can flip the item's finished or printable
         // state.
-        if (changeType is MakeItemChangeType.StateChanged or MakeItemChangeType.IngredientStateChanged)
+        if (changeType is MakeItemChangeType.Status)
         {
             // Debounced so that a burst of item and expo order events turns into a single redraw.
             ReRenderDebounced();
@@ -118,7 +118,7 @@ public class InProgressItemActions : BaseComponent
 
     private void OnExpoOrderChanged(IExpoOrder expoOrder, ExpoOrderChangeType change)
     {
-        if (change == ExpoOrderChangeType.StateChanged)
+        if (change == ExpoOrderChangeType.Status)
         {
             ReRenderDebounced();
         }

@@ -112,7 +112,7 @@ public class ItemCancelledDialog : ComponentBase, IDisposable
     {
         // Only ingredient state changes are checked, and only an item that is now finished closes
         // the dialog.
-        if (change == MakeItemChangeType.IngredientStateChanged && MakeItem!.IsFinished)
+        if (change == MakeItemChangeType.Status && MakeItem!.IsFinished)
         {
             // Change events may arrive off the renderer's thread; InvokeAsync marshals the close
             // onto the component's dispatcher.

@@ -41,7 +41,7 @@ namespace Dorroza.Shell.Stations.Make.Dialogs
 
         private void OnMakeItemChanged(IMakeItem makeItem, MakeItemChangeType change)
         {
-            if (change == MakeItemChangeType.State || MakeItem.IsFinished)
+            if (change == MakeItemChangeType.Status || MakeItem.IsFinished)
             {
                 // Changed may be raised off the renderer's thread, so Close is marshalled through
                 // InvokeAsync; any state change or finishing closes the dialog, even with no

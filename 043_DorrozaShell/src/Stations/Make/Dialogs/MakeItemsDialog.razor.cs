@@ -586,7 +586,7 @@ public class MakeItemsDialog : BaseComponent
         else if (Mode == DisplayMode.InProgress)
         {
             // Oldest started item first, so the longest-running work sits at the top.
-            return rows.Where(row => row.MakeItem.Status == Status.Started)
+            return rows.Where(row => row.MakeItem.Status == Status.InProgress)
                 .OrderBy(row => row.MakeItem.StartedTime)
                 .ToList();
         }
@@ -636,7 +636,7 @@ public class MakeItemsDialog : BaseComponent
         {
             RefreshData();
         }
-        else if (Mode == DisplayMode.InProgress && status == Status.Started)
+        else if (Mode == DisplayMode.InProgress && status == Status.InProgress)
         {
             RefreshData();
         }

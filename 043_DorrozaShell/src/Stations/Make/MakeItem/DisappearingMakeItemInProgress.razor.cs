@@ -45,7 +45,7 @@ public partial class DisappearingMakeItemInProgress : BaseComponent
     /// </summary>
     private void OnMakeItemChanged(IMakeItem makeItem, MakeItemChangeType changeType)
     {
-        if (changeType == MakeItemChangeType.Finished && Hide)
+        if (changeType == MakeItemChangeType.Status && Hide)
         {
             ReRender();
 

@@ -43,8 +43,8 @@ public partial class DisappearingMakeItemReleased : BaseComponent
     private void OnMakeItemChanged(IMakeItem makeItem, MakeItemChangeType changeType)
     {
         if (changeType
-                is MakeItemChangeType.Finished
-                or MakeItemChangeType.Started
+                is MakeItemChangeType.Status
+                or MakeItemChangeType.Status
             && Hide)
         {
             ReRender();

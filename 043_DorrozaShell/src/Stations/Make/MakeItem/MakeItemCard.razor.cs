@@ -44,8 +44,8 @@ public partial class MakeItemCard : BaseComponent
     {
         switch (change)
         {
-            case MakeItemChangeType.Started:
-            case MakeItemChangeType.Finished:
+            case MakeItemChangeType.Status:
+            case MakeItemChangeType.Status:
                 // Debounced so a burst of changes on one item yields a single re-render.
                 ReRenderDebounced();
                 break;

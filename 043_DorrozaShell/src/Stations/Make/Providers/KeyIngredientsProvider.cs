@@ -64,7 +64,7 @@ namespace Dorroza.Shell.Stations.Make.Providers
         public bool ShouldConsiderItem(IMakeItem makeItem)
         {
             // Canceled or completed items are kept out of the tally.
-            return (!makeItem.IsCanceled && !(makeItem.Status == Status.Completed));
+            return (!makeItem.IsCanceled && !(makeItem.Status == Status.Finished));
         }
 
         /// <summary>
@@ -100,15 +100,15 @@ namespace Dorroza.Shell.Stations.Make.Providers
                     // other case still creates the ingredient's entry, with nothing added. For
                     // example, two idle unreleased items, each holding 2 of ingredient 7, give
                     // ingredient 7 a BacklogCount of 4.
-                    if (item.Status == Status.Idle && !item.IsReleased)
+                    if (item.Status == Status.Pending && !item.IsReleased)
                     {
                         keyIngredientCount.BacklogCount += keyIngredient.Value;
                     }
-                    else if (item.Status == Status.Idle && item.IsReleased && !item.IsCanceled)
+                    else if (item.Status == Status.Pending && item.IsReleased && !item.IsCanceled)
                     {
                         keyIngredientCount.ReleasedCount += keyIngredient.Value;
                     }
-                    else if (item.Status == Status.Active)
+                    else if (item.Status == Status.InProgress)
                     {
                         keyIngredientCount.InProgressCount += keyIngredient.Value;
                     }
@@ -124,11 +124,11 @@ namespace Dorroza.Shell.Stations.Make.Providers
 
         private void Queue_QueueChanged(CollectionChangeType change, IMakeItem makeItem)
         {
-            if (change == CollectionChangeType.Added && ShouldConsiderItem(makeItem))
+            if (change == CollectionChangeType.ItemAdded && ShouldConsiderItem(makeItem))
             {
                 AddOrUpdateItem(makeItem);
             }
-            else if (change == CollectionChangeType.Removed)
+            else if (change == CollectionChangeType.ItemRemoved)
             {
                 // Removed items are dropped whatever their state. Ids not held are ignored.
                 RemoveItem(makeItem.Id);

@@ -104,14 +104,14 @@ internal class MakeItemsInProgressProvider : IMakeItemsInProgressProvider, IDisp
 
     private void OnQueueChanged(CollectionChangeType changeType, IMakeItem record)
     {
-        if (changeType == CollectionChangeType.Add)
+        if (changeType == CollectionChangeType.ItemAdded)
         {
             if (ShouldConsider(record))
             {
                 AddItem(record);
             }
         }
-        else if (changeType == CollectionChangeType.Remove)
+        else if (changeType == CollectionChangeType.ItemRemoved)
         {
             RemoveItem(record);
         }

@@ -148,14 +148,14 @@ internal class MakeItemsReleasedProvider : IMakeItemsReleasedProvider, IDisposab
 
     private void OnQueueChanged(CollectionChangeType changeType, IMakeItem record)
     {
-        if (changeType == CollectionChangeType.Add)
+        if (changeType == CollectionChangeType.ItemAdded)
         {
             if (ShouldConsider(record))
             {
                 Add(record);
             }
         }
-        else if (changeType == CollectionChangeType.Remove)
+        else if (changeType == CollectionChangeType.ItemRemoved)
         {
             Remove(record);
         }

@@ -57,12 +57,12 @@ internal class MakeQueueBacklogCache : IMakeQueueBacklogCache, IDisposable
 
     private void Queue_QueueChanged(CollectionChangeType change, IMakeItem makeItem)
     {
-        if (change == CollectionChangeType.Added && ShouldConsiderItem(makeItem))
+        if (change == CollectionChangeType.ItemAdded && ShouldConsiderItem(makeItem))
         {
             _items[makeItem.Id] = makeItem;
             Notify();
         }
-        else if (change == CollectionChangeType.Removed && _items.TryRemove(makeItem.Id, out _))
+        else if (change == CollectionChangeType.ItemRemoved && _items.TryRemove(makeItem.Id, out _))
         {
             Notify();
         }

@@ -52,7 +52,7 @@ public class DisappearingReleasedCard : Dorroza.Shell.Components.BaseComponent
     private void OnMakeItemChanged(IMakeItem makeItem, MakeItemChangeType changeType)
     {
         // Only Started and Finished changes can turn Hide on; other changes are ignored.
-        if (changeType == MakeItemChangeType.Finished || changeType == MakeItemChangeType.Started)
+        if (changeType == MakeItemChangeType.Status || changeType == MakeItemChangeType.Status)
         {
             if (Hide)
             {

@@ -133,7 +133,7 @@ public class NoItemsToStart : BaseComponent
         if (_atCapacity)
         {
             // Check to see if we should stop being at capacity
-            if (status == Status.Canceled)
+            if (status == Status.Finished)
             {
                 Update();
             }
@@ -141,7 +141,7 @@ public class NoItemsToStart : BaseComponent
         else
         {
             // Only things that would cause us to be at capacity
-            if (status == Status.Started)
+            if (status == Status.InProgress)
             {
                 Update();
             }

@@ -286,7 +286,7 @@ public class ReleasedCard : BaseComponent
     /// </summary>
     private void ItemChanged(IMakeItem makeItem, MakeItemChangeType change)
     {
-        if (change == MakeItemChangeType.Changed)
+        if (change == MakeItemChangeType.Status)
         {
             ReRender();
         }

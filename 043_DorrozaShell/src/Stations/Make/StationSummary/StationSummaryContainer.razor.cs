@@ -263,7 +263,7 @@ public class StationSummaryContainer : BaseComponent
                     // Prep mode counts released items as in work. The other modes count
                     // in-progress items and treat released items as waiting along with the
                     // backlog.
-                    if (CurrentDevice.Settings.MakeStationMode == MakeStationMode.Prep)
+                    if (CurrentDevice.Settings.MakeStationMode == MakeStationMode.FinishOnly)
                     {
                         entry.Count = seed.ReleasedCount;
                         entry.BacklogCount = seed.BacklogCount;

@@ -70,7 +70,7 @@ internal class OverwatchItemsProvider : IOverwatchItemsProvider
 
     private void Queue_QueueChanged(CollectionChangeType change, IMakeItem makeItem)
     {
-        if (change == CollectionChangeType.Created)
+        if (change == CollectionChangeType.ItemAdded)
         {
             if (!ShouldConsiderItem(makeItem))
                 return;
@@ -79,7 +79,7 @@ internal class OverwatchItemsProvider : IOverwatchItemsProvider
             return;
         }
 
-        if (change == CollectionChangeType.Deleted)
+        if (change == CollectionChangeType.ItemRemoved)
         {
             RemoveItem(makeItem.Id);
         }

@@ -51,11 +51,11 @@ internal sealed class OverwatchOrdersProvider : IOverwatchOrdersProvider
         var changed = false;
         // Only new orders that pass the filter are added. TryAdd ignores an Id that is already
         // held, and a refresh is requested only when the set actually changed.
-        if (change == CollectionChangeType.Created && ShouldConsiderOrder(order))
+        if (change == CollectionChangeType.ItemAdded && ShouldConsiderOrder(order))
         {
             changed = _orders.TryAdd(order.Id, order);
         }
-        else if (change == CollectionChangeType.Deleted)
+        else if (change == CollectionChangeType.ItemRemoved)
         {
             changed = _orders.TryRemove(order.Id, out _);
         }

@@ -50,7 +50,7 @@ public class ExpoOrderActions : BaseComponent
     {
         // Other change types are ignored, so the release/finish swap shows only after a bulk
         // update or a render driven by the parent.
-        if (change == ExpoOrderChangeType.BulkUpdated)
+        if (change == ExpoOrderChangeType.ItemStatus)
         {
             ReRender();
         }

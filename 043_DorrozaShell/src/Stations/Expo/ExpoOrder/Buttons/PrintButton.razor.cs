@@ -139,7 +139,7 @@ public class PrintButton : BaseComponent
         {
             ReRender();
         }
-        else if (change == ExpoOrderChangeType.BulkUpdated)
+        else if (change == ExpoOrderChangeType.ItemStatus)
         {
             ReRender();
         }

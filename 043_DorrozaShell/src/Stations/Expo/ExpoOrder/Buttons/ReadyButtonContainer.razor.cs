@@ -52,13 +52,13 @@ public class ReadyButtonContainer : BaseComponent
     /// or expo-only counts as made.
     /// </summary>
     private bool IsMade()
-        => this.ExpoOrder.Items.Count(i => !i.IsCanceled && !i.IsExpoOnly && i.MakeStatus != Status.Made) == 0;
+        => this.ExpoOrder.Items.Count(i => !i.IsCanceled && !i.IsExpoOnly && i.MakeStatus != Status.Finished) == 0;
 
     private void OnItemChanged(IExpoItem expoItem, ExpoItemChangeType change)
     {
         // Only bulk item updates re-render, so a single item's make status change alone does not
         // refresh the button.
-        if (change == ExpoItemChangeType.BulkUpdated)
+        if (change == ExpoItemChangeType.MakeStatusChanged)
         {
             ReRender();
         }
@@ -70,7 +70,7 @@ public class ReadyButtonContainer : BaseComponent
         {
             ReRender();
         }
-        else if (change == ExpoOrderChangeType.BulkUpdated)
+        else if (change == ExpoOrderChangeType.ItemStatus)
         {
             ReRender();
         }
