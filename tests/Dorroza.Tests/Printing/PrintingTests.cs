@@ -1,0 +1,199 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using Dorroza.Application;
+using Dorroza.Communication;
+using Dorroza.Communication.Peer.Leadership;
+using Dorroza.Communication.Peer.Notifications;
+using Dorroza.Communication.Peer.Peering;
+using Dorroza.Persistence;
+using Dorroza.Printing;
+using Dorroza.Printing.Documents;
+using Dorroza.Printing.Epson;
+using Dorroza.Printing.Status;
+using Dorroza.Printing.Virtual;
+using Dorroza.Settings;
+using Dorroza.Settings.Site;
+using Microsoft.Extensions.DependencyInjection;
+using Printer = Dorroza.Settings.Site.Printer;
+
+namespace Dorroza.Tests.Printing;
+
+public class PrintingTests : IDisposable
+{
+    private const int HostDevice = 1;
+    private readonly string _directory = Directory.CreateTempSubdirectory("printing").FullName;
+    private readonly Dictionary<int, IPEndpoint> _endpoints = [];
+
+    public void Dispose() => Directory.Delete(_directory, true);
+
+    /// <summary>
+    /// The program's printing registrations, with this device's settings and its peers standing in.
+    /// </summary>
+    private ServiceProvider CreateProvider(params Printer[] printers)
+    {
+        var settings = Fake<ISettingsService>.With(
+            (nameof(ISettingsService.GetPrinter), a => printers.FirstOrDefault(i => i.Number == (int)a[0]!)),
+            (nameof(ISettingsService.GetPrinters), a => printers.Where(i => a.Length == 0 || i.Device == (int)a[0]!).ToList()),
+            (nameof(ISettingsService.GetIPEndpoint), a => _endpoints.GetValueOrDefault((int)a[0]!)),
+            (nameof(ISettingsService.GetDevice), a => new DeviceSettings { Number = (int)a[0]! }));
+        return new ServiceCollection()
+            .AddLogging()
+            .AddSharedServices()
+            .AddDatabase()
+            .AddPrinting()
+            .AddEpsonPrinting()
+            .AddVirtualPrinting()
+            .AddSingleton(settings)
+            .AddSingleton(Fake<IDeviceHostConfigProperties>.With((nameof(IDeviceHostConfigProperties.Number), _ => HostDevice)))
+            .AddSingleton(Fake<IApplicationDirectories>.With((nameof(IApplicationDirectories.GetDatabase), _ => _directory)))
+            .AddSingleton(Fake<INotificationService>.With())
+            .AddSingleton(Fake<ILeaderService>.With())
+            .AddSingleton(Fake<IPeerService>.With())
+            .AddSingleton(Fake<ICommunicationStatus>.With())
+            .AddSingleton(Fake<Dorroza.Net.Http.IHttpClientFactory>.With())
+            .BuildServiceProvider();
+    }
+
+    /// <summary>
+    /// An Epson printer of this device whose endpoint setting points at 127.0.0.1 and the port.
+    /// </summary>
+    private Printer Epson(int number, int port)
+    {
+        _endpoints[number] = new IPEndpoint { Number = number, IPAddress = IPAddress.Loopback, Port = port };
+        return new() { Number = number, Name = $"Printer {number}", Type = PrinterType.Epson, Device = HostDevice, IPEndpoint = number };
+    }
+
+    private static Printer Virtual(int number) =>
+        new() { Number = number, Name = $"Printer {number}", Type = PrinterType.Virtual, Device = HostDevice };
+
+    private static Document Ticket(string text) =>
+        new() { Lines = [new Line { Blocks = [new TextBlock { Text = text }] }, new Line { Cut = Cut.Full }] };
+
+    [Fact]
+    public async Task RoutedDocument_ReachesTheEpsonPrinterAsEscPos()
+    {
+        using var device = new EpsonDevice();
+        await using var provider = CreateProvider(Epson(1, device.Port));
+        var printing = provider.GetRequiredService<IPrintingService>();
+        await printing.InitializeAsync(CancellationToken.None);
+
+        await printing.RouteAsync(Ticket("2 x Burger"), 1);
+
+        var received = await device.WaitForAsync([0x1D, 0x56, 0x41]);
+        Assert.Contains("2 x Burger", Encoding.ASCII.GetString(received));
+        Assert.Equal(PrinterStatus.Normal, printing.GetPrinterStatus(1));
+        await printing.TerminateAsync();
+    }
+
+    [Fact]
+    public async Task PrinterStatus_IsReadBackForAPrinterThatDoesNotAnswer()
+    {
+        using var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        await using var provider = CreateProvider(Epson(3, port));
+        var printing = provider.GetRequiredService<IPrintingService>();
+        var changed = new TaskCompletionSource<PrinterStatusChange>();
+        printing.PrinterStatusChanged += change => changed.TrySetResult(change);
+
+        await printing.InitializeAsync(CancellationToken.None);
+
+        Assert.Equal(new PrinterStatusChange(3, PrinterStatus.NotReachable), await changed.Task.WaitAsync(TimeSpan.FromSeconds(20)));
+        Assert.Equal(PrinterStatus.NotReachable, printing.GetPrinterStatus(3));
+        await printing.TerminateAsync();
+    }
+
+    [Fact]
+    public async Task Reroute_SendsJobsToTheTargetPrinterUntilDeleted()
+    {
+        await using var provider = CreateProvider(Virtual(1), Virtual(2));
+        var printing = provider.GetRequiredService<IPrintingService>();
+        var printed = new List<string?>();
+        var next = new SemaphoreSlim(0);
+        provider.GetRequiredService<IVirtualPrinterNotifier>().Printed += args => { lock (printed) printed.Add(args.PrinterName); next.Release(); };
+        await printing.InitializeAsync(CancellationToken.None);
+
+        Assert.True(await printing.AddRerouteAsync(1, 2));
+        Assert.False(await printing.AddRerouteAsync(2, 1));
+        await printing.RouteAsync(Ticket("rerouted"), 1);
+        Assert.True(await next.WaitAsync(TimeSpan.FromSeconds(20)));
+
+        await printing.DeleteRerouteAsync(1);
+        await printing.RouteAsync(Ticket("back"), 1);
+        Assert.True(await next.WaitAsync(TimeSpan.FromSeconds(20)));
+
+        Assert.Equal(["Printer 2", "Printer 1"], printed);
+        Assert.Empty(printing.GetAllReroutes());
+        await printing.TerminateAsync();
+    }
+
+    /// <summary>
+    /// Stand-in for an Epson printer on 127.0.0.1: answers the status and printer information
+    /// requests and keeps every byte it receives.
+    /// </summary>
+    private sealed class EpsonDevice : IDisposable
+    {
+        private readonly TcpListener _listener = new(IPAddress.Loopback, 0);
+        private readonly List<byte> _received = [];
+        private readonly CancellationTokenSource _stop = new();
+
+        public EpsonDevice()
+        {
+            _listener.Start();
+            _ = ServeAsync();
+        }
+
+        public int Port => ((IPEndPoint)_listener.LocalEndpoint).Port;
+
+        public void Dispose()
+        {
+            _stop.Cancel();
+            _listener.Stop();
+        }
+
+        public async Task<byte[]> WaitForAsync(byte[] sequence)
+        {
+            for (var i = 0; i < 200; i++)
+            {
+                lock (_received)
+                    if (_received.ToArray().AsSpan().IndexOf(sequence) >= 0)
+                        return [.. _received];
+                await Task.Delay(100);
+            }
+            throw new TimeoutException();
+        }
+
+        private async Task ServeAsync()
+        {
+            while (!_stop.IsCancellationRequested)
+            {
+                using var client = await _listener.AcceptTcpClientAsync(_stop.Token);
+                var stream = client.GetStream();
+                var buffer = new byte[4096];
+                int count;
+                while ((count = await stream.ReadAsync(buffer, _stop.Token)) > 0)
+                {
+                    lock (_received)
+                        _received.AddRange(buffer[..count]);
+                    for (var i = 0; i + 2 < count; i++)
+                    {
+                        byte[]? reply = (buffer[i], buffer[i + 1], buffer[i + 2]) switch
+                        {
+                            (0x10, 0x04, 0x01) => [0x16],
+                            (0x1D, 0x49, 65) => Information("30.01"),
+                            (0x1D, 0x49, 66) => Information("EPSON"),
+                            (0x1D, 0x49, 67) => Information("TM-T88V"),
+                            _ => null
+                        };
+                        if (reply is not null)
+                            await stream.WriteAsync(reply, _stop.Token);
+                    }
+                }
+            }
+        }
+
+        private static byte[] Information(string value) => [0x5F, .. Encoding.ASCII.GetBytes(value), 0x00];
+    }
+}
