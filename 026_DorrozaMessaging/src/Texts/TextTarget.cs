@@ -2,6 +2,7 @@ using Dorroza.Ordering;
 using Dorroza.Ordering.AdvanceOrders;
 using Dorroza.State;
 using Dorroza.State.AdvanceOrders.Site;
+using AdvanceOrder = Dorroza.Ordering.AdvanceOrders.AdvanceOrder;
 
 namespace Dorroza.Messaging.Texts;
 

@@ -1,5 +1,6 @@
 using Dorroza.Api.Order;
 using Dorroza.State;
+using Order = Dorroza.Api.Order.Order;
 
 namespace Dorroza.Messaging.Translators
 {

@@ -5,6 +5,9 @@ using Dorroza.Settings;
 using Dorroza.SiteInfo;
 using Dorroza.State;
 using Dorroza.State.AdvanceOrders.Site;
+using AdvanceOrder = Dorroza.Api.Order.AdvanceOrder;
+using Order = Dorroza.Api.Order.Order;
+using OrderItem = Dorroza.Api.Order.OrderItem;
 
 namespace Dorroza.Messaging.Translators
 {
@@ -134,8 +137,8 @@ namespace Dorroza.Messaging.Translators
         }
 
         /// <summary>
-        /// Any value other than Canceled or Scheduled, including ones added later, maps to
-        /// Unscheduled.
+        /// Any value other than Canceled or Queued, including Internal and ones added later, maps
+        /// to Received.
         /// </summary>
         private static AdvanceOrderStatus GetStatus(Dorroza.State.AdvanceOrders.AdvanceOrderStatus status)
         {
@@ -144,14 +147,14 @@ namespace Dorroza.Messaging.Translators
                 case Dorroza.State.AdvanceOrders.AdvanceOrderStatus.Canceled:
                     return AdvanceOrderStatus.Canceled;
 
-                case Dorroza.State.AdvanceOrders.AdvanceOrderStatus.Scheduled:
-                    return AdvanceOrderStatus.Scheduled;
+                case Dorroza.State.AdvanceOrders.AdvanceOrderStatus.Received:
+                    return AdvanceOrderStatus.Received;
 
-                case Dorroza.State.AdvanceOrders.AdvanceOrderStatus.Unscheduled:
-                    return AdvanceOrderStatus.Unscheduled;
+                case Dorroza.State.AdvanceOrders.AdvanceOrderStatus.Queued:
+                    return AdvanceOrderStatus.Queued;
 
                 default:
-                    return AdvanceOrderStatus.Unscheduled;
+                    return AdvanceOrderStatus.Received;
             }
         }
 
@@ -397,23 +400,23 @@ namespace Dorroza.Messaging.Translators
         }
 
         /// <summary>
-        /// Status values other than None, Queued and Released collapse to None.
+        /// Status values other than Pending, InProgress and Finished collapse to Backlog.
         /// </summary>
         private static ProductionItemStatus TranslateStatus(Status status)
         {
             switch (status)
             {
-                case Status.None:
-                    return ProductionItemStatus.None;
+                case Status.Pending:
+                    return ProductionItemStatus.Backlog;
 
-                case Status.Queued:
-                    return ProductionItemStatus.Queued;
+                case Status.InProgress:
+                    return ProductionItemStatus.InProgress;
 
-                case Status.Released:
-                    return ProductionItemStatus.Released;
+                case Status.Finished:
+                    return ProductionItemStatus.Finished;
 
                 default:
-                    return ProductionItemStatus.None;
+                    return ProductionItemStatus.Backlog;
             }
         }
     }

@@ -33,7 +33,7 @@ internal class ApplicationProvider : IApplicationProvider {
 
             if (!_applications.TryGetValue(key, out var value)) {
                 value = [.. _applicationService.GetApplications().Where(i => {
-                    var integration = _settingsService.GetIntegrationByApplication(i.Id, updateAccessCount: false);
+                    var integration = _settingsService.GetIntegrationByApplication(i.Id, false);
                     if (integration is null || integration.Disabled) {
                         return false;
                     } else if (integration.LimitedByDestination) {
@@ -44,9 +44,9 @@ internal class ApplicationProvider : IApplicationProvider {
                         }
                     }
 
-                    // Internal delivery needs a URL from the integration, so applications without
+                    // Local delivery needs a URL from the integration, so applications without
                     // one are dropped.
-                    if (i.WebhookDeliveryMode == WebhookDeliveryMode.Internal && string.IsNullOrEmpty(integration.WebhookUrl)) {
+                    if (i.WebhookDeliveryMode == WebhookDeliveryMode.Local && string.IsNullOrEmpty(integration.WebhookUrl)) {
                         return false;
                     }
 
@@ -54,8 +54,8 @@ internal class ApplicationProvider : IApplicationProvider {
                 })];
 
                 foreach (var application in value) {
-                    if (application.WebhookDeliveryMode == WebhookDeliveryMode.Internal) {
-                        var integration = _settingsService.GetIntegrationByApplication(application.Id, updateAccessCount: false);
+                    if (application.WebhookDeliveryMode == WebhookDeliveryMode.Local) {
+                        var integration = _settingsService.GetIntegrationByApplication(application.Id, false);
 
                         if (integration is not null) {
                             // Copies the integration URL onto the shared application object; every

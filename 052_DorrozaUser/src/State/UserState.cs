@@ -3,6 +3,7 @@ using Dorroza.Settings.Site;
 using Dorroza.State;
 using Dorroza.State.Services;
 using Dorroza.User.State;
+using DayPart = Dorroza.Settings.Site.DayPart;
 
 namespace Dorroza.User.State;
 
