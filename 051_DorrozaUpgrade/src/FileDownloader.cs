@@ -19,7 +19,7 @@ internal class FileDownloader : IFileDownloader
 
 	public FileDownloader(string url, Version version, IServerConnectionFactory serverConnectionFactory, IApplicationDirectories directories, IFileSystem fileSystem, IFileStreamFactory fileStreamFactory, ITaskStatics taskStatics, ILogger logger)
 	{
-		_connection = serverConnectionFactory.CreateConnection(AuthorizationType.Native);
+		_connection = serverConnectionFactory.CreateConnection(AuthorizationType.None);
 		_directory = directories.GetUpgrade();
 		_fileStreamFactory = fileStreamFactory;
 		_fileSystem = fileSystem;
@@ -158,7 +158,7 @@ internal class FileDownloader : IFileDownloader
 			{
 				if (DisableRetry)
 					throw;
-				if (ex.Result == ServerResult.Unavailable)
+				if (ex.Result == ServerResult.NotAvailable)
 					_logger.LogWarning("Communication issue downloading upgrade: {Message}", ex.Message);
 				else
 					_logger.LogAndReportError(ex, "Unexpected error downloading upgrade.");

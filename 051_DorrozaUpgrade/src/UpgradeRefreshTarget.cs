@@ -56,7 +56,7 @@ internal class UpgradeRefreshTarget : IRefreshTarget
 		}
 		catch (ServerCommunicationException ex)
 		{
-			if (ex.Result == ServerResult.Unavailable)
+			if (ex.Result == ServerResult.NotAvailable)
 				_logger.LogWarning("Communication issue obtaining upgrade details from server: {Message}", ex.Message);
 			else
 				_logger.LogAndReportError(ex, "Unexpected error obtaining upgrade details from server.");

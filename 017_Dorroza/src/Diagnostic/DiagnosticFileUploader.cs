@@ -49,9 +49,9 @@ namespace Dorroza.Diagnostic
             }
             catch (ServerCommunicationException e)
             {
-                // A cancelled request is logged and swallowed, so callers cannot tell an abort
+                // A communication issue is logged and swallowed, so callers cannot tell an abort
                 // that never reached the server from one that did.
-                if (e.Result == ServerResult.RequestCanceled)
+                if (e.Result == ServerResult.NotAvailable)
                 {
                     _logger.LogWarning("Communication issue aborting the upload: {Message}", e.Message);
                 }
@@ -87,9 +87,9 @@ namespace Dorroza.Diagnostic
             }
             catch (ServerCommunicationException e)
             {
-                // A cancelled request ends the upload quietly without calling CompleteUploadAsync;
+                // A communication issue ends the upload quietly without calling CompleteUploadAsync;
                 // the server-side upload is left open.
-                if (e.Result == ServerResult.RequestCanceled)
+                if (e.Result == ServerResult.NotAvailable)
                 {
                     _logger.LogWarning("Communication issue sending file to the server: {Message}", e.Message);
                 }
@@ -160,7 +160,7 @@ namespace Dorroza.Diagnostic
                 {
                     await _diagnosticServiceClient.UploadPartAsync(content, cancellationToken);
                 }
-                catch (ServerCommunicationException e) when (e.Result == ServerResult.OperationFailed && e.HttpStatusCode == HttpStatusCode.Conflict)
+                catch (ServerCommunicationException e) when (e.Result == ServerResult.Error && e.HttpStatusCode == HttpStatusCode.Conflict)
                 {
                     _logger.LogWarning("Upload of diagnostic file part {Part} timed out and was retried.", part);
                     // Slowness when the system is under load or network latency can occasionally cause this error.

@@ -81,7 +81,7 @@ internal class RemoteApplicationProvider : IRemoteApplicationProvider
         {
             // A lost connection is expected and only warned about; any other server failure is
             // logged and reported.
-            if (ex.Result == ServerResult.NoCommunication)
+            if (ex.Result == ServerResult.NotAvailable)
                 _logger.LogWarning("Communication issue refreshing applications from server.");
             else
                 _logger.LogAndReportError(ex, "Unexpected error refreshing applications from server.");

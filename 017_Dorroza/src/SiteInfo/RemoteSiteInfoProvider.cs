@@ -72,7 +72,7 @@ internal class RemoteSiteInfoProvider(
         }
         catch (ServerCommunicationException ex)
         {
-            if (ex.Result is ServerResult.Connection)
+            if (ex.Result is ServerResult.NotAvailable)
             {
                 logger.LogWarning("Communication issue refreshing site info from server.");
             }

@@ -8,7 +8,7 @@ internal static class JsonSerializerOptionsCache
 	private static readonly JsonSerializerOptions _web = new(JsonSerializerDefaults.Web)
 	{
 		DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingDefault,
-		TypeInfoResolver = SerializationSourceGenerationContext.Default
+		TypeInfoResolver = UpgradeSerializationSourceGenerationContext.Default
 	};
 
 	internal static JsonSerializerOptions Web => _web;

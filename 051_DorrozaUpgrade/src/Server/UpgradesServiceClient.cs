@@ -10,7 +10,7 @@ internal class UpgradesServiceClient : IUpgradesServiceClient {
     public UpgradesServiceClient(IServerConnectionFactory connectionFactory) {
         // Device authorization is used because the request is made on behalf of the device itself,
         // not a user.
-        _connection = connectionFactory.CreateConnection(AuthorizationType.Device);
+        _connection = connectionFactory.CreateConnection(AuthorizationType.Standard);
     }
 
     public async Task<UpgradeInfo> GetUpgradeAsync(

@@ -19,7 +19,7 @@ internal class DevicesServiceClient : IDevicesServiceClient
 
     public DevicesServiceClient(IServerConnectionFactory connectionFactory)
     {
-        _connection = connectionFactory.CreateConnection(AuthorizationType.Device);
+        _connection = connectionFactory.CreateConnection(AuthorizationType.Standard);
     }
 
     public async Task<List<ServerDevice>> GetDevicesAsync(DateTimeOffset? updatedSince, CancellationToken cancellationToken)

@@ -113,7 +113,7 @@ internal class DeviceSynchronizer : IDeviceSynchronizer
             }
             catch (ServerCommunicationException scex)
             {
-                if (scex.Result == ServerResult.CommunicationIssue)
+                if (scex.Result == ServerResult.NotAvailable)
                 {
                     _logger.LogWarning("Communication issue refreshing device list from server.");
                 }

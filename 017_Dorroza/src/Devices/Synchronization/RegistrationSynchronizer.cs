@@ -101,7 +101,7 @@ internal class RegistrationSynchronizer : IRegistrationSynchronizer
             }
             catch (ServerCommunicationException scex)
             {
-                if (scex.Result == ServerResult.CommunicationIssue)
+                if (scex.Result == ServerResult.NotAvailable)
                 {
                     _logger.LogWarning("Communication issue refreshing device registration list from server.");
                 }

@@ -11,7 +11,7 @@ namespace Dorroza.Diagnostic.Server;
 internal class DiagnosticServiceClient(IServerConnectionFactory connectionFactory) : IDiagnosticServiceClient
 {
     private const string ServiceName = "files";
-    private readonly IServerConnection _connection = connectionFactory.CreateConnection(AuthorizationType.Device);
+    private readonly IServerConnection _connection = connectionFactory.CreateConnection(AuthorizationType.Standard);
 
     /// <inheritdoc/>
     public async Task<InitiateUploadResponse> InitiateUploadAsync(long fileSize, Guid site, int deviceNumber, DateTimeOffset timestamp, CancellationToken cancellationToken)

@@ -20,7 +20,7 @@ internal class ApplicationsServiceClient : IApplicationsServiceClient
 
     public ApplicationsServiceClient(IServerConnectionFactory connectionFactory)
     {
-        _connection = connectionFactory.CreateConnection(AuthorizationType.DeviceLogin);
+        _connection = connectionFactory.CreateConnection(AuthorizationType.Standard);
     }
 
     /// <summary>

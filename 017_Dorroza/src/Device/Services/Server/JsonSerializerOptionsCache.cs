@@ -20,6 +20,6 @@ internal static class JsonSerializerOptionsCache
         new(JsonSerializerDefaults.Web)
         {
             DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingDefault,
-            TypeInfoResolver = SerializationSourceGenerationContext.Default
+            TypeInfoResolver = DeviceServicesSerializationSourceGenerationContext.Default
         };
 }

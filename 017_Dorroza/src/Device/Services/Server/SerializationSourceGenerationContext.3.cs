@@ -11,6 +11,10 @@ using Microsoft.Extensions.Primitives;
 
 namespace Dorroza.Device.Services.Server;
 
+/// <summary>
+/// Named apart from the other parts' contexts: in one assembly the JSON source generator names its
+/// files after the class name alone.
+/// </summary>
 [JsonSourceGenerationOptions(UseStringEnumConverter = true)]
 [JsonSerializable(typeof(List<Dorroza.Authentication.Site.Device>))]
 [JsonSerializable(typeof(Dorroza.Integrations.Site.Application[]))]
@@ -23,7 +27,7 @@ namespace Dorroza.Device.Services.Server;
 [JsonSerializable(typeof(CompleteUploadRequest))]
 [JsonSerializable(typeof(AbortUploadRequest))]
 [JsonSerializable(typeof(Dorroza.Site.SiteInfo))]
-internal partial class SerializationSourceGenerationContext : JsonSerializerContext
+internal partial class DeviceServicesSerializationSourceGenerationContext : JsonSerializerContext
 {
 	
 }
