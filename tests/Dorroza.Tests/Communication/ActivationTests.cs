@@ -77,7 +77,7 @@ public class ActivationTests : IDisposable
         var repository = services.GetRequiredService<ISystemRepository>();
         await repository.InitializeAsync(CancellationToken.None);
         var activation = services.GetRequiredService<IActivationService>();
-        var activated = new TaskCompletionSource();
+        var activated = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
         activation.ActivationProgressChanged += progress =>
         {
             if (progress == ActivationProgress.Activated) activated.TrySetResult();

@@ -4,6 +4,7 @@ using Dorroza.Application;
 using Dorroza.Communication;
 using Dorroza.Communication.Peer;
 using Dorroza.Communication.Peer.Authentication;
+using Dorroza.Communication.Peer.Discovery;
 using Dorroza.Communication.Peer.Hosting;
 using Dorroza.Communication.Peer.Hosting.Sockets.Routing;
 using Dorroza.Communication.Peer.Peering;
@@ -34,7 +35,7 @@ public class PeerHostTests
     {
         private readonly List<Device> _devices =
         [
-            new() { Number = 1, AuthCode = "host-code", IsRegistered = true, SystemId = "host-system" },
+            new() { Number = 1, AuthCode = "host-code", IsRegistered = true, SystemId = "host-system", IPAddress = IPAddress.Parse("10.0.0.1") },
             new() { Number = 2, AuthCode = "peer-code", IsRegistered = true, SystemId = "peer-system" }
         ];
 
@@ -61,7 +62,7 @@ public class PeerHostTests
     private sealed class Network : ICommunicationStatus
     {
         public bool IsNetworkAvailable => true;
-        public IReadOnlyList<IPAddress> LocalIPAddresses => [IPAddress.Loopback];
+        public IReadOnlyList<IPAddress> LocalIPAddresses => [IPAddress.Parse("10.0.0.1")];
         public event Action<bool>? NetworkAvailabilityChanged { add { } remove { } }
     }
 
@@ -85,7 +86,7 @@ public class PeerHostTests
         public string GetUpgrade() => Path.Combine(root, "upgrade");
     }
 
-    private static ServiceProvider CreateServices(int port)
+    private static ServiceProvider CreateServices(int port, int discoveryPort = 0)
     {
         var host = new Host();
         return new ServiceCollection()
@@ -99,7 +100,7 @@ public class PeerHostTests
             .AddSingleton(new PeerCommunicationSettings
             {
                 Hosting = new HostingSettings { Port = port },
-                Peering = new PeeringSettings { RequestPort = port }
+                Peering = new PeeringSettings { RequestPort = port, DiscoveryPort = discoveryPort }
             })
             .AddSingleton<IDeviceHost>(host)
             .AddSingleton<IDeviceHostConfigProperties>(host)
@@ -129,7 +130,7 @@ public class PeerHostTests
         var router = services.GetRequiredService<IMessageRouter>();
         var host = services.GetRequiredService<IHost>();
         router.Start();
-        var running = new TaskCompletionSource();
+        var running = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
         host.StatusChanged += status => { if (status == HostingStatus.Running) running.TrySetResult(); };
         host.Start(IPAddress.Loopback, port);
         try
@@ -150,6 +151,40 @@ public class PeerHostTests
         {
             host.Stop();
             router.Stop();
+        }
+    }
+
+    [Fact]
+    public async Task ADiscoveryDatagramFromAnotherAddress_IsReportedAsAPeerOfItsSiteAndNumber()
+    {
+        using var probe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+        var port = ((IPEndPoint)probe.Client.LocalEndPoint!).Port;
+        probe.Dispose();
+        using var services = CreateServices(FreePort(), port);
+        var discovery = services.GetRequiredService<IDiscoveryService>();
+        var running = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+        var found = new TaskCompletionSource<DiscoveredPeer>(TaskCreationOptions.RunContinuationsAsynchronously);
+        discovery.StatusChanged += status => { if (status == DiscoveryStatus.Running) running.TrySetResult(); };
+        discovery.PeerFound += peer => found.TrySetResult(peer);
+        var site = Guid.NewGuid();
+        byte[] datagram = [0x02, .. site.ToByteArray(), 2];
+        discovery.Enable();
+        try
+        {
+            await running.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            using var sender = new UdpClient();
+            byte[] invalid = [0x01, 0x00];
+            await sender.SendAsync(invalid, invalid.Length, new IPEndPoint(IPAddress.Loopback, port));
+            await sender.SendAsync(datagram, datagram.Length, new IPEndPoint(IPAddress.Loopback, port));
+            var peer = await found.Task.WaitAsync(TimeSpan.FromSeconds(10));
+
+            Assert.Equal(IPAddress.Loopback, peer.Address);
+            Assert.Equal(site, peer.Site);
+            Assert.Equal(2, peer.Device);
+        }
+        finally
+        {
+            discovery.Disable();
         }
     }
 }

@@ -4,11 +4,11 @@ using System.Net.Sockets;
 namespace Dorroza.Net.Sockets;
 
 /// <summary>
-/// Implementation of <see cref="IUdpClientFactory"/>.
+/// Implementation of <see cref="IUdpClientFactory"/>. A client made without a port may send to the broadcast address.
 /// </summary>
 internal class UdpClientFactory : IUdpClientFactory
 {
-    public IUdpClient CreateUdpClient() => new UdpClientAdapter(new UdpClient());
+    public IUdpClient CreateUdpClient() => new UdpClientAdapter(new UdpClient { EnableBroadcast = true });
 
     public IUdpClient CreateUdpClient(int port) => new UdpClientAdapter(new UdpClient(port));
 
