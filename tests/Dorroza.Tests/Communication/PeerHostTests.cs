@@ -7,6 +7,7 @@ using Dorroza.Communication.Peer.Authentication;
 using Dorroza.Communication.Peer.Discovery;
 using Dorroza.Communication.Peer.Hosting;
 using Dorroza.Communication.Peer.Hosting.Sockets.Routing;
+using Dorroza.Communication.Peer.Leadership;
 using Dorroza.Communication.Peer.Peering;
 using Dorroza.Communication.Peer.Sockets;
 using Dorroza.Communication.Server;
@@ -86,7 +87,7 @@ public class PeerHostTests
         public string GetUpgrade() => Path.Combine(root, "upgrade");
     }
 
-    private static ServiceProvider CreateServices(int port, int discoveryPort = 0)
+    private static ServiceProvider CreateServices(int port, int discoveryPort = 0, int peerConnectionTimeout = 30_000)
     {
         var host = new Host();
         return new ServiceCollection()
@@ -100,7 +101,8 @@ public class PeerHostTests
             .AddSingleton(new PeerCommunicationSettings
             {
                 Hosting = new HostingSettings { Port = port },
-                Peering = new PeeringSettings { RequestPort = port, DiscoveryPort = discoveryPort }
+                Peering = new PeeringSettings { RequestPort = port, DiscoveryPort = discoveryPort },
+                Leadership = new LeadershipSettings { PeerConnectionTimeoutMilliseconds = peerConnectionTimeout }
             })
             .AddSingleton<IDeviceHost>(host)
             .AddSingleton<IDeviceHostConfigProperties>(host)
@@ -185,6 +187,38 @@ public class PeerHostTests
         finally
         {
             discovery.Disable();
+        }
+    }
+
+    [Fact]
+    public async Task WithNoPeerConnectedInTime_TheDeviceElectsItself_AndAPeerAskingOnLoopbackLearnsIt()
+    {
+        var port = FreePort();
+        using var services = CreateServices(port, FreePort(), peerConnectionTimeout: 0);
+        var leaderService = services.GetRequiredService<ILeaderService>();
+        var elected = new TaskCompletionSource<int?>(TaskCreationOptions.RunContinuationsAsynchronously);
+        leaderService.LeaderChanged += leader => elected.TrySetResult(leader);
+        var peerCommunication = services.GetRequiredService<IPeerCommunication>();
+        var host = services.GetRequiredService<IHost>();
+        peerCommunication.Initialize();
+        try
+        {
+            Assert.Equal(1, await elected.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+            var running = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+            host.StatusChanged += status => { if (status == HostingStatus.Running) running.TrySetResult(); };
+            host.Start(IPAddress.Loopback, port);
+            await running.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            using var socket = services.GetRequiredService<IPeerSocketFactory>().CreateSocket(2);
+            await socket.ConnectAsync(IPAddress.Loopback, port, CancellationToken.None);
+            var leader = await socket.SendAndReceiveAsync<NoRequest, int?>("leader.get", default, CancellationToken.None);
+
+            Assert.True(leaderService.IsLeader);
+            Assert.Equal(1, leader.Reply);
+        }
+        finally
+        {
+            host.Stop();
+            peerCommunication.Terminate();
         }
     }
 }
