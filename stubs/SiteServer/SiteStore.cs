@@ -149,12 +149,14 @@ public class SiteStore
             var since = (DateTimeOffset?)type["updatedSince"];
             var records = GetRecords("settings:" + name);
             var changed = records.Where(i => since == null || Updated(i) is not { } updated || updated > since);
+            // The device reads this envelope by position and by these exact names, and needs a
+            // LastUpdated with every successful type.
             types.Add(new JsonObject
             {
-                ["type"] = name,
-                ["success"] = true,
-                ["lastUpdated"] = records.Select(Updated).Max() ?? since,
-                ["records"] = new JsonArray(changed.ToArray()),
+                ["Type"] = name,
+                ["Success"] = true,
+                ["LastUpdated"] = records.Select(Updated).Max() ?? since ?? DateTimeOffset.UtcNow,
+                ["Records"] = new JsonArray(changed.ToArray()),
             });
         }
 
