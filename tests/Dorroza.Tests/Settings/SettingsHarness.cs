@@ -35,6 +35,10 @@ internal sealed class SiteSettings : IDisposable
         _ = ServeAsync();
     }
 
+    /// <summary>
+    /// The types of the last request, each with the time since which it asked (null for all).
+    /// </summary>
+    public Dictionary<string, DateTimeOffset?> Asked { get; private set; } = [];
     public Dictionary<string, JsonArray> Records { get; } = [];
     public int Requests => _requests;
     public string Url { get; }
@@ -58,6 +62,7 @@ internal sealed class SiteSettings : IDisposable
             Interlocked.Increment(ref _requests);
             var request = JsonNode.Parse(context.Request.InputStream)!;
             var types = new JsonArray();
+            Asked = request["types"]!.AsArray().ToDictionary(i => (string)i!["type"]!, i => (DateTimeOffset?)i!["updatedSince"]);
             foreach (var type in request["types"]!.AsArray())
             {
                 var name = (string)type!["type"]!;

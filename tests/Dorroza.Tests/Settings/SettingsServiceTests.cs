@@ -3,8 +3,10 @@ using System.Text.Json.Nodes;
 using Dorroza.Data;
 using Dorroza.Settings;
 using Dorroza.Settings.DataAnnotations;
+using Dorroza.Settings.Refresh;
 using Dorroza.Settings.Site;
 using Dorroza.Tests.Persistence;
+using Dorroza.Upgrade;
 using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -161,6 +163,27 @@ public class SettingsServiceTests
         var stored = (await settings.GetSettingsAsync(new SettingsRequest { Types = [new SettingRequest("Station", null)] }, 2)).Types[0].Records;
         Assert.Equal(2, Assert.Single(stored).Number);
         Assert.Equal(0, settings.GetStation(1, true)!.Number);
+        await SettingsServices.StopAsync(services);
+    }
+
+    [Fact]
+    public async Task AnUpgradeDataReset_MovesThePullDatesBack_SoTheNextRefreshAsksForAllSinceThen()
+    {
+        using var directories = new TempDirectories();
+        using var site = new SiteSettings();
+        var services = SettingsServices.Create(directories, site);
+        await SettingsServices.StartAsync(services);
+        var resetBefore = DateTimeOffset.UtcNow.AddDays(-2);
+        await services.GetServices<IUpgradeDataResetTarget>().OfType<SettingsDataResetTarget>().Single()
+            .ResetAsync(resetBefore, CancellationToken.None);
+        await SettingsServices.StopAsync(services);
+
+        services = SettingsServices.Create(directories, site);
+        var settings = await SettingsServices.StartAsync(services);
+        await settings.RefreshSettingsAsync(DateTimeOffset.UtcNow.AddDays(-1), false, CancellationToken.None);
+
+        Assert.Equal(28, site.Asked.Count);
+        Assert.All(site.Asked.Values, i => Assert.Equal(resetBefore, i));
         await SettingsServices.StopAsync(services);
     }
 }
