@@ -1,7 +1,6 @@
 namespace Dorroza.State.Services.Monitoring;
 
 using Automation;
-using Dorroza.Upgrade.Device;
 using Dorroza.Threading;
 using Microsoft.Extensions.Logging;
 using Offset;

@@ -1,8 +1,6 @@
 using Dorroza.State.Commands;
 using Dorroza.State.Services.Eventing;
 using Dorroza.State.Services.Validation;
-using Dorroza.Settings.Device;
-using Dorroza.Upgrade.Device;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 

@@ -1,7 +1,5 @@
 using Dorroza.State.Commands;
 using Dorroza.State.Services.Eventing;
-using Dorroza.Settings.Device;
-using Dorroza.Upgrade.Device;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 

@@ -4,7 +4,6 @@ using Dorroza.Application;
 using Dorroza.Communication.Peer.Peering;
 using Dorroza.Logging;
 using Dorroza.State.Eventing;
-using Dorroza.Upgrade.Device;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;

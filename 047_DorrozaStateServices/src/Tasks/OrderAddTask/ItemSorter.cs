@@ -1,5 +1,4 @@
 using Dorroza.State.Commands;
-using Dorroza.Settings.Device;
 
 namespace Dorroza.State.Services.Tasks.OrderAddTask;
 /// <summary>

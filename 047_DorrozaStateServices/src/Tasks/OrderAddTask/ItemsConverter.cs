@@ -1,7 +1,5 @@
 using Dorroza.State.Commands;
 using Dorroza.State.Services.Tasks.OrderAddTask;
-using Dorroza.Settings.Device;
-using Dorroza.Upgrade.Device;
 using Dorroza.Settings;
 
 namespace Dorroza.State.Services.Tasks.OrderAddTask;

@@ -1,5 +1,4 @@
 using Dorroza.State.Commands;
-using Dorroza.Settings.Device;
 using Dorroza.Settings;
 
 namespace Dorroza.State.Services.Tasks.OrderAddTask;

@@ -62,7 +62,7 @@ internal class PullEventsFromServerTask(
 
         do
         {
-            List<Event> events;
+            List<Site.Event> events;
 
             try
             {
@@ -108,7 +108,7 @@ internal class PullEventsFromServerTask(
         return SynchronizationStatus.Success;
     }
 
-    private void UpdateNeededForPull(List<Event> events)
+    private void UpdateNeededForPull(List<Site.Event> events)
     {
         // A short batch ends the loop. For example, with BatchSize 50, a reply of 30 clears every
         // request, while a reply of 50 moves each device's start past its last returned sequence.
