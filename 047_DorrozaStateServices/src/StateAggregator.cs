@@ -99,7 +99,7 @@ namespace Dorroza.State.Services
 
     private async Task LoadEventCountsAsync()
     {
-      var summary = await _eventService.GetSummaryAsync();
+      var summary = await _eventService.GetSummaryAsync(CancellationToken.None);
       _eventCount = summary.Devices.Sum(i => i.Count);
       _ignoredEventCount = summary.Ignored.Count;
     }

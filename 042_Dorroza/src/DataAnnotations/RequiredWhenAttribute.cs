@@ -25,6 +25,14 @@ public class RequiredWhenAttribute : ValidationAttribute
     }
 
     /// <summary>
+    /// Required whenever the named property holds a value.
+    /// </summary>
+    public RequiredWhenAttribute(string dependentPropertyName)
+        : this(dependentPropertyName, null!, RequiredWhenOptions.Not)
+    {
+    }
+
+    /// <summary>
     /// Several values act as alternatives; this overload never takes options, so it cannot be
     /// negated.
     /// </summary>

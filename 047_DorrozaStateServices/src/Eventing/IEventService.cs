@@ -27,8 +27,8 @@ internal interface IEventService
     /// </summary>
     Task<List<EventIdentifier>?> AddReceivedEventsAsync(
         List<IEvent> events, 
-        int? fromDevice, 
-        AddReceivedEventsOptions options);
+        int? fromDevice = null, 
+        AddReceivedEventsOptions options = AddReceivedEventsOptions.None);
  
     /// <summary>
     /// Gets the specified events
@@ -59,8 +59,8 @@ internal interface IEventService
 
     Task<List<EventIdentifier>> IgnoreEventsAsync(
         List<EventIdentifier> events, 
-        int? fromDevice, 
-        CancellationToken cancellationToken);
+        int? fromDevice = null, 
+        CancellationToken cancellationToken = default);
 
     /// <summary>
     /// Rebuilds state from stored events; see EventLoadResult for the outcomes.

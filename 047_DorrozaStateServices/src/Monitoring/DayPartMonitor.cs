@@ -1,11 +1,8 @@
-using Dorroza.MakeLine.Site.Notifications.Commands;
-using Dorroza.Notifications;
 using Dorroza.Settings;
 using Dorroza.Settings.Site;
 using Dorroza.State.Services.Synchronization;
 using Dorroza.State.Services.Synchronization.Notifications;
 using Dorroza.State.Site;
-using Dorroza.State.Site.Api;
 
 namespace Dorroza.State.Services.Monitoring;
 using DayPart = Dorroza.Settings.Site.DayPart;

@@ -1,7 +1,3 @@
-using Dorroza.MakeLine.State.MakeItems;
-using Dorroza.MakeLine.State.Orders;
-using Dorroza.State.Site.Api;
-
 namespace Dorroza.State.Services.Monitoring;
 
 /// <summary>
@@ -49,7 +45,7 @@ internal class MakeItemTimingVarianceDetector : IMakeItemTimingVarianceDetector
 	                              MakeItemChangeType type)
 	{
 		if ((type == MakeItemChangeType.Status)
-		    && (makeItem.Status == Dorroza.MakeLine.State.MakeItems.Status.Finished))
+		    && (makeItem.Status == Dorroza.State.Status.Finished))
 		{
 			// Positive means finished early; e.g. expected 12:00:45 and finished 12:00:10 gives
 			// 35, which reaches the threshold.

@@ -1,4 +1,5 @@
 using Dorroza.Application;
+using Dorroza.Application.Restart;
 using Dorroza.Communication.Peer.Notifications;
 using Dorroza.State.Services.Notifications.Handlers;
 using Dorroza.State.Services.Offset.Notifications;

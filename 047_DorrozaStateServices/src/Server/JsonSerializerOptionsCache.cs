@@ -12,7 +12,7 @@ namespace Dorroza.State.Services.Server
 		private static readonly JsonSerializerOptions _web = new JsonSerializerOptions( JsonSerializerDefaults.Web )
 		{
 			DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingDefault,
-			TypeInfoResolver = SerializationSourceGenerationContext.Default
+			TypeInfoResolver = StateSerializationSourceGenerationContext.Default
 		};
 
 		/// <summary>

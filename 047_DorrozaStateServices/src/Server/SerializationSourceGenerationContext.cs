@@ -10,4 +10,4 @@ using Dorroza.State.Site;
 [JsonSerializable(typeof(EventSummary))]
 [JsonSerializable(typeof(EventsRequest))]
 [JsonSerializable(typeof(DateTimeOffset?))]
-internal partial class SerializationSourceGenerationContext : JsonSerializerContext;
+internal partial class StateSerializationSourceGenerationContext : JsonSerializerContext;

@@ -224,8 +224,8 @@ internal class SynchronizationService : ISynchronizationService
     public void Synchronize(IEvent evt)
     {
         var message = new StateEventGeneratedMessage(evt);
-        // IncludeSelf sends the generated event to this device as well as to peers.
-        _notifications.Broadcast(message, SendOptions.IncludeSelf);
+        // The event is already stored here (CommandReporter), so only peers are sent it.
+        _notifications.Broadcast(message);
     }
 
     /// <summary>

@@ -112,7 +112,7 @@ internal class ExpoAutomation : IStationAutomation
 
     private async Task FinishOrderAsync(IExpoOrder expoOrder)
     {
-        var command = new Commands.ExpoOrderCommand.FinishExpoOrder
+        var command = new ExpoOrder
         {
             Id = expoOrder.Id,
             Order = expoOrder.Order.Id,
@@ -124,7 +124,7 @@ internal class ExpoAutomation : IStationAutomation
 
     private async Task ReadyOrderAsync(IOrder order)
     {
-        var command = new Commands.OrderCommand.ReadyOrder
+        var command = new Order
         {
             Id = order.Id,
         };
@@ -134,7 +134,7 @@ internal class ExpoAutomation : IStationAutomation
 
     private async Task ReleaseOrderAsync(IExpoOrder expoOrder)
     {
-        var command = new Commands.ExpoOrderCommand.ReleaseExpoOrder
+        var command = new ReleaseExpoOrder
         {
             Id = expoOrder.Id,
             Order = expoOrder.Order.Id,

@@ -76,7 +76,7 @@ internal class FulfillmentAutomation : IStationAutomation
 
     private async Task FulfillAsync(IFulfillmentOrder fulfillmentOrder)
     {
-        var command = new Commands.FulfillmentOrderCommand.FulfillFulfillmentOrder
+        var command = new FulfillmentOrder
         {
             Id = fulfillmentOrder.Id,
             Order = fulfillmentOrder.Order.Id,

@@ -114,7 +114,7 @@ internal class MakeAutomation : IStationAutomation
 
     private async Task FinishMakeItemAsync(IMakeItem makeItem)
     {
-        var command = new Commands.MakeItemCommand.FinishMakeItem
+        var command = new FinishMakeItem
         {
             Item = makeItem.Id,
             Station = _queue.Station,
@@ -134,7 +134,7 @@ internal class MakeAutomation : IStationAutomation
 
     private async Task ReleaseMakeItemAsync(IMakeItem makeItem)
     {
-        var command = new Commands.MakeItemCommand.ReleaseMakeItem
+        var command = new ReleaseMakeItem
         {
             Item = makeItem.Id,
             Station = _queue.Station,
@@ -145,7 +145,7 @@ internal class MakeAutomation : IStationAutomation
 
     private async Task StartMakeItemAsync(IMakeItem makeItem)
     {
-        var command = new Commands.MakeItemCommand.StartMakeItem
+        var command = new StartMakeItem
         {
             Item = makeItem.Id,
             Station = _queue.Station,

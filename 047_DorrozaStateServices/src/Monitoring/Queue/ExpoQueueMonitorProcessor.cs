@@ -31,6 +31,11 @@ internal class ExpoQueueMonitorProcessor : IExpoQueueMonitorProcessor
     internal int OrdersToReleaseCount => _ordersToRelease.Count;
 
     /// <summary>
+    /// Items are tracked on virtual stations only, so a device-run station has nothing to do here.
+    /// </summary>
+    public bool EvaluateItem(IExpoItem item) => false;
+
+    /// <summary>
     /// Returns true when the order was queued for release, so the caller can wake processing. Only
     /// pending, unreleased orders qualify, and only when the order or its first releasing item is
     /// expo-only. An order evaluated twice is added twice; the release loop's status check keeps it

@@ -239,7 +239,7 @@ internal class VirtualExpoQueueMonitorProcessor : IExpoQueueMonitorProcessor
 
     private async Task FinishOrderAsync(IExpoOrder expoOrder)
     {
-        var finishOrder = new Dorroza.State.ExpoOrder
+        var finishOrder = new ExpoOrder
         {
             Id = expoOrder.Id,
             Order = expoOrder.Order.Id,
@@ -330,7 +330,7 @@ internal class VirtualExpoQueueMonitorProcessor : IExpoQueueMonitorProcessor
 
     private async Task ReleaseOrderAsync(IExpoOrder order)
     {
-        var releaseOrder = new Dorroza.State.ReleaseExpoOrder
+        var releaseOrder = new ReleaseExpoOrder
         {
             Id = order.Id,
             Order = order.Order.Id,

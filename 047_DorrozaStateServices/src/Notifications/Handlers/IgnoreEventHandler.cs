@@ -28,8 +28,8 @@ internal class IgnoreEventHandler : IHandler
 
 	public async Task ExecuteAsync()
 	{
-		var identifier = new EventIdentifier(_message.Event.Device,
-		                                     _message.Event.Sequence);
+		var identifier = new Dorroza.State.Eventing.EventIdentifier(_message.Event.Device,
+		                                                           _message.Event.Sequence);
 
 		// A null result is treated like true: only an explicit false stops the broadcast.
 		bool? result = await _eventService.IgnoreEventAsync(identifier);

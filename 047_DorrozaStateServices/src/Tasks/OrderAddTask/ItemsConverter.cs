@@ -1,6 +1,7 @@
 using Dorroza.State.Commands;
 using Dorroza.State.Services.Tasks.OrderAddTask;
 using Dorroza.Settings;
+using Dorroza.Settings.Site;
 
 namespace Dorroza.State.Services.Tasks.OrderAddTask;
 /// <summary>

@@ -159,7 +159,7 @@ internal class SynchronizeLeaderEventsTask : ISynchronizeLeaderEventsTask
             // Unavailable is logged as a warning because the leader may simply be unreachable. Any
             // other result is logged as an error. Both return false, and the exception is not
             // rethrown.
-            if (e.Result == PeerResult.Unavailable)
+            if (e.Result == PeerResult.NotAvailable)
             {
                 _logger.LogWarning("Communication issue pushing ignored events to leader.");
             }

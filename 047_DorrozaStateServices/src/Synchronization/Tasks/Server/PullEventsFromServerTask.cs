@@ -70,7 +70,7 @@ internal class PullEventsFromServerTask(
             }
             catch (ServerCommunicationException ex)
             {
-                if (ex.Result == ServerResult.Failed)
+                if (ex.Result == ServerResult.NotAvailable)
                 {
                     _logger.LogWarning("Failed obtaining events from server:  {Error}", ex.Message);
                 }

@@ -64,7 +64,7 @@ internal class PushEventsToServerTask(
             }
             catch (ServerCommunicationException ex)
             {
-                if (ex.Result == ServerResult.Failed)
+                if (ex.Result == ServerResult.NotAvailable)
                 {
                     _logger.LogWarning("Failed sending events to server:  {Error}", ex.Message);
                 }

@@ -50,7 +50,7 @@ internal class PushIgnoresToServerTask(
         }
         catch (ServerCommunicationException ex)
         {
-            if (ex.Result == ServerResult.Failed)
+            if (ex.Result == ServerResult.NotAvailable)
             {
                 _logger.LogWarning("Failed ignoring server events:  {Error}", ex.Message);
             }

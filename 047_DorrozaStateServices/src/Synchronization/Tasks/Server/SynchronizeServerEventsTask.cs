@@ -58,7 +58,7 @@ internal class SynchronizeServerEventsTask : ISynchronizeServerEventsTask
         }
         catch (ServerCommunicationException ex)
         {
-            if (ex.Result == ServerResult.GeneralError)
+            if (ex.Result == ServerResult.NotAvailable)
                 _logger
                     .LogWarning("Failed obtaining event summaries from server:  {Error}", ex.Message);
             else
@@ -205,7 +205,7 @@ internal class SynchronizeServerEventsTask : ISynchronizeServerEventsTask
         }
         catch (ServerCommunicationException ex)
         {
-            if (ex.Result == ServerResult.GeneralError)
+            if (ex.Result == ServerResult.NotAvailable)
                 _logger
                     .LogWarning("Failed ignoring server events:  {Error}", ex.Message);
             else

@@ -41,7 +41,7 @@ internal class SynchronizeServerOffsetTask(IOffsetServiceInternal localOffset, I
         }
         catch (ServerCommunicationException ex)
         {
-            if (ex.Result == ServerResult.GeneralError)
+            if (ex.Result == ServerResult.NotAvailable)
                 _logger
                     .LogWarning("Failed obtaining offset from server:  {Error}", ex.Message);
             else
@@ -90,7 +90,7 @@ internal class SynchronizeServerOffsetTask(IOffsetServiceInternal localOffset, I
         }
         catch (ServerCommunicationException ex)
         {
-            if (ex.Result == ServerResult.GeneralError)
+            if (ex.Result == ServerResult.NotAvailable)
                 _logger
                     .LogWarning("Failed setting offset on server:  {Message}", ex.Message);
             else
@@ -128,7 +128,7 @@ internal class SynchronizeServerOffsetTask(IOffsetServiceInternal localOffset, I
         }
         catch (ServerCommunicationException ex)
         {
-            if (ex.Result == ServerResult.GeneralError)
+            if (ex.Result == ServerResult.NotAvailable)
                 _logger
                     .LogWarning("Failed setting offset on server:  {Error}", ex.Message);
             else
