@@ -1,8 +1,7 @@
 using Dorroza.State.Commands;
 using Dorroza.State.Services.Tasks.OrderAddTask;
-using Dorroza.Settings.Device;
-using Dorroza.Upgrade.Device;
 using Dorroza.Settings;
+using Dorroza.Settings.Site;
 
 namespace Dorroza.State.Services.Tasks.OrderAddTask;
 /// <summary>
