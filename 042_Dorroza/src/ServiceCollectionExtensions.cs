@@ -3,6 +3,7 @@ using Dorroza.IO;
 using Dorroza.IO.Compression;
 using Dorroza.Net.Http;
 using Dorroza.Net.Sockets;
+using Dorroza.PhoneNumber;
 using Dorroza.Sockets;
 using Dorroza.Testing;
 using Dorroza.Text;
@@ -16,7 +17,7 @@ public static class ServiceCollectionExtensions
 {
     /// <summary>
     /// Registers the shared services that stand in front of the runtime's static classes: threading,
-    /// time, processes, files, JSON, text, HTTP and sockets.
+    /// time, processes, files, JSON, text and phone numbers, HTTP and sockets.
     /// </summary>
     public static IServiceCollection AddSharedServices(this IServiceCollection services)
     {
@@ -46,6 +47,7 @@ public static class ServiceCollectionExtensions
 
         // Text
         services.AddSingleton<IEncodingFactory, EncodingFactory>();
+        services.AddSingleton<IPhoneNumberParser, PhoneNumberParser>();
 
         // HTTP
         services.AddSingleton<IHttpFileDownloader, HttpFileDownloader>();

@@ -14,6 +14,8 @@ using Dorroza.Printing.Status;
 using Dorroza.Printing.Virtual;
 using Dorroza.Settings;
 using Dorroza.Settings.Site;
+using Dorroza.State;
+using Dorroza.State.Services;
 using Microsoft.Extensions.DependencyInjection;
 using Printer = Dorroza.Settings.Site.Printer;
 
@@ -36,7 +38,9 @@ public class PrintingTests : IDisposable
             (nameof(ISettingsService.GetPrinter), a => printers.FirstOrDefault(i => i.Number == (int)a[0]!)),
             (nameof(ISettingsService.GetPrinters), a => printers.Where(i => a.Length == 0 || i.Device == (int)a[0]!).ToList()),
             (nameof(ISettingsService.GetIPEndpoint), a => _endpoints.GetValueOrDefault((int)a[0]!)),
-            (nameof(ISettingsService.GetDevice), a => new DeviceSettings { Number = (int)a[0]! }));
+            (nameof(ISettingsService.GetDevice), a => new DeviceSettings { Number = (int)a[0]! }),
+            (nameof(ISettingsService.GetStation), a => new Dorroza.Settings.Site.Station { Number = (int)a[0]!, Printer = printers[0].Number, PrintTemplate = 7 }),
+            (nameof(ISettingsService.GetPrintTemplate), _ => new PrintTemplate { Number = 7, Body = ExpoTemplate }));
         return new ServiceCollection()
             .AddLogging()
             .AddSharedServices()
@@ -44,6 +48,8 @@ public class PrintingTests : IDisposable
             .AddPrinting()
             .AddEpsonPrinting()
             .AddVirtualPrinting()
+            .AddPrintDocuments()
+            .AddSingleton(Fake<IStateService>.With())
             .AddSingleton(settings)
             .AddSingleton(Fake<IDeviceHostConfigProperties>.With((nameof(IDeviceHostConfigProperties.Number), _ => HostDevice)))
             .AddSingleton(Fake<IApplicationDirectories>.With((nameof(IApplicationDirectories.GetDatabase), _ => _directory)))
@@ -54,6 +60,10 @@ public class PrintingTests : IDisposable
             .AddSingleton(Fake<Dorroza.Net.Http.IHttpClientFactory>.With())
             .BuildServiceProvider();
     }
+
+    private const string ExpoTemplate =
+        "<Body><Line><Text>Order {OrderName}</Text></Line>" +
+        "<Items><Item><Line><Text>{ItemQuantity} x {ItemName}</Text></Line></Item></Items><Cut/></Body>";
 
     /// <summary>
     /// An Epson printer of this device whose endpoint setting points at 127.0.0.1 and the port.
@@ -71,17 +81,24 @@ public class PrintingTests : IDisposable
         new() { Lines = [new Line { Blocks = [new TextBlock { Text = text }] }, new Line { Cut = Cut.Full }] };
 
     [Fact]
-    public async Task RoutedDocument_ReachesTheEpsonPrinterAsEscPos()
+    public async Task ExpoTicket_ReachesTheEpsonPrinterAsEscPos()
     {
         using var device = new EpsonDevice();
         await using var provider = CreateProvider(Epson(1, device.Port));
         var printing = provider.GetRequiredService<IPrintingService>();
         await printing.InitializeAsync(CancellationToken.None);
+        var item = Fake<IOrderItem>.With(
+            (nameof(IOrderItem.Id), _ => Guid.NewGuid()), (nameof(IOrderItem.Name), _ => "Burger"), (nameof(IOrderItem.Quantity), _ => 2));
+        var order = Fake<IOrder>.With(
+            (nameof(IOrder.Id), _ => Guid.NewGuid()), (nameof(IOrder.Name), _ => "42"), (nameof(IOrder.Items), _ => new List<IOrderItem> { item }));
+        var expoOrder = Fake<IExpoOrder>.With(
+            (nameof(IExpoOrder.Id), _ => Guid.NewGuid()), (nameof(IExpoOrder.Order), _ => order), (nameof(IExpoOrder.Station), _ => 5));
 
-        await printing.RouteAsync(Ticket("2 x Burger"), 1);
+        await provider.GetRequiredService<IExpoOrderPrinter>().PrintAsync(expoOrder);
 
-        var received = await device.WaitForAsync([0x1D, 0x56, 0x41]);
-        Assert.Contains("2 x Burger", Encoding.ASCII.GetString(received));
+        var received = Encoding.ASCII.GetString(await device.WaitForAsync([0x1D, 0x56]));
+        Assert.Contains("Order 42", received);
+        Assert.Contains("2 x Burger", received);
         Assert.Equal(PrinterStatus.Normal, printing.GetPrinterStatus(1));
         await printing.TerminateAsync();
     }
