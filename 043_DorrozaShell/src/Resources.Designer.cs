@@ -469,15 +469,6 @@ namespace Dorroza.Shell {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Devices.
-        /// </summary>
-        internal static string Devices {
-            get {
-                return ResourceManager.GetString("Devices", resourceCulture);
-            }
-        }
-        
-        /// <summary>
         ///   Looks up a localized string similar to The diagnostics are already being submitted..
         /// </summary>
         internal static string DiagnosticAlreadySubmitted {
@@ -1243,15 +1234,6 @@ namespace Dorroza.Shell {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to No stations found..
-        /// </summary>
-        internal static string NoStationsFound {
-            get {
-                return ResourceManager.GetString("NoStationsFound", resourceCulture);
-            }
-        }
-        
-        /// <summary>
         ///   Looks up a localized string similar to Non responsive.
         /// </summary>
         internal static string NonResponsive {
@@ -1311,15 +1293,6 @@ namespace Dorroza.Shell {
         internal static string Ok {
             get {
                 return ResourceManager.GetString("Ok", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Open.
-        /// </summary>
-        internal static string Open {
-            get {
-                return ResourceManager.GetString("Open", resourceCulture);
             }
         }
         
@@ -1504,15 +1477,6 @@ namespace Dorroza.Shell {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Orders.
-        /// </summary>
-        internal static string Orders {
-            get {
-                return ResourceManager.GetString("Orders", resourceCulture);
-            }
-        }
-        
-        /// <summary>
         ///   Looks up a localized string similar to Overdue.
         /// </summary>
         internal static string Overdue {
@@ -1617,15 +1581,6 @@ namespace Dorroza.Shell {
         internal static string PrinterReroutingInfiniteLoop {
             get {
                 return ResourceManager.GetString("PrinterReroutingInfiniteLoop", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Printers.
-        /// </summary>
-        internal static string Printers {
-            get {
-                return ResourceManager.GetString("Printers", resourceCulture);
             }
         }
         
@@ -2053,29 +2008,11 @@ namespace Dorroza.Shell {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Stations.
-        /// </summary>
-        internal static string Stations {
-            get {
-                return ResourceManager.GetString("Stations", resourceCulture);
-            }
-        }
-        
-        /// <summary>
         ///   Looks up a localized string similar to Submitting diagnostics.
         /// </summary>
         internal static string SubmittingDiagnostics {
             get {
                 return ResourceManager.GetString("SubmittingDiagnostics", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Summary.
-        /// </summary>
-        internal static string Summary {
-            get {
-                return ResourceManager.GetString("Summary", resourceCulture);
             }
         }
         
@@ -2148,15 +2085,6 @@ namespace Dorroza.Shell {
         internal static string Timing {
             get {
                 return ResourceManager.GetString("Timing", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Timing details.
-        /// </summary>
-        internal static string TimingDetails {
-            get {
-                return ResourceManager.GetString("TimingDetails", resourceCulture);
             }
         }
         

@@ -69,7 +69,7 @@ namespace Dorroza.Shell
                 enableAutoUpgrade,
                 configureBackgroundError,
                 enableSentryReporting,
-                enableCrashDetection: diagnosticsConfig.CrashDetection);
+                backgroundCrashDetection: diagnosticsConfig.CrashDetection);
 
             services.AddOrdering();
             services.AddSharedSettings();

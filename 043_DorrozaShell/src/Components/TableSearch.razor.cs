@@ -172,9 +172,9 @@ public class TableSearch : ComponentBase
         if (!OperatingSystem.IsAndroid())
         {
             var result = await KeyboardService.OpenKeyboardAsync(
-                label: "",
+                title: "",
                 value: Search,
-                placeholder: Resources.Search
+                buttonLabel: Resources.Search
             );
 
             // If the keyboard dialog returns the text unchanged, no change event is raised.

@@ -59,7 +59,7 @@ namespace Dorroza.Shell.Monitors
             // On a kitchen station in multiple-configurable make-station mode with in-progress
             // items hidden, only the sound is given.
             if (CurrentStation.Settings.Type == StationType.Make 
-                 && CurrentDevice.Settings.MakeStationMode == Settings.Site.MakeStationMode.MultipleConfigurable 
+                 && CurrentDevice.Settings.MakeStationMode == Settings.Site.MakeStationMode.Normal 
                  && !CurrentDevice.Settings.InProgressItemsVisible)
             {
                 return Task.CompletedTask;

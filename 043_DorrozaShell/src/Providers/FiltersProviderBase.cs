@@ -1,5 +1,6 @@
 namespace Dorroza.Shell.Providers;
 
+using Station = Dorroza.Settings.Site.Station;
 using System.Collections.Concurrent;
 using Dorroza.Settings;
 using Dorroza.Settings.Site;

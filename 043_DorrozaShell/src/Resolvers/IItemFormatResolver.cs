@@ -10,4 +10,6 @@ internal interface IItemFormatResolver
     bool HighlightItem(IOrderItem item, out List<string> labels);
 
     bool HighlightModifier(IOrderItem item);
+
+    bool ShowModifierOnExpo(IOrderItem item);
 }

@@ -20,6 +20,9 @@ internal class ItemFormatResolver(ISettingsService settingsService) : IItemForma
     public bool HighlightModifier(IOrderItem item) =>
         GetFormats(item).Any(i => i.HighlightModifier);
 
+    public bool ShowModifierOnExpo(IOrderItem item) =>
+        GetFormats(item).Any(i => i.ShowModifierOnExpo);
+
     private IEnumerable<ItemFormat> GetFormats(IOrderItem item) =>
         item.ItemFormats
             .Select(i => settingsService.GetItemFormat(i))

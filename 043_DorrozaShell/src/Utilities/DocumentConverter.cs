@@ -1,3 +1,5 @@
+using Cut = Dorroza.Printing.Documents.Cut;
+using Line = Dorroza.Printing.Documents.Line;
 using Microsoft.AspNetCore.Components;
 using Dorroza.Printing.Documents;
 using Dorroza.Printing.Templates.Elements;
@@ -68,10 +70,10 @@ internal class DocumentConverter : IDocumentConverter
                 // Unknown levels fall back to the highest error correction.
                 var eccLevel = line.QRCode.ErrorCorrectionLevel switch
                 {
-                    ErrorCorrectionLevel.Low => QRCoder.QRCodeGenerator.ECCLevel.L,
-                    ErrorCorrectionLevel.Medium => QRCoder.QRCodeGenerator.ECCLevel.M,
-                    ErrorCorrectionLevel.Quality => QRCoder.QRCodeGenerator.ECCLevel.Q,
-                    ErrorCorrectionLevel.High => QRCoder.QRCodeGenerator.ECCLevel.H,
+                    ErrorCorrectionLevel.L => QRCoder.QRCodeGenerator.ECCLevel.L,
+                    ErrorCorrectionLevel.M => QRCoder.QRCodeGenerator.ECCLevel.M,
+                    ErrorCorrectionLevel.Q => QRCoder.QRCodeGenerator.ECCLevel.Q,
+                    ErrorCorrectionLevel.H => QRCoder.QRCodeGenerator.ECCLevel.H,
                     _ => QRCoder.QRCodeGenerator.ECCLevel.H
                 };
 

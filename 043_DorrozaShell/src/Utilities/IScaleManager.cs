@@ -7,6 +7,6 @@ internal interface IScaleManager
 {
     event EventHandler<int>? ScaleChanged;
     bool ScaleAffectsPixels { get; set; }
-    int Scale { get; }
+    int Scale { get; set; }
     int AdjustToScale(int pixels);
 }

@@ -147,7 +147,7 @@ public class FinishExpoOrderButton : BaseComponent
     {
         // Only item-level order changes re-render here; other order change types are ignored by
         // this button.
-        if (change == State.ExpoOrderChangeType.ExpoItem)
+        if (change == Dorroza.State.ExpoOrderChangeType.ItemStatus)
         {
             ReRender();
         }

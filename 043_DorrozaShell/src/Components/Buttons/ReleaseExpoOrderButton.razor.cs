@@ -71,8 +71,8 @@ public class ReleaseExpoOrderButton : BaseComponent
     private void ExpoOrderChanged(Dorroza.State.IExpoOrder expoOrder, Dorroza.State.ExpoOrderChangeType change)
     {
         // Other change types are ignored to avoid needless re-renders.
-        if (change == Dorroza.State.ExpoOrderChangeType.IsReleased ||
-            change == Dorroza.State.ExpoOrderChangeType.LabelIsPrinted)
+        if (change == Dorroza.State.ExpoOrderChangeType.Released ||
+            change == Dorroza.State.ExpoOrderChangeType.Printed)
         {
             ReRender();
         }

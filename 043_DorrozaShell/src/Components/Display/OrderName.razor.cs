@@ -3,6 +3,7 @@ using Dorroza.State.Changes;
 using Dorroza.Shell.Utilities;
 using Microsoft.AspNetCore.Components;
 using MudBlazor;
+using Dorroza.Components.Device;
 
 namespace Dorroza.Shell.Components.Display;
 

@@ -95,7 +95,7 @@ __builder.CloseComponent();
         {
             // The cached reason list is used, so a reason added since the cache was filled shows
             // as the generic text.
-            if (SettingsService.GetReason((int)id, useCache: true) is Reason reason)
+            if (SettingsService.GetReason((int)id, includeInactive: true) is Reason reason)
             {
                 return reason.Name;
             }

@@ -29,7 +29,7 @@ public partial class OverwatchSummaryContainer : BaseComponent
 
     private int _groupWidthMax;
 
-    private PredictionSummaryResult _data = null!;
+    private PredictionSummaryResult _data = default;
 
     private IDebouncer _debouncer = null!;
     

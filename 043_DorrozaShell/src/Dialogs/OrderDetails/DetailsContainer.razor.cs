@@ -1,3 +1,4 @@
+using Station = Dorroza.Settings.Site.Station;
 using Dorroza.PhoneNumber;
 using Dorroza.Settings;
 using Dorroza.Settings.Site;

@@ -46,6 +46,15 @@ namespace Dorroza.Shell.Dialogs.Sys {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Administration.
+        /// </summary>
+        internal static string Admin {
+            get {
+                return ResourceManager.GetString("Admin", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Application.
         /// </summary>
         internal static string Application {
@@ -60,6 +69,15 @@ namespace Dorroza.Shell.Dialogs.Sys {
         internal static string ApplyPrinterSettings {
             get {
                 return ResourceManager.GetString("ApplyPrinterSettings", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Backlog.
+        /// </summary>
+        internal static string Backlog {
+            get {
+                return ResourceManager.GetString("Backlog", resourceCulture);
             }
         }
         
@@ -96,6 +114,24 @@ namespace Dorroza.Shell.Dialogs.Sys {
         internal static string Cancel {
             get {
                 return ResourceManager.GetString("Cancel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Capacity.
+        /// </summary>
+        internal static string Capacity {
+            get {
+                return ResourceManager.GetString("Capacity", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Close.
+        /// </summary>
+        internal static string Close {
+            get {
+                return ResourceManager.GetString("Close", resourceCulture);
             }
         }
         
@@ -172,6 +208,15 @@ namespace Dorroza.Shell.Dialogs.Sys {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Devices.
+        /// </summary>
+        internal static string Devices {
+            get {
+                return ResourceManager.GetString("Devices", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Disable kiosk mode.
         /// </summary>
         internal static string DisableKioskMode {
@@ -244,6 +289,15 @@ namespace Dorroza.Shell.Dialogs.Sys {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Finished.
+        /// </summary>
+        internal static string Finished {
+            get {
+                return ResourceManager.GetString("Finished", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Fix.
         /// </summary>
         internal static string Fix {
@@ -285,6 +339,15 @@ namespace Dorroza.Shell.Dialogs.Sys {
         internal static string GuestExperience {
             get {
                 return ResourceManager.GetString("GuestExperience", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to In progress.
+        /// </summary>
+        internal static string InProgress {
+            get {
+                return ResourceManager.GetString("InProgress", resourceCulture);
             }
         }
         
@@ -433,6 +496,15 @@ namespace Dorroza.Shell.Dialogs.Sys {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to No stations found..
+        /// </summary>
+        internal static string NoStationsFound {
+            get {
+                return ResourceManager.GetString("NoStationsFound", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Not device owner..
         /// </summary>
         internal static string NotDeviceOwner {
@@ -469,6 +541,15 @@ namespace Dorroza.Shell.Dialogs.Sys {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Open.
+        /// </summary>
+        internal static string Open {
+            get {
+                return ResourceManager.GetString("Open", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Order.
         /// </summary>
         internal static string Order {
@@ -483,6 +564,15 @@ namespace Dorroza.Shell.Dialogs.Sys {
         internal static string Orders {
             get {
                 return ResourceManager.GetString("Orders", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Printers.
+        /// </summary>
+        internal static string Printers {
+            get {
+                return ResourceManager.GetString("Printers", resourceCulture);
             }
         }
         
@@ -523,6 +613,15 @@ namespace Dorroza.Shell.Dialogs.Sys {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Released.
+        /// </summary>
+        internal static string Released {
+            get {
+                return ResourceManager.GetString("Released", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Requested.
         /// </summary>
         internal static string Requested {
@@ -555,6 +654,15 @@ namespace Dorroza.Shell.Dialogs.Sys {
         internal static string ResetDevice {
             get {
                 return ResourceManager.GetString("ResetDevice", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Restart.
+        /// </summary>
+        internal static string Restart {
+            get {
+                return ResourceManager.GetString("Restart", resourceCulture);
             }
         }
         
@@ -631,6 +739,15 @@ namespace Dorroza.Shell.Dialogs.Sys {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Stations.
+        /// </summary>
+        internal static string Stations {
+            get {
+                return ResourceManager.GetString("Stations", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Status.
         /// </summary>
         internal static string Status {
@@ -649,11 +766,38 @@ namespace Dorroza.Shell.Dialogs.Sys {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Summary.
+        /// </summary>
+        internal static string Summary {
+            get {
+                return ResourceManager.GetString("Summary", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to System.
+        /// </summary>
+        internal static string System {
+            get {
+                return ResourceManager.GetString("System", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to System events.
         /// </summary>
         internal static string SystemEvents {
             get {
                 return ResourceManager.GetString("SystemEvents", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Timing details.
+        /// </summary>
+        internal static string TimingDetails {
+            get {
+                return ResourceManager.GetString("TimingDetails", resourceCulture);
             }
         }
         

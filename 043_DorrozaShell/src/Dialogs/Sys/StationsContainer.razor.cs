@@ -1,3 +1,4 @@
+using Station = Dorroza.Settings.Site.Station;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;

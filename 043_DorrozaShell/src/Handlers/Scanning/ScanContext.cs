@@ -27,9 +27,9 @@ internal class ScanContext {
     /// For these functions the item or order must belong to the current station.
     /// </summary>
     public bool ValidateStation =>
-        Data.Function is QRCodeFunction.Preference
-            or QRCodeFunction.Done
+        Data.Function is QRCodeFunction.ProcessItem
+            or QRCodeFunction.ReadyOrder
             or QRCodeFunction.FinishOrder
             or QRCodeFunction.FulfillOrder
-            or QRCodeFunction.OrderDisplayed;
+            or QRCodeFunction.FocusOrder;
 }

@@ -1,5 +1,6 @@
 namespace Dorroza.Shell.Handlers.Scanning;
 
+using Resources = Dorroza.Shell.Resources;
 using Dorroza.Printing.Documents;
 using Dorroza.Printing.Templates.Elements;
 using Dorroza.Settings.Site;
@@ -68,16 +69,16 @@ internal class ScanContextResolver
     }
 
     private bool IsItemContext(QRCodeFunction function) {
-        return function is QRCodeFunction.ReceiptFinishItem
-            or QRCodeFunction.ReceiptApproveItem
-            or QRCodeFunction.Preference;
+        return function is QRCodeFunction.FinishItem
+            or QRCodeFunction.ApproveItem
+            or QRCodeFunction.ProcessItem;
     }
 
     private bool IsOrderContext(QRCodeFunction function) {
-        return function is QRCodeFunction.OrderDisplayed
+        return function is QRCodeFunction.FocusOrder
             or QRCodeFunction.FinishOrder
             or QRCodeFunction.FulfillOrder
-            or QRCodeFunction.AdvanceOrder
-            or QRCodeFunction.Done;
+            or QRCodeFunction.ProcessOrder
+            or QRCodeFunction.ReadyOrder;
     }
 }

@@ -6,6 +6,7 @@ using Dorroza.Threading;
 using Dorroza.Shell.Services;
 using MudBlazor;
 using Microsoft.AspNetCore.Components.Web.Virtualization;
+using Dorroza.Settings.Site;
 
 namespace Dorroza.Shell.Stations.Expo;
 

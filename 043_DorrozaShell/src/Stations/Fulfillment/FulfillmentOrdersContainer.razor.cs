@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using KonStack = Dorroza.Components.Device.KonStack;
+using Dorroza.Settings.Site;
 
 namespace Dorroza.Shell.Stations.Fulfillment;
 

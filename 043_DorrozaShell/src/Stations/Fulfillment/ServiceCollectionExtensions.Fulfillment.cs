@@ -5,6 +5,7 @@ using Dorroza.Shell.Stations.Fulfillment.Providers;
 using Dorroza.Shell.Stations.Fulfillment.Services;
 using Dorroza.State.Services;
 using Microsoft.Extensions.DependencyInjection;
+using Dorroza.State;
 
 public static class ServiceCollectionExtensions
 {

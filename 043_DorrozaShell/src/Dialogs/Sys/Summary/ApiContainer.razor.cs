@@ -47,8 +47,8 @@ public partial class ApiContainer
     {
         return value switch
         {
-            ListeningStatus.All => Resources.Listening,
-            ListeningStatus.LocalhostOnly => Resources.LocalhostOnlyListening,
+            ListeningStatus.AllAddresses => Resources.Listening,
+            ListeningStatus.LocalHostOnly => Resources.LocalhostOnlyListening,
             _ => Resources.NotListening
         };
     }
@@ -57,5 +57,5 @@ public partial class ApiContainer
     /// LocalhostOnly counts as listening here, but the markup shows that case separately with a
     /// warning.
     /// </summary>
-    private bool GetValue(ListeningStatus status) => status != ListeningStatus.NotListening;
+    private bool GetValue(ListeningStatus status) => status != ListeningStatus.None;
 }

@@ -19,7 +19,7 @@ internal class ApproveItemProcessor(
     private ILogger<ApproveItemProcessor>
         _logger = logger;
 
-    public QRCodeFunction Function => QRCodeFunction.ReceiptApproveItem;
+    public QRCodeFunction Function => QRCodeFunction.ApproveItem;
 
     /// <summary>
     /// The resolver guarantees Order and OrderItem are set for this function.
@@ -33,7 +33,7 @@ internal class ApproveItemProcessor(
 
         // An item whose review is already finished is reported before any expo lookup result is
         // checked.
-        if (context.OrderItem.OrderItemReview.Status == OrderItemReviewStatus.Finished) {
+        if (context.OrderItem.OrderItemReview.Status == OrderItemReviewStatus.Approved) {
             _logger.LogInformation("QR code item already approved");
             return new ScanResult(ScanResultStatus.Warning, Resources.ItemAlreadyApproved);
         }

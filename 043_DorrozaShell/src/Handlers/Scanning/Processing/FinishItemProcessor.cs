@@ -11,7 +11,7 @@ internal class FinishItemProcessor(
 
     private ILogger<FinishItemProcessor> _logger = logger;
 
-    public QRCodeFunction Function => QRCodeFunction.ReceiptFinishItem;
+    public QRCodeFunction Function => QRCodeFunction.FinishItem;
 
     /// <summary>
     /// Each make item goes through release, start and finish, in that order.

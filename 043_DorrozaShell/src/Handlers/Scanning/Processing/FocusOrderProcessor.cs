@@ -7,7 +7,7 @@ using Dorroza.State;
 internal class FocusOrderProcessor(ICurrentStation currentStation) : IScanProcessor {
     private ICurrentStation _currentStation = currentStation;
 
-    public QRCodeFunction Function => QRCodeFunction.OrderDisplayed;
+    public QRCodeFunction Function => QRCodeFunction.FocusOrder;
 
     /// <summary>
     /// Makeline stations are rejected. At expo a finished order only gets a warning, and at

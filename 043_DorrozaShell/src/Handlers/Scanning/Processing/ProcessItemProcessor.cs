@@ -25,11 +25,11 @@ internal sealed class ProcessItemProcessor(
 
         IScanProcessor? scanProcessor = null;
 
-        if (currentStation.Settings.Type == Dorroza.Device.StationType.Make)
+        if (currentStation.Settings.Type == Dorroza.StationType.Make)
         {
             scanProcessor = serviceProvider.GetRequiredService<FinishItemProcessor>();
         }
-        else if (currentStation.Settings.Type == Dorroza.Device.StationType.Expo)
+        else if (currentStation.Settings.Type == Dorroza.StationType.Expo)
         {
             scanProcessor = serviceProvider.GetRequiredService<ApproveItemProcessor>();
         }

@@ -17,7 +17,7 @@ internal sealed class ProcessOrderProcessor(
 
     public async Task<ScanResult> ProcessAsync(ScanContext context)
     {
-        if (currentStation.Settings.Type == Dorroza.Device.StationType.Make)
+        if (currentStation.Settings.Type == Dorroza.StationType.Make)
         {
             logger.LogInformation("QR code cannot be scanned at this station.");
 

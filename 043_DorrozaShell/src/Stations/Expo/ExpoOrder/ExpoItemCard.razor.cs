@@ -322,7 +322,7 @@ public class ExpoItemCard : BaseComponent
     private bool IsReady()
     {
         return ExpoOrder.IsReleased
-            && ExpoItem.OrderItem.OrderItemReview.Status == OrderItemReviewStatus.Pending
+            && ExpoItem.OrderItem.OrderItemReview.Status == OrderItemReviewStatus.None
             && !ExpoItem.IsCanceled
             && (ExpoItem.IsExpoOnly || ExpoItem.MakeStatus == Status.Finished);
     }

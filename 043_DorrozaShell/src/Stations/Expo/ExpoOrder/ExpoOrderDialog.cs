@@ -70,7 +70,7 @@ public class ExpoOrderDialog: BaseComponent
     private void ExpoOrderChanged(Dorroza.State.IExpoOrder expoOrder, Dorroza.State.ExpoOrderChangeType changeType)
     {
         // Do we need to close the dialog?
-        if (changeType == Dorroza.State.ExpoOrderChangeType.Status && ExpoOrder.Status == Dorroza.State.Status.Completed)
+        if (changeType == Dorroza.State.ExpoOrderChangeType.Status && ExpoOrder.Status == Dorroza.State.Status.Finished)
             InvokeAsync(Close);
         else
             ReRenderDebounced();

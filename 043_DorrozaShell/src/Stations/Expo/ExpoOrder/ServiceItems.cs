@@ -77,7 +77,7 @@ public class ServiceItems : BaseComponent
     {
         // Only Prepared changes rebuild the list; other item changes are ignored to avoid needless
         // reloads and renders.
-        if(change == Dorroza.State.ExpoItemChangeType.Prepared)
+        if(change == Dorroza.State.ExpoItemChangeType.StatusChanged)
         {
             // Data is reloaded before the re-render is scheduled so the render sees the new list.
             LoadData();

@@ -3,6 +3,7 @@ using Dorroza.Shell.Services;
 using Dorroza.Shell.Utilities;
 using Microsoft.Extensions.Logging;
 using System.Collections.Concurrent;
+using Dorroza.Settings.Site;
 
 namespace Dorroza.Shell.Stations.Expo.Providers;
 

@@ -13,7 +13,7 @@ internal class FulfillmentFiltersProvider : FiltersProviderBase<IFulfillmentOrde
     /// </summary>
     public FulfillmentFiltersProvider(IState state, ISettingsService settingsService, int station) : base(settingsService, station)
     {
-        _queue = state.GetFulfillmentQueue(station, create: true);
+        _queue = state.GetFulfillmentQueue(station, createIfMissing: true);
 
         InitializeItems();
 

@@ -3,6 +3,7 @@ using Dorroza.Shell.Services;
 using Dorroza.Shell.Stations.Expo.Providers;
 using Dorroza.State;
 using Microsoft.Extensions.Logging;
+using Dorroza.Settings.Site;
 
 namespace Dorroza.Shell.Stations.Fulfillment.Providers;
 
@@ -104,7 +105,7 @@ internal sealed class FulfillmentOrdersProvider : IFulfillmentOrdersProvider, ID
             _queue.OrderStatusChanged -= OnOrderStatusChanged;
         }
 
-        _queue = _state.GetFulfillmentQueue(_station, create: true);
+        _queue = _state.GetFulfillmentQueue(_station, createIfMissing: true);
 
         var items = _queue.GetOrders()
             .Where(ShouldConsider);

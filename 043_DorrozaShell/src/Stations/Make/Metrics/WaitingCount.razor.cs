@@ -2,6 +2,7 @@ using Dorroza.Shell.Calculators;
 using Dorroza.Shell.Stations.Make.Dialogs;
 using Dorroza.Shell.Components;
 using MudBlazor;
+using Dorroza.Shell.Constants;
 
 namespace Dorroza.Shell.Stations.Make.Metrics;
 

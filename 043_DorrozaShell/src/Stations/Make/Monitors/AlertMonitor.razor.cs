@@ -112,7 +112,7 @@ public class AlertMonitor : BaseComponent
                     {
                         await OpenRejectedDialog(removed.MakeItem);
                     }
-                    else if (removed.AlertType == AlertType.Cancelled && removed.MakeItem.Status == State.Status.Pending)
+                    else if (removed.AlertType == AlertType.Cancelled && removed.MakeItem.Status == Dorroza.State.Status.Pending)
                     {
                         await OpenCancelledDialog(removed.MakeItem);
                     }
@@ -179,7 +179,7 @@ public class AlertMonitor : BaseComponent
     {
         // An item that moves to in progress no longer needs its alert, so a queued alert for it is
         // dropped before it is shown.
-        if(status == State.Status.InProgress)
+        if(status == Dorroza.State.Status.InProgress)
         {
             RemoveAlert(makeItem);
         }

@@ -47,7 +47,7 @@ internal class MakeItemsInProgressProvider : IMakeItemsInProgressProvider, IDisp
             _queue.ItemStatusChanged -= OnItemStatusChanged;
         }
 
-        _queue = _state.GetMakeQueue(_station, useCurrentVersion: true);
+        _queue = _state.GetMakeQueue(_station, createIfMissing: true);
 
         var inProgressItems = _queue
             .GetItems()

@@ -66,7 +66,7 @@ internal class MakeItemsReleasedProvider : IMakeItemsReleasedProvider, IDisposab
 
         // To ensure all orders are loaded and nothing is missed, the queue is initialized after subsystems are
         // initialized, and so will never miss loading any orders.
-        _queue = _state.GetMakeQueue(_station, useCurrentVersion: true);
+        _queue = _state.GetMakeQueue(_station, createIfMissing: true);
 
         var releasedItems = _queue.GetItems().Where(ShouldConsider);
 

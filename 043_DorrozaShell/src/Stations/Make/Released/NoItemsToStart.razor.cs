@@ -72,9 +72,9 @@ public class NoItemsToStart : BaseComponent
     {
         base.OnInitialized();
 
-        // The queue is fetched with waitUntil set. The handler attached to it below, and its
+        // The queue is created if missing. The handler attached to it below, and its
         // removal in Dispose, assume it is present.
-        _queue = State.GetMakeQueue(CurrentStation.Settings.Number, waitUntil: true);
+        _queue = State.GetMakeQueue(CurrentStation.Settings.Number, createIfMissing: true);
 
         _station = State.GetStation(CurrentStation.Settings.Number);
 

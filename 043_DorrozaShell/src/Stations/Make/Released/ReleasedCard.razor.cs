@@ -1,3 +1,5 @@
+using Timer = Dorroza.Shell.Components.Display.Timer;
+using DateTimeOffsetExtensions = Dorroza.Shell.Extensions.DateTimeOffsetExtensions;
 using System;
 using System.Threading.Tasks;
 using Dorroza.Components.Device;

@@ -171,7 +171,7 @@ internal class OverwatchItemsProvider : IOverwatchItemsProvider
             // Stages: waiting means not started and not released; released means released but not
             // started; in progress means started.
             if (!showBacklog
-                && item.Item.Status == Dorroza.State.Status.NotStarted
+                && item.Item.Status == Dorroza.State.Status.Pending
                 && !item.Item.IsReleased)
             {
                 continue;

@@ -103,7 +103,7 @@ public class ApproveButton : BaseComponent
     {
         if (IsApproved())
             return Color.Dark;
-        if (ExpoItem.IsExpoOnly || ExpoItem.MakeStatus == Dorroza.State.Status.Completed)
+        if (ExpoItem.IsExpoOnly || ExpoItem.MakeStatus == Dorroza.State.Status.Finished)
             return Color.Success;
         return Color.Default;
     }
@@ -111,7 +111,7 @@ public class ApproveButton : BaseComponent
     {
         if (IsApproved())
             return Color.Dark;
-        if (ExpoItem.IsExpoOnly || ExpoItem.MakeStatus == Dorroza.State.Status.Completed)
+        if (ExpoItem.IsExpoOnly || ExpoItem.MakeStatus == Dorroza.State.Status.Finished)
             return Color.Success;
         return Color.Default;
     }
@@ -141,7 +141,7 @@ public class ApproveButton : BaseComponent
     private void ExpoItem_Changed(Dorroza.State.IExpoItem expoItem, Dorroza.State.ExpoItemChangeType change)
     {
         // Only review status changes affect this button, so other item changes cause no re-render.
-        if (change == Dorroza.State.ExpoItemChangeType.ReviewStatus)
+        if (change == Dorroza.State.ExpoItemChangeType.ReviewStatusChanged)
             ReRender();
     }
     #endregion
