@@ -7,6 +7,8 @@ using Microsoft.Extensions.Logging;
 
 namespace Dorroza.Integrations;
 
+using Application = Dorroza.Integrations.Site.Application;
+
 /// <summary>
 /// Chooses the source of the applications list by role: the leader peer for followers, the central
 /// server for the leader.
@@ -79,7 +81,7 @@ internal class RemoteApplicationProvider : IRemoteApplicationProvider
         {
             // A lost connection is expected and only warned about; any other server failure is
             // logged and reported.
-            if (ex.Result == ServerResult.NoCommunication)
+            if (ex.Result == ServerResult.NotAvailable)
                 _logger.LogWarning("Communication issue refreshing applications from server.");
             else
                 _logger.LogAndReportError(ex, "Unexpected error refreshing applications from server.");

@@ -1,5 +1,4 @@
 using Dorroza.Authentication.Site;
-using Dorroza.Collections;
 using Dorroza.Communication.Peer;
 using Dorroza.Communication.Peer.Leadership;
 using Dorroza.Communication.Peer.Peering;
@@ -114,7 +113,7 @@ internal class DeviceSynchronizer : IDeviceSynchronizer
             }
             catch (ServerCommunicationException scex)
             {
-                if (scex.Result == ServerResult.CommunicationIssue)
+                if (scex.Result == ServerResult.NotAvailable)
                 {
                     _logger.LogWarning("Communication issue refreshing device list from server.");
                 }

@@ -7,6 +7,8 @@ using Dorroza.Logging;
 
 namespace Dorroza.Integrations.Server;
 
+using Application = Dorroza.Integrations.Site.Application;
+
 /// <summary>
 /// Server-side client for the applications service, authenticated with the device login.
 /// </summary>
@@ -18,7 +20,7 @@ internal class ApplicationsServiceClient : IApplicationsServiceClient
 
     public ApplicationsServiceClient(IServerConnectionFactory connectionFactory)
     {
-        _connection = connectionFactory.CreateConnection(AuthorizationType.DeviceLogin);
+        _connection = connectionFactory.CreateConnection(AuthorizationType.Standard);
     }
 
     /// <summary>
