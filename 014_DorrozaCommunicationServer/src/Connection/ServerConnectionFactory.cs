@@ -17,14 +17,14 @@ namespace Dorroza.Communication.Server.Connection
     }
 
     /// <summary>
-    /// Any type other than None uses the named "Basic" client, but the credentials header is only
-    /// set for Basic itself.
+    /// Standard uses the default client, which attaches the system token; the others use the named
+    /// "Basic" client, and the credentials header is only set for Basic itself.
     /// </summary>
     public IServerConnection CreateConnection(AuthorizationType authorizationType)
     {
       var httpClient = authorizationType switch
       {
-        AuthorizationType.None => _httpClientFactory.CreateClient(Options.DefaultName),
+        AuthorizationType.Standard => _httpClientFactory.CreateClient(Options.DefaultName),
         _ => _httpClientFactory.CreateClient("Basic"),
       };
 
