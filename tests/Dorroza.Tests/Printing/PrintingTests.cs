@@ -10,6 +10,7 @@ using Dorroza.Persistence;
 using Dorroza.Printing;
 using Dorroza.Printing.Documents;
 using Dorroza.Printing.Epson;
+using Dorroza.Printing.Processing.Notifications;
 using Dorroza.Printing.Status;
 using Dorroza.Printing.Virtual;
 using Dorroza.Settings;
@@ -32,7 +33,9 @@ public class PrintingTests : IDisposable
     /// <summary>
     /// The program's printing registrations, with this device's settings and its peers standing in.
     /// </summary>
-    private ServiceProvider CreateProvider(params Printer[] printers)
+    private ServiceProvider CreateProvider(params Printer[] printers) => CreateProvider(Fake<INotificationService>.With(), printers);
+
+    private ServiceProvider CreateProvider(INotificationService notifications, params Printer[] printers)
     {
         var settings = Fake<ISettingsService>.With(
             (nameof(ISettingsService.GetPrinter), a => printers.FirstOrDefault(i => i.Number == (int)a[0]!)),
@@ -53,7 +56,7 @@ public class PrintingTests : IDisposable
             .AddSingleton(settings)
             .AddSingleton(Fake<IDeviceHostConfigProperties>.With((nameof(IDeviceHostConfigProperties.Number), _ => HostDevice)))
             .AddSingleton(Fake<IApplicationDirectories>.With((nameof(IApplicationDirectories.GetDatabase), _ => _directory)))
-            .AddSingleton(Fake<INotificationService>.With())
+            .AddSingleton(notifications)
             .AddSingleton(Fake<ILeaderService>.With())
             .AddSingleton(Fake<IPeerService>.With())
             .AddSingleton(Fake<ICommunicationStatus>.With())
@@ -143,6 +146,28 @@ public class PrintingTests : IDisposable
 
         Assert.Equal(["Printer 2", "Printer 1"], printed);
         Assert.Empty(printing.GetAllReroutes());
+        await printing.TerminateAsync();
+    }
+
+    [Fact]
+    public async Task RerouteFromAPeer_IsTakenOnlyWhenNewer()
+    {
+        var subscribed = new List<Delegate>();
+        var notifications = Fake<INotificationService>.With((nameof(INotificationService.Subscribe), a => { subscribed.Add((Delegate)a[0]!); return null; }));
+        await using var provider = CreateProvider(notifications, Virtual(1), Virtual(2));
+        var printing = provider.GetRequiredService<IPrintingService>();
+        await printing.InitializeAsync(CancellationToken.None);
+        var received = subscribed.OfType<Action<RerouteChangedMessage>>().Single();
+        var updated = DateTimeOffset.Now;
+
+        received(new RerouteChangedMessage(1, 2, updated));
+        for (var i = 0; i < 100 && printing.GetAllReroutes().Count == 0; i++)
+            await Task.Delay(100);
+        received(new RerouteChangedMessage(1, null, updated.AddMinutes(-1)));
+        await Task.Delay(500);
+
+        var rerouting = Assert.Single(printing.GetAllReroutes());
+        Assert.Equal((1, 2), (rerouting.Source, rerouting.Target));
         await printing.TerminateAsync();
     }
 
