@@ -4,7 +4,6 @@ using System;
 using Dorroza.Ordering;
 using Dorroza.Ordering.AdvanceOrders;
 using Dorroza.State;
-using Dorroza.State.AdvanceOrders.Device;
 
 internal partial class AdvanceOrderMessagingOrderAdapter : IMessagingOrder {
     /// <summary>

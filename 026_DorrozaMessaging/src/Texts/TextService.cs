@@ -110,7 +110,7 @@ internal class TextService : ITextService
                 {
                     // A missing connection is expected while offline, so it is only warned about;
                     // other server errors are reported.
-                    if (ex.Result == ServerResult.NoConnection)
+                    if (ex.Result == ServerResult.NotAvailable)
                     {
                         _logger.LogWarning($"Unable to send text due to server communication issue.");
                     }

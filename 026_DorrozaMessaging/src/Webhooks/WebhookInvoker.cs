@@ -63,7 +63,7 @@ internal class WebhookInvoker : IWebhookInvoker
         }
         catch (ServerCommunicationException e)
         {
-            if (e.Result == ServerResult.Failure)
+            if (e.Result == ServerResult.NotAvailable)
             {
                 // Websocket not connected or not connected within request timeout. Probably a transient network connectivity
                 // issue. Retry later.
