@@ -116,7 +116,7 @@ internal class WebhookInvoker : IWebhookInvoker
         }
         catch (HttpRequestException ex)
         {
-            attempt.Result = WebhookAttemptResult.Failure;
+            attempt.Result = WebhookAttemptResult.Error;
             attempt.ResultDetails = ex.Message;
 
             _logger.LogError(
@@ -126,7 +126,7 @@ internal class WebhookInvoker : IWebhookInvoker
         // SSL handshake error
         catch (AuthenticationException ex)
         {
-            attempt.Result = WebhookAttemptResult.Failure;
+            attempt.Result = WebhookAttemptResult.Error;
             attempt.ResultDetails = ex.Message;
 
             _logger.LogError(
@@ -139,7 +139,7 @@ internal class WebhookInvoker : IWebhookInvoker
             _logger.LogError("Timeout invoking {Application} webhook at {Url} for {Trigger} of Order {Order}",
                 job.ApplicationName, job.Url, job.Trigger, job.Order);
 
-            attempt.Result = WebhookAttemptResult.Canceled;
+            attempt.Result = WebhookAttemptResult.Timeout;
         }
         catch (TaskCanceledException e)
         {
@@ -155,7 +155,7 @@ internal class WebhookInvoker : IWebhookInvoker
             {
                 // A TaskCanceledException without a requested cancellation comes from the HTTP
                 // client timeout, so it is recorded the same way as a Polly timeout.
-                attempt.Result = WebhookAttemptResult.Canceled;
+                attempt.Result = WebhookAttemptResult.Timeout;
 
                 _logger.LogError(
                     "Timeout invoking {Application} webhook at {Url} for {Trigger} of Order {Order}.",
