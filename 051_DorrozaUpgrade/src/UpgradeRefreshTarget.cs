@@ -82,10 +82,10 @@ internal class UpgradeRefreshTarget : IRefreshTarget
 
 	private static bool CheckNeeded(RefreshContext context)
 	{
-		if (context.Triggers.HasFlag(RefreshTriggers.Startup))
+		if (context.Triggers.HasFlag(RefreshTriggers.Initial))
 			return true;
 
-		if (context.Triggers.HasFlag(RefreshTriggers.Periodic))
+		if (context.Triggers.HasFlag(RefreshTriggers.Target))
 			return true;
 
 		return false;

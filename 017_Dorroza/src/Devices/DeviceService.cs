@@ -8,6 +8,7 @@ using Dorroza.Communication.Peer.Notifications;
 using Dorroza.Communication.Server;
 using Dorroza.Data;
 using Dorroza.Persistence.System;
+using Dorroza.Collections;
 using Dorroza.Application;
 using Dorroza.Devices.Synchronization;
 using Dorroza.Registration.Site;
@@ -331,7 +332,7 @@ internal class DeviceService : IDeviceServiceInternal
             if (_settingsProvider.GetSettings(device)?.Disabled ?? false)
                 DeviceChanged?.Invoke(new(DeviceChangeType.Disabled, device));
             else
-                DeviceChanged?.Invoke(new(DeviceChangeType.SelfRegistered, device));
+                DeviceChanged?.Invoke(new(DeviceChangeType.Updated, device));
         }
         else
             _logger.LogWarning("Settings changed for unknown device {Device}.", device);

@@ -60,7 +60,7 @@ internal class ApplicationService : IApplicationServiceInternal
       if (local is not null && !string.IsNullOrEmpty(local.ApiAccessSecret) &&
           _hasher.Verify(accessSecret, local.ApiAccessSecret))
       {
-        return local;
+        return _applicationTranslator.ToRemote(local);
       }
 
       return null;
@@ -70,6 +70,7 @@ internal class ApplicationService : IApplicationServiceInternal
     {
       return _applications
           .Where(i => !i.IsDeleted && i.IsEnabled)
+          .Select(_applicationTranslator.ToRemote)
           .ToList();
     }
 

@@ -126,10 +126,10 @@ internal class ApplicationsRefreshTarget : IRefreshTarget
             }
 
             // We are the leader, so we'll initialize and update as needed
-            if ((context.Triggers & RefreshTriggers.InitializeRequested) != default)
+            if ((context.Triggers & RefreshTriggers.Initial) != default)
                 return true;
 
-            if ((context.Triggers & RefreshTriggers.UpdateRequested) != default)
+            if ((context.Triggers & RefreshTriggers.IsLeaderChanged) != default)
                 return true;
         }
         else
@@ -139,12 +139,12 @@ internal class ApplicationsRefreshTarget : IRefreshTarget
                 return true;
         }
 
-        // Elapsed and Woken apply to both roles, so a follower also refreshes periodically and
+        // Retry and Target apply to both roles, so a follower also refreshes on reattempts and
         // after any wake call.
-        if ((context.Triggers & RefreshTriggers.Elapsed) != default)
+        if ((context.Triggers & RefreshTriggers.Retry) != default)
             return true;
 
-        if ((context.Triggers & RefreshTriggers.Woken) != default)
+        if ((context.Triggers & RefreshTriggers.Target) != default)
             return true;
 
         return false;

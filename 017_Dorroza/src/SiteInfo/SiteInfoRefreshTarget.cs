@@ -107,11 +107,11 @@ internal class SiteInfoRefreshTarget : IRefreshTarget
                 _logger.LogDebug("Not processing site info refresh due to no server connection.");
                 return false;
             }
-            if (context.Triggers.HasFlag(RefreshTriggers.TimeElapsed))
+            if (context.Triggers.HasFlag(RefreshTriggers.Retry))
             {
                 return true;
             }
-            if (context.Triggers.HasFlag(RefreshTriggers.Woken))
+            if (context.Triggers.HasFlag(RefreshTriggers.Target))
             {
                 return true;
             }
@@ -119,16 +119,16 @@ internal class SiteInfoRefreshTarget : IRefreshTarget
         else
         {
             // The leader is the master for all values.
-            if (context.Triggers.HasFlag(RefreshTriggers.LoggedInSync))
+            if (context.Triggers.HasFlag(RefreshTriggers.LeaderChanged))
             {
                 return true;
             }
         }
-        if (context.Triggers.HasFlag(RefreshTriggers.Connected))
+        if (context.Triggers.HasFlag(RefreshTriggers.ServerConnectionStatus))
         {
             return true;
         }
-        if (context.Triggers.HasFlag(RefreshTriggers.Registered))
+        if (context.Triggers.HasFlag(RefreshTriggers.Initial))
         {
             return true;
         }

@@ -10,6 +10,7 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using PublicDeviceStatus = Dorroza.Devices.Peering.DeviceStatus;
+using ConnectionStatus = Dorroza.Communication.Peer.Peering.ConnectionStatus;
 
 namespace Dorroza.Devices.Peering;
 

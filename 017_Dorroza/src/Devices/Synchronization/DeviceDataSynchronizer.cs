@@ -4,6 +4,7 @@ using Microsoft.Extensions.Logging;
 using Dorroza.Communication.Peer.Leadership;
 using Dorroza.Data;
 using Dorroza.Persistence.System;
+using Dorroza.Collections;
 using Dorroza.Communication.Peer.Notifications;
 using Dorroza.Authentication.Site;
 using Dorroza.Registration.Site;
@@ -180,8 +181,7 @@ internal class DeviceDataSynchronizer : IDeviceDataSynchronizer
                 return SynchronizationTargets.None;
             }
 
-            if (context.Triggers.HasFlag(RefreshTriggers.ServerConnected) ||
-                context.Triggers.HasFlag(RefreshTriggers.ServerDisconnected))
+            if (context.Triggers.HasFlag(RefreshTriggers.ServerConnectionStatus))
             {
                 targets = SynchronizationTargets.All;
             }
@@ -195,7 +195,7 @@ internal class DeviceDataSynchronizer : IDeviceDataSynchronizer
         {
             // Pending flags are merged only on request triggers, but they are cleared on every
             // refresh that reaches this point.
-            if (context.Triggers.HasFlag(RefreshTriggers.Request))
+            if (context.Triggers.HasFlag(RefreshTriggers.Target))
                 targets |= _targets;
 
             _targets = SynchronizationTargets.None;

@@ -1,4 +1,5 @@
 using Dorroza.Authentication.Site;
+using Dorroza.Collections;
 using Dorroza.Communication.Peer;
 using Dorroza.Communication.Peer.Leadership;
 using Dorroza.Communication.Peer.Peering;
@@ -138,7 +139,7 @@ internal class DeviceSynchronizer : IDeviceSynchronizer
             catch (PeerCommunicationException pcex)
             {
                 // Other peer errors also return null, but without logging.
-                if (pcex.Result == PeerResult.ConnectionError)
+                if (pcex.Result == PeerResult.Error)
                 {
                     _logger.LogError("Unexpected error obtaining devices from Peer {Peer}.", device);
                 }

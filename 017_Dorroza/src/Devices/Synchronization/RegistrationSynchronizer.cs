@@ -125,7 +125,7 @@ internal class RegistrationSynchronizer : IRegistrationSynchronizer
             catch (PeerCommunicationException pcex)
             {
                 // Other peer errors also return null, but without logging.
-                if (pcex.Result == PeerResult.ConnectionError)
+                if (pcex.Result == PeerResult.Error)
                 {
                     _logger.LogError("Unexpected error obtaining device registrations from Peer {Peer}.", device);
                 }

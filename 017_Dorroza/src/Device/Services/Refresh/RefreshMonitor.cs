@@ -83,7 +83,7 @@ namespace Dorroza.Device.Services.Refresh
             {
                 // Throws if the target was not among those given to the constructor; the set of
                 // keys never changes.
-                _targets[target] |= RefreshTriggers.Wake;
+                _targets[target] |= RefreshTriggers.Target;
             }
 
             _backgrounder.Wake();
@@ -116,7 +116,7 @@ namespace Dorroza.Device.Services.Refresh
                     if (!await target.Target.ProcessAsync(target.Context, cancellationToken))
                     {
                         // Target processing was terminated early, trigger reattempt.
-                        _targets[target.Target] |= target.Context.Triggers | RefreshTriggers.Reattempt;
+                        _targets[target.Target] |= target.Context.Triggers | RefreshTriggers.Retry;
                     }
                 }
                 catch (OperationCanceledException) { }
@@ -175,11 +175,11 @@ namespace Dorroza.Device.Services.Refresh
                 // checked by the branch below.
                 foreach (var trigger in _targets.Values)
                 {
-                    if (trigger.HasFlag(RefreshTriggers.Reattempt))
+                    if (trigger.HasFlag(RefreshTriggers.Retry))
                     {
                         reattemptCount++;
                     }
-                    else if (trigger.HasFlag(RefreshTriggers.Wake))
+                    else if (trigger.HasFlag(RefreshTriggers.Target))
                     {
                         wakeCount++;
                     }
@@ -221,7 +221,7 @@ namespace Dorroza.Device.Services.Refresh
             {
                 // Set on every notice, even when the leader device is unchanged; Leader is added
                 // only when this device's own role changes.
-                _wakeTriggers |= RefreshTriggers.LeaderDevice;
+                _wakeTriggers |= RefreshTriggers.LeaderChanged;
                 _leaderDevice = leaderDevice;
 
                 // With no leader, the leader state is unknown (null) rather than false, so losing
@@ -230,7 +230,7 @@ namespace Dorroza.Device.Services.Refresh
                 if (_isLeader != isLeader)
                 {
                     _isLeader = isLeader;
-                    _wakeTriggers |= RefreshTriggers.Leader;
+                    _wakeTriggers |= RefreshTriggers.IsLeaderChanged;
                 }
             }
 
@@ -242,7 +242,7 @@ namespace Dorroza.Device.Services.Refresh
         {
             lock (_lockObject)
             {
-                _wakeTriggers |= RefreshTriggers.ConnectionStatus;
+                _wakeTriggers |= RefreshTriggers.ServerConnectionStatus;
                 _isServerConnected = connected;
             }
 
