@@ -229,7 +229,8 @@ internal class InitializationService : IInitializationService
     var discoveryDone = false;
     var hostingDone = false;
     var criticalFailure = false;
-    // Discovery counts as ready once it is in progress, not only when it is done. Whichever of the
+    // Discovery counts as ready once it is running, or disabled when no other device needs to be
+    // discovered. Whichever of the
     // two handlers fires second reports 99 and the first reports 50, so the bar never reaches 100
     // before the phase ends.
     void OnDiscoveryStatusChanged(DiscoveryStatus status)
@@ -237,14 +238,14 @@ internal class InitializationService : IInitializationService
       // SetResult is guarded by IsCompleted because a repeated InProgress or Done event would
       // otherwise throw. The failure branch uses TrySetResult, since either source may already be
       // completed.
-      if (status is DiscoveryStatus.InProgress or DiscoveryStatus.Done
+      if (status is DiscoveryStatus.Running or DiscoveryStatus.Disabled
         && discoveryCompletionSource.Task.IsCompleted == false)
       {
         discoveryDone = true;
         discoveryCompletionSource.SetResult(true);
         _coordinator.ReportPhaseProgress(hostingDone ? 99 : 50);
       }
-      else if (status is DiscoveryStatus.Hosting or DiscoveryStatus.Terminated)
+      else if (status is DiscoveryStatus.ListenPortFailure or DiscoveryStatus.Stopped)
       {
         criticalFailure = true;
         discoveryCompletionSource.TrySetResult(false);
@@ -254,13 +255,13 @@ internal class InitializationService : IInitializationService
 
     void OnHostingStatusChanged(HostingStatus status)
     {
-      if (status is HostingStatus.Hosting && hostingCompletionSource.Task.IsCompleted == false)
+      if (status is HostingStatus.Running && hostingCompletionSource.Task.IsCompleted == false)
       {
         hostingDone = true;
         hostingCompletionSource.SetResult(true);
         _coordinator.ReportPhaseProgress(discoveryDone ? 99 : 50);
       }
-      else if (status is HostingStatus.Disabled or HostingStatus.Idle or HostingStatus.Terminated)
+      else if (status is HostingStatus.PortInUse or HostingStatus.AddressMismatch or HostingStatus.Stopped)
       {
         criticalFailure = true;
         discoveryCompletionSource.TrySetResult(false);
@@ -301,8 +302,8 @@ internal class InitializationService : IInitializationService
     {
       // A login error also ends the wait. Startup continues whether or not the login succeeded,
       // because the result is not passed back.
-      if (status is AuthenticationStatus.LoggedIn or AuthenticationStatus.LoginError)
-        completionSource.SetResult(true);
+      if (status is AuthenticationStatus.Authorized or AuthenticationStatus.Failure or AuthenticationStatus.CommunicationError)
+        completionSource.TrySetResult(true);
     }
 
     _serverCommunication.AuthenticationStatusChanged += OnAuthenticationStatusChanged;
@@ -401,7 +402,7 @@ internal class InitializationService : IInitializationService
     void OnSettingsValidationStatusChanged(SettingsValidationStatus status)
     {
       // complete once settings validation reports the Starting status
-      if (status is SettingsValidationStatus.Starting)
+      if (status is SettingsValidationStatus.Valid)
         completionSource.SetResult(true);
     }
 
@@ -420,13 +421,10 @@ internal class InitializationService : IInitializationService
     {
       switch (status)
       {
-        // Updating is an interim status and keeps waiting. Any status not listed counts as
-        // failure.
-        case StateInitializationStatus.Updated:
+        // Any status other than Success counts as failure.
+        case StateInitializationStatus.Success:
           // TrySetResult is used because several final statuses may arrive.
           completionSource.TrySetResult(true);
-          break;
-        case StateInitializationStatus.Updating:
           break;
         default:
           completionSource.TrySetResult(false);

@@ -207,7 +207,7 @@ internal class ApplicationErrorService : IApplicationErrorServiceInternal
             string error = string.Format(Resources.PeerDiscoveryIPAddressMismatch, devicesPreviousIPAddress, devicesIPAddress);
             AddError(ErrorType.PeerDiscovery, error);
         }
-        else if (status == DiscoveryStatus.ListenFailedOnDiscoveryPort)
+        else if (status == DiscoveryStatus.ListenPortFailure)
         {
             _logger.LogCritical("Failed listening on discovery port {Port}.", _peerCommunicationSettings.Peering.DiscoveryPort);
             string error = string.Format(Resources.PeerDiscoveryListenPortFailure, _peerCommunicationSettings.Peering.DiscoveryPort);
@@ -222,13 +222,13 @@ internal class ApplicationErrorService : IApplicationErrorServiceInternal
 
     private void PeerService_HostingStatusChanged(HostingStatus status)
     {
-        if (status == HostingStatus.ListenFailedOnHostingAddress)
+        if (status == HostingStatus.AddressMismatch)
         {
             _logger.LogCritical("Failed listening on hosting address {Address}.", _peerService.HostingIPAddress);
             string error = string.Format(Resources.PeerHostIPAddressFailure, _peerService.HostingIPAddress);
             AddError(ErrorType.PeerHosting, error);
         }
-        else if (status == HostingStatus.ListenFailedOnHostingPort)
+        else if (status == HostingStatus.PortInUse)
         {
             _logger.LogCritical("Failed listening on hosting port {Port}.", _peerService.HostingPort);
             string error = string.Format(Resources.PeerHostPortFailure, _peerService.HostingPort);
@@ -238,7 +238,7 @@ internal class ApplicationErrorService : IApplicationErrorServiceInternal
         {
             AddError(ErrorType.PeerHosting, Resources.UnknownPeerFailure);
         }
-        else if (status == HostingStatus.Started)
+        else if (status == HostingStatus.Running)
         {
             ClearErrors(ErrorType.PeerHosting);
         }
@@ -309,11 +309,11 @@ internal class ApplicationErrorService : IApplicationErrorServiceInternal
 
             // Only a successful authentication clears server errors. A communication failure
             // within the offline window leaves any existing server error in place.
-            case AuthenticationStatus.Authenticated:
+            case AuthenticationStatus.Authorized:
                 ClearErrors(ErrorType.Server);
                 break;
 
-            case AuthenticationStatus.CommunicationFailure:
+            case AuthenticationStatus.CommunicationError:
                 if (_serverCommunication.LastAuthenticated == null)
                 {
                     error = Resources.NeverAuthenticatedCommunication;
@@ -327,12 +327,12 @@ internal class ApplicationErrorService : IApplicationErrorServiceInternal
 
                 break;
 
-            case AuthenticationStatus.Rejected:
+            case AuthenticationStatus.Failure:
                 error = Resources.AuthenticationFailure;
                 _logger.LogCritical("Server authentication failed.");
                 break;
 
-            case AuthenticationStatus.Reset:
+            case AuthenticationStatus.RegistrationReset:
                 _logger.LogInformation("Restarting and resetting application due to registration reset.");
                 RestartAndReset();
                 break;
@@ -354,7 +354,7 @@ internal class ApplicationErrorService : IApplicationErrorServiceInternal
         }
 
         // Statuses not listed here leave the current settings errors unchanged.
-        if (status == SettingsValidationStatus.DefaultDayPartsNotFound)
+        if (status == SettingsValidationStatus.NoDayParts)
         {
             AddError(ErrorType.Settings, Resources.NoDayParts);
             return;
@@ -374,11 +374,11 @@ internal class ApplicationErrorService : IApplicationErrorServiceInternal
     /// </summary>
     private void StateInitializer_StatusChanged(StateInitializationStatus status)
     {
-        if (status is StateInitializationStatus.InitializationFailedLocal)
+        if (status is StateInitializationStatus.LoadFailure)
         {
             AddError(ErrorType.LocalState, Resources.StateInitializationFailure);
         }
-        else if (status is StateInitializationStatus.InitializationFailedForeground)
+        else if (status is StateInitializationStatus.SynchronizationStateFailure or StateInitializationStatus.SynchronizationGeneralFailure)
         {
             AddError(ErrorType.State, Resources.StateInitializationFailure);
         }

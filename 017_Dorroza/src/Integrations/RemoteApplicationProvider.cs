@@ -55,7 +55,7 @@ internal class RemoteApplicationProvider : IRemoteApplicationProvider
         }
         catch (PeerCommunicationException ex)
         {
-            if (ex.Result == PeerResult.NoCommunication)
+            if (ex.Result == PeerResult.NotAvailable)
                 _logger.LogWarning("Communication issue refreshing applications from leader.");
             else
                 _logger.LogError("Unexpected error obtaining applications from Peer {Peer}.", leaderDevice);

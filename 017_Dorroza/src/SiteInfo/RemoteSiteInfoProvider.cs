@@ -47,7 +47,7 @@ internal class RemoteSiteInfoProvider(
         {
             // Connection failures are expected while peers come and go, so they log only a
             // warning; other peer results log an error.
-            if (ex.Result is PeerResult.Connection)
+            if (ex.Result is PeerResult.NotAvailable)
             {
                 logger.LogWarning("Communication issue refreshing site info from leader.");
             }

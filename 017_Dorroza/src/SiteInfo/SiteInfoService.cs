@@ -94,7 +94,7 @@ internal class SiteInfoService : ISiteInfoServiceInternal, ISiteInfoService
         }
 
         // if connected to server...
-        if (status != AuthenticationStatus.Online)
+        if (status != AuthenticationStatus.Authorized)
         {
             return;
         }
@@ -106,7 +106,7 @@ internal class SiteInfoService : ISiteInfoServiceInternal, ISiteInfoService
                 try
                 {
                     // NOTE: must run in background to prevent deadlocks when awaiting results from the server
-                    var c = new RefreshContext(RefreshTriggers.None);
+                    var c = new RefreshContext(RefreshTriggers.None, true, null, null, false);
                     // On an exception the handler stays subscribed, so a later Online status
                     // retries; a completed call unsubscribes even when it returns null.
                     _siteInfo = await _remoteProvider.GetSiteInfoAsync(c, CancellationToken.None);

@@ -6,6 +6,8 @@ using Microsoft.Extensions.DependencyInjection;
 
 namespace Dorroza.Integrations.Peering;
 
+using Application = Dorroza.Integrations.Site.Application;
+
 /// <summary>
 /// Exposes this device's applications to peers so followers can fetch them from the leader.
 /// </summary>
