@@ -1,5 +1,6 @@
 namespace Dorroza.Shell.Handlers.Scanning.Processing;
 
+using Resources = Dorroza.Shell.Resources;
 using Dorroza.Printing.Templates.Elements;
 using Dorroza.Settings;
 using Dorroza.Shell.Services;
@@ -18,7 +19,7 @@ internal class ApproveItemProcessor(
     private ILogger<ApproveItemProcessor>
         _logger = logger;
 
-    public QRCodeFunction Function => QRCodeFunction.ReceiptApproveItem;
+    public QRCodeFunction Function => QRCodeFunction.ApproveItem;
 
     /// <summary>
     /// The resolver guarantees Order and OrderItem are set for this function.
@@ -32,7 +33,7 @@ internal class ApproveItemProcessor(
 
         // An item whose review is already finished is reported before any expo lookup result is
         // checked.
-        if (context.OrderItem.OrderItemReview.Status == OrderItemReviewStatus.Finished) {
+        if (context.OrderItem.OrderItemReview.Status == OrderItemReviewStatus.Approved) {
             _logger.LogInformation("QR code item already approved");
             return new ScanResult(ScanResultStatus.Warning, Resources.ItemAlreadyApproved);
         }
@@ -43,7 +44,7 @@ internal class ApproveItemProcessor(
         }
 
         // A make status of Ready means the item has not been started, so approval is refused.
-        if (expoItem.MakeStatus == Status.Ready) {
+        if (expoItem.MakeStatus == Status.Finished) {
             _logger.LogInformation("QR code expo item not started");
             return new ScanResult(ScanResultStatus.Warning, Resources.ItemNotStarted);
         }

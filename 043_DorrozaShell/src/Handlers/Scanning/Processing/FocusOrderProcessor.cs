@@ -7,14 +7,14 @@ using Dorroza.State;
 internal class FocusOrderProcessor(ICurrentStation currentStation) : IScanProcessor {
     private ICurrentStation _currentStation = currentStation;
 
-    public QRCodeFunction Function => QRCodeFunction.OrderDisplayed;
+    public QRCodeFunction Function => QRCodeFunction.FocusOrder;
 
     /// <summary>
     /// Makeline stations are rejected. At expo a finished order only gets a warning, and at
     /// fulfillment a fulfilled order does.
     /// </summary>
     public async Task<ScanResult> ProcessAsync(ScanContext context) {
-        if (_currentStation.Settings.Type == StationType.Makeline) {
+        if (_currentStation.Settings.Type == StationType.Make) {
             return new ScanResult(ScanResultStatus.Error, Resources.InvalidCodeStation);
         }
 

@@ -3,6 +3,7 @@ using Dorroza.Shell.Services;
 using Dorroza.Shell.Utilities;
 using Microsoft.Extensions.Logging;
 using System.Collections.Concurrent;
+using Dorroza.Settings.Site;
 
 namespace Dorroza.Shell.Stations.Expo.Providers;
 
@@ -142,14 +143,14 @@ internal sealed class ExpoOrdersProvider : IExpoOrdersProvider
 
     private void OnQueueChanged(CollectionChangeType change, IExpoOrder record)
     {
-        if (change == CollectionChangeType.Add)
+        if (change == CollectionChangeType.ItemAdded)
         {
             if (ShouldConsider(record))
             {
                 AddOrUpdate(record, record.Id);
             }
         }
-        else if (change == CollectionChangeType.Remove)
+        else if (change == CollectionChangeType.ItemRemoved)
         {
             Remove(record.Id);
         }
@@ -157,7 +158,7 @@ internal sealed class ExpoOrdersProvider : IExpoOrdersProvider
 
     private void OnOrderStatusChanged(IExpoOrder record, Status status)
     {
-        if (status == Status.Ready)
+        if (status == Status.Finished)
         {
             Remove(record.Id);
         }
@@ -271,7 +272,7 @@ internal sealed class ExpoOrdersProvider : IExpoOrdersProvider
     }
 
     public bool ShouldConsider(IExpoOrder item) => item.Station == _station 
-                                                   && item.Status != Status.Ready;
+                                                   && item.Status != Status.Finished;
 
     /// <summary>
     /// Linear scan; a null cache counts as not containing the order.

@@ -13,7 +13,7 @@ internal class FulfillmentFiltersProvider : FiltersProviderBase<IFulfillmentOrde
     /// </summary>
     public FulfillmentFiltersProvider(IState state, ISettingsService settingsService, int station) : base(settingsService, station)
     {
-        _queue = state.GetFulfillmentQueue(station, create: true);
+        _queue = state.GetFulfillmentQueue(station, createIfMissing: true);
 
         InitializeItems();
 
@@ -49,13 +49,13 @@ internal class FulfillmentFiltersProvider : FiltersProviderBase<IFulfillmentOrde
     /// </summary>
     private void OnQueueChanged(CollectionChangeType change, IFulfillmentOrder item)
     {
-        if (change is CollectionChangeType.Added && ShouldConsiderItem(item))
+        if (change is CollectionChangeType.ItemAdded && ShouldConsiderItem(item))
         {
             AddOrUpdateItem(item, item.Id);
             return;
         }
 
-        if (change is CollectionChangeType.Removed)
+        if (change is CollectionChangeType.ItemRemoved)
             RemoveItem(item.Id);
     }
 

@@ -47,7 +47,7 @@ internal class MakeItemsInProgressProvider : IMakeItemsInProgressProvider, IDisp
             _queue.ItemStatusChanged -= OnItemStatusChanged;
         }
 
-        _queue = _state.GetMakeQueue(_station, useCurrentVersion: true);
+        _queue = _state.GetMakeQueue(_station, createIfMissing: true);
 
         var inProgressItems = _queue
             .GetItems()
@@ -104,14 +104,14 @@ internal class MakeItemsInProgressProvider : IMakeItemsInProgressProvider, IDisp
 
     private void OnQueueChanged(CollectionChangeType changeType, IMakeItem record)
     {
-        if (changeType == CollectionChangeType.Add)
+        if (changeType == CollectionChangeType.ItemAdded)
         {
             if (ShouldConsider(record))
             {
                 AddItem(record);
             }
         }
-        else if (changeType == CollectionChangeType.Remove)
+        else if (changeType == CollectionChangeType.ItemRemoved)
         {
             RemoveItem(record);
         }

@@ -72,9 +72,9 @@ public class NoItemsToStart : BaseComponent
     {
         base.OnInitialized();
 
-        // The queue is fetched with waitUntil set. The handler attached to it below, and its
+        // The queue is created if missing. The handler attached to it below, and its
         // removal in Dispose, assume it is present.
-        _queue = State.GetMakeQueue(CurrentStation.Settings.Number, waitUntil: true);
+        _queue = State.GetMakeQueue(CurrentStation.Settings.Number, createIfMissing: true);
 
         _station = State.GetStation(CurrentStation.Settings.Number);
 
@@ -133,7 +133,7 @@ public class NoItemsToStart : BaseComponent
         if (_atCapacity)
         {
             // Check to see if we should stop being at capacity
-            if (status == Status.Canceled)
+            if (status == Status.Finished)
             {
                 Update();
             }
@@ -141,7 +141,7 @@ public class NoItemsToStart : BaseComponent
         else
         {
             // Only things that would cause us to be at capacity
-            if (status == Status.Started)
+            if (status == Status.InProgress)
             {
                 Update();
             }

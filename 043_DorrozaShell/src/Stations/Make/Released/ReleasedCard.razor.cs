@@ -1,3 +1,5 @@
+using Timer = Dorroza.Shell.Components.Display.Timer;
+using DateTimeOffsetExtensions = Dorroza.Shell.Extensions.DateTimeOffsetExtensions;
 using System;
 using System.Threading.Tasks;
 using Dorroza.Components.Device;
@@ -286,7 +288,7 @@ public class ReleasedCard : BaseComponent
     /// </summary>
     private void ItemChanged(IMakeItem makeItem, MakeItemChangeType change)
     {
-        if (change == MakeItemChangeType.Changed)
+        if (change == MakeItemChangeType.Status)
         {
             ReRender();
         }

@@ -70,7 +70,7 @@ internal class OverwatchItemsProvider : IOverwatchItemsProvider
 
     private void Queue_QueueChanged(CollectionChangeType change, IMakeItem makeItem)
     {
-        if (change == CollectionChangeType.Created)
+        if (change == CollectionChangeType.ItemAdded)
         {
             if (!ShouldConsiderItem(makeItem))
                 return;
@@ -79,7 +79,7 @@ internal class OverwatchItemsProvider : IOverwatchItemsProvider
             return;
         }
 
-        if (change == CollectionChangeType.Deleted)
+        if (change == CollectionChangeType.ItemRemoved)
         {
             RemoveItem(makeItem.Id);
         }
@@ -171,7 +171,7 @@ internal class OverwatchItemsProvider : IOverwatchItemsProvider
             // Stages: waiting means not started and not released; released means released but not
             // started; in progress means started.
             if (!showBacklog
-                && item.Item.Status == Dorroza.State.Status.NotStarted
+                && item.Item.Status == Dorroza.State.Status.Pending
                 && !item.Item.IsReleased)
             {
                 continue;
