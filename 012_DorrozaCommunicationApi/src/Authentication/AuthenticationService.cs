@@ -54,9 +54,9 @@ namespace Dorroza.Communication.Api.Authentication
                 return null;
             }
 
-            // Read-only access, or any other mode, is rejected; only write-only and read-write
-            // applications may sign in.
-            if (application.ApiAccessMode != ApiAccessMode.WriteOnly && application.ApiAccessMode != ApiAccessMode.ReadWrite)
+            // Only applications that may use this device's API, locally or in hybrid mode, may
+            // sign in; site-hosted or no access is rejected.
+            if (application.ApiAccessMode != ApiAccessMode.Local && application.ApiAccessMode != ApiAccessMode.Hybrid)
             {
                 return null;
             }
