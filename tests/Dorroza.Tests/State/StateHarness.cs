@@ -29,14 +29,15 @@ internal sealed class StateHarness : IDisposable
     }
 
     /// <summary>
-    /// With a root, the state database of AddStatePersistence lives under it.
+    /// With a root, the state database of AddStatePersistence lives under it; device numbers the
+    /// events it makes.
     /// </summary>
-    public StateHarness(string? root = null)
+    public StateHarness(string? root = null, int device = 1)
     {
         var services = new ServiceCollection()
             .AddLogging()
             .AddSharedServices()
-            .AddSingleton<IDeviceHostConfigProperties>(new HostConfig(1, Guid.NewGuid()))
+            .AddSingleton<IDeviceHostConfigProperties>(new HostConfig(device, Guid.NewGuid()))
             .AddState()
             .AddOrderTiming();
         if (root is not null)
