@@ -1,9 +1,6 @@
-using System.Net;
 using Dorroza.Application;
 using Dorroza.Communication;
 using Dorroza.Communication.Peer;
-using Dorroza.Communication.Peer.Discovery;
-using Dorroza.Communication.Peer.Hosting;
 using Dorroza.Communication.Peer.Leadership;
 using Dorroza.Communication.Peer.Notifications;
 using Dorroza.Communication.Peer.Peering;
@@ -32,51 +29,12 @@ public class SynchronizationTests
 {
     private const int Leader = 2;
 
-    private sealed class Host : IDeviceHostConfigProperties, IDeviceHostRuntimeProperties
-    {
-        public int Number => 1;
-        public Guid Site { get; } = Guid.NewGuid();
-        public Version Version { get; } = new(1, 0);
-        public DateTimeOffset LaunchedTime { get; } = DateTimeOffset.Now;
-    }
-
-    /// <summary>
-    /// The peer network as the follower sees it: device 2 leads and stays connected.
-    /// </summary>
-    private sealed class Network : ILeaderService, IPeerService, ICommunicationStatus
-    {
-        public bool? IsLeader => false;
-        public int? LeaderDevice => Leader;
-        public LeaderInfo? LeaderInfo => null;
-        public event Action<bool?>? IsLeaderChanged { add { } remove { } }
-        public event Action<int?>? LeaderChanged { add { } remove { } }
-        public Task WaitForLeaderAsync(CancellationToken cancellationToken) => Task.CompletedTask;
-
-        public bool AllPeersConnected => true;
-        public IPAddress? HostingIPAddress => IPAddress.Loopback;
-        public int HostingPort => 0;
-        public event Action<DiscoveryStatus>? DiscoveryStatusChanged { add { } remove { } }
-        public event Action<HostingStatus>? HostingStatusChanged { add { } remove { } }
-        public event Action<int>? PeerConnected { add { } remove { } }
-        public event Action<int>? PeerDisconnected { add { } remove { } }
-        public IPeer? GetPeer(int device) => null;
-        public bool IsPeerConnected(int device) => device == Leader;
-
-        public Task<SendMessageResult<TReply>> SendMessageAsync<TRequest, TReply>(int device, string type,
-            TRequest payload = default!, bool throwExceptions = false, CancellationToken cancellationToken = default)
-            => throw new InvalidOperationException($"No request to the leader expected, got {type}.");
-
-        public bool IsNetworkAvailable => true;
-        public IReadOnlyList<IPAddress> LocalIPAddresses => [IPAddress.Loopback];
-        public event Action<bool>? NetworkAvailabilityChanged { add { } remove { } }
-    }
-
     [Fact]
     public async Task EventsFromTheLeaderAreApplied()
     {
         using var directories = new TempDirectories();
-        var host = new Host();
-        var network = new Network();
+        var host = new HostDevice();
+        var network = new PeerNetwork(Leader);
         await using var services = new ServiceCollection()
             .AddLogging()
             .AddSharedServices()
