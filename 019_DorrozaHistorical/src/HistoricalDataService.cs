@@ -250,7 +250,7 @@ internal class HistoricalDataService : IHistoricalDataService
                 // A failed synchronizer keeps its past due time, so it runs again on the next
                 // pass.
                 failed++;
-                if (scex.Result == ServerResult.Disconnected)
+                if (scex.Result == ServerResult.NotAvailable)
                 {
                     _logger.LogWarning("Historical data push failed due to server communication issue: {Message}", scex.Message);
                 }

@@ -195,8 +195,8 @@ namespace Dorroza.Prediction
                     return false;
                 }
 
-                // A periodic pass on the leader forces a full pull of both sets.
-                if (context.Triggers.HasFlag(RefreshTriggers.BackgroundPeriodic))
+                // A retried pass on the leader forces a full pull of both sets.
+                if (context.Triggers.HasFlag(RefreshTriggers.Retry))
                 {
                     if (context.IsServerConnected)
                     {
@@ -206,7 +206,7 @@ namespace Dorroza.Prediction
                     return true;
                 }
 
-                if (context.Triggers.HasFlag(RefreshTriggers.ServerConnected))
+                if (context.Triggers.HasFlag(RefreshTriggers.ServerConnectionStatus))
                 {
                     if (context.IsLeader == true)
                     {
@@ -218,8 +218,8 @@ namespace Dorroza.Prediction
             }
             else
             {
-                // A follower forces a full pull whenever its peer connection comes up.
-                if (context.Triggers.HasFlag(RefreshTriggers.PeerConnected))
+                // A follower forces a full pull whenever its leader changes.
+                if (context.Triggers.HasFlag(RefreshTriggers.LeaderChanged))
                 {
                     if (context.IsLeader == false)
                     {
@@ -230,8 +230,8 @@ namespace Dorroza.Prediction
                 }
             }
 
-            // Service start runs a pass with whatever flags are already set, without forcing both.
-            if (context.Triggers.HasFlag(RefreshTriggers.ServiceStart))
+            // The initial pass runs with whatever flags are already set, without forcing both.
+            if (context.Triggers.HasFlag(RefreshTriggers.Initial))
             {
                 return true;
             }

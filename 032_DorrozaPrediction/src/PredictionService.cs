@@ -5,7 +5,6 @@ using Dorroza.Prediction.Items;
 using Dorroza.Prediction.Persistence;
 using Dorroza.Prediction.Site;
 using Dorroza.Settings.Aggregators;
-using Dorroza.Shared;
 using Microsoft.Extensions.Logging;
 
 namespace Dorroza.Prediction;
@@ -79,15 +78,15 @@ class PredictionService : IPredictionServiceInternal, IPredictionService, IPurge
   {
     _logger.LogDebug("Refreshing predictions data.");
 
-    // A file-system trigger refreshes only what changed; any other trigger refreshes both. A
+    // A target trigger refreshes only what changed; any other trigger refreshes both. A
     // failed item refresh returns false before durations are touched.
-    if (context.Triggers != RefreshTriggers.FileSystem || itemsChanged)
+    if (context.Triggers != RefreshTriggers.Target || itemsChanged)
     {
       if (!(await _itemService.RefreshItemsAsync(context, cancellationToken)))
         return false;
     }
 
-    if (context.Triggers != RefreshTriggers.FileSystem || durationsChanged)
+    if (context.Triggers != RefreshTriggers.Target || durationsChanged)
     {
       if (!(await _durationService.RefreshDurationsAsync(context, cancellationToken)))
         return false;

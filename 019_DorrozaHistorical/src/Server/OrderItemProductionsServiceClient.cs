@@ -20,7 +20,7 @@ internal class OrderItemProductionsServiceClient : IOrderItemProductionsServiceC
     {
         // One connection per client, created once with machine authorization and reused for every
         // request.
-        _connection = connectionFactory.CreateConnection(AuthorizationType.Machine);
+        _connection = connectionFactory.CreateConnection(AuthorizationType.Standard);
     }
 
     public async Task PushAsync(List<OrderItemProduction> orderItemsProduction, CancellationToken cancellationToken)

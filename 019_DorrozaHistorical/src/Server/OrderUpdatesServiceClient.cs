@@ -20,7 +20,7 @@ internal class OrderUpdatesServiceClient : IOrderUpdatesServiceClient
     {
         // One connection per client, created once with machine authorization and reused for every
         // request.
-        _connection = connectionFactory.CreateConnection(AuthorizationType.Machine);
+        _connection = connectionFactory.CreateConnection(AuthorizationType.Standard);
     }
 
     /// <summary>

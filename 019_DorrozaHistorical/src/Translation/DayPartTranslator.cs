@@ -21,7 +21,7 @@ internal class DayPartTranslator : IDayPartTranslator
     {
         // GetDayPart's result is dereferenced without a check, so an unknown day-part number would
         // fail here.
-        var settings = _settingsService.GetDayPart(dayPart.Number, isThreadSafe: true);
+        var settings = _settingsService.GetDayPart(dayPart.Number, includeInactive: true);
         dayPart.Name = settings.Name;
     }
 

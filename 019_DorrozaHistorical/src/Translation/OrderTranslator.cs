@@ -24,14 +24,14 @@ internal class OrderTranslator : IOrderTranslator
     /// </summary>
     public void Resolve(HistoricalOrder order)
     {
-        if (order.DestinationNumber.HasValue && _settingsService.GetDestination(order.DestinationNumber.Value, isThreadSafe: true) is Destination destination)
+        if (order.DestinationNumber.HasValue && _settingsService.GetDestination(order.DestinationNumber.Value, includeInactive: true) is Destination destination)
         {
             order.DestinationName = destination.Name;
         }
         // Items may be null, and then only the destination is resolved.
         order.Items?.ForEach(orderItem =>
         {
-            orderItem.WorkflowName = orderItem.WorkflowNumber.HasValue ? _settingsService.GetWorkflow(orderItem.WorkflowNumber.Value, isThreadSafe: true).Name : null;
+            orderItem.WorkflowName = orderItem.WorkflowNumber.HasValue ? _settingsService.GetWorkflow(orderItem.WorkflowNumber.Value, includeInactive: true).Name : null;
         });
     }
 

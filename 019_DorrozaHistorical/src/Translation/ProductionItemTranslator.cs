@@ -27,13 +27,13 @@ internal class ProductionItemTranslator : IProductionItemTranslator
     /// </summary>
     public void Resolve(HistoricalProductionItem productionItem)
     {
-        var station = _settingsService.GetStation(productionItem.StationNumber, isThreadSafe: true);
-        var step = _settingsService.GetStep(productionItem.StepNumber, isThreadSafe: true);
+        var station = _settingsService.GetStation(productionItem.StationNumber, includeInactive: true);
+        var step = _settingsService.GetStep(productionItem.StepNumber, includeInactive: true);
         productionItem.StationName = station.Name;
         productionItem.StepName = step.Name;
         if (productionItem.OriginalStationNumber.HasValue)
         {
-            var originalStation = _settingsService.GetStation(productionItem.OriginalStationNumber.Value, isThreadSafe: true);
+            var originalStation = _settingsService.GetStation(productionItem.OriginalStationNumber.Value, includeInactive: true);
             productionItem.OriginalStationName = originalStation.Name;
         }
     }

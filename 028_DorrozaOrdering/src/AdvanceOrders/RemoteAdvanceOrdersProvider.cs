@@ -40,7 +40,7 @@ internal class RemoteAdvanceOrdersProvider(
             {
                 // Plain connection failures are expected and only logged as warnings. Any other
                 // peer result is logged and reported as an error.
-                if (ex.Result == PeerResult.FailedCommunication)
+                if (ex.Result == PeerResult.NotAvailable)
                 {
                     _logger.LogWarning("Communication issue retrieving advance orders from leader.");
                 }
@@ -64,7 +64,7 @@ internal class RemoteAdvanceOrdersProvider(
         }
         catch (ServerCommunicationException ex)
         {
-            if (ex.Result == ServerResult.FailedCommunication)
+            if (ex.Result == ServerResult.NotAvailable)
             {
                 _logger.LogWarning("Communication issue retrieving advance orders from server.");
             }
@@ -93,7 +93,7 @@ internal class RemoteAdvanceOrdersProvider(
             }
             catch (PeerCommunicationException ex)
             {
-                if (ex.Result == PeerResult.FailedCommunication)
+                if (ex.Result == PeerResult.NotAvailable)
                 {
                     _logger.LogWarning("Communication issue pushing advance orders to leader.");
                 }
@@ -117,7 +117,7 @@ internal class RemoteAdvanceOrdersProvider(
         }
         catch (ServerCommunicationException ex)
         {
-            if (ex.Result == ServerResult.FailedCommunication)
+            if (ex.Result == ServerResult.NotAvailable)
             {
                 _logger.LogWarning("Communication issue pushing advance orders to server.");
             }
@@ -148,7 +148,7 @@ internal class RemoteAdvanceOrdersProvider(
             }
             catch (PeerCommunicationException ex)
             {
-                if (ex.Result == PeerResult.FailedCommunication)
+                if (ex.Result == PeerResult.NotAvailable)
                 {
                     _logger.LogWarning("Communication issue reconciling advance orders with leader.");
                 }
@@ -170,7 +170,7 @@ internal class RemoteAdvanceOrdersProvider(
         }
         catch (ServerCommunicationException ex)
         {
-            if (ex.Result == ServerResult.FailedCommunication)
+            if (ex.Result == ServerResult.NotAvailable)
             {
                 _logger.LogWarning("Communication issue reconciling advance orders with server.");
             }

@@ -56,7 +56,7 @@ internal class RemoteDurationProvider : IRemoteDurationProvider
         }
         catch (PeerCommunicationException pe)
         {
-            if (pe.Result == PeerResult.Communication)
+            if (pe.Result == PeerResult.NotAvailable)
             {
                 _logger.LogWarning("Communication issue refreshing durations from leader.");
             }
@@ -86,7 +86,7 @@ internal class RemoteDurationProvider : IRemoteDurationProvider
         }
         catch (ServerCommunicationException se)
         {
-            if (se.Result == ServerResult.Communication)
+            if (se.Result == ServerResult.NotAvailable)
             {
                 _logger.LogWarning("Communication issue refreshing durations from server.");
             }

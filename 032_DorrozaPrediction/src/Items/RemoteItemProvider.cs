@@ -58,7 +58,7 @@ internal class RemoteItemProvider : IRemoteItemProvider
         }
         catch (PeerCommunicationException pe)
         {
-            if (pe.Result == PeerResult.Communication)
+            if (pe.Result == PeerResult.NotAvailable)
             {
                 _logger.LogWarning("Communication issue refreshing items from leader.");
             }
@@ -89,7 +89,7 @@ internal class RemoteItemProvider : IRemoteItemProvider
         }
         catch (ServerCommunicationException se)
         {
-            if (se.Result == ServerResult.Communication)
+            if (se.Result == ServerResult.NotAvailable)
             {
                 _logger.LogWarning("Communication issue refreshing items from server.");
             }

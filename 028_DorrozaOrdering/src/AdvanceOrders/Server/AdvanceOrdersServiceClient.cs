@@ -15,7 +15,7 @@ internal class AdvanceOrdersServiceClient : IAdvanceOrdersServiceClient
 
     public AdvanceOrdersServiceClient(IServerConnectionFactory connectionFactory)
     {
-        _connection = connectionFactory.CreateConnection(AuthorizationType.ServerAndUser);
+        _connection = connectionFactory.CreateConnection(AuthorizationType.Standard);
     }
 
     public Task<List<AdvanceOrder>> GetOrdersAsync(
