@@ -1,6 +1,6 @@
 using System.Reflection;
 
-namespace Dorroza.Tests.Ordering;
+namespace Dorroza.Tests;
 
 /// <summary>
 /// A stand-in for an interface of another part: members named in the handlers run them, the rest
