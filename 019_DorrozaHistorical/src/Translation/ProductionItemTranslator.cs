@@ -98,13 +98,13 @@ internal class ProductionItemTranslator : IProductionItemTranslator
 
     private static HistoricalStatus Translate(StateStatus status)
     {
-        // Only Ready, Released and Started map; any other state status throws
+        // Finished, Pending and InProgress map to Ready, Released and Started; any other state status throws
         // NotSupportedException and fails the whole translation.
         return status switch
         {
-            StateStatus.Ready => HistoricalStatus.Ready,
-            StateStatus.Released => HistoricalStatus.Released,
-            StateStatus.Started => HistoricalStatus.Started,
+            StateStatus.Finished => HistoricalStatus.Ready,
+            StateStatus.Pending => HistoricalStatus.Released,
+            StateStatus.InProgress => HistoricalStatus.Started,
             _ => throw new NotSupportedException($"Unknown status {status}"),
         };
     }

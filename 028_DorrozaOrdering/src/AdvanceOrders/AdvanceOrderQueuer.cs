@@ -9,6 +9,7 @@ using Dorroza.State;
 using Dorroza.State.AdvanceOrders;
 using Dorroza.State.Services;
 using Microsoft.Extensions.Logging;
+using AdvanceOrderStatus = Dorroza.State.AdvanceOrders.AdvanceOrderStatus;
 
 namespace Dorroza.Ordering.AdvanceOrders
 {

@@ -222,7 +222,7 @@ namespace Dorroza.Ordering.AdvanceOrders
             }
 
             var persistenceOrders = Task.Run(() =>
-                    _repository.GetAdvanceOrdersAsync(false)
+                    _repository.GetAdvanceOrdersAsync(false, CancellationToken.None)
                 )
                 .GetAwaiter()
                 .GetResult();

@@ -3,6 +3,7 @@ using Dorroza.Ordering.Persistence;
 using Dorroza.State.AdvanceOrders;
 using Dorroza.State.AdvanceOrders.Site;
 using Dorroza.Text.Json;
+using AdvanceOrderStatus = Dorroza.State.AdvanceOrders.AdvanceOrderStatus;
 
 namespace Dorroza.Ordering.AdvanceOrders;
 

@@ -20,7 +20,7 @@ internal class AdvanceOrdersServiceClient(IPeerService peerService) : IAdvanceOr
         var response = await _peerService.SendMessageAsync<
             List<AdvanceOrderRequest>,
             List<AdvanceOrder>
-        >(device, "advanceOrders.get", requests, throwOnError: true, cancellationToken);
+        >(device, "advanceOrders.get", requests, throwExceptions: true, cancellationToken);
 
         return response.Reply!;
     }
@@ -36,7 +36,7 @@ internal class AdvanceOrdersServiceClient(IPeerService peerService) : IAdvanceOr
             device,
             "advanceOrders.push",
             orders,
-            throwOnError: true,
+            throwExceptions: true,
             cancellationToken
         );
     }
@@ -51,7 +51,7 @@ internal class AdvanceOrdersServiceClient(IPeerService peerService) : IAdvanceOr
             device,
             "advanceOrders.reconcile",
             request,
-            throwOnError: true,
+            throwExceptions: true,
             cancellationToken
         );
 

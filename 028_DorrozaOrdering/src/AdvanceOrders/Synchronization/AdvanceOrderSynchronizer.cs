@@ -37,7 +37,7 @@ internal class AdvanceOrderSynchronizer : IAdvanceOrderSynchronizer
     IAdvanceOrderPusher pusher, IAdvanceOrderSaver saver, IAdvanceOrderTranslator translator, ILeaderService leaderService,
     INotificationService notificationServices, IExecutionGuardFactory executionGuardFactory, ITaskStatics taskStatics, ILogger<AdvanceOrderSynchronizer> logger)
   {
-    ExecutionGuardRequirements requirements = ExecutionGuardRequirements.Ssid | ExecutionGuardRequirements.Connectivity | ExecutionGuardRequirements.ActiveSession;
+    ExecutionGuardRequirements requirements = ExecutionGuardRequirements.LeaderKnown | ExecutionGuardRequirements.NetworkAvailable | ExecutionGuardRequirements.HostConnected;
 
     _executionGuard = executionGuardFactory.Create(requirements);
     _fullSyncOrderIdentifier = fullSyncOrderIdentifier;
@@ -153,7 +153,7 @@ internal class AdvanceOrderSynchronizer : IAdvanceOrderSynchronizer
   }
 
   /// <summary>
-  /// Regaining network, session or SSID means updates may have been missed, so a full reconcile is
+  /// Regaining the network, the server connection or a known leader means updates may have been missed, so a full reconcile is
   /// forced.
   /// </summary>
   private void ExecutionGuard_AllowedChanged(bool allowed)
@@ -228,7 +228,7 @@ internal class AdvanceOrderSynchronizer : IAdvanceOrderSynchronizer
       // The device that sent the change is left out so it does not get its own order back.
       HashSet<int> exclude = sourceDevice is null ? [] : [(int)sourceDevice];
 
-      _notificationService.Broadcast(message, SendOptions.MessageBus, exclude);
+      _notificationService.Broadcast(message, SendOptions.None, exclude);
     }
   }
 

@@ -52,7 +52,7 @@ internal class CancelOrderTask(
         // Only the change part is synced, because peers already hold the static details from when
         // the order was added.
         var info = _translator.ToSite(order, false);
-        _synchronizer.Queue(info);
+        _synchronizer.Queue(info, null);
 
         var local = _translator.ToLocal(order);
         _changeNotifier.NotifyCanceled(local);
