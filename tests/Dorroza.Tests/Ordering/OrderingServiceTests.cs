@@ -1,0 +1,143 @@
+using System.Net;
+using Dorroza.Api.Order;
+using Dorroza.Api.Validation;
+using Dorroza.Application;
+using Dorroza.Communication.Api.Routing;
+using Dorroza.Communication.Peer;
+using Dorroza.Communication.Peer.Leadership;
+using Dorroza.Communication.Peer.Notifications;
+using Dorroza.Communication.Peer.Peering;
+using Dorroza.Communication.Server;
+using Dorroza.Communication.Server.Connection;
+using Dorroza.Integrations.Site;
+using Dorroza.Ordering;
+using Dorroza.Persistence;
+using Dorroza.Settings;
+using Dorroza.Settings.Comparers;
+using Dorroza.Settings.Site;
+using Dorroza.State;
+using Dorroza.State.Services;
+using Microsoft.Data.Sqlite;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Logging.Abstractions;
+using NewOrder = Dorroza.State.Services.NewOrder;
+
+namespace Dorroza.Tests.Ordering;
+
+/// <summary>
+/// Orders sent to the order API go through AddOrdering's own classes; the parts around them (state,
+/// settings, peers, server) are stand-ins, and advance orders are stored in a SQLite file.
+/// </summary>
+public sealed class OrderingServiceTests : IDisposable
+{
+    private readonly string _directory = Directory.CreateTempSubdirectory().FullName;
+    private readonly List<NewOrder> _stateOrders = [];
+    private DateTimeOffset _now = new(2025, 3, 1, 12, 0, 0, TimeSpan.Zero);
+    private readonly ServiceProvider _provider;
+    private readonly RouteCapture _routes = new();
+    private static readonly Workflow Burger = new() { Number = 5, Name = "Burger", Path = 1, Target = WorkflowTarget.Items, Destinations = [] };
+
+    public OrderingServiceTests()
+    {
+        _provider = new ServiceCollection()
+            .AddSharedServices()
+            .AddDatabase()
+            .AddOrdering()
+            .AddSingleton(typeof(ILogger<>), typeof(NullLogger<>))
+            .AddSingleton(Fake.Of<ITimeProvider>(("GetLocalNow", () => _now)))
+            .AddSingleton(Fake.Of<IApplicationDirectories>(("GetDatabase", () => _directory)))
+            .AddSingleton(Fake.Of<IStateService>(("AddOrderAsync", (NewOrder order) => { _stateOrders.Add(order); return Task.CompletedTask; })))
+            .AddSingleton(Fake.Of<IState>())
+            .AddSingleton(Fake.Of<ISettingsService>(
+                ("GetSystemSettings", () => new SystemSettings { AdvanceOrderThreshold = 1 }),
+                ("GetThreshold", (int number, bool _) => new Threshold { Number = number, Value = TimeSpan.FromMinutes(30) }),
+                ("GetOrderingChannels", () => (IReadOnlyList<OrderingChannel>)[new OrderingChannel { Number = 3, Name = "Drive Thru", Destination = 2 }]),
+                ("GetWorkflows", () => (IReadOnlyList<Workflow>)[Burger]),
+                ("GetWorkflow", (int _, bool _) => Burger),
+                ("GetItems", () => (IReadOnlyList<Item>)[]),
+                ("GetItemFormats", () => (IReadOnlyList<ItemFormat>)[]),
+                ("GetKeyIngredients", () => (IReadOnlyList<KeyIngredient>)[]),
+                ("GetServiceItems", () => (IReadOnlyList<ServiceItem>)[])))
+            .AddSingleton(Fake.Of<IMappingComparer>())
+            .AddSingleton(Fake.Of<ILeaderService>(("get_IsLeader", () => (bool?)true)))
+            .AddSingleton(Fake.Of<IExecutionGuardFactory>(("Create", (ExecutionGuardRequirements _) => Fake.Of<IExecutionGuard>())))
+            .AddSingleton(Fake.Of<INotificationService>())
+            .AddSingleton(Fake.Of<IPeerService>())
+            .AddSingleton(Fake.Of<IServerCommunication>())
+            .AddSingleton(Fake.Of<IServerConnectionFactory>(("CreateConnection", (AuthorizationType _) => Fake.Of<IServerConnection>())))
+            .BuildServiceProvider();
+
+        foreach (var registrar in _provider.GetServices<IRouteRegistrar>())
+            registrar.Register(_routes);
+    }
+
+    private static NewOrderInternal Order(DateTimeOffset? requestedTime = null) => new()
+    {
+        Name = "Ada",
+        SourceChannelName = "Drive Thru",
+        RequestedTime = requestedTime,
+        Items = [new NewOrderItem { Name = "Burger", Price = 8.5m, Quantity = 2, Modifiers = [new NewOrderItemModifier { Name = "Cheese", Price = 1, Quantity = 1 }] }]
+    };
+
+    [Fact]
+    public async Task NewOrderFromTheApiLandsInStateAndABadOneIsRefusedWithItsMessage()
+    {
+        var accepted = await _routes.PostAsync("orders", Order());
+
+        Assert.Equal(HttpStatusCode.Created, accepted.Code);
+        var order = Assert.Single(_stateOrders);
+        Assert.Equal((Guid)accepted.Data!, order.Id);
+        Assert.Equal(("Ada", 3, false), (order.Name, order.ChannelNumber, order.WasAdvanceOrder));
+        var item = Assert.Single(order.Items);
+        Assert.Equal(("Burger", 2, 5, false), (item.Name, item.Quantity, item.Workflow, item.Ignored));
+        Assert.Equal("Cheese", Assert.Single(item.Modifiers!).Name);
+
+        var bad = Order();
+        bad.Items = [];
+        var refused = await _routes.PostAsync("orders", bad);
+        var unnamed = Order();
+        unnamed.Items[0].Modifiers![0].Quantity = 0;
+
+        Assert.Equal((HttpStatusCode.BadRequest, "Items are required."), (refused.Code, refused.Data));
+        Assert.Equal("Modifier quantity must be greater than zero.", (await _routes.PostAsync("orders", unnamed)).Data);
+        Assert.Single(_stateOrders);
+    }
+
+    public void Dispose()
+    {
+        _provider.Dispose();
+        SqliteConnection.ClearAllPools();
+        Directory.Delete(_directory, true);
+    }
+
+    /// <summary>
+    /// Keeps the routes a registrar maps and calls them as the API's request processor does:
+    /// validator first, then the handler.
+    /// </summary>
+    private class RouteCapture : IRouteMapper
+    {
+        private readonly Dictionary<string, (IValidator? Validator, Delegate Handler)> _routes = [];
+
+        public async Task<Response> PostAsync<TRequest>(string route, TRequest request)
+        {
+            var (validator, handler) = _routes["POST " + route];
+            if (validator?.Validate(request!) is { } message)
+                return new Response(HttpStatusCode.BadRequest, message);
+            return await ((Func<TRequest, Guid?, CancellationToken, Task<Response>>)handler)(request, Guid.NewGuid(), CancellationToken.None);
+        }
+
+        public void MapPost<TRequest>(string route, ServicePermission permission, IValidator validator, Func<TRequest, Guid?, CancellationToken, Task<Response>> handlerAsync)
+            => _routes["POST " + route] = (validator, handlerAsync);
+        public void MapPost<TRequest>(string route, ServicePermission permission, IValidator validator, Func<TRequest, Guid?, IReadOnlyDictionary<string, string>, CancellationToken, Task<Response>> handlerAsync)
+            => _routes["POST " + route] = (validator, handlerAsync);
+        public void MapPost(string route, ServicePermission permission, Func<Guid?, IReadOnlyDictionary<string, string>, CancellationToken, Task<Response>> handlerAsync)
+            => _routes["POST " + route] = (null, handlerAsync);
+        public void MapPatch<TRequest>(string route, ServicePermission permission, IValidator validator, Func<TRequest, Guid?, CancellationToken, Task<Response>> handlerAsync)
+            => _routes["PATCH " + route] = (validator, handlerAsync);
+        public void MapPatch<TRequest>(string route, ServicePermission permission, IValidator validator, Func<TRequest, Guid?, IReadOnlyDictionary<string, string>, CancellationToken, Task<Response>> handlerAsync)
+            => _routes["PATCH " + route] = (validator, handlerAsync);
+        public void MapPatch(string route, ServicePermission permission, Func<Guid?, IReadOnlyDictionary<string, string>, CancellationToken, Task<Response>> handlerAsync)
+            => _routes["PATCH " + route] = (null, handlerAsync);
+    }
+}
