@@ -33,6 +33,8 @@ public sealed class OrderingServiceTests : IDisposable
 {
     private readonly string _directory = Directory.CreateTempSubdirectory().FullName;
     private readonly List<NewOrder> _stateOrders = [];
+    private readonly TaskCompletionSource<NewOrder> _stateOrderAdded = new(TaskCreationOptions.RunContinuationsAsynchronously);
+    private readonly ILeaderService _leaderService = Fake.Of<ILeaderService>(("get_IsLeader", () => (bool?)true));
     private DateTimeOffset _now = new(2025, 3, 1, 12, 0, 0, TimeSpan.Zero);
     private readonly ServiceProvider _provider;
     private readonly RouteCapture _routes = new();
@@ -47,7 +49,7 @@ public sealed class OrderingServiceTests : IDisposable
             .AddSingleton(typeof(ILogger<>), typeof(NullLogger<>))
             .AddSingleton(Fake.Of<ITimeProvider>(("GetLocalNow", () => _now)))
             .AddSingleton(Fake.Of<IApplicationDirectories>(("GetDatabase", () => _directory)))
-            .AddSingleton(Fake.Of<IStateService>(("AddOrderAsync", (NewOrder order) => { _stateOrders.Add(order); return Task.CompletedTask; })))
+            .AddSingleton(Fake.Of<IStateService>(("AddOrderAsync", (NewOrder order) => { _stateOrders.Add(order); _stateOrderAdded.TrySetResult(order); return Task.CompletedTask; })))
             .AddSingleton(Fake.Of<IState>())
             .AddSingleton(Fake.Of<ISettingsService>(
                 ("GetSystemSettings", () => new SystemSettings { AdvanceOrderThreshold = 1 }),
@@ -60,7 +62,7 @@ public sealed class OrderingServiceTests : IDisposable
                 ("GetKeyIngredients", () => (IReadOnlyList<KeyIngredient>)[]),
                 ("GetServiceItems", () => (IReadOnlyList<ServiceItem>)[])))
             .AddSingleton(Fake.Of<IMappingComparer>())
-            .AddSingleton(Fake.Of<ILeaderService>(("get_IsLeader", () => (bool?)true)))
+            .AddSingleton(_leaderService)
             .AddSingleton(Fake.Of<IExecutionGuardFactory>(("Create", (ExecutionGuardRequirements _) => Fake.Of<IExecutionGuard>())))
             .AddSingleton(Fake.Of<INotificationService>())
             .AddSingleton(Fake.Of<IPeerService>())
@@ -102,6 +104,30 @@ public sealed class OrderingServiceTests : IDisposable
         Assert.Equal((HttpStatusCode.BadRequest, "Items are required."), (refused.Code, refused.Data));
         Assert.Equal("Modifier quantity must be greater than zero.", (await _routes.PostAsync("orders", unnamed)).Data);
         Assert.Single(_stateOrders);
+    }
+
+    [Fact]
+    public async Task AdvanceOrderWaitsAndIsReleasedIntoStateWhenItsTimeComes()
+    {
+        var ordering = _provider.GetRequiredService<IOrderingService>();
+        await ordering.InitializeAsync(CancellationToken.None);
+
+        var accepted = await _routes.PostAsync("orders", Order(requestedTime: _now.AddHours(2)));
+        var id = (Guid)accepted.Data!;
+
+        Assert.Empty(_stateOrders);
+        var waiting = Assert.Single(ordering.GetAdvanceOrders());
+        Assert.Equal((id, "Ada", Dorroza.State.AdvanceOrders.AdvanceOrderStatus.Internal), (waiting.Id, waiting.Name, waiting.Status));
+
+        // Thirty minutes of threshold before the requested time, the order is due.
+        _now = _now.AddMinutes(91);
+        Fake.Raise(_leaderService, nameof(ILeaderService.IsLeaderChanged), (bool?)true);
+        var released = await _stateOrderAdded.Task.WaitAsync(TimeSpan.FromSeconds(10));
+
+        Assert.Equal((id, true, "Burger"), (released.Id, released.WasAdvanceOrder, released.Items[0].Name));
+        Assert.Empty(ordering.GetAdvanceOrders());
+        Assert.Equal(Dorroza.State.AdvanceOrders.AdvanceOrderStatus.Queued, ordering.GetAdvanceOrders(receivedOnly: false).Single().Status);
+        await ordering.TerminateAsync();
     }
 
     public void Dispose()
