@@ -27,13 +27,13 @@ internal class ProductionItemTranslator : IProductionItemTranslator
     /// </summary>
     public void Resolve(HistoricalProductionItem productionItem)
     {
-        var station = _settingsService.GetStation(productionItem.StationNumber, isThreadSafe: true);
-        var step = _settingsService.GetStep(productionItem.StepNumber, isThreadSafe: true);
+        var station = _settingsService.GetStation(productionItem.StationNumber, includeInactive: true);
+        var step = _settingsService.GetStep(productionItem.StepNumber, includeInactive: true);
         productionItem.StationName = station.Name;
         productionItem.StepName = step.Name;
         if (productionItem.OriginalStationNumber.HasValue)
         {
-            var originalStation = _settingsService.GetStation(productionItem.OriginalStationNumber.Value, isThreadSafe: true);
+            var originalStation = _settingsService.GetStation(productionItem.OriginalStationNumber.Value, includeInactive: true);
             productionItem.OriginalStationName = originalStation.Name;
         }
     }
@@ -98,13 +98,13 @@ internal class ProductionItemTranslator : IProductionItemTranslator
 
     private static HistoricalStatus Translate(StateStatus status)
     {
-        // Only Ready, Released and Started map; any other state status throws
+        // Finished, Pending and InProgress map to Ready, Released and Started; any other state status throws
         // NotSupportedException and fails the whole translation.
         return status switch
         {
-            StateStatus.Ready => HistoricalStatus.Ready,
-            StateStatus.Released => HistoricalStatus.Released,
-            StateStatus.Started => HistoricalStatus.Started,
+            StateStatus.Finished => HistoricalStatus.Ready,
+            StateStatus.Pending => HistoricalStatus.Released,
+            StateStatus.InProgress => HistoricalStatus.Started,
             _ => throw new NotSupportedException($"Unknown status {status}"),
         };
     }
