@@ -115,7 +115,7 @@ public class PrintingTests : IDisposable
         listener.Stop();
         await using var provider = CreateProvider(Epson(3, port));
         var printing = provider.GetRequiredService<IPrintingService>();
-        var changed = new TaskCompletionSource<PrinterStatusChange>();
+        var changed = new TaskCompletionSource<PrinterStatusChange>(TaskCreationOptions.RunContinuationsAsynchronously);
         printing.PrinterStatusChanged += change => changed.TrySetResult(change);
 
         await printing.InitializeAsync(CancellationToken.None);

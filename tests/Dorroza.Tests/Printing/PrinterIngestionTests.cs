@@ -1,0 +1,86 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using Dorroza.Api.Order;
+using Dorroza.Application;
+using Dorroza.Communication;
+using Dorroza.Ingestion;
+using Dorroza.Ingestion.Printer;
+using Dorroza.Ordering;
+using Dorroza.Persistence;
+using Dorroza.Printing;
+using Dorroza.Settings;
+using Dorroza.Settings.Integrations.System;
+using Dorroza.Settings.Site;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace Dorroza.Tests.Printing;
+
+public class PrinterIngestionTests : IDisposable
+{
+    private const int HostDevice = 1;
+    private const string Template =
+        "<Body><Line><Text>Order {OrderName}</Text></Line>" +
+        "<Items><Item><Line><Text>{ItemQuantity} {ItemName}</Text></Line></Item></Items></Body>";
+    private readonly string _directory = Directory.CreateTempSubdirectory("ingestion").FullName;
+
+    public void Dispose() => Directory.Delete(_directory, true);
+
+    [Fact]
+    public async Task TicketPrintedToTheIngestionPort_BecomesAnOrder()
+    {
+        var application = Guid.NewGuid();
+        var ordered = new TaskCompletionSource<(NewOrderInternal Order, Guid Application)>(TaskCreationOptions.RunContinuationsAsynchronously);
+        var integration = new Integration
+        {
+            Number = 4, Application = application, SystemApplicationType = SystemApplicationType.Printer,
+            SystemApplicationSettings = "{\"Devices\":[1],\"PrintTemplate\":7}"
+        };
+        await using var provider = new ServiceCollection()
+            .AddLogging()
+            .AddSharedServices()
+            .AddDatabase()
+            .AddPrinting()
+            .AddPrinterIngestion(new ConfigurationBuilder().Build())
+            .AddSharedSettings()
+            .AddSingleton(Fake<ISettingsService>.With(
+                (nameof(ISettingsService.GetIntegrations), _ => new List<Integration> { integration }),
+                (nameof(ISettingsService.GetPrintTemplate), _ => new PrintTemplate { Number = 7, Body = Template })))
+            .AddSingleton(Fake<IOrderingService>.With((nameof(IOrderingService.AddOrderAsync), a =>
+            {
+                ordered.TrySetResult(((NewOrderInternal)a[0]!, (Guid)a[1]!));
+                return Task.CompletedTask;
+            })))
+            .AddSingleton(Fake<IDeviceHostConfigProperties>.With((nameof(IDeviceHostConfigProperties.Number), _ => HostDevice)))
+            .AddSingleton(Fake<IApplicationDirectories>.With(
+                (nameof(IApplicationDirectories.GetDatabase), _ => _directory),
+                (nameof(IApplicationDirectories.GetLog), _ => _directory)))
+            .AddSingleton(Fake<ICommunicationStatus>.With())
+            .BuildServiceProvider();
+        var ingestor = provider.GetServices<IIngestor>().Single();
+        await ingestor.InitializeAsync(CancellationToken.None);
+        // The document processor's first pass runs as it starts; a ticket that arrives during it
+        // can be taken before its row is stored, so the ticket is sent once that pass is over.
+        await Task.Delay(2000);
+
+        using (var client = new TcpClient())
+        {
+            // The listener starts in the background, so the first attempts may come too early.
+            for (var attempt = 0; !client.Connected; attempt++)
+            {
+                try { await client.ConnectAsync(IPAddress.Loopback, 9100); }
+                catch (SocketException) when (attempt < 50) { await Task.Delay(100); }
+            }
+            byte[] ticket = [0x1B, 0x40, .. Encoding.ASCII.GetBytes("Order 42\n2 Burger\n"), 0x1D, 0x56, 0x41, 0x00];
+            await client.GetStream().WriteAsync(ticket);
+        }
+
+        var (order, source) = await ordered.Task.WaitAsync(TimeSpan.FromSeconds(20));
+        Assert.Equal(application, source);
+        Assert.Equal("42", order.Name);
+        var item = Assert.Single(order.Items!);
+        Assert.Equal(("Burger", 2), (item.Name, item.Quantity));
+        await ingestor.TerminateAsync();
+    }
+}
