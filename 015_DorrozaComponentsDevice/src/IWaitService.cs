@@ -6,10 +6,10 @@ namespace Dorroza.Components.Device;
 public interface IWaitService
 {
     /// <summary>
-    /// Opens a wait indicator showing the message; it stays until the instance is disposed or
-    /// EndWait is called.
+    /// Opens a wait indicator, with the message if one is given; it stays until the instance is
+    /// disposed or EndWait is called.
     /// </summary>
-    Task<IWaitInstance> StartWaitAsync(string message);
+    Task<IWaitInstance> StartWaitAsync(string? message = null);
 
     /// <summary>
     /// Closes every open wait indicator.

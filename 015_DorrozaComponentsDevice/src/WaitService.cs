@@ -23,7 +23,7 @@ internal class WaitService : IWaitService
         _dialogService = dialogService;
     }
 
-    public async Task<IWaitInstance> StartWaitAsync(string message)
+    public async Task<IWaitInstance> StartWaitAsync(string? message = null)
     {
         var parameters = new DialogParameters<WaitDialog> { { x => x.Message, message } };
         IDialogReference reference = await _dialogService.ShowAsync<WaitDialog>(null, parameters, Options);

@@ -12,6 +12,8 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
+using Dorroza.Settings.Site;
+using Dorroza.Shell.Stations.Fulfillment.Dialogs;
 
 namespace Dorroza.Shell.Dialogs
 {
@@ -43,10 +45,10 @@ namespace Dorroza.Shell.Dialogs
         public int InProgressCount => QueueCountProvider.GetInProgress();
 
         /// <summary>
-        /// The in-progress row shows only at Make stations whose device is not in MakeType.Order
+        /// The in-progress row shows only at Make stations whose device is not in finish-only
         /// mode. Every other combination shows just pending, finished and system.
         /// </summary>
-        internal bool ShowInProgress => CurrentStation.Settings.Type == StationType.Make && CurrentDevice.Settings.MakeStationMode != MakeType.Order;
+        internal bool ShowInProgress => CurrentStation.Settings.Type == StationType.Make && CurrentDevice.Settings.MakeStationMode != MakeStationMode.FinishOnly;
 
         /// <summary>
         /// Station types other than Expo, Fulfillment and Make get an empty label. Their row still

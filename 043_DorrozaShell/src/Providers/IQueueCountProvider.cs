@@ -3,7 +3,7 @@ namespace Dorroza.Shell.Providers;
 /// <summary>
 /// Counts of a station's queue.
 /// </summary>
-internal interface IQueueCountProvider
+internal interface IQueueCountProvider : IDisposable
 {
     Action? Changed { get; set; }
     void Initialize(int station);

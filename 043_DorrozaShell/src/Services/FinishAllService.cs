@@ -1,3 +1,5 @@
+using ExpoOrder = Dorroza.State.Services.ExpoOrder;
+using FulfillmentOrder = Dorroza.State.Services.FulfillmentOrder;
 using Dorroza.Settings;
 using Dorroza.State;
 using Dorroza.Components.Device;

@@ -1,3 +1,4 @@
+using ExpoOrder = Dorroza.State.Services.ExpoOrder;
 using Dorroza.Components.Device;
 using Dorroza.Shell.Services;
 using Dorroza.State;

@@ -20,7 +20,7 @@ internal sealed class ScanStateClient(
     {
         foreach (var step in item.Workflow.Steps)
         {
-            if (step.StationType == Device.StationType.Expo)
+            if (step.StationType == StationType.Expo)
             {
                 // The cast assumes every expo step holds an IExpoItem; any other type throws
                 // InvalidCastException.
@@ -41,7 +41,7 @@ internal sealed class ScanStateClient(
 
         foreach (var step in item.Workflow.Steps)
         {
-            if (step.StationType == Device.StationType.Make)
+            if (step.StationType == StationType.Make)
             {
                 var makeItem = (IMakeItem)step.StationItem;
 

@@ -77,7 +77,7 @@ public partial class DoneButton : BaseComponent
         // Guards against sending a second fulfil request for an order that is already fulfilled.
         if (FulfillmentOrder.IsFulfilled == false)
         {
-            var order = new State.Services.FulfillmentOrder
+            var order = new Dorroza.State.Services.FulfillmentOrder
             {
                 Id = FulfillmentOrder.Id,
                 Order = FulfillmentOrder.Order.Id,

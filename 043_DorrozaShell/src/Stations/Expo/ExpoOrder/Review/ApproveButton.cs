@@ -153,7 +153,7 @@ public class ApproveButton : BaseComponent
     /// Assumes every item has an order item with a review; a missing one throws here and in every
     /// render.
     /// </summary>
-    private bool IsApproved() => ExpoItem.OrderItem!.OrderItemReview!.Status == State.OrderItemReviewStatus.Approved;
+    private bool IsApproved() => ExpoItem.OrderItem!.OrderItemReview!.Status == Dorroza.State.OrderItemReviewStatus.Approved;
 
     #endregion
 
@@ -188,7 +188,7 @@ public class ApproveButton : BaseComponent
     private async Task ResetAsync()
     {
         // Create this service request
-        var serviceRequest = new Services.ExpoItem
+        var serviceRequest = new Dorroza.State.Services.ExpoItem
         {
             ExpoOrder = ExpoItem.ExpoOrder.Id,
             Item = ExpoItem.Id,
@@ -200,7 +200,7 @@ public class ApproveButton : BaseComponent
     private async Task ApproveAsync()
     {
         // Create this service request
-        var serviceRequest = new Services.ExpoItem
+        var serviceRequest = new Dorroza.State.Services.ExpoItem
         {
             ExpoOrder = ExpoItem.ExpoOrder.Id,
             Item = ExpoItem.Id,
