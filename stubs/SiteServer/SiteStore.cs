@@ -172,11 +172,14 @@ public class SiteStore
         return GetRecords(key).Where(i => !held.TryGetValue((Guid)i["id"]!, out var updated) || Updated(i) > updated);
     }
 
+    /// <summary>
+    /// The reply's fileSize is the size of the parts that the device sends the file in.
+    /// </summary>
     public JsonObject InitiateUpload(JsonObject request)
     {
         var id = Guid.NewGuid();
         _uploads[id] = new SortedDictionary<int, byte[]>();
-        return new JsonObject { ["uploadId"] = id, ["nextPartNumber"] = 1, ["fileSize"] = 0 };
+        return new JsonObject { ["uploadId"] = id, ["nextPartNumber"] = 1, ["fileSize"] = 5 * 1024 * 1024 };
     }
 
     public bool UploadPart(Guid uploadId, int number, byte[] bytes)

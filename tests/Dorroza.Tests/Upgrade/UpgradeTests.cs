@@ -3,17 +3,10 @@ using System.Net;
 using System.Runtime.InteropServices;
 using System.Text.Json.Nodes;
 using Dorroza.Application;
-using Dorroza.Application.Desktop;
-using Dorroza.Application.Status;
-using Dorroza.Communication.Peer;
-using Dorroza.Communication.Server;
-using Dorroza.Communication.Server.Activation;
 using Dorroza.Data;
-using Dorroza.Device.Services;
 using Dorroza.Persistence.System;
-using Dorroza.Platform.Device;
-using Dorroza.Settings;
 using Dorroza.Tests.Persistence;
+using Dorroza.Tests.Application;
 using Dorroza.Tests.Site;
 using Dorroza.Upgrade;
 using Microsoft.Extensions.DependencyInjection;
@@ -22,14 +15,6 @@ namespace Dorroza.Tests.Upgrade;
 
 public class UpgradeTests
 {
-    private sealed record HostConfig(Guid Site, int Number) : IDeviceHostConfigProperties;
-
-    private sealed class NoApplication : IDeviceApplication
-    {
-        public void Exit() { }
-        public Task InitializeAsync() => Task.CompletedTask;
-    }
-
     [Fact]
     public async Task AnUpgradeTheSitePublishes_IsFoundDownloadedAndUnpackedOverTheApplication()
     {
@@ -37,7 +22,7 @@ public class UpgradeTests
         using var site = await SiteStandIn.StartAsync();
         File.WriteAllText(Path.Combine(directories.GetRoot(), "app.dll"), "old");
         using var files = FileServer.Start(CreatePackage(directories.GetRoot()));
-        var host = await ActivateAsync(directories, site);
+        var host = await ActivatedDevice.ActivateAsync(directories, site);
         var upgrade = new JsonObject
         {
             ["platform"] = RuntimeInformation.RuntimeIdentifier,
@@ -47,7 +32,7 @@ public class UpgradeTests
         };
         (await site.Client.PutAsync("backoffice/upgrades", new StringContent(upgrade.ToJsonString(), null, "application/json"))).EnsureSuccessStatusCode();
 
-        await using var services = CreateServices(directories, site.Url)
+        await using var services = ActivatedDevice.CreateServices(directories, site.Url)
             .AddSingleton<IDeviceHostConfigProperties>(host)
             .BuildServiceProvider();
         await services.GetRequiredService<ISystemRepository>().InitializeAsync(CancellationToken.None);
@@ -62,54 +47,6 @@ public class UpgradeTests
         Assert.Equal(UpgradeStatus.Complete, services.GetRequiredService<IUpgradeStatus>().Status);
         services.GetRequiredService<IUpgradeService>().Terminate();
         await services.GetRequiredService<ISystemRepository>().TerminateAsync();
-    }
-
-    private static IServiceCollection CreateServices(TempDirectories directories, string url) => new ServiceCollection()
-        .AddLogging()
-        .AddSharedServices()
-        .AddSystemPersistence()
-        .AddServerCommunication()
-        .AddServerConnection(url, autoConnect: false)
-        .AddPeerCommunication()
-        .AddSettingsServices()
-        .AddDeviceServices()
-        .AddUpgradeServices()
-        .AddDesktopApplication(enableRestart: false)
-        .AddSingleton<IApplicationStatusManager, ApplicationStatusManager>()
-        .AddSingleton<IDeviceApplication, NoApplication>()
-        .AddSingleton<IApplicationDirectories>(directories)
-        .AddSingleton<IDeviceHostRuntimeProperties, DeviceHostRuntimeProperties>()
-        .AddSingleton<IDeviceHost, Dorroza.Application.DeviceHost>()
-        .AddSingleton(new PeerCommunicationSettings());
-
-    /// <summary>
-    /// Activates device 4 at the site, as a person redeeming the code in the back office does.
-    /// </summary>
-    private static async Task<HostConfig> ActivateAsync(TempDirectories directories, SiteStandIn site)
-    {
-        var settingsFile = Path.Combine(directories.GetRoot(), "appsettings.json");
-        await File.WriteAllTextAsync(settingsFile, $"{{\"Device\":{{\"Server\":\"{site.Url}\"}}}}");
-        await using (var services = new ServiceCollection().AddLogging().AddSharedServices().AddSystemPersistence()
-            .AddServerCommunication().AddServerConnection(site.Url, autoConnect: false).AddSettingsServices()
-            .AddSingleton<IApplicationDirectories>(directories)
-            .AddSingleton<IDeviceHostRuntimeProperties, DeviceHostRuntimeProperties>().BuildServiceProvider())
-        {
-            var repository = services.GetRequiredService<ISystemRepository>();
-            await repository.InitializeAsync(CancellationToken.None);
-            var activation = services.GetRequiredService<IActivationService>();
-            var activated = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
-            activation.ActivationProgressChanged += progress =>
-            {
-                if (progress == ActivationProgress.Activated) activated.TrySetResult();
-            };
-            var code = (await activation.CreateActivationAsync())!.Code;
-            (await site.Client.PostAsync($"backoffice/activations/{code}?device=4", null)).EnsureSuccessStatusCode();
-            await activated.Task.WaitAsync(TimeSpan.FromSeconds(20));
-            await repository.TerminateAsync();
-        }
-
-        var device = JsonNode.Parse(await File.ReadAllTextAsync(settingsFile))!["Device"]!;
-        return new HostConfig(Guid.Parse((string)device["Site"]!), (int)device["Number"]!);
     }
 
     private static byte[] CreatePackage(string root)

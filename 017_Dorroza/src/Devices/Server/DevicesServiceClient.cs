@@ -9,6 +9,8 @@ using ServerDevice = Dorroza.Authentication.Site.Device;
 
 namespace Dorroza.Devices.Server;
 
+using JsonSerializerOptionsCache = Dorroza.Device.Services.Server.JsonSerializerOptionsCache;
+
 /// <summary>
 /// Talks to the server's devices endpoint using device authorization.
 /// </summary>

@@ -5,6 +5,8 @@ using Dorroza.Device.Services.Server;
 
 namespace Dorroza.Diagnostic.Server;
 
+using JsonSerializerOptionsCache = Dorroza.Device.Services.Server.JsonSerializerOptionsCache;
+
 /// <summary>
 /// httpClient connection to the diagnostic server
 /// </summary>

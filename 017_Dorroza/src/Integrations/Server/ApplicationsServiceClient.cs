@@ -7,6 +7,8 @@ using Dorroza.Logging;
 
 namespace Dorroza.Integrations.Server;
 
+using JsonSerializerOptionsCache = Dorroza.Device.Services.Server.JsonSerializerOptionsCache;
+
 using Application = Dorroza.Integrations.Site.Application;
 
 /// <summary>

@@ -4,6 +4,8 @@ using Dorroza.Site;
 
 namespace Dorroza.SiteInfo.Server;
 
+using JsonSerializerOptionsCache = Dorroza.Device.Services.Server.JsonSerializerOptionsCache;
+
 /// <inheritdoc/>
 internal class SiteInfoServiceClient : ISiteInfoServiceClient
 {
