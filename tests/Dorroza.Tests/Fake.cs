@@ -3,8 +3,10 @@ using System.Reflection;
 namespace Dorroza.Tests;
 
 /// <summary>
-/// A stand-in for an interface of another part: members named in the handlers run them, the rest
-/// return defaults (completed tasks), and event handlers are kept so the test can raise them.
+/// A stand-in for an interface of another part: members named in the handlers run them (a name may
+/// carry "/count" to pick an overload by its number of arguments, and a Func&lt;object?[], object?&gt;
+/// handler gets the arguments as they are), the rest return defaults (completed tasks), and event
+/// handlers are kept so the test can raise them.
 /// </summary>
 public class Fake : DispatchProxy
 {
@@ -23,8 +25,8 @@ public class Fake : DispatchProxy
 
     protected override object? Invoke(MethodInfo? method, object?[]? args)
     {
-        if (_handlers.TryGetValue(method!.Name, out var handler))
-            return handler.DynamicInvoke(args);
+        if (_handlers.TryGetValue($"{method!.Name}/{args?.Length ?? 0}", out var handler) || _handlers.TryGetValue(method.Name, out handler))
+            return handler is Func<object?[], object?> raw ? raw(args ?? []) : handler.DynamicInvoke(args);
 
         if (method.Name.StartsWith("add_"))
             _events[method.Name[4..]] = Delegate.Combine(_events.GetValueOrDefault(method.Name[4..]), (Delegate)args![0]!);

@@ -18,7 +18,7 @@ internal class OrderItemProductionsServiceClient : IOrderItemProductionsServiceC
 
     public OrderItemProductionsServiceClient(IServerConnectionFactory connectionFactory)
     {
-        // One connection per client, created once with machine authorization and reused for every
+        // One connection per client, created once with standard (system token) authorization and reused for every
         // request.
         _connection = connectionFactory.CreateConnection(AuthorizationType.Standard);
     }
