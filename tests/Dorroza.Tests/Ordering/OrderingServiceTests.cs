@@ -11,6 +11,7 @@ using Dorroza.Communication.Server;
 using Dorroza.Communication.Server.Connection;
 using Dorroza.Integrations.Site;
 using Dorroza.Ordering;
+using Dorroza.Ordering.AdvanceOrders.Changes;
 using Dorroza.Persistence;
 using Dorroza.Settings;
 using Dorroza.Settings.Comparers;
@@ -110,6 +111,8 @@ public sealed class OrderingServiceTests : IDisposable
     public async Task AdvanceOrderWaitsAndIsReleasedIntoStateWhenItsTimeComes()
     {
         var ordering = _provider.GetRequiredService<IOrderingService>();
+        var queued = new TaskCompletionSource<Dorroza.Ordering.AdvanceOrders.AdvanceOrder>(TaskCreationOptions.RunContinuationsAsynchronously);
+        _provider.GetRequiredService<IAdvanceOrderChangeNotifier>().Queued += order => queued.TrySetResult(order);
         await ordering.InitializeAsync(CancellationToken.None);
 
         var accepted = await _routes.PostAsync("orders", Order(requestedTime: _now.AddHours(2)));
@@ -123,6 +126,7 @@ public sealed class OrderingServiceTests : IDisposable
         _now = _now.AddMinutes(91);
         Fake.Raise(_leaderService, nameof(ILeaderService.IsLeaderChanged), (bool?)true);
         var released = await _stateOrderAdded.Task.WaitAsync(TimeSpan.FromSeconds(10));
+        Assert.Equal(id, (await queued.Task.WaitAsync(TimeSpan.FromSeconds(10))).Id);
 
         Assert.Equal((id, true, "Burger"), (released.Id, released.WasAdvanceOrder, released.Items[0].Name));
         Assert.Empty(ordering.GetAdvanceOrders());
