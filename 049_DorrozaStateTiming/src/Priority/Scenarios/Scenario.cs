@@ -86,7 +86,7 @@ internal class Scenario : IScenario
         }
 
         if (current.IsLate) {
-            // A late order gives way only to a late target, and never under the OnTime objective.
+            // A late order gives way only to a late target, and never under the TargetTime objective.
             if (_objective == Objective.TargetTime || !_targetOrder.IsLate) {
                 return false;
             }
