@@ -22,6 +22,7 @@ using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
+using CancelOrder = Dorroza.State.Services.CancelOrder;
 using NewOrder = Dorroza.State.Services.NewOrder;
 
 namespace Dorroza.Tests.Ordering;
@@ -35,6 +36,8 @@ public sealed class OrderingServiceTests : IDisposable
     private readonly string _directory = Directory.CreateTempSubdirectory().FullName;
     private readonly List<NewOrder> _stateOrders = [];
     private readonly TaskCompletionSource<NewOrder> _stateOrderAdded = new(TaskCreationOptions.RunContinuationsAsynchronously);
+    private static readonly Guid LiveOrder = Guid.NewGuid();
+    private readonly List<object> _stateChanges = [];
     private readonly ILeaderService _leaderService = Fake.Of<ILeaderService>(("get_IsLeader", () => (bool?)true));
     private DateTimeOffset _now = new(2025, 3, 1, 12, 0, 0, TimeSpan.Zero);
     private readonly ServiceProvider _provider;
@@ -50,8 +53,11 @@ public sealed class OrderingServiceTests : IDisposable
             .AddSingleton(typeof(ILogger<>), typeof(NullLogger<>))
             .AddSingleton(Fake.Of<ITimeProvider>(("GetLocalNow", () => _now)))
             .AddSingleton(Fake.Of<IApplicationDirectories>(("GetDatabase", () => _directory)))
-            .AddSingleton(Fake.Of<IStateService>(("AddOrderAsync", (NewOrder order) => { _stateOrders.Add(order); _stateOrderAdded.TrySetResult(order); return Task.CompletedTask; })))
-            .AddSingleton(Fake.Of<IState>())
+            .AddSingleton(Fake.Of<IStateService>(
+                ("AddOrderAsync", (NewOrder order) => { _stateOrders.Add(order); _stateOrderAdded.TrySetResult(order); return Task.CompletedTask; }),
+                ("CancelOrderAsync", (CancelOrder cancel) => { _stateChanges.Add(cancel); return Task.CompletedTask; }),
+                ("UpdateOrderAsync", (Dorroza.State.Services.UpdateOrder update) => { _stateChanges.Add(update); return Task.CompletedTask; })))
+            .AddSingleton(Fake.Of<IState>(("GetOrder", (Guid id) => id == LiveOrder ? Fake.Of<IOrder>(("get_Id", () => LiveOrder)) : null)))
             .AddSingleton(Fake.Of<ISettingsService>(
                 ("GetSystemSettings", () => new SystemSettings { AdvanceOrderThreshold = 1 }),
                 ("GetThreshold", (int number, bool _) => new Threshold { Number = number, Value = TimeSpan.FromMinutes(30) }),
@@ -108,6 +114,39 @@ public sealed class OrderingServiceTests : IDisposable
     }
 
     [Fact]
+    public async Task UpdateAndCancelOfALiveOrderReachStateAndAnUnknownOrderIsNotCanceled()
+    {
+        var updated = await _routes.SendAsync("PATCH orders/{id}", LiveOrder, new Dorroza.Api.Order.UpdateOrder { Table = "12" });
+        var canceled = await _routes.SendAsync<object?>("POST orders/{id}/cancel", LiveOrder, null);
+        var unknown = await _routes.SendAsync<object?>("POST orders/{id}/cancel", Guid.NewGuid(), null);
+
+        Assert.Equal((HttpStatusCode.NoContent, HttpStatusCode.NoContent, HttpStatusCode.Conflict), (updated.Code, canceled.Code, unknown.Code));
+        Assert.Collection(_stateChanges,
+            change => Assert.Equal((LiveOrder, "12"), (((Dorroza.State.Services.UpdateOrder)change).Order, ((Dorroza.State.Services.UpdateOrder)change).Table)),
+            change => Assert.Equal(LiveOrder, ((CancelOrder)change).Order));
+    }
+
+    [Fact]
+    public async Task OrderLeftHalfAddedIsRecoveredIntoStateAtStartAndLeavesTheStore()
+    {
+        var repository = _provider.GetRequiredService<Dorroza.Ordering.Persistence.IOrderingRepository>();
+        var translator = _provider.GetRequiredService<Dorroza.Ordering.Api.IApiOrderTranslator>();
+        await repository.InitializeAsync(CancellationToken.None);
+        var order = translator.ToState(Order(), Guid.NewGuid(), Guid.NewGuid());
+        await repository.AddOrderAsync(translator.ToPersistence(order));
+
+        var ordering = _provider.GetRequiredService<IOrderingService>();
+        await ordering.InitializeAsync(CancellationToken.None);
+        var recovered = await _stateOrderAdded.Task.WaitAsync(TimeSpan.FromSeconds(10));
+
+        Assert.Equal((order.Id, "Ada", "Burger", "Cheese"), (recovered.Id, recovered.Name, recovered.Items[0].Name, recovered.Items[0].Modifiers![0].Name));
+        for (var i = 0; i < 50 && (await repository.GetOrdersAsync(CancellationToken.None)).Count > 0; i++)
+            await Task.Delay(100);
+        Assert.Empty(await repository.GetOrdersAsync(CancellationToken.None));
+        await ordering.TerminateAsync();
+    }
+
+    [Fact]
     public async Task AdvanceOrderWaitsAndIsReleasedIntoStateWhenItsTimeComes()
     {
         var ordering = _provider.GetRequiredService<IOrderingService>();
@@ -155,6 +194,17 @@ public sealed class OrderingServiceTests : IDisposable
             if (validator?.Validate(request!) is { } message)
                 return new Response(HttpStatusCode.BadRequest, message);
             return await ((Func<TRequest, Guid?, CancellationToken, Task<Response>>)handler)(request, Guid.NewGuid(), CancellationToken.None);
+        }
+
+        public async Task<Response> SendAsync<TRequest>(string route, Guid id, TRequest request)
+        {
+            var (validator, handler) = _routes[route];
+            var parameters = new Dictionary<string, string> { ["id"] = id.ToString() };
+            if (handler is Func<Guid?, IReadOnlyDictionary<string, string>, CancellationToken, Task<Response>> noBody)
+                return await noBody(Guid.NewGuid(), parameters, CancellationToken.None);
+            if (validator?.Validate(request!) is { } message)
+                return new Response(HttpStatusCode.BadRequest, message);
+            return await ((Func<TRequest, Guid?, IReadOnlyDictionary<string, string>, CancellationToken, Task<Response>>)handler)(request, Guid.NewGuid(), parameters, CancellationToken.None);
         }
 
         public void MapPost<TRequest>(string route, ServicePermission permission, IValidator validator, Func<TRequest, Guid?, CancellationToken, Task<Response>> handlerAsync)
