@@ -83,8 +83,14 @@ foreach (var service in new[] { "orders", "orderUpdates", "orderProductions", "o
 app.MapPost("/events/", (JsonArray events) => { store.Push("events", events); return true; });
 app.MapPost("/events/getEvents", (JsonObject request) => store.GetEvents(request));
 app.MapPost("/events/ignore", (JsonArray events) => store.Push("ignoredEvents", events));
+app.MapGet("/events/getSummary", () => store.GetEventSummary());
 app.MapGet("/offset/", () => store.GetRecords("offset").LastOrDefault()?["offset"]);
 app.MapPost("/offset/", (DateTimeOffset offset) => store.Append("offset", new JsonObject { ["offset"] = offset }));
+
+// Advance orders that the devices push, and what each side lacks after a reconcile.
+app.MapPost("/advanceOrders/", (JsonArray orders) => store.Upsert("advanceOrders", orders));
+app.MapPost("/advanceOrders/get", (JsonArray requests) => store.GetByIds("advanceOrders", requests));
+app.MapPost("/advanceOrders/reconcile", (JsonObject request) => store.Reconcile("advanceOrders", request));
 foreach (var service in new[] { "durations", "items" })
 {
     app.MapPut($"/backoffice/{service}", (JsonArray records) => store.SetRecords(service, records));

@@ -239,7 +239,62 @@ public class SiteStore
     public IEnumerable<JsonNode> GetEvents(JsonObject request)
     {
         var from = request["devices"]?.AsArray().ToDictionary(i => (int)i!["device"]!, i => (int)i!["fromSequence"]!) ?? [];
-        return GetRecords("events").Where(i => from.TryGetValue((int)i["device"]!, out var sequence) && (int)i["sequence"]! >= sequence);
+        var events = GetRecords("events").Where(i => from.TryGetValue((int)i["device"]!, out var sequence) && (int)i["sequence"]! >= sequence);
+        return (int?)request["maxEvents"] is > 0 and var max ? events.Take(max) : events;
+    }
+
+    public JsonObject GetEventSummary()
+    {
+        var events = GetRecords("events");
+        return new JsonObject
+        {
+            ["devices"] = new JsonArray(events.GroupBy(i => (int)i["device"]!).Select(i => (JsonNode)new JsonObject
+            {
+                ["device"] = i.Key,
+                ["startingSequence"] = i.Min(j => (int)j["sequence"]!),
+                ["count"] = i.Count(),
+            }).ToArray()),
+            ["ignored"] = new JsonArray(GetRecords("ignoredEvents").ToArray()),
+        };
+    }
+
+    /// <summary>
+    /// Stores each record in place of the stored one with the same id.
+    /// </summary>
+    public void Upsert(string key, JsonArray records)
+    {
+        var list = _records.GetOrAdd(key, _ => []);
+        lock (list)
+        {
+            foreach (var record in records)
+            {
+                list.RemoveAll(i => (Guid)i["id"]! == (Guid)record!["id"]!);
+                list.Add(record!.DeepClone());
+            }
+        }
+    }
+
+    public IEnumerable<JsonNode> GetByIds(string key, JsonArray requests)
+    {
+        var ids = requests.Select(i => (Guid)i!["id"]!).ToHashSet();
+        return GetRecords(key).Where(i => ids.Contains((Guid)i["id"]!));
+    }
+
+    /// <summary>
+    /// The ids the device should pull (stored here, missing there or with another status) and the
+    /// ones it should push (held there, missing here).
+    /// </summary>
+    public JsonObject Reconcile(string key, JsonObject request)
+    {
+        var existing = request["existing"]!.AsArray().ToDictionary(i => (Guid)i!["id"]!, i => i!["status"]?.ToJsonString());
+        var stored = GetRecords(key).ToDictionary(i => (Guid)i["id"]!, i => i["change"]?["status"]?.ToJsonString());
+        return new JsonObject
+        {
+            ["toPull"] = new JsonArray(stored.Where(i => !existing.TryGetValue(i.Key, out var status) || status != i.Value)
+                .Select(i => (JsonNode)JsonValue.Create(i.Key)).ToArray()),
+            ["toPush"] = new JsonArray(existing.Keys.Where(i => !stored.ContainsKey(i))
+                .Select(i => (JsonNode)new JsonObject { ["id"] = i, ["full"] = true }).ToArray()),
+        };
     }
 
     public IEnumerable<JsonNode> GetPage(string key, JsonObject request)
