@@ -18,9 +18,9 @@ internal class OrderItemProductionsServiceClient : IOrderItemProductionsServiceC
 
     public OrderItemProductionsServiceClient(IServerConnectionFactory connectionFactory)
     {
-        // One connection per client, created once with machine authorization and reused for every
+        // One connection per client, created once with standard (system token) authorization and reused for every
         // request.
-        _connection = connectionFactory.CreateConnection(AuthorizationType.Machine);
+        _connection = connectionFactory.CreateConnection(AuthorizationType.Standard);
     }
 
     public async Task PushAsync(List<OrderItemProduction> orderItemsProduction, CancellationToken cancellationToken)
