@@ -35,7 +35,7 @@ internal class ReleaseAdvanceOrderHandler
                 // another station type is not released.
                 if (orderItemStep != null && orderItemStep.StationType == StationType.Make) {
                     var releaseMakeItem = new ReleaseMakeItem {
-                        Item = orderItemStep.StationItem.Id,
+                        Item = ((IMakeItem)orderItemStep.StationItem!).Id,
                         Station = orderItemStep.StationItem!.Station,
                         Manual = true
                     };
