@@ -31,8 +31,8 @@ internal class WorkflowResolver(ISettingsService settingsService,
         List<Workflow> workflows = [.. _settingsService.GetWorkflows().OrderBy(i => i.Name)];
         if (parentWorkflow.HasValue)
         {
-            // Child items can never get a PrepTop workflow, and top-level items can never get a
-            // Child workflow.
+            // Child items can never get an Items workflow, and top-level items can never get a
+            // Modifiers workflow.
             workflows = workflows.Where(i => i.Target != WorkflowTarget.Items).ToList();
         }
         else
@@ -76,7 +76,7 @@ internal class WorkflowResolver(ISettingsService settingsService,
         var defaultSettings = _settingsService.GetSystemSettings();
         if (defaultSettings.DefaultWorkflow.HasValue)
         {
-            // The default is looked up in the unfiltered list, so the PrepTop and Child target
+            // The default is looked up in the unfiltered list, so the Items and Modifiers target
             // filter does not apply to it.
             var defaultWorkflow = _settingsService.GetWorkflows().FirstOrDefault(i => i.Number == defaultSettings.DefaultWorkflow.Value);
             if (defaultWorkflow != null)
