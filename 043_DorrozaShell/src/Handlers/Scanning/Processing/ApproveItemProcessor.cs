@@ -43,8 +43,8 @@ internal class ApproveItemProcessor(
             return new ScanResult(ScanResultStatus.Warning, Resources.ItemNotFound);
         }
 
-        // A make status of Ready means the item has not been started, so approval is refused.
-        if (expoItem.MakeStatus == Status.Finished) {
+        // A make status of Pending means the item has not been started, so approval is refused.
+        if (expoItem.MakeStatus == Status.Pending) {
             _logger.LogInformation("QR code expo item not started");
             return new ScanResult(ScanResultStatus.Warning, Resources.ItemNotStarted);
         }
