@@ -8,6 +8,9 @@ using Dorroza.Host;
 using Dorroza.Platform.Device;
 using Dorroza.Shell;
 
+// The program keeps its settings file, data and logs in its working directory, as the Windows
+// program does in its installation folder.
+Directory.SetCurrentDirectory(AppContext.BaseDirectory);
 Serilog.Log.Logger = Dorroza.Application.LoggerFactory.CreateDefaultLogger(null);
 
 var configuration = ConfigurationLoader.LoadConfiguration(args);
@@ -18,7 +21,8 @@ builder.WebHost.UseStaticWebAssets();
 builder.Services.AddSingleton<IConfiguration>(configuration);
 builder.Services.AddDesktopApplication(enableRestart: true);
 builder.Services.AddSingleton<IDeviceApplication>(i => new HostDeviceApplication(i));
-builder.Services.AddApplicationServices(null, true);
+// Error reporting stays off: its service can't be had here, and the code names no address for it.
+builder.Services.AddApplicationServices(null, true, enableSentryReporting: false);
 builder.Services.AddSingleton<IDeviceHostRuntimeProperties, DeviceHostRuntimeProperties>();
 builder.Services.AddRazorComponents().AddInteractiveServerComponents();
 
