@@ -50,13 +50,16 @@ internal class DocumentProcessor : IDocumentProcessor
 	{
 		var documentWithInfo = _translator.ToDocumentWithInfo(document, clearPhone);
 
+		// The stored row lets a document that is queued but not yet processed survive a restart.
+		// It is written before the document enters the queue, so a pass already running cannot
+		// take the document and remove its row before the row exists.
+		_repository.AddDocument(documentWithInfo.Info);
+
 		using (_lockObject.EnterScope())
 		{
 			_queue.Add(documentWithInfo);
 		}
 
-		// The stored row lets a document that is queued but not yet processed survive a restart.
-		_repository.AddDocument(documentWithInfo.Info);
 		_backgrounder.Wake();
 	}
 

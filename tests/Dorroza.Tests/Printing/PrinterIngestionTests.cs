@@ -60,8 +60,8 @@ public class PrinterIngestionTests : IDisposable
             .BuildServiceProvider();
         var ingestor = provider.GetServices<IIngestor>().Single();
         await ingestor.InitializeAsync(CancellationToken.None);
-        // The document processor's first pass runs as it starts; a ticket that arrives during it
-        // can be taken before its row is stored, so the ticket is sent once that pass is over.
+        // The document processor loads the stored documents as it starts; a ticket stored before
+        // that would be loaded a second time, so the ticket is sent once it has started.
         await Task.Delay(2000);
 
         using (var client = new TcpClient())
