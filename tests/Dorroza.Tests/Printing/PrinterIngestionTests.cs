@@ -28,7 +28,7 @@ public class PrinterIngestionTests : IDisposable
     public void Dispose() => Directory.Delete(_directory, true);
 
     [Fact]
-    public async Task TicketPrintedToTheIngestionPort_BecomesAnOrder()
+    public async Task TicketPrintedToTheIngestionPort_BecomesAnOrderAndAMismatchIsReported()
     {
         var application = Guid.NewGuid();
         var ordered = new TaskCompletionSource<(NewOrderInternal Order, Guid Application)>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -59,6 +59,8 @@ public class PrinterIngestionTests : IDisposable
             .AddSingleton(Fake<ICommunicationStatus>.With())
             .BuildServiceProvider();
         var ingestor = provider.GetServices<IIngestor>().Single();
+        var failed = new TaskCompletionSource<IIngestionFailure>(TaskCreationOptions.RunContinuationsAsynchronously);
+        ingestor.IngestionFailed += failure => failed.TrySetResult(failure);
         await ingestor.InitializeAsync(CancellationToken.None);
         // The document processor loads the stored documents as it starts; a ticket stored before
         // that would be loaded a second time, so the ticket is sent once it has started.
@@ -72,10 +74,17 @@ public class PrinterIngestionTests : IDisposable
                 try { await client.ConnectAsync(IPAddress.Loopback, 9100); }
                 catch (SocketException) when (attempt < 50) { await Task.Delay(100); }
             }
-            byte[] ticket = [0x1B, 0x40, .. Encoding.ASCII.GetBytes("Order 42\n2 Burger\n"), 0x1D, 0x56, 0x41, 0x00];
+            byte[] ticket =
+            [
+                0x1B, 0x40, .. Encoding.ASCII.GetBytes("Hello\n"), 0x1D, 0x56, 0x41, 0x00,
+                0x1B, 0x40, .. Encoding.ASCII.GetBytes("Order 42\n2 Burger\n"), 0x1D, 0x56, 0x41, 0x00
+            ];
             await client.GetStream().WriteAsync(ticket);
         }
 
+        var failure = Assert.IsType<PrinterIngestionFailure>(await failed.Task.WaitAsync(TimeSpan.FromSeconds(20)));
+        Assert.Equal(PrinterIngestionFailureReason.TemplateMismatch, failure.Reason);
+        Assert.Equal("Hello", Assert.Single(failure.Document.Lines[0].Blocks!).Text);
         var (order, source) = await ordered.Task.WaitAsync(TimeSpan.FromSeconds(20));
         Assert.Equal(application, source);
         Assert.Equal("42", order.Name);
