@@ -18,7 +18,8 @@ builder.WebHost.UseStaticWebAssets();
 builder.Services.AddSingleton<IConfiguration>(configuration);
 builder.Services.AddDesktopApplication(enableRestart: true);
 builder.Services.AddSingleton<IDeviceApplication>(i => new HostDeviceApplication(i));
-builder.Services.AddApplicationServices(null, true);
+// Error reporting stays off: its server (Sentry) can't be had, and the DSN the code carries is a placeholder.
+builder.Services.AddApplicationServices(null, true, enableSentryReporting: false);
 builder.Services.AddSingleton<IDeviceHostRuntimeProperties, DeviceHostRuntimeProperties>();
 builder.Services.AddRazorComponents().AddInteractiveServerComponents();
 

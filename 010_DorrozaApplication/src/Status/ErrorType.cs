@@ -16,5 +16,9 @@ public enum ErrorType
     SiteMismatch,
     State,
     TimeZone,
-    Welcome,
+
+    /// <summary>
+    /// The screen names a device that is not configured yet a welcome, and offers its activation.
+    /// </summary>
+    Welcome = DeviceNotConfigured,
 }
