@@ -25,6 +25,9 @@ builder.Services.AddSingleton<IDeviceApplication>(i => new HostDeviceApplication
 builder.Services.AddApplicationServices(null, true, enableSentryReporting: false);
 builder.Services.AddSingleton<IDeviceHostRuntimeProperties, DeviceHostRuntimeProperties>();
 builder.Services.AddRazorComponents().AddInteractiveServerComponents();
+// An open page reconnects while the host stops and holds the stop for the whole timeout (ASP.NET
+// Core issue 58947); the device's services have terminated by then, so the wait is kept short.
+builder.Services.Configure<HostOptions>(i => i.ShutdownTimeout = TimeSpan.FromSeconds(3));
 
 var app = builder.Build();
 ApplicationContext.ServiceProvider = app.Services;
@@ -41,7 +44,9 @@ app.MapRazorComponents<HostPage>()
 Serilog.Log.Information("Application {Version} starting.", typeof(Root).Assembly.GetName().Version);
 try
 {
-    await app.RunAsync();
+    // Started and stopped, not disposed, as the Windows runner does, so the last lines are logged.
+    await app.StartAsync();
+    await app.WaitForShutdownAsync();
 }
 finally
 {

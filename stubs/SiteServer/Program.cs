@@ -11,12 +11,14 @@ var app = builder.Build();
 var store = app.Services.GetRequiredService<SiteStore>();
 var site = builder.Configuration.GetValue<Guid>("Site:Id");
 
-// Standard authorization: a bearer token that authentication/ issued. Activation, registration and
-// settings take Basic or no authorization, as their clients do.
+// Standard authorization: a bearer token that authentication/ issued. Activation, registration,
+// settings, site info, events, offset, day parts and prediction take Basic or no authorization, as
+// their clients do.
 app.Use(async (context, next) =>
 {
     var path = context.Request.Path.Value ?? "";
-    string[] open = ["/activations", "/authentication", "/settings", "/backoffice"];
+    string[] open = ["/activations", "/authentication", "/settings", "/backoffice", "/siteInfo", "/events",
+        "/offset", "/dayParts", "/durations", "/items"];
     var isRegister = path.StartsWith("/registrations") && HttpMethods.IsPost(context.Request.Method);
     if (open.Any(path.StartsWith) || isRegister || store.Authorize(context) != null)
     {
