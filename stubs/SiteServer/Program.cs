@@ -74,7 +74,7 @@ app.MapPost("/files/abort", (JsonObject request) => store.EndUpload((Guid)reques
 
 // Upgrades: the newest version the back office published for the device's platform, if newer.
 app.MapPut("/backoffice/upgrades", (JsonObject upgrade) => store.Append("upgrades", upgrade));
-app.MapPost("/upgrades/", (JsonObject device) => store.GetUpgrade(device) is { } upgrade ? Results.Json(upgrade) : Results.NotFound());
+app.MapPost("/upgrades/", (JsonObject device) => store.GetUpgrade(device) is { } upgrade ? Results.Json(upgrade) : Results.NoContent());
 
 // Historical data, events and prediction records pushed by the device.
 foreach (var service in new[] { "orders", "orderUpdates", "orderProductions", "orderItemProductions", "productionItems", "dayParts" })
