@@ -72,9 +72,10 @@ app.MapPost("/files/upload", async (HttpRequest request) =>
 app.MapPost("/files/complete", (JsonObject request) => store.EndUpload((Guid)request["uploadId"]!, true) ? Results.Ok() : Results.NotFound());
 app.MapPost("/files/abort", (JsonObject request) => store.EndUpload((Guid)request["uploadId"]!, false) ? Results.Ok() : Results.NotFound());
 
-// Upgrades: the newest version the back office published for the device's platform, if newer.
+// Upgrades: the newest version the back office published for the device's platform, if newer;
+// no content when there is none, which the device reads as no upgrade.
 app.MapPut("/backoffice/upgrades", (JsonObject upgrade) => store.Append("upgrades", upgrade));
-app.MapPost("/upgrades/", (JsonObject device) => store.GetUpgrade(device) is { } upgrade ? Results.Json(upgrade) : Results.NotFound());
+app.MapPost("/upgrades/", (JsonObject device) => store.GetUpgrade(device) is { } upgrade ? Results.Json(upgrade) : Results.NoContent());
 
 // Historical data, events and prediction records pushed by the device.
 foreach (var service in new[] { "orders", "orderUpdates", "orderProductions", "orderItemProductions", "productionItems", "dayParts" })

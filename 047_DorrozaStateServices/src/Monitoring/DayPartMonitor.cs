@@ -70,9 +70,14 @@ internal class DayPartMonitor : IDayPartMonitor
 
 		using (_lockObject.EnterScope())
 		{
-			// _nextDue can be null after a day part with no successor; it is only reset to a value
-			// by these notifications, so processing then relies on those having run.
-			nextDue = _nextDue!.Value;
+			// _nextDue is null after a day part with no successor; only these notifications set it
+			// again, so until then there is nothing to check.
+			if (_nextDue is null)
+			{
+				return -1;
+			}
+
+			nextDue = _nextDue.Value;
 		}
 
 		DateTimeOffset now    = _timeProvider.GetLocalNow();
