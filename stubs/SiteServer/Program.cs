@@ -72,7 +72,8 @@ app.MapPost("/files/upload", async (HttpRequest request) =>
 app.MapPost("/files/complete", (JsonObject request) => store.EndUpload((Guid)request["uploadId"]!, true) ? Results.Ok() : Results.NotFound());
 app.MapPost("/files/abort", (JsonObject request) => store.EndUpload((Guid)request["uploadId"]!, false) ? Results.Ok() : Results.NotFound());
 
-// Upgrades: the newest version the back office published for the device's platform, if newer.
+// Upgrades: the newest version the back office published for the device's platform, if newer;
+// no content when there is none, which the device reads as no upgrade.
 app.MapPut("/backoffice/upgrades", (JsonObject upgrade) => store.Append("upgrades", upgrade));
 app.MapPost("/upgrades/", (JsonObject device) => store.GetUpgrade(device) is { } upgrade ? Results.Json(upgrade) : Results.NoContent());
 
