@@ -210,7 +210,7 @@ public static class ServiceCollectionExtensions
 		if (autoConnect)
 		{
 			notificationSettings.ServerUrl =
-				new Uri(serverUrl.Replace("https://", "wss://ws-"));
+				new Uri(serverUrl.Replace("https://", "wss://ws-").Replace("http://", "ws://"));
 		}
 
 		services.AddSingleton(notificationSettings);

@@ -5,20 +5,20 @@ using Dorroza.Settings.DataAnnotations;
 namespace Dorroza.State.Services;
 
 /// <summary>
-/// Channel and destination each need both name and number or neither.
+/// Channel and destination each need a number or, without one, a name.
 /// </summary>
 public class NewOrder
 {
     public Guid? Application { get; set; }
     public bool WasAdvanceOrder { get; set; }
-    [RequiredWhen(nameof(ChannelNumber))]
+    [RequiredWhen(nameof(ChannelNumber), null)]
     public string? ChannelName { get; set; }
-    [RequiredWhen(nameof(ChannelName))]
+    [RequiredWhen(nameof(ChannelName), null)]
     [Setting(Type = "OrderingChannel")]
     public int? ChannelNumber { get; set; }
-    [RequiredWhen(nameof(DestinationNumber))]
+    [RequiredWhen(nameof(DestinationNumber), null)]
     public string? DestinationName { get; set; }
-    [RequiredWhen(nameof(DestinationName))]
+    [RequiredWhen(nameof(DestinationName), null)]
     [Setting]
     public int? DestinationNumber { get; set; }
     public string? Employee { get; set; }

@@ -28,6 +28,27 @@ app.Use(async (context, next) =>
     context.Response.StatusCode = StatusCodes.Status401Unauthorized;
 });
 
+// Notifications: the device holds a web socket open at the server's address (ws:// for http://),
+// and while it is open the device counts the server as connected. The stand-in sends no
+// notifications; it keeps the socket until the device closes it.
+app.UseWebSockets();
+app.Map("/", async (HttpContext context) =>
+{
+    if (!context.WebSockets.IsWebSocketRequest)
+    {
+        return Results.BadRequest();
+    }
+
+    using var socket = await context.WebSockets.AcceptWebSocketAsync();
+    var buffer = new byte[1024];
+    while (!(await socket.ReceiveAsync(buffer, context.RequestAborted)).CloseStatus.HasValue)
+    {
+    }
+
+    await socket.CloseAsync(socket.CloseStatus!.Value, null, CancellationToken.None);
+    return Results.Empty;
+});
+
 // Activation: a code that stays pending until it is redeemed in the back office.
 app.MapPost("/activations/", (JsonObject request) => store.CreateActivation((string)request["systemId"]!));
 app.MapPost("/activations/status", (JsonObject request) =>

@@ -164,12 +164,13 @@ public class SiteStore
     }
 
     /// <summary>
-    /// The stored records that the device doesn't hold, or holds older than stored.
+    /// The stored records among those that the device asks for, that it doesn't hold (no time given)
+    /// or holds older than stored.
     /// </summary>
     public IEnumerable<JsonNode> GetChanged(string key, JsonArray known)
     {
         var held = known.ToDictionary(i => (Guid)i!["id"]!, i => (DateTimeOffset?)i!["updated"]);
-        return GetRecords(key).Where(i => !held.TryGetValue((Guid)i["id"]!, out var updated) || Updated(i) > updated);
+        return GetRecords(key).Where(i => held.TryGetValue((Guid)i["id"]!, out var updated) && (updated == null || Updated(i) > updated));
     }
 
     /// <summary>
