@@ -97,6 +97,8 @@ public class StateServiceTests
         {
             Id = id,
             Name = "Ada",
+            ChannelName = "Drive",
+            DestinationName = "Drive",
             Items = [new NewItem { Name = "Burger", Quantity = 1, Workflow = 1 }]
         });
 
@@ -115,7 +117,7 @@ public class StateServiceTests
     }
 
     [Fact]
-    public async Task AChannelNumberWithoutItsName_IsRefused()
+    public async Task AnOrderWithoutChannel_IsRefused()
     {
         using var directories = new TempDirectories();
         using var site = new SiteSettings();
@@ -129,7 +131,7 @@ public class StateServiceTests
         {
             Id = Guid.NewGuid(),
             Name = "Ada",
-            ChannelNumber = 1,
+            DestinationName = "Drive",
             Items = [new NewItem { Name = "Burger", Quantity = 1, Workflow = 1 }]
         };
         var refused = await Assert.ThrowsAsync<StateException>(() => stateService.AddOrderAsync(order));
