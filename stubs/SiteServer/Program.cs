@@ -2,6 +2,7 @@
 // *ServiceClient classes call, from what it was sent and what it stored (in memory), on the address
 // that appsettings.json gives (127.0.0.1). A person's part in the back office (redeeming an
 // activation code, entering settings and integrations) goes through the /backoffice routes.
+using System.Net.WebSockets;
 using System.Text.Json.Nodes;
 using Dorroza.SiteServer;
 
@@ -41,11 +42,19 @@ app.Map("/", async (HttpContext context) =>
 
     using var socket = await context.WebSockets.AcceptWebSocketAsync();
     var buffer = new byte[1024];
-    while (!(await socket.ReceiveAsync(buffer, context.RequestAborted)).CloseStatus.HasValue)
+    try
     {
+        while (!(await socket.ReceiveAsync(buffer, context.RequestAborted)).CloseStatus.HasValue)
+        {
+        }
+
+        await socket.CloseAsync(socket.CloseStatus!.Value, null, CancellationToken.None);
+    }
+    catch (WebSocketException)
+    {
+        // The device went away without the closing handshake (it stopped, or dropped a replaced socket).
     }
 
-    await socket.CloseAsync(socket.CloseStatus!.Value, null, CancellationToken.None);
     return Results.Empty;
 });
 
