@@ -1,7 +1,8 @@
 // Stand-in for the site server, which can't be had here. It answers the routes that the device's
 // *ServiceClient classes call, from what it was sent and what it stored (in memory), on the address
 // that appsettings.json gives (127.0.0.1). A person's part in the back office (redeeming an
-// activation code, entering settings and integrations) goes through the /backoffice routes.
+// activation code, entering settings and integrations) goes through the /backoffice routes;
+// backoffice/ holds what a person enters there for one device (number 1) at one site.
 using System.Text.Json.Nodes;
 using Dorroza.SiteServer;
 
