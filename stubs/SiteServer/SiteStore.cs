@@ -116,8 +116,20 @@ public class SiteStore
         return new JsonObject { ["code"] = 0, ["token"] = new JsonObject { ["token"] = token, ["expiry"] = expiry } };
     }
 
-    public void SetRecords(string key, JsonArray records) =>
-        _records[key] = records.Select(i => i!.DeepClone()).ToList();
+    /// <summary>
+    /// Saves the records of a type as the back office does: each stamped with the time it was saved,
+    /// so a device asking for what changed since it last loaded gets them.
+    /// </summary>
+    public void SetRecords(string key, JsonArray records)
+    {
+        var saved = DateTimeOffset.UtcNow;
+        _records[key] = records.Select(i =>
+        {
+            var record = i!.DeepClone();
+            record["updated"] = saved;
+            return record;
+        }).ToList();
+    }
 
     public void Append(string key, JsonNode record)
     {
