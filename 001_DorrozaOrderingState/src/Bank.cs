@@ -7,7 +7,7 @@ namespace Dorroza.Ordering.State
     /// A cash bank that an employee opens with a starting amount, optionally tied to a till, and
     /// held by one device at a time.
     /// </summary>
-    internal class Bank : IBank, IOwnedEntity
+    internal class Bank : IBank
     {
         private bool _closed;
         private decimal? _closedByEmployeeId;

@@ -375,7 +375,7 @@ internal class Order : IOrder
     {
         if (entry is null)
             return null;
-        if (entry.Type == OrderEntryType.Item)
+        if (entry.Type == OrderEntryType.OrderItem)
             return entry as OrderItem;
         else if (entry.Type == OrderEntryType.Modifier)
         {

@@ -5,7 +5,7 @@ namespace Dorroza.Ordering.State
     /// <summary>
     /// A guest party seated at tables or waiting in a queue. It owns the orders opened for it.
     /// </summary>
-    internal class Party : IParty, IOwnedEntity
+    internal class Party : IParty
     {
         private DateTimeOffset _closedTime;
         private readonly DateTimeOffset _createdTime;

@@ -49,7 +49,7 @@ internal class OrderRecoveryService : IOrderRecoveryService
     }
 
     /// <inheritdoc/>
-    public event Action<State.Services.NewOrder>? OrderAcceptanceFailed;
+    public event Action<Dorroza.State.Services.NewOrder>? OrderAcceptanceFailed;
 
     /// <inheritdoc/>
     public void Start()

@@ -67,7 +67,7 @@ internal class OrderingService(
     }
 
     /// <inheritdoc/>
-    public event Action<State.Services.NewOrder>? OrderAcceptanceFailed;
+    public event Action<Dorroza.State.Services.NewOrder>? OrderAcceptanceFailed;
 
     /// <inheritdoc/>
     public async Task AddOrderAsync(NewOrderInternal order, Guid application)
@@ -178,7 +178,7 @@ internal class OrderingService(
     /// Handles the event that there was an error processing an order.
     /// </summary>
     /// <param name="newOrder">The order information.</param>
-    private void OrderRecoveryService_OrderAcceptanceFailed(State.Services.NewOrder newOrder)
+    private void OrderRecoveryService_OrderAcceptanceFailed(Dorroza.State.Services.NewOrder newOrder)
     {
         RaiseOrderAcceptanceFailed(newOrder);
     }
@@ -383,7 +383,7 @@ internal class OrderingService(
     /// Raises the event the an order failed to be accepted.
     /// </summary>
     /// <param name="newOrder">The order.</param>
-    private void RaiseOrderAcceptanceFailed(State.Services.NewOrder newOrder)
+    private void RaiseOrderAcceptanceFailed(Dorroza.State.Services.NewOrder newOrder)
     {
         // Report the error asynchronously.
         var orderFailed = OrderAcceptanceFailed;
