@@ -11,5 +11,7 @@ public interface IBank
 
     Guid OwnerEmployeeId { get; }
 
+    Guid OwningDeviceId { get; }
+
     Guid? TillId { get; }
 }

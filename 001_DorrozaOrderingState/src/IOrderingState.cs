@@ -29,4 +29,8 @@ public interface IOrderingState
     ITable? GetTable(Guid tableId);
 
     ITill? GetTill(Guid tillId);
+
+    bool WasBankForciblyOwned(Guid bankId);
+
+    bool WasPartyForciblyOwned(Guid partyId);
 }

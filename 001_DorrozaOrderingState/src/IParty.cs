@@ -18,6 +18,8 @@ public interface IParty
 
     IReadOnlyList<IOrder> Orders { get; }
 
+    Guid OwningDeviceId { get; }
+
     IReadOnlyList<Guid> TableIds { get; }
 
     event EventHandler<PartyChangedEventArgs>? PartyChanged;

@@ -1,7 +1,6 @@
 using Dorroza.State;
 using Dorroza.State.Commands;
 using Dorroza.Ordering.State.Handlers;
-using Dorroza.Shared;
 
 namespace Dorroza.Ordering.State;
 
@@ -9,7 +8,7 @@ namespace Dorroza.Ordering.State;
 /// Holds all ordering state in memory; command handlers mutate it through IWritableOrderingState,
 /// and Clear empties every collection together.
 /// </summary>
-internal class OrderingState : State<IOrderingCommandHandler>, IWritableOrderingState, IOrderingState
+internal class OrderingState : Dorroza.State.State<IOrderingCommandHandler>, IWritableOrderingState, IOrderingState
 {
 	private readonly Dictionary<Guid, Bank> _banks = new Dictionary<Guid, Bank>();
 	private readonly Dictionary<Guid, CashDrawer> _cashDrawers = new Dictionary<Guid, CashDrawer>();

@@ -1,5 +1,6 @@
 using Dorroza.Application;
 using Dorroza.State.Commands;
+using OrderCommand = Dorroza.Ordering.State.Commands.OrderCommand;
 using Dorroza.State.Eventing;
 using Dorroza.Ordering.State.Commands;
 using Microsoft.Extensions.Logging;

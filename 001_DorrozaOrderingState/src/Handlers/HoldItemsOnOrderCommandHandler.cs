@@ -16,7 +16,7 @@ namespace Dorroza.Ordering.State.Handlers
             // earlier items are held.
             foreach (var orderItemId in command.OrderItemIds)
             {
-                IOrderItem orderItem = GetValidOrderItem(orderItemId, order);
+                OrderItem orderItem = GetValidOrderItem(orderItemId, order);
                 orderItem.Hold(command.HoldTime, command.DelayMinutes);
             }
             order.ReportChange(OrderChangedType.ItemUpdated);

@@ -14,7 +14,7 @@ namespace Dorroza.Ordering.State.Handlers
             // A queued party's name is also updated in its queue, so both stay in step.
             if (party.QueueId.HasValue)
             {
-                IQueue queue = CommandHelper.GetValidQueue(party.QueueId.Value, state);
+                Queue queue = CommandHelper.GetValidQueue(party.QueueId.Value, state);
 
                 queue.UpdatePartyName(party);
             }

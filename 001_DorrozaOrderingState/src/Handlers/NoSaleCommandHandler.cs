@@ -11,7 +11,7 @@ namespace Dorroza.Ordering.State.Handlers
             // A drawer with no current till records no no-sale count; nothing else happens.
             if (cashDrawer.CurrentTillId.HasValue)
             {
-                ITill till = CommandHelper.GetValidTill(cashDrawer.CurrentTillId.Value, state);
+                Till till = CommandHelper.GetValidTill(cashDrawer.CurrentTillId.Value, state);
 
                 till.IncrementNoSaleCount();
             }

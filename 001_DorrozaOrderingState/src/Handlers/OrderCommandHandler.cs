@@ -1,6 +1,7 @@
 using Dorroza.Ordering.State.Calculation;
 using Dorroza.Ordering.State.Commands;
 using Dorroza.State.Commands;
+using OrderCommand = Dorroza.Ordering.State.Commands.OrderCommand;
 using Microsoft.Extensions.DependencyInjection;
 using System;
 

@@ -17,7 +17,7 @@ namespace Dorroza.Ordering.State.Handlers
         {
             base.HandleCommand(command, state);
 
-            IItem item = CommandHelper.GetValidItem(command.ItemId, state);
+            Item item = CommandHelper.GetValidItem(command.ItemId, state);
 
             item.AdjustQuantitySold(command.Quantity);
         }

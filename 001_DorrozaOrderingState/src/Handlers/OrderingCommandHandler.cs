@@ -15,7 +15,7 @@ namespace Dorroza.Ordering.State.Handlers
 
         protected abstract void HandleCommand(T command, IOrderingState state);
 
-        void ICommandHandler.HandleCommand(ICommand command, Dorroza.State.IState state)
+        void ICommandHandler.HandleCommand(ICommand command, Dorroza.State.IStateInternal state, ICommandContext context)
         {
             HandleCommand((T)command, (IOrderingState)state);
         }

@@ -52,7 +52,7 @@ internal class SplitItemOnOrderCommandHandler : OrderCommandHandler<SplitItemOnO
             }
             // SentTime is read with the null-forgiving operator, so the original item must already
             // have been sent.
-            splitOrderItem.Send(item.SentTime!.Value);
+            splitOrderItem.Send(item.SentTime!.Value, null);
             order.AddItem(splitOrderItem);
             splitOrderItems.Add(splitOrderItem);
         }

@@ -1,0 +1,8 @@
+namespace Dorroza.Ordering.State.Commands;
+
+/// <summary>
+/// Validates a <see cref="AddDiscountToOrderCommand"/>. Declared from its callers: nothing of this program calls it.
+/// </summary>
+internal class AddDiscountToOrderCommandValidator
+{
+}
