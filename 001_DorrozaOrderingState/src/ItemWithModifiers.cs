@@ -120,7 +120,7 @@ namespace Dorroza.Ordering.State
         internal void IncrementModifierQuantity(Guid id, int quantityToAdd)
         {
             var modifier = (OrderItemModifier)GetModifier(id);
-            if (modifier != null) modifier.DecrementQuantity(quantityToAdd);
+            if (modifier != null) modifier.IncrementQuantity(quantityToAdd);
         }
 
         private int GetRecursiveModifierCount(IEnumerable<OrderItemModifier> modifiers)
