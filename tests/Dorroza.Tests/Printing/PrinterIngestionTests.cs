@@ -32,32 +32,7 @@ public class PrinterIngestionTests : IDisposable
     {
         var application = Guid.NewGuid();
         var ordered = new TaskCompletionSource<(NewOrderInternal Order, Guid Application)>(TaskCreationOptions.RunContinuationsAsynchronously);
-        var integration = new Integration
-        {
-            Number = 4, Application = application, SystemApplicationType = SystemApplicationType.Printer,
-            SystemApplicationSettings = "{\"Devices\":[1],\"PrintTemplate\":7}"
-        };
-        await using var provider = new ServiceCollection()
-            .AddLogging()
-            .AddSharedServices()
-            .AddDatabase()
-            .AddPrinting()
-            .AddPrinterIngestion(new ConfigurationBuilder().Build())
-            .AddSharedSettings()
-            .AddSingleton(Fake<ISettingsService>.With(
-                (nameof(ISettingsService.GetIntegrations), _ => new List<Integration> { integration }),
-                (nameof(ISettingsService.GetPrintTemplate), _ => new PrintTemplate { Number = 7, Body = Template })))
-            .AddSingleton(Fake<IOrderingService>.With((nameof(IOrderingService.AddOrderAsync), a =>
-            {
-                ordered.TrySetResult(((NewOrderInternal)a[0]!, (Guid)a[1]!));
-                return Task.CompletedTask;
-            })))
-            .AddSingleton(Fake<IDeviceHostConfigProperties>.With((nameof(IDeviceHostConfigProperties.Number), _ => HostDevice)))
-            .AddSingleton(Fake<IApplicationDirectories>.With(
-                (nameof(IApplicationDirectories.GetDatabase), _ => _directory),
-                (nameof(IApplicationDirectories.GetLog), _ => _directory)))
-            .AddSingleton(Fake<ICommunicationStatus>.With())
-            .BuildServiceProvider();
+        await using var provider = Build(application, ordered, Fake<ICommunicationStatus>.With());
         var ingestor = provider.GetServices<IIngestor>().Single();
         var failed = new TaskCompletionSource<IIngestionFailure>(TaskCreationOptions.RunContinuationsAsynchronously);
         ingestor.IngestionFailed += failure => failed.TrySetResult(failure);
@@ -91,5 +66,92 @@ public class PrinterIngestionTests : IDisposable
         var item = Assert.Single(order.Items!);
         Assert.Equal(("Burger", 2), (item.Name, item.Quantity));
         await ingestor.TerminateAsync();
+    }
+
+    [Fact]
+    public async Task DiscoveryQueries_AreAnsweredWithTheDeviceAddressAndTheTicketConnectionsClient()
+    {
+        var address = IPAddress.Parse("192.0.2.10");
+        await using var provider = Build(Guid.NewGuid(), new(), Fake<ICommunicationStatus>.With(
+            (nameof(ICommunicationStatus.IsNetworkAvailable), _ => true),
+            (nameof(ICommunicationStatus.LocalIPAddresses), _ => new List<IPAddress> { address })));
+        var ingestor = provider.GetServices<IIngestor>().Single();
+        await ingestor.InitializeAsync(CancellationToken.None);
+        using var udp = new UdpClient();
+        udp.Connect(IPAddress.Loopback, 3289);
+
+        async Task<byte[]> QueryAsync(byte function)
+        {
+            byte[] query = [.. Encoding.ASCII.GetBytes("EPSONQ"), 0x03, 0x00, 0x00, function, 0x00, 0x00, 0x00, 0x00];
+            // The listener starts in the background, so the first queries may come too early.
+            for (var attempt = 0; ; attempt++)
+            {
+                try
+                {
+                    await udp.SendAsync(query);
+                    return (await udp.ReceiveAsync().WaitAsync(TimeSpan.FromMilliseconds(500))).Buffer;
+                }
+                catch (Exception e) when (e is SocketException or TimeoutException && attempt < 50) { }
+            }
+        }
+
+        byte[] Reply(byte function, ushort result, params byte[] data) =>
+            [.. Encoding.ASCII.GetBytes("EPSONq"), 0x03, 0x00, 0x00, function, (byte)(result >> 8), (byte)result, 0x00, (byte)data.Length, .. data];
+
+        Assert.Equal(Reply(0x00, 0, [.. address.GetAddressBytes()]), await QueryAsync(0x00));
+        Assert.Equal(Reply(0x10, 0, 0, 0, 0, 0, 0), await QueryAsync(0x10));
+        Assert.Equal(Reply(0x20, 0xFFFF), await QueryAsync(0x20));
+
+        using (var client = new TcpClient())
+        {
+            for (var attempt = 0; !client.Connected; attempt++)
+            {
+                try { await client.ConnectAsync(IPAddress.Loopback, 9100); }
+                catch (SocketException) when (attempt < 50) { await Task.Delay(100); }
+            }
+            // The connection is served in the background once it is accepted.
+            var status = await QueryAsync(0x10);
+            for (var attempt = 0; status[14] == 0 && attempt < 50; attempt++)
+            {
+                await Task.Delay(100);
+                status = await QueryAsync(0x10);
+            }
+            Assert.Equal(Reply(0x10, 0, 1, 127, 0, 0, 1), status);
+        }
+
+        await ingestor.TerminateAsync();
+    }
+
+    private ServiceProvider Build(
+        Guid application,
+        TaskCompletionSource<(NewOrderInternal Order, Guid Application)> ordered,
+        ICommunicationStatus communicationStatus)
+    {
+        var integration = new Integration
+        {
+            Number = 4, Application = application, SystemApplicationType = SystemApplicationType.Printer,
+            SystemApplicationSettings = "{\"Devices\":[1],\"PrintTemplate\":7}"
+        };
+        return new ServiceCollection()
+            .AddLogging()
+            .AddSharedServices()
+            .AddDatabase()
+            .AddPrinting()
+            .AddPrinterIngestion(new ConfigurationBuilder().Build())
+            .AddSharedSettings()
+            .AddSingleton(Fake<ISettingsService>.With(
+                (nameof(ISettingsService.GetIntegrations), _ => new List<Integration> { integration }),
+                (nameof(ISettingsService.GetPrintTemplate), _ => new PrintTemplate { Number = 7, Body = Template })))
+            .AddSingleton(Fake<IOrderingService>.With((nameof(IOrderingService.AddOrderAsync), a =>
+            {
+                ordered.TrySetResult(((NewOrderInternal)a[0]!, (Guid)a[1]!));
+                return Task.CompletedTask;
+            })))
+            .AddSingleton(Fake<IDeviceHostConfigProperties>.With((nameof(IDeviceHostConfigProperties.Number), _ => HostDevice)))
+            .AddSingleton(Fake<IApplicationDirectories>.With(
+                (nameof(IApplicationDirectories.GetDatabase), _ => _directory),
+                (nameof(IApplicationDirectories.GetLog), _ => _directory)))
+            .AddSingleton(communicationStatus)
+            .BuildServiceProvider();
     }
 }
