@@ -41,7 +41,7 @@ internal class MessageProcessor(IClientConnection clientConnection, ICommunicati
         var result = data is null ? NotSupported : NormalEnd;
         data ??= [];
 
-        _logger.LogDebug("Printer ingestion discovery {Type} {Function:X4} answered with {Result:X4}.", type, function, result);
+        _logger.LogDebug("Printer ingestion discovery {Type} {Function}h answered with {Result}h.", type, function.ToString("X4"), result.ToString("X4"));
 
         var reply = new byte[HeaderLength + data.Length];
         message.AsSpan(0, 10).CopyTo(reply);
