@@ -1,5 +1,4 @@
 using Dorroza.Application;
-using Dorroza.Application.Pages;
 using Dorroza.Components.Device;
 using Dorroza.Components;
 using Microsoft.AspNetCore.Components;

@@ -1,1 +1,1 @@
-global using Component = Dorroza.Shell.Components.Component;
+global using Component = Dorroza.Shell.Components.BaseComponent;
