@@ -1,6 +1,6 @@
-using Dorroza.Site.Settings;
-
 namespace Dorroza.Printing.Extensions;
+
+using Dorroza.Site.Settings;
 
 /// <summary>
 /// Extensions to station enum.
