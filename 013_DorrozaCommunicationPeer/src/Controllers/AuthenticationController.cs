@@ -2,6 +2,7 @@ using Dorroza.Communication.Peer.Authentication;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using System.Net;
+using RouteAttribute = Microsoft.AspNetCore.Mvc.RouteAttribute;
 
 namespace Dorroza.Communication.Peer.Controllers;
 

@@ -1,7 +1,8 @@
 using Dorroza.Application;
-using Dorroza.Authorization;
+using Microsoft.AspNetCore.Authorization;
 using Dorroza.Communication.Peer.Eventing;
 using Microsoft.AspNetCore.Mvc;
+using RouteAttribute = Microsoft.AspNetCore.Mvc.RouteAttribute;
 
 namespace Dorroza.Communication.Peer.Controllers;
 

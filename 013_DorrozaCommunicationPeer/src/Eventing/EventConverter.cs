@@ -34,11 +34,10 @@ namespace Dorroza.Communication.Peer.Eventing
             // Activator needs a public parameterless constructor on the event type and throws
             // without one. The envelope fields are then copied one by one from the transmitted
             // form.
-            evt.BusinessDate = eventInfo.BusinessDate;
             evt.Command = (ICommand)value;
             evt.Device = eventInfo.Device;
             evt.Sequence = eventInfo.Sequence;
-            evt.Time = eventInfo.Time;
+            evt.Created = eventInfo.Time;
             evt.Version = eventInfo.Version;
 
             //return envelope
@@ -63,13 +62,12 @@ namespace Dorroza.Communication.Peer.Eventing
             EventInfo result = new()
             {
                 //remainder of values for event
-                BusinessDate = evt.BusinessDate,
                 CommandData = JsonSerializer.Serialize(command, commandType),
                 CommandType = GetAbbreviatedQualifiedName(commandType),
-                Device = evt.Device,
+                Device = (byte)evt.Device,
                 EventType = GetAbbreviatedQualifiedName(evt.GetType()),
                 Sequence = evt.Sequence,
-                Time = evt.Time,
+                Time = evt.Created,
                 Version = evt.Version
             };
 

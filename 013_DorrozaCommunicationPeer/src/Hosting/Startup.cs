@@ -1,7 +1,7 @@
 using Dorroza.Application;
 using Dorroza.Communication.Peer.Authentication;
 using Dorroza.Communication.Peer.Authorization;
-using Dorroza.Communication.Peer.Devices;
+using Dorroza.Devices;
 using Dorroza.Communication.Peer.Eventing;
 using Dorroza.Communication.Server;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
