@@ -1,6 +1,5 @@
 using Dorroza.Ingestion;
 using Dorroza.Ordering.Tasks;
-using Dorroza.Webhooks.Inbound;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Dorroza.Ordering;
@@ -19,8 +18,6 @@ public static class ServiceCollectionExtensions
     {
         // Ingestion services are registered first because ordering depends on them.
         services.AddIngestion();
-        // Orders can also arrive as webhooks of an ordering platform.
-        services.AddInboundWebhooks();
         
         services.AddSingleton<Resolver.IChannelResolver, Resolver.ChannelResolver>();
         services.AddSingleton<Resolver.IDestinationResolver, Resolver.DestinationResolver>();

@@ -12,6 +12,7 @@ public class SiteStore
     private static readonly TimeSpan TokenLifetime = TimeSpan.FromHours(12);
 
     private readonly ConcurrentDictionary<string, Activation> _activations = new();
+    private readonly ConcurrentDictionary<int, Device> _devices = new();
     private readonly ConcurrentDictionary<int, Registration> _registrations = new();
     private readonly ConcurrentDictionary<string, (int Device, DateTimeOffset Expiry)> _tokens = new();
     private readonly ConcurrentDictionary<Guid, SortedDictionary<int, byte[]>> _uploads = new();
@@ -19,6 +20,8 @@ public class SiteStore
     private readonly ConcurrentDictionary<string, DateTimeOffset> _lastPush = new();
 
     private record Activation(string SystemId, DateTimeOffset Expires, Guid? Site = null, int? Device = null);
+
+    private record Device(int Number, string AuthCode, DateTimeOffset Updated);
 
     private record Registration(int Device, string SystemId, string AuthCode, DateTimeOffset Updated, bool IsDeleted = false);
 
@@ -72,7 +75,8 @@ public class SiteStore
             return new JsonObject { ["resultCode"] = 2, ["authCode"] = null };
         }
 
-        var registration = new Registration(device, systemId, Convert.ToHexString(RandomNumberGenerator.GetBytes(16)), DateTimeOffset.UtcNow);
+        EnterDevice(device);
+        var registration = new Registration(device, systemId, _devices[device].AuthCode, DateTimeOffset.UtcNow);
         _registrations[device] = registration;
         return new JsonObject { ["resultCode"] = 0, ["authCode"] = registration.AuthCode };
     }
@@ -94,11 +98,17 @@ public class SiteStore
             ["device"] = i.Device, ["isDeleted"] = i.IsDeleted, ["systemId"] = i.SystemId, ["updated"] = i.Updated,
         });
 
+    /// <summary>
+    /// The site's record of a device, made with its auth code when the back office enters the
+    /// device or when it registers first; whether it is new.
+    /// </summary>
+    public bool EnterDevice(int number) =>
+        _devices.TryAdd(number, new Device(number, Convert.ToHexString(RandomNumberGenerator.GetBytes(16)), DateTimeOffset.UtcNow));
+
     public IEnumerable<JsonObject> GetDevices(DateTimeOffset? updatedSince) =>
-        _registrations.Values.Where(i => updatedSince == null || i.Updated > updatedSince).Select(i => new JsonObject
+        _devices.Values.Where(i => updatedSince == null || i.Updated > updatedSince).Select(i => new JsonObject
         {
-            ["number"] = i.Device, ["authCode"] = i.AuthCode, ["updated"] = i.Updated,
-            ["deleted"] = i.IsDeleted ? i.Updated : null,
+            ["number"] = i.Number, ["authCode"] = i.AuthCode, ["updated"] = i.Updated,
         });
 
     public JsonObject Authenticate(JsonObject request)
@@ -313,9 +323,9 @@ public class SiteStore
     public IEnumerable<JsonNode> GetPage(string key, JsonObject request)
     {
         var since = (DateTimeOffset?)request["updatedSince"];
-        var page = (int?)request["page"] ?? 0;
+        var page = (int?)request["page"] ?? 1;
         var size = (int?)request["pageSize"] ?? 100;
-        return GetRecords(key).Where(i => since == null || Updated(i) > since).Skip(page * size).Take(size);
+        return GetRecords(key).Where(i => since == null || Updated(i) > since).Skip((page - 1) * size).Take(size);
     }
 
     private static DateTimeOffset? Updated(JsonNode record) => (DateTimeOffset?)record["updated"];
