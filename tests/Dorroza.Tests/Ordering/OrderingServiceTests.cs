@@ -9,6 +9,7 @@ using Dorroza.Communication.Peer.Notifications;
 using Dorroza.Communication.Peer.Peering;
 using Dorroza.Communication.Server;
 using Dorroza.Communication.Server.Connection;
+using Dorroza.Communication.Server.Notifications.WebSockets;
 using Dorroza.Integrations.Site;
 using Dorroza.Ordering;
 using Dorroza.Ordering.AdvanceOrders.Changes;
@@ -42,6 +43,8 @@ public sealed class OrderingServiceTests : IDisposable
     private DateTimeOffset _now = new(2025, 3, 1, 12, 0, 0, TimeSpan.Zero);
     private readonly ServiceProvider _provider;
     private readonly RouteCapture _routes = new();
+    private readonly List<Delegate> _siteHandlers = [];
+    private readonly List<Guid?> _acknowledged = [];
     private static readonly Workflow Burger = new() { Number = 5, Name = "Burger", Path = 1, Target = WorkflowTarget.Items, Destinations = [] };
 
     public OrderingServiceTests()
@@ -73,7 +76,9 @@ public sealed class OrderingServiceTests : IDisposable
             .AddSingleton(Fake.Of<IExecutionGuardFactory>(("Create", (ExecutionGuardRequirements _) => Fake.Of<IExecutionGuard>())))
             .AddSingleton(Fake.Of<INotificationService>())
             .AddSingleton(Fake.Of<IPeerService>())
-            .AddSingleton(Fake.Of<IServerCommunication>())
+            .AddSingleton(Fake.Of<IServerCommunication>(
+                ("SubscribeNotification", (Func<object?[], object?>)(args => { _siteHandlers.Add((Delegate)args[0]!); return null; })),
+                ("AcknowledgeNotificationAsync", (Func<object?[], object?>)(args => { lock (_acknowledged) _acknowledged.Add(((MessageContext)args[1]!).Id); return Task.FromResult(true); }))))
             .AddSingleton(Fake.Of<IServerConnectionFactory>(("CreateConnection", (AuthorizationType _) => Fake.Of<IServerConnection>())))
             .BuildServiceProvider();
 
@@ -171,6 +176,39 @@ public sealed class OrderingServiceTests : IDisposable
         Assert.Empty(ordering.GetAdvanceOrders());
         Assert.Equal(Dorroza.State.AdvanceOrders.AdvanceOrderStatus.Queued, ordering.GetAdvanceOrders(receivedOnly: false).Single().Status);
         await ordering.TerminateAsync();
+    }
+
+    [Fact]
+    public async Task OrderAndCancelHandedOnBySiteNotificationsReachStateAndAreAcknowledged()
+    {
+        var ordering = _provider.GetRequiredService<IOrderingService>();
+        await ordering.InitializeAsync(CancellationToken.None);
+        var (id, submit, cancel) = (Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid());
+
+        Notify($$"""
+            {"Type":"Dorroza.Api.Order.Notification.Site.SubmitOrderMessage","Id":"{{submit}}","Message":{"Application":"{{Guid.NewGuid()}}","Id":"{{id}}",
+             "Timestamp":"2025-03-01T12:00:00+00:00","Order":{"Name":"Ada","SourceChannelName":"Drive Thru","Items":[{"Name":"Burger","Price":8.5,"Quantity":2}] } } }
+            """);
+        Notify($$"""{"Type":"Dorroza.Api.Order.Notification.Site.CancelOrderMessage","Id":"{{cancel}}","Message":{"Application":"{{Guid.NewGuid()}}","Order":"{{LiveOrder}}","Timestamp":"2025-03-01T12:00:00+00:00"} }""");
+        var added = await _stateOrderAdded.Task.WaitAsync(TimeSpan.FromSeconds(10));
+        for (var i = 0; i < 50 && _acknowledged.Count < 2; i++)
+            await Task.Delay(100);
+
+        Assert.Equal((id, "Ada", 3, "Burger"), (added.Id, added.Name, added.ChannelNumber, added.Items.Single().Name));
+        Assert.Equal(LiveOrder, ((CancelOrder)Assert.Single(_stateChanges)).Order);
+        Assert.Equivalent(new Guid?[] { submit, cancel }, _acknowledged);
+        await ordering.TerminateAsync();
+    }
+
+    /// <summary>
+    /// A notification as the site sends it, read as the notification service reads it and handed to
+    /// the handlers subscribed to its type.
+    /// </summary>
+    private void Notify(string text)
+    {
+        var message = new Dorroza.Communication.Server.Notifications.MessageSerializer(NullLogger<Dorroza.Communication.Server.Notifications.NotificationService>.Instance).Deserialize(text, out var id);
+        foreach (var handler in _siteHandlers.Where(i => i.GetType().GetGenericArguments()[0] == message.GetType()))
+            handler.DynamicInvoke(message, new MessageContext(id));
     }
 
     public void Dispose()
