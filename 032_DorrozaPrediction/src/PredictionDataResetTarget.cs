@@ -1,4 +1,5 @@
 using Dorroza.Prediction.Persistence;
+using Dorroza.Settings;
 using Dorroza.Settings.Aggregators;
 using Dorroza.Upgrade;
 using Microsoft.Extensions.Logging;
@@ -15,17 +16,19 @@ namespace Dorroza.Prediction
         private readonly IDynamicDurationAggregator _dynamicDurations;
         private readonly ILogger _logger;
         private readonly IPredictionRepository _repository;
+        private readonly ISettingsService _settingsService;
         private readonly UpgradeDataResetState _upgradeDataResetState;
 
         #endregion
 
         #region Constructors
 
-        public PredictionDataResetTarget(IPredictionRepository repository, UpgradeDataResetState upgradeDataResetState, IDynamicDurationAggregator dynamicDurations, ILogger<PredictionDataResetTarget> logger)
+        public PredictionDataResetTarget(IPredictionRepository repository, UpgradeDataResetState upgradeDataResetState, IDynamicDurationAggregator dynamicDurations, ISettingsService settingsService, ILogger<PredictionDataResetTarget> logger)
         {
             _dynamicDurations = dynamicDurations;
             _logger = logger;
             _repository = repository;
+            _settingsService = settingsService;
             _upgradeDataResetState = upgradeDataResetState;
         }
 
@@ -45,6 +48,8 @@ namespace Dorroza.Prediction
             // nothing here clears it again.
             _upgradeDataResetState.IsResetInProgress = true;
 
+            // The setting is only known once settings are loaded; an upgrade can start before.
+            await _settingsService.WaitForLoadAsync(cancellationToken);
             if (!_dynamicDurations.IsEnabled)
             {
                 _logger.LogDebug("Skipping prediction data pull date reset because dynamic durations is disabled.");

@@ -401,9 +401,9 @@ internal class InitializationService : IInitializationService
     var completionSource = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
     void OnSettingsValidationStatusChanged(SettingsValidationStatus status)
     {
-      // complete once settings validation reports the Starting status
-      if (status is SettingsValidationStatus.Valid)
-        completionSource.SetResult(true);
+      // complete once settings validation reports its first status; an invalid one stays shown as
+      // an error until a settings refresh, which needs a leader, corrects it
+      completionSource.TrySetResult(true);
     }
 
     _settingsService.ValidationStatusChanged += OnSettingsValidationStatusChanged;
@@ -421,10 +421,13 @@ internal class InitializationService : IInitializationService
     {
       switch (status)
       {
-        // Any status other than Success counts as failure.
+        // SynchronizationGeneralFailure is an interim status (the leader's offset may not be known
+        // yet) and keeps waiting. Any status not listed counts as failure.
         case StateInitializationStatus.Success:
           // TrySetResult is used because several final statuses may arrive.
           completionSource.TrySetResult(true);
+          break;
+        case StateInitializationStatus.SynchronizationGeneralFailure:
           break;
         default:
           completionSource.TrySetResult(false);

@@ -378,7 +378,7 @@ internal class ApplicationErrorService : IApplicationErrorServiceInternal
         {
             AddError(ErrorType.LocalState, Resources.StateInitializationFailure);
         }
-        else if (status is StateInitializationStatus.SynchronizationStateFailure or StateInitializationStatus.SynchronizationGeneralFailure)
+        else if (status is StateInitializationStatus.SynchronizationStateFailure)
         {
             AddError(ErrorType.State, Resources.StateInitializationFailure);
         }

@@ -61,6 +61,7 @@ internal class DeviceDataResetTarget : IUpgradeDataResetTarget
         foreach (Dorroza.Persistence.System.Application i in applications)
         {
             i.Updated = resetBefore;
+            i.Verification = i.GenerateVerificationHash();
 
             await _repository.UpdateApplicationAsync(i, cancellationToken);
         }

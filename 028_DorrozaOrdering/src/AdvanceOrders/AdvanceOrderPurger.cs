@@ -13,6 +13,8 @@ internal class AdvanceOrderPurger(IOrderingRepository repository) : IPurgeTarget
     /// <inheritdoc />
     public async Task PurgeAsync(DateTimeOffset deletedBefore, PurgeContext context, CancellationToken cancellationToken)
     {
+        // The first offset advance comes before the ordering service creates the database.
+        await _repository.InitializeAsync(cancellationToken);
         await _repository.DeleteAdvanceOrdersBeforeAsync(deletedBefore, cancellationToken);
     }
 }
