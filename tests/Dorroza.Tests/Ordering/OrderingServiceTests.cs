@@ -173,6 +173,16 @@ public sealed class OrderingServiceTests : IDisposable
         await ordering.TerminateAsync();
     }
 
+    [Fact]
+    public async Task ThePurgeOfTheFirstOffsetAdvance_ComesBeforeTheOrderingServiceAndFindsTheAdvanceOrderStore()
+    {
+        var purger = _provider.GetServices<Dorroza.Data.IPurgeTarget>().OfType<Dorroza.Ordering.AdvanceOrders.AdvanceOrderPurger>().Single();
+
+        await purger.PurgeAsync(_now, new Dorroza.Data.PurgeContext(true), CancellationToken.None);
+
+        Assert.Empty(await _provider.GetRequiredService<Dorroza.Ordering.Persistence.IOrderingRepository>().GetAdvanceOrdersAsync(false, CancellationToken.None));
+    }
+
     public void Dispose()
     {
         _provider.Dispose();

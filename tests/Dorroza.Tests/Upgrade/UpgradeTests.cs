@@ -4,7 +4,13 @@ using System.Runtime.InteropServices;
 using System.Text.Json.Nodes;
 using Dorroza.Application;
 using Dorroza.Data;
+using Dorroza.Integrations;
+using Dorroza.Persistence;
 using Dorroza.Persistence.System;
+using Dorroza.Prediction;
+using Dorroza.Prediction.Persistence;
+using Dorroza.Settings;
+using Dorroza.SiteInfo;
 using Dorroza.Tests.Persistence;
 using Dorroza.Tests.Application;
 using Dorroza.Tests.Site;
@@ -47,6 +53,69 @@ public class UpgradeTests
         Assert.Equal(UpgradeStatus.Complete, services.GetRequiredService<IUpgradeStatus>().Status);
         services.GetRequiredService<IUpgradeService>().Terminate();
         await services.GetRequiredService<ISystemRepository>().TerminateAsync();
+    }
+
+    [Fact]
+    public async Task TheDataResetOfAnUpgradeAtStart_KeepsTheStoredApplication_AndRewindsPredictionsOnceSettingsSayTheyAreOn()
+    {
+        using var directories = new TempDirectories();
+        using var site = await SiteStandIn.StartAsync();
+        var ordering = Guid.NewGuid();
+        await site.Client.PutAsync("backoffice/applications", new StringContent(
+            $$"""
+            [{ "id": "{{ordering}}", "name": "Online Ordering", "isEnabled": true, "apiAccessKey": "ordering", "apiAccessSecret": "hash",
+               "servicePermissions": ["AddOrder"], "webhookSecret": "secret", "webhookTriggers": ["OrderReady"], "webhookUrl": "https://ordering.example/" }]
+            """, null, "application/json"));
+        await site.Client.PutAsync("backoffice/settings/Integration", new StringContent(
+            $$"""[{ "number": 1, "name": "Online Ordering", "application": "{{ordering}}" }]""", null, "application/json"));
+        await site.Client.PutAsync("backoffice/settings/System", new StringContent(
+            """[{ "number": 1, "guestExperience": true, "dynamicDurations": true }]""", null, "application/json"));
+        var host = await ActivatedDevice.ActivateAsync(directories, site);
+        ServiceProvider Start() => ActivatedDevice.CreateServices(directories, site.Url)
+            .AddDatabase()
+            .AddPrediction()
+            .AddSingleton<IDeviceHostConfigProperties>(host)
+            .AddSingleton(Fake.Of<ISiteInfoService>(("GetSiteInfo", () => new SiteInformation { GuestExperience = true })))
+            .BuildServiceProvider();
+
+        // A start before the upgrade: settings loaded, the application stored, predictions kept.
+        await using (var services = Start())
+        {
+            await services.GetRequiredService<ISystemRepository>().InitializeAsync(CancellationToken.None);
+            var settings = services.GetRequiredService<ISettingsService>();
+            await settings.InitializeAsync(CancellationToken.None);
+            await settings.LoadSettingsAsync(CancellationToken.None);
+            var applications = services.GetRequiredService<IApplicationServiceInternal>();
+            await applications.InitializeAsync(CancellationToken.None);
+            Assert.True(await applications.RefreshApplicationsAsync(new RefreshContext(RefreshTriggers.Initial, true, true, host.Number, false), CancellationToken.None));
+            await services.GetRequiredService<IPredictionService>().InitializeAsync(CancellationToken.None);
+            await services.GetRequiredService<IPredictionService>().TerminateAsync();
+            await applications.TerminateAsync();
+            await services.GetRequiredService<Dorroza.Settings.Persistence.ISettingsRepository>().TerminateAsync();
+        }
+
+        // The next start: the upgrade found there resets the data while the settings still load.
+        await using (var services = Start())
+        {
+            var resetBefore = new DateTimeOffset(2026, 1, 2, 3, 0, 0, TimeSpan.Zero);
+            await services.GetRequiredService<ISystemRepository>().InitializeAsync(CancellationToken.None);
+            var settings = services.GetRequiredService<ISettingsService>();
+            await settings.InitializeAsync(CancellationToken.None);
+            var targets = services.GetServices<IUpgradeDataResetTarget>().ToList();
+            foreach (var target in targets.Where(t => t is not PredictionDataResetTarget))
+                await target.ResetAsync(resetBefore, CancellationToken.None);
+            var predictionReset = targets.OfType<PredictionDataResetTarget>().Single().ResetAsync(resetBefore, CancellationToken.None);
+            await settings.LoadSettingsAsync(CancellationToken.None);
+            await predictionReset.WaitAsync(TimeSpan.FromSeconds(10));
+
+            var applications = services.GetRequiredService<IApplicationServiceInternal>();
+            await applications.InitializeAsync(CancellationToken.None);
+            Assert.Equal("Online Ordering", Assert.Single(applications.GetApplications()).Name);
+            Assert.Equal(resetBefore, await services.GetRequiredService<IPredictionRepository>().GetItemsLastUpdatedAsync(CancellationToken.None));
+            await services.GetRequiredService<IPredictionService>().TerminateAsync();
+            await applications.TerminateAsync();
+            await services.GetRequiredService<Dorroza.Settings.Persistence.ISettingsRepository>().TerminateAsync();
+        }
     }
 
     private static byte[] CreatePackage(string root)
