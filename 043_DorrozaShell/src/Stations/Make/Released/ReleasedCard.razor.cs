@@ -288,7 +288,7 @@ public class ReleasedCard : BaseComponent
     /// </summary>
     private void ItemChanged(IMakeItem makeItem, MakeItemChangeType change)
     {
-        if (change == MakeItemChangeType.Status)
+        if (change is MakeItemChangeType.Status or MakeItemChangeType.Canceled)
         {
             ReRender();
         }
