@@ -63,6 +63,7 @@ namespace Dorroza.Communication.Peer.Peering
             peer.Address = connection.RemoteIPEndPoint.Address;
 
             await OnPeerConnectedAsync(peer, false, connectedTime.Value);
+            _backgrounder.Wake();
             return true;
         }
 
