@@ -380,7 +380,7 @@ internal class FailedOrderPrinter : IFailedOrderPrinter
 							{
 								Elements = 
 								[
-									new Text { Value = "{ItemQuantity}", Bold = true, Optional = true, Tokens = [new TextToken("ItemQuantity", true)] },
+									new Text { Value = "{ItemQuantity} ", Bold = true, Optional = true, Tokens = [new TextToken("ItemQuantity", true)] },
 									new Text { Value = "{ItemName} ", Bold = true, Tokens = [new TextToken("ItemName", true)] },
 								]
 							},
