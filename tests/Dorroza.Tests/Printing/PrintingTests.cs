@@ -9,6 +9,7 @@ using Dorroza.Communication.Peer.Peering;
 using Dorroza.Persistence;
 using Dorroza.Printing;
 using Dorroza.Printing.Documents;
+using Dorroza.Printing.Documents.Failures;
 using Dorroza.Printing.Epson;
 using Dorroza.Printing.Processing.Notifications;
 using Dorroza.Printing.Status;
@@ -43,7 +44,8 @@ public class PrintingTests : IDisposable
             (nameof(ISettingsService.GetIPEndpoint), a => _endpoints.GetValueOrDefault((int)a[0]!)),
             (nameof(ISettingsService.GetDevice), a => new DeviceSettings { Number = (int)a[0]! }),
             (nameof(ISettingsService.GetStation), a => new Dorroza.Settings.Site.Station { Number = (int)a[0]!, Printer = printers[0].Number, PrintTemplate = 7 }),
-            (nameof(ISettingsService.GetPrintTemplate), _ => new PrintTemplate { Number = 7, Body = ExpoTemplate }));
+            (nameof(ISettingsService.GetPrintTemplate), _ => new PrintTemplate { Number = 7, Body = ExpoTemplate }),
+            (nameof(ISettingsService.GetSystemSettings), _ => new SystemSettings { FailedOrderPrinter = printers[0].Number }));
         return new ServiceCollection()
             .AddLogging()
             .AddSharedServices()
@@ -103,6 +105,26 @@ public class PrintingTests : IDisposable
         Assert.Contains("Order 42", received);
         Assert.Contains("2 x Burger", received);
         Assert.Equal(PrinterStatus.Normal, printing.GetPrinterStatus(1));
+        await printing.TerminateAsync();
+    }
+
+    [Fact]
+    public async Task FailedOrder_PrintsEachItemsQuantityApartFromItsName()
+    {
+        await using var provider = CreateProvider(Virtual(1));
+        var printing = provider.GetRequiredService<IPrintingService>();
+        var printed = new TaskCompletionSource<Document>(TaskCreationOptions.RunContinuationsAsynchronously);
+        provider.GetRequiredService<IVirtualPrinterNotifier>().Printed += args => printed.TrySetResult(args.Document);
+        await printing.InitializeAsync(CancellationToken.None);
+
+        await provider.GetRequiredService<IFailedOrderPrinter>().PrintAsync(new NewOrder
+        {
+            Id = Guid.NewGuid(), Name = "42", Items = [new NewItem { Name = "Fries", Quantity = 2, Modifiers = [] }]
+        });
+
+        var lines = (await printed.Task.WaitAsync(TimeSpan.FromSeconds(20))).Lines
+            .Select(i => string.Concat(i.Blocks?.Select(b => b.Text) ?? []).Trim());
+        Assert.Contains("2 Fries", lines);
         await printing.TerminateAsync();
     }
 
