@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Channels;
 using Dorroza.Application;
 using Dorroza.Communication;
 using Dorroza.Communication.Peer;
@@ -187,6 +188,40 @@ public class PeerHostTests
         finally
         {
             discovery.Disable();
+        }
+    }
+
+    [Fact]
+    public async Task APeerThatConnectsIn_TurnsDiscoveryOff()
+    {
+        var port = FreePort();
+        using var services = CreateServices(port, FreePort());
+        var statuses = Channel.CreateUnbounded<DiscoveryStatus>();
+        services.GetRequiredService<IPeerService>().DiscoveryStatusChanged += status => statuses.Writer.TryWrite(status);
+        var peerCommunication = services.GetRequiredService<IPeerCommunication>();
+        var host = services.GetRequiredService<IHost>();
+        peerCommunication.Initialize();
+        try
+        {
+            // Peer 2 has no fixed address and dials this device, so discovery runs until it does.
+            while (await statuses.Reader.ReadAsync().AsTask().WaitAsync(TimeSpan.FromSeconds(10)) != DiscoveryStatus.Running) { }
+            var running = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+            host.StatusChanged += status => { if (status == HostingStatus.Running) running.TrySetResult(); };
+            host.Start(IPAddress.Loopback, port);
+            await running.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            using var socket = services.GetRequiredService<IPeerSocketFactory>().CreateSocket(2);
+            await socket.ConnectAsync(IPAddress.Loopback, port, CancellationToken.None);
+            var authenticated = await socket.SendAndReceiveAsync<AuthenticationInfo, AuthenticationResult>("authenticate",
+                new AuthenticationInfo { SourceDevice = 2, DestinationDevice = 1, AuthCode = "peer-code", SystemId = "peer-system", ApplicationVersion = new(1, 0) },
+                CancellationToken.None);
+
+            Assert.Equal(AuthenticationResultCode.Success, authenticated.Reply!.Code);
+            while (await statuses.Reader.ReadAsync().AsTask().WaitAsync(TimeSpan.FromSeconds(10)) != DiscoveryStatus.Disabled) { }
+        }
+        finally
+        {
+            host.Stop();
+            peerCommunication.Terminate();
         }
     }
 
