@@ -1,0 +1,99 @@
+using Dorroza.Settings;
+using Dorroza.Shell.Dialogs.OrderDetails;
+using Dorroza.Shell.Handlers;
+using Dorroza.Shell.Resolvers;
+using Dorroza.Shell.Services;
+using Dorroza.Shell.Stations.Make.Released;
+using Dorroza.Shell.Utilities;
+using Dorroza.State;
+using Dorroza.State.Changes;
+using Dorroza.State.Commands;
+using Dorroza.Tests.State;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Web;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+using Microsoft.JSInterop;
+using MudBlazor.Services;
+
+namespace Dorroza.Tests.Shell;
+
+/// <summary>
+/// Station and dialog components rendered to HTML over the order state as AddState joins it.
+/// </summary>
+public class OrderComponentsTests
+{
+    private sealed class Navigation : NavigationManager
+    {
+        public Navigation() => Initialize("http://127.0.0.1/", "http://127.0.0.1/");
+    }
+
+    private static ServiceProvider Services(IState state) => new ServiceCollection()
+        .AddLogging()
+        .AddSharedServices()
+        .AddMudServices()
+        .AddSingleton(state)
+        .AddSingleton<IRenderCoalescerFactory, RenderCoalescerFactory>()
+        .AddSingleton(Fake.Of<ISettingsService>())
+        .AddSingleton(Fake.Of<ICurrentDevice>())
+        .AddSingleton(Fake.Of<ICurrentStation>())
+        .AddSingleton(Fake.Of<IOrderChangeNotifier>())
+        .AddSingleton(Fake.Of<IOrderFormatter>())
+        .AddSingleton(Fake.Of<IItemFormatResolver>())
+        .AddSingleton(Fake.Of<IStartMakeItemHandler>())
+        .AddSingleton(Fake.Of<IFinishMakeItemHandler>())
+        .AddSingleton<NavigationManager, Navigation>()
+        .AddSingleton(Fake.Of<IJSRuntime>())
+        .BuildServiceProvider();
+
+    private static async Task<(HtmlRenderer Renderer, Func<Task<string>> Html)> RenderAsync<T>(IServiceProvider services, string name, object value)
+        where T : IComponent
+    {
+        var renderer = new HtmlRenderer(services, services.GetRequiredService<ILoggerFactory>());
+        var root = await renderer.Dispatcher.InvokeAsync(() =>
+            renderer.RenderComponentAsync<T>(ParameterView.FromDictionary(new Dictionary<string, object?> { [name] = value })));
+        return (renderer, () => renderer.Dispatcher.InvokeAsync(root.ToHtmlString));
+    }
+
+    [Fact]
+    public async Task ReleasedCard_TurnsDarkWithoutItsTimerWhenTheOrderIsCancelled()
+    {
+        using var harness = new StateHarness();
+        var order = StateHarness.NewOrder("Ann");
+        harness.Apply(order);
+        var item = Assert.Single(harness.State.GetMakeQueue(StateHarness.MakeStation).GetItems());
+        harness.Apply(new MakeItemReleaseCommand { Order = order.Id, Item = item.Id, Station = StateHarness.MakeStation });
+        await using var services = Services(harness.State);
+        var (renderer, html) = await RenderAsync<ReleasedCard>(services, nameof(ReleasedCard.MakeItem), item);
+        await using var _ = renderer;
+        Assert.Contains("kd-timer-text", await html());
+
+        harness.Apply(new OrderCancelCommand { Order = order.Id });
+
+        for (var i = 0; i < 50 && (await html()).Contains("kd-timer-text"); i++)
+            await Task.Delay(100);
+        Assert.DoesNotContain("kd-timer-text", await html());
+        Assert.Contains("mud-button-filled-dark", await html());
+    }
+
+    [Fact]
+    public async Task Timing_ShowsAnOrderWhoseItemHasNoMakeStep()
+    {
+        using var harness = new StateHarness();
+        harness.Apply(new DayPartSetCommand
+        {
+            Id = Guid.NewGuid(),
+            DayPart = 1,
+            Stations = [new StationInfo { Number = 3, Type = StationType.Fulfillment }]
+        });
+        var order = StateHarness.NewOrder("Drink");
+        order.Workflows[0].Steps = [new OrderAddCommand.Step { Number = 1, Station = 3, Duration = 10 }];
+        harness.Apply(order);
+        await using var services = Services(harness.State);
+
+        var (renderer, html) = await RenderAsync<TimingContainer>(services, nameof(TimingContainer.Order), harness.State.GetOrder(order.Id));
+        await using var _ = renderer;
+
+        Assert.Contains(Dorroza.Shell.Resources.AllItemsFinished, await html());
+    }
+}
