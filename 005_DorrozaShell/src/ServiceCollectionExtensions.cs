@@ -14,13 +14,13 @@ using Dorroza.Shell.Services.Surcharge;
 using Dorroza.Shell.Services.Theme;
 using Dorroza.Shell.Services.UI;
 using Dorroza.Shell.Services.Views;
-using Dorroza.Shell.Services.Wait;
+using Dorroza.Components.Device;
 using Dorroza.Shell.Scripting;
 using Dorroza.Shell.Services.Modifier;
 
 namespace Dorroza.Shell;
 
-public static class ServiceCollectionExtensions
+public static partial class ServiceCollectionExtensions
 {
     /// <summary>
     /// Registers every button handler and the helpers they use, all as singletons, so one instance

@@ -31,7 +31,7 @@ using Serilog;
 
 namespace Dorroza.Shell
 {
-    public static class ServiceCollectionExtensions
+    public static partial class ServiceCollectionExtensions
     {
         /// <summary>
         /// Fixed ports shared by every terminal: discovery and requests only reach peers that were

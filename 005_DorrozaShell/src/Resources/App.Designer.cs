@@ -1,4 +1,5 @@
-namespace Dorroza.Shell.Resources {
+namespace Dorroza.Shell {
+    partial class Resources {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
@@ -741,4 +742,5 @@ namespace Dorroza.Shell.Resources {
             }
         }
     }
+}
 }

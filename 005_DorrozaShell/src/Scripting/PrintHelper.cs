@@ -1,16 +1,3 @@
-using Dorroza.Ordering.Data.Client;
-using Dorroza.Plugins.CashDrawer;
-using Dorroza.Plugins.Printing;
-using Dorroza.Shell.Services.InputDialog;
-using Dorroza.Shell.Services.Labor;
-using Dorroza.Shell.Services.Ordering;
-using Dorroza.Shell.Services.Printing;
-using Dorroza.Shell.Services.Printing.ReceiptGeneration;
-using Dorroza.Shell.Services.Production;
-using Dorroza.Shell.Views.Drawer;
-using Dorroza.Shell.Views.Order;
-using Dorroza.Shell.Views.Production;
-using Dorroza.Shell.Views.PrintPage;
 using MudBlazor;
 using System;
 using System.Runtime.CompilerServices;

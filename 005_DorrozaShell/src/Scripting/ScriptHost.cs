@@ -1,19 +1,16 @@
-using Dorroza.Ordering.Data.Client;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.Printing;
 using Dorroza.Shell.TemporarySettings;
 using Jint;
 using Jint.Runtime.Interop;
 using Dorroza.Application;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering.User;
 using Dorroza.Shell.Scripting;
 using Dorroza.Shell.Services.CashDrawer;
 using Dorroza.Shell.Services.Scanner;
 using Dorroza.Shell.Services.Settings;
-using Dorroza.Shell.Services.SiteAccess;
-using Dorroza.State.Services.Authentication;
 using Dorroza.Plugins.Printing;
 
 using Dorroza.Plugins.Scanning;

@@ -1,6 +1,5 @@
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Views.Components;
-using Dorroza.Shell.Views.Drawer;
 using MudBlazor;
 using System.Collections.Generic;
 

@@ -40,7 +40,7 @@ internal class ChannelResolver : IChannelResolver
         return new ResolvedChannel(null, sourceName, null);
     }
 
-    private Settings.Site.OrderingChannel? FindByMappings(System.Collections.Generic.IEnumerable<Settings.Site.OrderingChannel> channels, string name, string sourceId)
+    private Dorroza.Settings.Site.OrderingChannel? FindByMappings(System.Collections.Generic.IEnumerable<Dorroza.Settings.Site.OrderingChannel> channels, string name, string sourceId)
     {
         // All source id mappings are checked before any name mapping, so an id match on one
         // channel beats a name match on an earlier one.

@@ -1,9 +1,8 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.User;
 using Dorroza.Settings.Layout.Controls.ButtonFunctions;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Services.Wait;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers
 {
@@ -86,7 +85,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
             {
                 // The wait indicator covers only the service call and is disposed before the
                 // current order is set.
-                using (_waitService.StartWait())
+                using (await _waitService.StartWaitAsync())
                 {
                     await _orderingService.AddOrderToPartyAsync(addOrderToParty);
                 }

@@ -1,4 +1,4 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Settings.Layout.Controls.ButtonFunctions;
 using Dorroza.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Shell.Models.ScreenViews;

@@ -1,16 +1,15 @@
 using Dorroza.Application;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Settings;
 using Dorroza.Ordering.State;
 using Dorroza.Settings.Layout.Controls.ButtonFunctions;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
 using Dorroza.Shell.ButtonFunctions.Handlers.Helpers;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.CashDrawer;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.Settings;
-using Dorroza.Shell.Services.Wait;
 using Dorroza.Shell.TemporarySettings;
 using Dorroza.Shell.Views.Components;
 using CashDrawer = Dorroza.Shell.TemporarySettings.CashDrawer;
@@ -75,7 +74,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
             }
 
             // The wait scope stays open for the whole flow, including the prompts.
-            using (_waitService.StartWait())
+            using (await _waitService.StartWaitAsync())
             {
                 Guid selectedCashDrawerId;
                 // The device is found by host number, and its drawers are then filtered by device

@@ -1,13 +1,12 @@
 using System.Linq;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Ordering.State;
 using Dorroza.Ordering.User;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.Services.UI;
-using Dorroza.Shell.Services.Wait;
 using Dorroza.Shell.Views.Components;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
@@ -42,7 +41,7 @@ internal class ChangeQueueHandler : ButtonFunctionHandler<ChangeQueueParameters>
   protected override async Task<bool> InvokeAsync(ChangeQueueParameters functionParameters)
   {
     var queueId = functionParameters.QueueId;
-        using (_waitService.StartWait())
+        using (await _waitService.StartWaitAsync())
         {
           // With no queue in the parameters, the user picks one from every configured queue,
           // listed by name.

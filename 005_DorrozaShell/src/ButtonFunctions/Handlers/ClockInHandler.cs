@@ -1,10 +1,10 @@
 using Dorroza.Application;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Labor.Services;
 using Dorroza.Labor.State;
 using Dorroza.Settings.Layout.Controls.ButtonFunctions;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.Printing;
 using Dorroza.Shell.Services.Settings;

@@ -1,10 +1,9 @@
 using System.Threading.Tasks;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
-using Dorroza.Shell.Services.Wait;
+using static Dorroza.Shell.Resources;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
@@ -63,7 +62,7 @@ internal class CloseOrderHandler : ButtonFunctionHandler<CloseOrderParameters>
 
     try
     {
-      using (_waitService.StartWait())
+      using (await _waitService.StartWaitAsync())
       {
         // The cash drawer step and the change prompt follow the close, so a failed close raises
         // OrderingException before they run.

@@ -1,10 +1,9 @@
 using System.Threading.Tasks;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.State;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
-using Dorroza.Shell.Services.Wait;
+using static Dorroza.Shell.Resources;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
@@ -75,7 +74,7 @@ internal class CloseTableHandler : ButtonFunctionHandler
 
     try
     {
-      using (_waitService.StartWait())
+      using (await _waitService.StartWaitAsync())
       {
         await _orderingService.CloseTableAsync(closeTable);
       }

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 

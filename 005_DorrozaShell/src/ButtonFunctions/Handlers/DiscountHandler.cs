@@ -1,9 +1,9 @@
 using System.Linq;
 using System.Threading.Tasks;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.Services.UI;

@@ -1,11 +1,11 @@
 using Dorroza.Application;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Labor.Services;
 using Dorroza.Labor.State;
 using Dorroza.Labor.User;
 using Dorroza.Settings.Layout.Controls.ButtonFunctions;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers

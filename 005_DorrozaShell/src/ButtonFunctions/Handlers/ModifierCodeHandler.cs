@@ -1,8 +1,8 @@
 using System.Linq;
 using System.Threading.Tasks;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.Services.UI;
 

@@ -1,12 +1,11 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Services;
 using Dorroza.Ordering.State;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.Settings;
-using Dorroza.Shell.Services.Wait;
 using TableStatus = Dorroza.Ordering.State.TableStatus;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
@@ -77,7 +76,7 @@ internal class MovePartyHandler : ButtonFunctionHandler
 		// false instead of throwing.
 		try
 		{
-			using (_waitService.StartWait())
+			using (await _waitService.StartWaitAsync())
 				await _orderingService.MovePartyAsync(moveParty);
 		}
 		catch (OrderingException ex)

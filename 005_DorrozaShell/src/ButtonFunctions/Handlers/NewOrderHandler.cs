@@ -1,13 +1,12 @@
 using Dorroza.Application;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Settings.Site;
 using Dorroza.Ordering.State;
 using Dorroza.Ordering.User;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.Settings;
-using Dorroza.Shell.Services.Wait;
 using Destination = Dorroza.Settings.Site.Destination;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
@@ -94,7 +93,7 @@ internal class NewOrderHandler : ButtonFunctionHandler
 
 		try
 		{
-			using (_waitService.StartWait())
+			using (await _waitService.StartWaitAsync())
 				await _orderingService.CreateOrderAsync(newOrder);
 		}
 		catch (OrderingException ex)

@@ -1,5 +1,5 @@
 using Dorroza.Application;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Services;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
@@ -7,10 +7,9 @@ using Dorroza.Ordering.State;
 using Dorroza.Ordering.User;
 using Dorroza.Shell.ButtonFunctions.Handlers.Helpers;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.Settings;
-using Dorroza.Shell.Services.Wait;
 using TableStatus = Dorroza.Ordering.State.TableStatus;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
@@ -123,7 +122,7 @@ internal class OpenTableHandler : ButtonFunctionHandler<OpenTableParameters>
 
 		try
 		{
-			using (_waitService.StartWait())
+			using (await _waitService.StartWaitAsync())
 				await _orderingService.OpenTableAsync(newTable);
 		}
 		catch (OrderingException ex)

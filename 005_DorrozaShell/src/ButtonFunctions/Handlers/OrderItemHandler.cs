@@ -1,15 +1,14 @@
 using Dorroza.Application;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Services;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Ordering.State;
 using Dorroza.Ordering.User;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.Services.UI;
-using Dorroza.Shell.Services.Wait;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 

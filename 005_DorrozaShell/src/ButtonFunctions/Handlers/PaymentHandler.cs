@@ -1,11 +1,10 @@
 using Dorroza.Application;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Ordering.State;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
-using Dorroza.Shell.Services.Wait;
+using static Dorroza.Shell.Resources;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
@@ -44,7 +43,7 @@ internal class PaymentHandler
     {
         // The wait indicator stays up for every validation prompt and service call until the block
         // exits.
-        using (_waitService.StartWait())
+        using (await _waitService.StartWaitAsync())
         {
             IOrder? order = _validationHelper.GetOrder(false, true);
             if (order is null)

@@ -1,4 +1,4 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.State;
 using Dorroza.Ordering.User;

@@ -1,10 +1,9 @@
 using Dorroza.Application;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.State;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
-using Dorroza.Shell.Services.Wait;
+using static Dorroza.Shell.Resources;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
@@ -43,7 +42,7 @@ internal class QuickCashHandler : ButtonFunctionHandler
 
     protected override async Task<bool> InvokeAsync()
     {
-        using (_waitService.StartWait())
+        using (await _waitService.StartWaitAsync())
         {
             IOrder? order = _validationHelper.GetOrder(false, true);
             if (order is null)

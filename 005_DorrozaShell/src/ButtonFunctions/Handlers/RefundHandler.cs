@@ -1,12 +1,11 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Settings.Site;
 using Dorroza.Ordering.State;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.Settings;
-using Dorroza.Shell.Services.Wait;
 using Dorroza.Shell.Views.Components;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
@@ -61,7 +60,7 @@ internal class RefundHandler
 
         List<ButtonChoice> buttons = new List<ButtonChoice>();
 
-        using (_waitService.StartWait())
+        using (await _waitService.StartWaitAsync())
         {
             // Reasons are shown sorted by name; the RefundReason itself is carried as the button
             // tag.
@@ -97,7 +96,7 @@ internal class RefundHandler
 
         try
         {
-            using (_waitService.StartWait())
+            using (await _waitService.StartWaitAsync())
             {
                 await _orderingService.MakeOrderRefundAsync(changeRequest);
             }

@@ -1,5 +1,5 @@
 using Dorroza.Application;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.State;
 using Dorroza.Shell.ButtonFunctions.Handlers.Helpers;
@@ -11,7 +11,7 @@ using Dorroza.Shell.Views.Components;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 
 /// <summary>
 /// Button handler that reopens a closed order after checking its state and the employee's access.

@@ -1,4 +1,4 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Services;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
@@ -7,7 +7,7 @@ using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 
 /// <summary>
 /// Button handler that adds a repeat of the working item to the open order.

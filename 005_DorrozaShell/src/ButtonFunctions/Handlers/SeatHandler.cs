@@ -1,4 +1,4 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Ordering.State;
@@ -9,7 +9,7 @@ using Dorroza.Shell.Views.Components;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 
 /// <summary>
 /// Button handler that sets a seat on one selected item, or sets the seat used for items added

@@ -1,4 +1,4 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Services;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
@@ -9,7 +9,7 @@ using Dorroza.Shell.Services.UI;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 
 /// <summary>
 /// Button handler that sets or replaces the note on the working item.

@@ -1,4 +1,4 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Services;
 using Dorroza.Ordering.State;

@@ -1,11 +1,10 @@
 using Dorroza.Application;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Shell.ButtonFunctions.Handlers.Helpers;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
-using Dorroza.Shell.Services.Wait;
+using static Dorroza.Shell.Resources;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers
 {
@@ -83,7 +82,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
 
                 // we need to lock down the UI so the user can't start another bank while 
                 // ordering is in the process of opening
-                using (_waitService.StartWait())
+                using (await _waitService.StartWaitAsync())
                 {
                      await _orderingService.StartBankAsync(startBank);
                 }

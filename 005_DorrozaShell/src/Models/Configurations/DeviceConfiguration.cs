@@ -10,5 +10,9 @@ namespace Dorroza.Shell.Models.Configurations
         public byte Number { get; set; }
 
         public Guid SiteId { get; set; }
+
+        int IDeviceHostConfigProperties.Number => Number;
+
+        Guid IDeviceHostConfigProperties.Site => SiteId;
     }
 }

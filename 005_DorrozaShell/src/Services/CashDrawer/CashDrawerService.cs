@@ -1,4 +1,4 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Plugins.CashDrawer;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.TemporarySettings;
@@ -74,6 +74,12 @@ namespace Dorroza.Shell.Services.CashDrawer
                 // Add throws if two configured drawers share an id.
                 _localCashDrawers.Add(drawer.Id, localCashDrawer);
             }
+        }
+
+        public bool IsDrawerOpen(Guid cashDrawerId)
+        {
+            var drawer = _localCashDrawers.Where(i => i.Key == cashDrawerId).FirstOrDefault().Value;
+            return drawer?.CashDrawer != null && drawer.CashDrawer.IsDrawerOpen(drawer.DrawerNumber);
         }
 
         public bool OpenDrawer(Guid cashDrawerId, string message = null)

@@ -1,7 +1,7 @@
 using Dorroza.Ordering;
 using Dorroza.Ordering.State;
 using Dorroza.Plugins.CashDrawer;
-using Dorroza.Shell.Services.Orders;
+using ICashDrawer = Dorroza.Plugins.CashDrawer.ICashDrawer;
 
 namespace Dorroza.Shell.Services.CashDrawer
 {

@@ -1,6 +1,4 @@
-using Dorroza.Shell.Services.Orders;
 using Dorroza.Shell.Services.Settings;
-using Dorroza.Shell.Views.Cards;
 using Dorroza.Shell.Views.Components;
 using MudBlazor;
 using Serilog;

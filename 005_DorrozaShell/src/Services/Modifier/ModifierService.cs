@@ -1,12 +1,11 @@
 using Dorroza.Ordering;
 using Dorroza.Ordering.State;
+using OrderItemModifier = Dorroza.Ordering.OrderItemModifier;
 using Dorroza.Settings.Site;
 using Dorroza.Shell.Models.ModifyViews;
-using Dorroza.Shell.Models.Orders;
-using Dorroza.Shell.Services.Orders;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.Services.Views;
-using Dorroza.Shell.Services.Wait;
+using Dorroza.Components.Device;
 using Dorroza.Shell.TemporarySettings;
 using Dorroza.Shell.Views.Components.Modify;
 using MudBlazor;
@@ -73,7 +72,7 @@ namespace Dorroza.Shell.Services.Modifier
             // set keeps them.
             if (item.ModifierGroups.Count == 0)
             {
-                using (_waitService.StartWait())
+                using (await _waitService.StartWaitAsync())
                 {
                     item.ModifierGroups = _modifyViewService.GetModifierGroupViewsForItem(item.ItemId);
                 }

@@ -1,11 +1,11 @@
 using Dorroza.Ordering.State;
 using Dorroza.Shell.Services.Settings;
 using MQTTnet;
-using MQTTnet.Client;
 using MQTTnet.Extensions.ManagedClient;
 using MQTTnet.Protocol;
 using Newtonsoft.Json;
 using Serilog;
+using ILogger = Serilog.ILogger;
 using System;
 using System.IO.Pipes;
 using System.Linq;
@@ -47,7 +47,7 @@ namespace Dorroza.Shell.Services.Mqtt
                 .WithClientOptions(builder.Build())
                 .Build();
 
-            _mqttClient = new MqttFactory().CreateManagedMqttClient();
+            _mqttClient = new MqttClientFactory().CreateManagedMqttClient();
             _mqttClient.ConnectedAsync += ConnectedAsync;
             _mqttClient.DisconnectedAsync += DisconnectedAsync;
             _mqttClient.ConnectingFailedAsync += ConnectingFailedAsync;

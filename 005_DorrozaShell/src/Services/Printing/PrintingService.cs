@@ -1,6 +1,6 @@
 using System.Diagnostics;
 using System.Text;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Plugins.CashDrawer;
 using Dorroza.Plugins.Printing;
 using Dorroza.Shell.Scripting;

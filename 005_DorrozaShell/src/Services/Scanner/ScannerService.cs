@@ -1,4 +1,4 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Plugins.Scanning;
 using Dorroza.Shell.Services.Settings;
 

@@ -1,12 +1,7 @@
 using System.Net.NetworkInformation;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Shell.TemporarySettings;
-using Dorroza.Settings.Client.Controller;
 using Dorroza.Shell.TemporarySettings.PanelControls;
-using Dorroza.Shell.Services.Devices;
-using Dorroza.Shell.Services.LayoutUpdate;
-using Subscription = Dorroza.Ordering.Services.State.Subscription;
-using Dorroza.SharedSettings;
 using Serilog;
 using Dorroza.Shell.Constants;
 

@@ -1,6 +1,5 @@
 using Serilog;
 using System.Text.Json;
-using Dorroza.Shell.Config;
 using Dorroza.Shell.TemporarySettings;
 
 namespace Dorroza.Shell.Services.Settings;

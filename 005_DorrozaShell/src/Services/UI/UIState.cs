@@ -1,8 +1,7 @@
 using Dorroza.Shell.Models;
 using Dorroza.Shell.Models.ScreenViews;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.Settings;
-using Dorroza.Shell.Services.Staff;
 using Dorroza.Shell.Services.Theme;
 using Dorroza.Shell.Services.Views;
 using Dorroza.Shell.TemporarySettings;
@@ -10,7 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 
 namespace Dorroza.Shell.Services.UI
 {

@@ -2,7 +2,6 @@ using Dorroza.Ordering.State;
 using Dorroza.Shell.Models.OrderViews;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.TemporarySettings;
-using Dorroza.Settings.Client;
 using Dorroza.Settings.Site;
 
 namespace Dorroza.Shell.Services.Views;

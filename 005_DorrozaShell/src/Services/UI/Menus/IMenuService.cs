@@ -1,8 +1,9 @@
 using Dorroza.Ordering.State;
 using Dorroza.Shell.Menus;
-using Device = Dorroza.Shared.Device.Device;
 
 namespace Dorroza.Shell.Services.UI.Menus;
+
+using Device = Dorroza.Shared.Device.Device;
 
 public interface IMenuService : IBaseMenuService
 {

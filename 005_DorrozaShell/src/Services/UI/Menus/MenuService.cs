@@ -1,10 +1,10 @@
 using Dorroza.Ordering.State;
 using Dorroza.Shell.Menus;
 using Microsoft.Extensions.Logging;
-using Device = Dorroza.Shared.Device.Device;
 
 namespace Dorroza.Shell.Services.UI.Menus
 {
+    using Device = Dorroza.Shared.Device.Device;
     public class MenuService : IMenuService
     {
         private readonly ILogger<MenuService> logger;

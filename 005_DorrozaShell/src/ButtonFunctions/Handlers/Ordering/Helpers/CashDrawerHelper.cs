@@ -3,7 +3,7 @@
 using Dorroza.Ordering.State;
 using Dorroza.Shell.Services.CashDrawer;
 using Dorroza.Shell.Services.Settings;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers
 {

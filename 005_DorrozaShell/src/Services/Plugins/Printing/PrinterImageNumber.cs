@@ -1,0 +1,9 @@
+namespace Dorroza.Plugins.Printing;
+
+/// <summary>
+/// An image stored in a printer. Declared from its callers: the members they use.
+/// </summary>
+public enum PrinterImageNumber
+{
+    One
+}

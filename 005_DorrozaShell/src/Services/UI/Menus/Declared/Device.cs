@@ -1,0 +1,8 @@
+namespace Dorroza.Shared.Device;
+
+/// <summary>
+/// A device a menu belongs to. Declared from its callers.
+/// </summary>
+public class Device
+{
+}
