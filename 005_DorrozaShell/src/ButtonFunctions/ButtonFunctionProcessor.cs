@@ -3,6 +3,7 @@ using Dorroza.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Shell.ButtonFunctions.Handlers;
 using Dorroza.Shell.TemporarySettings.PanelControls;
 using Serilog;
+using ILogger = Serilog.ILogger;
 
 using Resources = Dorroza.Shell.Resources;
 

@@ -3,6 +3,7 @@ using Dorroza.Ordering;
 using Dorroza.Ordering.User;
 using Dorroza.Settings.Layout.Controls.ButtonFunctions;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers
 {

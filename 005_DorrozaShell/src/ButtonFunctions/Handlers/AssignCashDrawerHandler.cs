@@ -13,6 +13,7 @@ using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.TemporarySettings;
 using Dorroza.Shell.Views.Components;
 using CashDrawer = Dorroza.Shell.TemporarySettings.CashDrawer;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers
 {

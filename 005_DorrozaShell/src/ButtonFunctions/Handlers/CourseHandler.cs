@@ -10,6 +10,7 @@ using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.Services.UI;
 using Dorroza.Shell.Views.Components;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 

@@ -8,6 +8,7 @@ using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
 using Dorroza.Shell.Models.OrderViews;
 using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.UI;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using static Dorroza.Shell.Resources;
-using Dorroza.Shell.Services.ReceiptPrinter;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.Views.Components;
 using Dorroza.Shell.Views.Components.LookupOrder;

@@ -4,6 +4,7 @@ using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
 using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.Modifier;
 using Dorroza.Shell.Services.UI;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 

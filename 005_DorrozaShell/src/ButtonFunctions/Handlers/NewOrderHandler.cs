@@ -8,6 +8,8 @@ using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
 using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.Settings;
 using Destination = Dorroza.Settings.Site.Destination;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
+using NewOrder = Dorroza.Ordering.Services.NewOrder;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 

@@ -5,6 +5,7 @@ using Dorroza.Shell.ButtonFunctions.Handlers.Helpers;
 using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.CashDrawer;
 using Dorroza.Shell.Services.Settings;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 

@@ -9,6 +9,8 @@ using Dorroza.Shell.Services.Modifier;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.Services.UI;
 using Dorroza.Shell.TemporarySettings;
+using Item = Dorroza.Shell.TemporarySettings.Item;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 

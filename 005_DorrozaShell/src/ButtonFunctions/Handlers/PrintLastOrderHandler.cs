@@ -3,6 +3,7 @@ using Dorroza.Ordering;
 using Dorroza.Ordering.State;
 using Dorroza.Ordering.User;
 using Dorroza.Shell.Services.Printing;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers
 {

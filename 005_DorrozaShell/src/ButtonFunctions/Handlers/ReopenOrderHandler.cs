@@ -12,6 +12,7 @@ using Dorroza.Shell.Views.Components;
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
 using static Dorroza.Shell.Resources;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 /// <summary>
 /// Button handler that reopens a closed order after checking its state and the employee's access.

@@ -8,6 +8,7 @@ using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
 using static Dorroza.Shell.Resources;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 /// <summary>
 /// Button handler that adds a repeat of the working item to the open order.

@@ -10,6 +10,7 @@ using Dorroza.Shell.Views.Components;
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
 using static Dorroza.Shell.Resources;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 /// <summary>
 /// Button handler that sets a seat on one selected item, or sets the seat used for items added

@@ -10,6 +10,7 @@ using Dorroza.Shell.Services.UI;
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
 using static Dorroza.Shell.Resources;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 /// <summary>
 /// Button handler that sets or replaces the note on the working item.

@@ -3,6 +3,7 @@ using Dorroza.Ordering;
 using Dorroza.Ordering.Services;
 using Dorroza.Ordering.State;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
 /// <summary>

@@ -11,6 +11,7 @@ using Dorroza.Shell.Views.Components;
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
 using static Dorroza.Shell.Resources;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 /// <summary>
 /// Button handler that splits one sent, unsplit, non-voided item into two or more equal parts.

@@ -9,6 +9,7 @@ using Dorroza.Shell.Services.Surcharge;
 using Dorroza.Shell.TemporarySettings;
 using Dorroza.Shell.Views.Components;
 using Dorroza.Settings.Site;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers
 {

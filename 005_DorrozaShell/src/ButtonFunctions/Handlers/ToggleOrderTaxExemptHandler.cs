@@ -3,6 +3,7 @@ using Dorroza.Ordering;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
 using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers
 {

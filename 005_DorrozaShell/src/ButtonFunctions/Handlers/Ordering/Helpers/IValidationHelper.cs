@@ -3,6 +3,7 @@ using Dorroza.Settings.Site;
 using Dorroza.Shell.Models.OrderViews;
 using Dorroza.Shell.TemporarySettings;
 using Dorroza.Ordering.Settings.Site;
+using Queue = Dorroza.Ordering.Settings.Site.Queue;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers {
     [Flags]

@@ -11,7 +11,10 @@ using Dorroza.Shell.Services.Modifier;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.Services.UI;
 using Dorroza.Shell.TemporarySettings;
+using Item = Dorroza.Shell.TemporarySettings.Item;
 using Dorroza.Shell.Views.Components;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
+using NewOrder = Dorroza.Ordering.Services.NewOrder;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers {
     public class OrderingHelper : IOrderingHelper {
