@@ -91,8 +91,8 @@ namespace Dorroza.Shell.Views.Bases
             builder.AddAttribute(5, "Disabled", Disabled);
             // Elevation and ripple are turned off for a flat touch-screen look with no click
             // animation.
-            builder.AddAttribute(6, "DisableElevation", true);
-            builder.AddAttribute(7, "DisableRipple", true);
+            builder.AddAttribute(6, "DropShadow", false);
+            builder.AddAttribute(7, "Ripple", false);
             builder.AddAttribute(8, "EndIcon", EndIcon);
             builder.AddAttribute(9, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnClick));
             builder.AddAttribute(10, "Size", Size);

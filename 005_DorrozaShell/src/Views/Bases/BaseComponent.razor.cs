@@ -17,7 +17,7 @@ namespace Dorroza.Shell.Views.Bases
     /// </summary>
     public class BaseComponent : ComponentBase
     {
-        [Inject] public ILogger Logger { get; set; }
+        [Inject] public Serilog.ILogger Logger { get; set; }
         [Inject] public IUIState UIState { get; set; }
         [Inject] public IButtonFunctionProcessor ButtonFunctionProcessor { get; set; }
         [Inject] public ISettingsService SettingsService { get; set; }

@@ -15,7 +15,7 @@ namespace Dorroza.Shell.Views.Components;
 public class ButtonChooserComponent : BaseComponent
 {
     [CascadingParameter]
-    private MudDialogInstance MudDialog { get; set; } = null;
+    private IMudDialogInstance MudDialog { get; set; } = null;
 
     [Parameter]
     public List<ButtonChoice> Choices { get; set; }
@@ -62,7 +62,7 @@ public class ButtonChooserComponent : BaseComponent
 
             content.OpenElement(8, "div");
             content.AddAttribute(9, "style", "margin: 12px auto 8px auto;");
-            content.OpenComponent<MudList>(10);
+            content.OpenComponent<MudList<string>>(10);
             content.AddAttribute(11, "ChildContent", (RenderFragment)(list =>
             {
                 // Choices must be set before rendering; a null list throws here, and an empty list

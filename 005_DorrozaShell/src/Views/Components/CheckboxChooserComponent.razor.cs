@@ -15,7 +15,7 @@ namespace Dorroza.Shell.Views.Components;
 public class CheckboxChooserComponent : BaseComponent
 {
     [CascadingParameter]
-    private MudDialogInstance MudDialog { get; set; } = new();
+    private IMudDialogInstance MudDialog { get; set; } = null!;
 
     [Parameter]
     public List<CheckboxChoice> Choices { get; set; }
@@ -59,16 +59,16 @@ public class CheckboxChooserComponent : BaseComponent
 
             content.OpenElement(8, "div");
             content.AddAttribute(9, "style", "margin: 12px auto 8px auto;");
-            content.OpenComponent<MudList>(10);
+            content.OpenComponent<MudList<string>>(10);
             content.AddAttribute(11, "Dense", true);
-            content.AddAttribute(12, "DisableGutters", true);
+            content.AddAttribute(12, "Gutters", false);
             content.AddAttribute(13, "ChildContent", (RenderFragment)(list =>
             {
                 foreach (var choice in Choices)
                 {
-                    list.OpenComponent<MudListItem>(14);
+                    list.OpenComponent<MudListItem<string>>(14);
                     list.AddAttribute(15, "Dense", true);
-                    list.AddAttribute(16, "DisableGutters", true);
+                    list.AddAttribute(16, "Gutters", false);
                     list.AddAttribute(17, "ChildContent", (RenderFragment)(item =>
                     {
                         item.OpenComponent<MudCheckBox<bool>>(18);
@@ -76,12 +76,12 @@ public class CheckboxChooserComponent : BaseComponent
                         item.AddAttribute(20, "Tag", (object)choice);
                         item.AddAttribute(21, "Dense", true);
                         item.AddAttribute(22, "Class", "true");
-                        // Checked reflects the choice's current Selected value, so re-renders keep
+                        // Value reflects the choice's current Selected value, so re-renders keep
                         // ticks made earlier.
-                        item.AddAttribute(23, "Checked", choice.Selected);
+                        item.AddAttribute(23, "Value", choice.Selected);
                         // Ticking writes straight into the caller's CheckboxChoice, so changes
                         // persist even if the dialog is cancelled.
-                        item.AddAttribute(24, "CheckedChanged", EventCallback.Factory.Create<bool>(this, value => choice.Selected = value));
+                        item.AddAttribute(24, "ValueChanged", EventCallback.Factory.Create<bool>(this, value => choice.Selected = value));
                         item.CloseComponent();
                     }));
                     list.CloseComponent();

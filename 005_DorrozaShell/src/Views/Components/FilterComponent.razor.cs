@@ -41,8 +41,8 @@ public class FilterComponent : BaseComponent
         builder.OpenComponent<MudMenu>(0);
         builder.AddAttribute(1, "AnchorOrigin", Origin.BottomRight);
         builder.AddAttribute(2, "TransformOrigin", Origin.TopRight);
-        builder.AddAttribute(3, "DisableRipple", true);
-        builder.AddAttribute(4, "DisableElevation", true);
+        builder.AddAttribute(3, "Ripple", false);
+        builder.AddAttribute(4, "DropShadow", false);
 
         builder.AddAttribute(5, "ActivatorContent", (RenderFragment)(activator =>
         {

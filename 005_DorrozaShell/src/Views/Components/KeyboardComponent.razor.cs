@@ -6,6 +6,7 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using MudBlazor;
 using Dorroza.Shell.Resources;
+using KeyboardMode = Dorroza.Shell.Dialogs.Keyboard.KeyboardDialog.KeyboardMode;
 
 namespace Dorroza.Shell.Views.Components
 {
@@ -67,7 +68,7 @@ namespace Dorroza.Shell.Views.Components
         };
         private MudTextField<string?> textField = null!;
 
-        [CascadingParameter] MudDialogInstance MudDialog { get; set; } = null!;
+        [CascadingParameter] IMudDialogInstance MudDialog { get; set; } = null!;
         [Inject] protected IJSRuntime JsRuntime { get; set; } = null!;
 
         [Parameter] public bool Required { get; set; }
@@ -296,8 +297,8 @@ namespace Dorroza.Shell.Views.Components
             builder.OpenElement(90, "div");
             builder.AddAttribute(91, "style", "text-align: center; margin: 2px 0;");
             builder.OpenComponent<MudButton>(92);
-            builder.AddAttribute(93, "DisableElevation", true);
-            builder.AddAttribute(94, "DisableRipple", true);
+            builder.AddAttribute(93, "DropShadow", false);
+            builder.AddAttribute(94, "Ripple", false);
             builder.AddAttribute(95, "Variant", Variant.Filled);
             builder.AddAttribute(96, "Color", Color.Default);
             builder.AddAttribute(97, "Class", "ma-1 mx-8 keyboard-space");
@@ -314,8 +315,8 @@ namespace Dorroza.Shell.Views.Components
         private void BuildDialogActions(RenderTreeBuilder builder)
         {
             builder.OpenComponent<MudButton>(0);
-            builder.AddAttribute(1, "DisableElevation", true);
-            builder.AddAttribute(2, "DisableRipple", true);
+            builder.AddAttribute(1, "DropShadow", false);
+            builder.AddAttribute(2, "Ripple", false);
             builder.AddAttribute(3, "Variant", Variant.Filled);
             builder.AddAttribute(4, "Color", Color.Primary);
             // This mirrors the check in Ok, so the button looks disabled exactly when pressing it
@@ -334,8 +335,8 @@ namespace Dorroza.Shell.Views.Components
             foreach (var key in Keys.Where(i => i.Row == row))
             {
                 builder.OpenComponent<MudButton>(0);
-                builder.AddAttribute(1, "DisableElevation", true);
-                builder.AddAttribute(2, "DisableRipple", true);
+                builder.AddAttribute(1, "DropShadow", false);
+                builder.AddAttribute(2, "Ripple", false);
                 builder.AddAttribute(3, "Variant", Variant.Filled);
                 builder.AddAttribute(4, "Color", Color.Default);
                 builder.AddAttribute(5, "Class", "ma-1 keyboard-key");
@@ -365,8 +366,8 @@ namespace Dorroza.Shell.Views.Components
             // shown, not any later change.
             var active = Mode == mode;
             builder.OpenComponent<MudButton>(0);
-            builder.AddAttribute(1, "DisableElevation", true);
-            builder.AddAttribute(2, "DisableRipple", true);
+            builder.AddAttribute(1, "DropShadow", false);
+            builder.AddAttribute(2, "Ripple", false);
             builder.AddAttribute(3, "Variant", Variant.Filled);
             // A dark color marks the mode that is currently in effect.
             builder.AddAttribute(4, "Color", active ? Color.Dark : Color.Default);

@@ -22,7 +22,7 @@ namespace Dorroza.Shell.Views.Components
         protected IJSRuntime JsRuntime { get; set; } = null;
 
         [CascadingParameter]
-        private MudDialogInstance MudDialog { get; set; } = null;
+        private IMudDialogInstance MudDialog { get; set; } = null;
 
         [Parameter]
         public NumericKeypadType Type { get; set; }
@@ -295,8 +295,8 @@ namespace Dorroza.Shell.Views.Components
                     if (currentRow == 3)
                     {
                         content.OpenComponent<MudButton>(43);
-                        content.AddAttribute(44, "DisableElevation", true);
-                        content.AddAttribute(45, "DisableRipple", true);
+                        content.AddAttribute(44, "DropShadow", false);
+                        content.AddAttribute(45, "Ripple", false);
                         content.AddAttribute(46, "Variant", Variant.Filled);
                         content.AddAttribute(47, "Color", Color.Default);
                         content.AddAttribute(48, "Class", "ma-1 keyboard-key");
@@ -318,8 +318,8 @@ namespace Dorroza.Shell.Views.Components
             builder.AddAttribute(60, "DialogActions", (RenderFragment)(actions =>
             {
                 actions.OpenComponent<MudButton>(61);
-                actions.AddAttribute(62, "DisableElevation", true);
-                actions.AddAttribute(63, "DisableRipple", true);
+                actions.AddAttribute(62, "DropShadow", false);
+                actions.AddAttribute(63, "Ripple", false);
                 actions.AddAttribute(64, "Variant", Variant.Filled);
                 actions.AddAttribute(65, "Color", Color.Primary);
                 // OK is disabled while the input is invalid, matching the check inside Ok.
@@ -338,8 +338,8 @@ namespace Dorroza.Shell.Views.Components
             // sequence 42 and the same 0 to 11 numbers without clashing.
             builder.OpenRegion(sequence);
             builder.OpenComponent<MudButton>(0);
-            builder.AddAttribute(1, "DisableElevation", true);
-            builder.AddAttribute(2, "DisableRipple", true);
+            builder.AddAttribute(1, "DropShadow", false);
+            builder.AddAttribute(2, "Ripple", false);
             builder.AddAttribute(3, "Variant", Variant.Filled);
             builder.AddAttribute(4, "Color", Color.Default);
             builder.AddAttribute(5, "Class", "ma-1 keyboard-key");

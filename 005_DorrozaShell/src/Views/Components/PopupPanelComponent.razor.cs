@@ -23,7 +23,7 @@ namespace Dorroza.Shell.Views.Components
         // Cascading Parameters
         ///////////////////////////////////////////
         #region Cascading Parameters
-        [CascadingParameter] MudDialogInstance MudDialog { get; set; } = new MudDialogInstance();
+        [CascadingParameter] IMudDialogInstance MudDialog { get; set; } = null!;
         #endregion
 
 

@@ -81,7 +81,7 @@ namespace Dorroza.Shell.Views.Components
             builder.AddAttribute(1, "b-1vqx6w697e");
 
             builder.OpenComponent<MudSwipeArea>(2);
-            builder.AddAttribute(3, "OnSwipe", (Action<SwipeDirection>)OnSwipe);
+            builder.AddAttribute(3, "OnSwipeEnd", EventCallback.Factory.Create<SwipeEventArgs>(this, e => OnSwipe(e.SwipeDirection)));
             builder.AddAttribute(4, "Style", "width: 100%;");
             builder.AddAttribute(5, "ChildContent", (RenderFragment)(swipeBuilder =>
             {

@@ -379,7 +379,7 @@ namespace Dorroza.Shell.Dialogs.Keyboard
         /// <summary>
         /// Shift applies to the next edit only; Caps persists until changed.
         /// </summary>
-        internal enum KeyboardMode
+        public enum KeyboardMode
         {
             Default,
             Shift,

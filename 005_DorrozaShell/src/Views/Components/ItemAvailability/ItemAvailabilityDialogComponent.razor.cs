@@ -225,18 +225,18 @@ public class ItemAvailabilityDialogComponent : BaseComponent {
                 __builder2.OpenComponent<MudPaper>(23);
                 __builder2.AddAttribute(24, "Class", "ml-2 my-2");
                 __builder2.AddAttribute(25, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder3) => {
-                    __builder3.OpenComponent<MudList>(26);
-                    __builder3.AddAttribute(27, "Clickable", (object)true);
+                    __builder3.OpenComponent<MudList<object>>(26);
+                    __builder3.AddAttribute(27, "ReadOnly", (object)false);
                     __builder3.AddAttribute(28, "SelectedValue", (object?)SelectedFilterType);
                     __builder3.AddAttribute<object?>(29, "SelectedValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<object?>((object)this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback((object)this, (Action<object?>)(__value => SelectedFilterType = __value), SelectedFilterType)));
                     __builder3.AddAttribute(30, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder4) => {
-                        __builder4.OpenComponent<MudListItem>(31);
+                        __builder4.OpenComponent<MudListItem<object>>(31);
                         __builder4.AddAttribute(32, "Class", "px-6 py-2");
                         __builder4.AddAttribute(33, "Value", (object)ItemAilabilityFilterType.All);
                         __builder4.AddAttribute(34, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder5) => {
                             __builder5.AddContent(35, Resources.ItemAvailability.AllItems);
                             __builder5.AddMarkupContent(36, "\n                                    ");
-                            __builder5.OpenComponent<MudChip>(37);
+                            __builder5.OpenComponent<MudChip<string>>(37);
                             __builder5.AddAttribute(38, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder6) => {
                                 __builder6.AddContent(39, Items.Count.ToString());
                             }));
@@ -247,13 +247,13 @@ public class ItemAvailabilityDialogComponent : BaseComponent {
                         __builder4.OpenComponent<MudDivider>(41);
                         __builder4.CloseComponent();
                         __builder4.AddMarkupContent(42, "\n                                ");
-                        __builder4.OpenComponent<MudListItem>(43);
+                        __builder4.OpenComponent<MudListItem<object>>(43);
                         __builder4.AddAttribute(44, "Class", "px-6 py-2");
                         __builder4.AddAttribute(45, "Value", (object)ItemAilabilityFilterType.Limited);
                         __builder4.AddAttribute(46, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder5) => {
                             __builder5.AddContent(47, Resources.ItemAvailability.LimitedItems);
                             __builder5.AddMarkupContent(48, "\n                                    ");
-                            __builder5.OpenComponent<MudChip>(49);
+                            __builder5.OpenComponent<MudChip<string>>(49);
                             __builder5.AddAttribute(50, "Color", (object)Color.Info);
                             __builder5.AddAttribute(51, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder6) => {
                                 __builder6.AddContent(52, LimitedItems.Count.ToString());
@@ -265,13 +265,13 @@ public class ItemAvailabilityDialogComponent : BaseComponent {
                         __builder4.OpenComponent<MudDivider>(54);
                         __builder4.CloseComponent();
                         __builder4.AddMarkupContent(55, "\n                                ");
-                        __builder4.OpenComponent<MudListItem>(56);
+                        __builder4.OpenComponent<MudListItem<object>>(56);
                         __builder4.AddAttribute(57, "Class", "px-6 py-2");
                         __builder4.AddAttribute(58, "Value", (object)ItemAilabilityFilterType.Unavailable);
                         __builder4.AddAttribute(59, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder5) => {
                             __builder5.AddContent(60, Resources.ItemAvailability.UnavailableItems);
                             __builder5.AddMarkupContent(61, "\n                                    ");
-                            __builder5.OpenComponent<MudChip>(62);
+                            __builder5.OpenComponent<MudChip<string>>(62);
                             __builder5.AddAttribute(63, "Color", (object)Color.Error);
                             __builder5.AddAttribute(64, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder6) => {
                                 __builder6.AddContent(65, UnavailableItems.Count.ToString());
@@ -283,13 +283,13 @@ public class ItemAvailabilityDialogComponent : BaseComponent {
                         __builder4.OpenComponent<MudDivider>(67);
                         __builder4.CloseComponent();
                         __builder4.AddMarkupContent(68, "\n                                ");
-                        __builder4.OpenComponent<MudListItem>(69);
+                        __builder4.OpenComponent<MudListItem<object>>(69);
                         __builder4.AddAttribute(70, "Class", "px-6 py-2");
                         __builder4.AddAttribute(71, "Value", (object)ItemAilabilityFilterType.FrequentlyUsed);
                         __builder4.AddAttribute(72, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder5) => {
                             __builder5.AddContent(73, Resources.ItemAvailability.FrequentlyUsed);
                             __builder5.AddMarkupContent(74, "\n                                    ");
-                            __builder5.OpenComponent<MudChip>(75);
+                            __builder5.OpenComponent<MudChip<string>>(75);
                             __builder5.AddAttribute(76, "Color", (object)Color.Info);
                             __builder5.AddAttribute(77, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder6) => {
                                 __builder6.AddContent(78, FrequentlyUsedItems.Count.ToString());

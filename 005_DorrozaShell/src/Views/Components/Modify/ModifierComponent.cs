@@ -118,7 +118,7 @@ namespace Dorroza.Shell.Views.Components.Modify
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenComponent<MudBlazor.MudSwipeArea>(0);
-            builder.AddAttribute(1, "OnSwipe", (Action<MudBlazor.SwipeDirection>)OnSwipe);
+            builder.AddAttribute(1, "OnSwipeEnd", EventCallback.Factory.Create<MudBlazor.SwipeEventArgs>(this, e => OnSwipe(e.SwipeDirection)));
             builder.AddAttribute(2, "Style", "width: 100%;");
             builder.AddAttribute(3, "ChildContent", (RenderFragment)RenderSwipeContent);
             builder.CloseComponent();
@@ -163,9 +163,9 @@ namespace Dorroza.Shell.Views.Components.Modify
             builder.AddComponentReferenceCapture(36, component => mudDrawer = (MudBlazor.MudDrawer)component);
             builder.CloseComponent();
             builder.AddMarkupContent(37, "\n            \n            ");
-            builder.OpenComponent<MudBlazor.MudListItem>(38);
+            builder.OpenComponent<MudBlazor.MudListItem<string>>(38);
             builder.AddAttribute(39, "Style", "height: 40px;");
-            builder.AddAttribute(40, "DisableGutters", true);
+            builder.AddAttribute(40, "Gutters", false);
             builder.AddAttribute(41, "ChildContent", (RenderFragment)RenderItemRow);
             builder.CloseComponent();
         }
@@ -220,7 +220,7 @@ namespace Dorroza.Shell.Views.Components.Modify
         {
             if (ModifierGroup.QuantityAllowed)
             {
-                builder.OpenComponent<MudBlazor.MudChip>(52);
+                builder.OpenComponent<MudBlazor.MudChip<string>>(52);
                 builder.AddAttribute(53, "Size", MudBlazor.Size.Small);
                 builder.AddAttribute(54, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, UpdateQuantityAsync));
                 // The chip shows the current quantity and opens the numeric keypad when tapped; it
@@ -238,8 +238,8 @@ namespace Dorroza.Shell.Views.Components.Modify
                     builder.OpenComponent<MudBlazor.MudMenu>(57);
                     builder.AddAttribute(58, "AnchorOrigin", MudBlazor.Origin.BottomLeft);
                     builder.AddAttribute(59, "TransformOrigin", MudBlazor.Origin.TopLeft);
-                    builder.AddAttribute(60, "DisableRipple", true);
-                    builder.AddAttribute(61, "DisableElevation", true);
+                    builder.AddAttribute(60, "Ripple", false);
+                    builder.AddAttribute(61, "DropShadow", false);
                     builder.AddAttribute(62, "ActivatorContent", (RenderFragment)RenderIngredientCodeChip);
                     // Sequence numbers jump from 62 to 71 because 63 to 70 are used inside
                     // RenderIngredientCodeChip; the same applies to 81 and 91.
@@ -251,8 +251,8 @@ namespace Dorroza.Shell.Views.Components.Modify
                     builder.OpenComponent<MudBlazor.MudMenu>(76);
                     builder.AddAttribute(77, "AnchorOrigin", MudBlazor.Origin.BottomLeft);
                     builder.AddAttribute(78, "TransformOrigin", MudBlazor.Origin.TopLeft);
-                    builder.AddAttribute(79, "DisableRipple", true);
-                    builder.AddAttribute(80, "DisableElevation", true);
+                    builder.AddAttribute(79, "Ripple", false);
+                    builder.AddAttribute(80, "DropShadow", false);
                     builder.AddAttribute(81, "ActivatorContent", (RenderFragment)RenderModifierCodeChip);
                     builder.AddAttribute(91, "ChildContent", (RenderFragment)RenderModifierCodeItems);
                     builder.CloseComponent();
@@ -264,8 +264,8 @@ namespace Dorroza.Shell.Views.Components.Modify
                 builder.OpenComponent<MudBlazor.MudButton>(96);
                 builder.AddAttribute(97, "Color", MudBlazor.Color.Default);
                 builder.AddAttribute(98, "Variant", MudBlazor.Variant.Outlined);
-                builder.AddAttribute(99, "DisableElevation", true);
-                builder.AddAttribute(100, "DisableRipple", true);
+                builder.AddAttribute(99, "DropShadow", false);
+                builder.AddAttribute(100, "Ripple", false);
                 builder.AddAttribute(101, "Size", MudBlazor.Size.Small);
                 builder.AddAttribute(102, "Style", "text-transform: none; padding: 4px 18px; font-weight: normal; border-color: " + UIState.Theme.Divider + ";");
                 builder.AddAttribute(103, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, EditModifierAsync));
@@ -280,7 +280,7 @@ namespace Dorroza.Shell.Views.Components.Modify
 
         private void RenderIngredientCodeChip(RenderTreeBuilder builder)
         {
-            builder.OpenComponent<MudBlazor.MudChip>(63);
+            builder.OpenComponent<MudBlazor.MudChip<string>>(63);
             // An empty OnClose handler is set so the chip shows its close icon, here used as an
             // expand arrow; clicking it removes nothing.
             builder.AddAttribute(64, "OnClose", EventCallback.Factory.Create<MudBlazor.MudChip>(this, (MudBlazor.MudChip chip) => { }));
@@ -301,7 +301,7 @@ namespace Dorroza.Shell.Views.Components.Modify
 
         private void RenderModifierCodeChip(RenderTreeBuilder builder)
         {
-            builder.OpenComponent<MudBlazor.MudChip>(82);
+            builder.OpenComponent<MudBlazor.MudChip<string>>(82);
             builder.AddAttribute(83, "Size", MudBlazor.Size.Small);
             builder.AddAttribute(84, "Color", MudBlazor.Color.Default);
             builder.AddAttribute(85, "OnClose", EventCallback.Factory.Create<MudBlazor.MudChip>(this, (MudBlazor.MudChip chip) => { }));

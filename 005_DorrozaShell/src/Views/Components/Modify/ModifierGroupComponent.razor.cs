@@ -289,8 +289,8 @@ public class ModifierGroupComponent : BaseComponent
         {
             builder.OpenComponent<MudIconButton>(19);
             builder.AddAttribute(20, "Class", "px-4");
-            builder.AddAttribute(21, "DisableElevation", true);
-            builder.AddAttribute(22, "DisableRipple", true);
+            builder.AddAttribute(21, "DropShadow", false);
+            builder.AddAttribute(22, "Ripple", false);
             builder.AddAttribute(23, "Variant", Variant.Outlined);
             builder.AddAttribute(24, "Icon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M6 19c0 1.1.9 2 2 2h8c1.1 0 2-.9 2-2V7H6v12zM19 4h-3.5l-1-1h-5l-1 1H5v2h14V4z\"/>");
             builder.AddAttribute(25, "Size", Size.Small);

@@ -13,7 +13,7 @@ namespace Dorroza.Shell.Views.Components.Modify;
 public class ModifierGroupDialogComponent : BaseComponent
 {
     [CascadingParameter]
-    MudDialogInstance MudDialog { get; set; } = new MudDialogInstance();
+    IMudDialogInstance MudDialog { get; set; } = null!;
 
     [Parameter]
     public ModifierGroupView ModifierGroup { get; set; } = new ModifierGroupView();

@@ -30,7 +30,7 @@ public partial class ModifiersComponent
         }
         else
         {
-            __builder.OpenComponent<MudBlazor.MudList>(9);
+            __builder.OpenComponent<MudBlazor.MudList<string>>(9);
             __builder.AddAttribute(10, "Dense", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
             __builder.AddAttribute(11, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
             {
@@ -64,7 +64,7 @@ public partial class ModifiersComponent
                                     // group. Groups without a Min never show it.
                                     if (group.Min != null && !group.MinimumSatisfied)
                                     {
-                                        __builder2.OpenComponent<MudBlazor.MudListItem>(19);
+                                        __builder2.OpenComponent<MudBlazor.MudListItem<string>>(19);
                                         __builder2.AddAttribute(20, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) =>
                                         {
                                             __builder3.OpenElement(21, "div");

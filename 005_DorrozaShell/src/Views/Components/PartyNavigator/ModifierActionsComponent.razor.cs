@@ -43,8 +43,8 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
                 __builder.AddAttribute(1, "AnchorOrigin", (object)global::MudBlazor.Origin.TopRight);
                 __builder.AddAttribute(2, "TransformOrigin", (object)global::MudBlazor.Origin.TopLeft);
                 __builder.AddAttribute(3, "Size", (object)global::MudBlazor.Size.Small);
-                __builder.AddAttribute(4, "DisableRipple", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
-                __builder.AddAttribute(5, "DisableElevation", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
+                __builder.AddAttribute(4, "Ripple", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(false));
+                __builder.AddAttribute(5, "DropShadow", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(false));
                 __builder.AddAttribute(6, "ActivatorContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
                 {
                     __builder2.OpenComponent<global::MudBlazor.MudIconButton>(7);
@@ -86,7 +86,7 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
                     __builder2.CloseComponent();
                     __builder2.AddMarkupContent(30, "\n            ");
                     __builder2.OpenComponent<global::MudBlazor.MudMenuItem>(31);
-                    __builder2.AddAttribute(32, "Icon", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(Dorroza.Shell.Resources.Icons.Delete));
+                    __builder2.AddAttribute(32, "Icon", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(Dorroza.Shell.Views.Icons.Delete));
                     // Unlike the row's swipe delete, this path does not clear selections
                     // afterwards, so the modifier may stay selected after the "Delete" function
                     // returns.

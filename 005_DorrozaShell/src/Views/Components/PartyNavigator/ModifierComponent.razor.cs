@@ -131,9 +131,9 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
             __builder.AddAttribute(2, "Height", (object)34);
             __builder.AddAttribute(3, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
             {
-                __builder2.OpenComponent<global::MudBlazor.MudListItem>(4);
-                __builder2.AddAttribute(5, "DisableRipple", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
-                __builder2.AddAttribute(6, "DisableGutters", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
+                __builder2.OpenComponent<global::MudBlazor.MudListItem<string>>(4);
+                __builder2.AddAttribute(5, "Ripple", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(false));
+                __builder2.AddAttribute(6, "Gutters", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(false));
                 __builder2.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(7, "OnClick", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new Action(ModifierClicked))));
                 __builder2.AddAttribute(8, "Style", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GetStyle()));
                 __builder2.AddAttribute(9, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) =>
@@ -152,7 +152,7 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
                         // shows no count and so offers no quantity reset.
                         if (Modifier.Quantity > 1)
                         {
-                            __builder4.OpenComponent<global::MudBlazor.MudChip>(17);
+                            __builder4.OpenComponent<global::MudBlazor.MudChip<string>>(17);
                             __builder4.AddAttribute(18, "Color", (object)global::MudBlazor.Color.Default);
                             __builder4.AddAttribute(19, "Variant", (object)global::MudBlazor.Variant.Outlined);
                             __builder4.AddAttribute(20, "Size", (object)global::MudBlazor.Size.Small);
@@ -172,7 +172,7 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
                         {
                             if (!string.IsNullOrEmpty(Modifier.ModifierCodeName))
                             {
-                                __builder5.OpenComponent<global::MudBlazor.MudChip>(27);
+                                __builder5.OpenComponent<global::MudBlazor.MudChip<string>>(27);
                                 __builder5.AddAttribute(28, "Size", (object)global::MudBlazor.Size.Small);
                                 __builder5.AddAttribute(29, "Variant", (object)global::MudBlazor.Variant.Filled);
                                 __builder5.AddAttribute(30, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder6) =>
@@ -233,12 +233,12 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
             {
                 __builder.OpenElement(49, "div");
                 __builder.AddAttribute(50, "style", "margin-left: 20px;");
-                __builder.OpenComponent<global::MudBlazor.MudList>(51);
+                __builder.OpenComponent<global::MudBlazor.MudList<string>>(51);
                 // The list stops being clickable once the order is closed, which matches the early
                 // return in ModifierClicked.
-                __builder.AddAttribute(52, "Clickable", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(!Order.Closed));
+                __builder.AddAttribute(52, "ReadOnly", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(Order.Closed));
                 __builder.AddAttribute(53, "Dense", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
-                __builder.AddAttribute(54, "DisableGutters", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
+                __builder.AddAttribute(54, "Gutters", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(false));
                 __builder.AddAttribute(55, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
                 {
                     foreach (var modifier in Modifier.Modifiers)

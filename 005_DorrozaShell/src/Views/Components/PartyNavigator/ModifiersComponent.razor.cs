@@ -48,7 +48,7 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
                     __builder.AddAttribute(1, "style", "margin: 0 0 0 8px;");
                     foreach (var modifier in Item.Modifiers)
                     {
-                        __builder.OpenComponent<global::MudBlazor.MudChip>(2);
+                        __builder.OpenComponent<global::MudBlazor.MudChip<string>>(2);
                         __builder.AddAttribute(3, "Variant", (object)global::MudBlazor.Variant.Outlined);
                         __builder.AddAttribute(4, "Size", (object)global::MudBlazor.Size.Small);
                         __builder.AddAttribute(5, "Disabled", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
@@ -85,10 +85,10 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
                 {                    
                     __builder.OpenElement(15, "div");
                     __builder.AddAttribute(16, "style", "margin-left: 40px;");
-                    __builder.OpenComponent<global::MudBlazor.MudList>(17);
-                    __builder.AddAttribute(18, "Clickable", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(!Order.Closed));
+                    __builder.OpenComponent<global::MudBlazor.MudList<string>>(17);
+                    __builder.AddAttribute(18, "ReadOnly", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(Order.Closed));
                     __builder.AddAttribute(19, "Dense", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
-                    __builder.AddAttribute(20, "DisableGutters", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
+                    __builder.AddAttribute(20, "Gutters", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(false));
                     __builder.AddAttribute(21, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
                     {
                         foreach (var modifier in Item.Modifiers)

@@ -9,7 +9,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
 using Dorroza.Shell.Resources;
-using Icons = Dorroza.Model.Icons;
+using Icons = Dorroza.Shell.Views.Icons;
 
 namespace Dorroza.Shell.Views.Components.PartyNavigator;
 /// <summary>
@@ -41,8 +41,8 @@ public class PaymentActionsComponent : BaseOrderingComponent
         builder.AddAttribute(1, "AnchorOrigin", MudBlazor.Origin.TopRight);
         builder.AddAttribute(2, "TransformOrigin", MudBlazor.Origin.TopLeft);
         builder.AddAttribute(3, "Size", MudBlazor.Size.Small);
-        builder.AddAttribute(4, "DisableRipple", true);
-        builder.AddAttribute(5, "DisableElevation", true);
+        builder.AddAttribute(4, "Ripple", false);
+        builder.AddAttribute(5, "DropShadow", false);
         builder.AddAttribute(6, "ActivatorContent", (RenderFragment)(activator =>
         {
             activator.OpenComponent<MudIconButton>(7);

@@ -11,7 +11,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
 using Dorroza.Shell.Resources;
-using Icons = Dorroza.Model.Icons;
+using Icons = Dorroza.Shell.Views.Icons;
 
 namespace Dorroza.Shell.Views.Components.PartyNavigator;
 /// <summary>
@@ -68,11 +68,11 @@ public class PaymentComponent : BaseOrderingComponent
         builder.AddAttribute(1, "OnDelete", EventCallback.Factory.Create(this, DeletePaymentAsync));
         builder.AddAttribute(2, "ChildContent", (RenderFragment)(swipeContent =>
         {
-            swipeContent.OpenComponent<MudListItem>(3);
+            swipeContent.OpenComponent<MudListItem<string>>(3);
             swipeContent.AddAttribute(4, "Style", "height: 40px");
-            swipeContent.AddAttribute(5, "DisableRipple", true);
+            swipeContent.AddAttribute(5, "Ripple", false);
             swipeContent.AddAttribute(6, "Class", Payment.Selected ? "party-nav-selected" : "");
-            swipeContent.AddAttribute(7, "DisableGutters", true);
+            swipeContent.AddAttribute(7, "Gutters", false);
             swipeContent.AddAttribute(8, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, PaymentClicked));
             swipeContent.AddAttribute(9, "ChildContent", (RenderFragment)(itemContent =>
             {

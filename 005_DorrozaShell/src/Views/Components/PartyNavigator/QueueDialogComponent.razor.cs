@@ -20,10 +20,10 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
     public partial class QueueDialogComponent: Bases.BaseComponent
     {
         /// <summary>
-        /// The dialog host cascades the real instance over this default; Close calls go to
-        /// whichever instance is set when the dialog runs.
+        /// The dialog host cascades the instance; Close calls go to whichever instance is set
+        /// when the dialog runs.
         /// </summary>
-        [CascadingParameter] MudDialogInstance MudDialog { get; set; } = new MudDialogInstance();
+        [CascadingParameter] IMudDialogInstance MudDialog { get; set; } = null!;
 
         [Inject] public IOrderingState OrderingState { get; set; }
         [Inject] public IUserOrderingService UserService { get; set; }

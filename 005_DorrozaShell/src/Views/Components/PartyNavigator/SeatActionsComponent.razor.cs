@@ -33,8 +33,8 @@ public class SeatActionsComponent : BaseOrderingComponent
         builder.AddAttribute(1, "AnchorOrigin", MudBlazor.Origin.TopRight);
         builder.AddAttribute(2, "TransformOrigin", MudBlazor.Origin.TopLeft);
         builder.AddAttribute(3, "Size", MudBlazor.Size.Small);
-        builder.AddAttribute(4, "DisableRipple", true);
-        builder.AddAttribute(5, "DisableElevation", true);
+        builder.AddAttribute(4, "Ripple", false);
+        builder.AddAttribute(5, "DropShadow", false);
         // The activator is the small "more" button that opens the menu; the menu's own content is
         // built only in ChildContent.
         builder.AddAttribute(6, "ActivatorContent", (RenderFragment)(activator =>

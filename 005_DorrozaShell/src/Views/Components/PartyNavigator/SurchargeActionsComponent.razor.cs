@@ -44,8 +44,8 @@ public class SurchargeActionsComponent : BaseOrderingComponent
         builder.AddAttribute(1, "AnchorOrigin", MudBlazor.Origin.TopRight);
         builder.AddAttribute(2, "TransformOrigin", MudBlazor.Origin.TopLeft);
         builder.AddAttribute(3, "Size", MudBlazor.Size.Small);
-        builder.AddAttribute(4, "DisableRipple", true);
-        builder.AddAttribute(5, "DisableElevation", true);
+        builder.AddAttribute(4, "Ripple", false);
+        builder.AddAttribute(5, "DropShadow", false);
         builder.AddAttribute(6, "ActivatorContent", (RenderFragment)(activator =>
         {
             activator.OpenComponent<MudBlazor.MudIconButton>(7);

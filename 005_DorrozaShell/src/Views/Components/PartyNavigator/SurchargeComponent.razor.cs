@@ -66,13 +66,13 @@ public class SurchargeComponent : BaseOrderingComponent
         builder.AddAttribute(1, "OnDelete", EventCallback.Factory.Create(this, DeleteSurchargeAsync));
         builder.AddAttribute(2, "ChildContent", (RenderFragment)(swipe =>
         {
-            swipe.OpenComponent<MudBlazor.MudListItem>(3);
-            swipe.AddAttribute(4, "DisableRipple", true);
+            swipe.OpenComponent<MudBlazor.MudListItem<string>>(3);
+            swipe.AddAttribute(4, "Ripple", false);
             swipe.AddAttribute(5, "Style", "height: 40px");
             // The party-nav-selected class marks the row as highlighted while the surcharge is
             // selected.
             swipe.AddAttribute(6, "Class", Surcharge.Selected ? "party-nav-selected" : "");
-            swipe.AddAttribute(7, "DisableGutters", true);
+            swipe.AddAttribute(7, "Gutters", false);
             swipe.AddAttribute(8, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, SurchargeClicked));
             swipe.AddAttribute(9, "ChildContent", (RenderFragment)(item =>
             {

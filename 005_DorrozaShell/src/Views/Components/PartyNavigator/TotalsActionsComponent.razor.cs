@@ -32,8 +32,8 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
                     __builder.AddAttribute(3, "AnchorOrigin", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<MudBlazor.Origin>(MudBlazor.Origin.TopRight));
                     __builder.AddAttribute(4, "TransformOrigin", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<MudBlazor.Origin>(MudBlazor.Origin.TopLeft));
                     __builder.AddAttribute(5, "Size", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<MudBlazor.Size>(MudBlazor.Size.Small));
-                    __builder.AddAttribute(6, "DisableRipple", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
-                    __builder.AddAttribute(7, "DisableElevation", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
+                    __builder.AddAttribute(6, "Ripple", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(false));
+                    __builder.AddAttribute(7, "DropShadow", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(false));
                     // ActivatorContent replaces MudMenu's default button. The icon button inside
                     // it is what the user clicks to open the panel.
                     __builder.AddAttribute(8, "ActivatorContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {

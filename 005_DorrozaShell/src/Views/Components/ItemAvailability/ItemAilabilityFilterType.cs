@@ -1,0 +1,13 @@
+namespace Dorroza.Shell.Models;
+
+/// <summary>
+/// Which items the availability dialog lists. Declared from its callers: nothing of this program
+/// calls it.
+/// </summary>
+public enum ItemAilabilityFilterType
+{
+    All,
+    FrequentlyUsed,
+    Limited,
+    Unavailable
+}
