@@ -1,9 +1,8 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Shell.ButtonFunctions;
 using Dorroza.Shell.Models;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.Services.UI;
-using Dorroza.Shell.Services.Wait;
 using Dorroza.Shell.TemporarySettings.PanelControls;
 using Microsoft.AspNetCore.Components;
 using Serilog;

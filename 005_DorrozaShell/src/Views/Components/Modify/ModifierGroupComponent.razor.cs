@@ -1,5 +1,4 @@
 using Dorroza.Shell.Models.ModifyViews;
-using Dorroza.Shell.Projections.Common;
 using Dorroza.Shell.Services.Modifier;
 using Dorroza.Shell.Services.Views;
 using Dorroza.Shell.Views.Bases;

@@ -1,4 +1,3 @@
-using Dorroza.Shell.Managers;
 using Dorroza.Shell.Models;
 using Dorroza.Shell.Models.OrderViews;
 using Dorroza.Shell.Views.Bases;

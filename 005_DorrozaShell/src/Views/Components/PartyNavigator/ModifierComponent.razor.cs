@@ -1,7 +1,5 @@
-using Dorroza.Core.Log;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Settings.Layout.Controls.ButtonFunctions;
-using Dorroza.Shell.Managers;
 using Dorroza.Shell.Models;
 using Dorroza.Shell.Models.OrderViews;
 using Dorroza.Shell.Views.Bases;
@@ -223,7 +221,7 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
             // points at the swipe wrapper used by the handlers.
             __builder.AddComponentReferenceCapture(48, (__value) =>
             {
-                swipeToDeleteComponent = (Dorroza.Shell.Views.Components.PartyNavigator.SwipeToDeleteComponent)__value;
+                swipeToDeleteComponent = (Dorroza.Shell.Views.Components.SwipeToDeleteComponent)__value;
             });
             __builder.CloseComponent();
             // Child modifiers are placed outside the swipe wrapper, so swiping a parent row does

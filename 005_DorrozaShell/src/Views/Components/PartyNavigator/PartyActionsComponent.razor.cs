@@ -4,14 +4,9 @@ using Microsoft.AspNetCore.Components.Web;
 using Dorroza.Shell.Views.Bases;
 using MudBlazor;
 using Dorroza.Shell.Services;
-using ClientApi = Dorroza.Ordering.Client.Api;
-using OrderingClientServices = Dorroza.Ordering.Client.Services;
 using Dorroza.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Shell.Resources;
 using Dorroza.Shell.Models.OrderViews;
-using OrderParty = Dorroza.Ordering.Client.ViewModels.Party;
-using Dorroza.Ordering.Client.ViewModels;
-using OrderItem = Dorroza.Ordering.Client.ViewModels.Item;
 
 
 namespace Dorroza.Shell.Views.Components.PartyNavigator

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Dorroza.Shell.Models.OrderViews;
-using OrderParty = Dorroza.Ordering.Client.ViewModels.Party;
 
 namespace Dorroza.Shell.Views.Components.PartyNavigator
 {

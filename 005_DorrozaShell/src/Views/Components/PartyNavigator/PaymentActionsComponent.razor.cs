@@ -1,7 +1,4 @@
-using Dorroza.Model;
-using Dorroza.Model.Button;
 using Dorroza.Shell.Models.OrderViews;
-using Dorroza.Shell.State;
 using Dorroza.Shell.Views.Bases;
 using Dorroza.State;
 using Microsoft.AspNetCore.Components;

@@ -1,10 +1,6 @@
-using Dorroza.Model;
-using Dorroza.Model.Button;
 using Dorroza.Ordering.State;
 using Dorroza.Shell.Models.OrderViews;
-using Dorroza.Shell.State;
 using Dorroza.Shell.Views.Bases;
-using Dorroza.Shell.Views.Components.Ordering.Details;
 using Dorroza.State;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

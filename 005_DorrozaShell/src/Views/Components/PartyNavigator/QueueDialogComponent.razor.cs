@@ -1,10 +1,8 @@
 using Dorroza.Ordering;
-using Dorroza.Ordering.Settings.Services;
 using Dorroza.Ordering.Settings.Site;
 using Dorroza.Ordering.State;
 using Dorroza.Ordering.User;
 using Dorroza.Shell.Models;
-using Dorroza.Shell.Models.UI;
 using Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.UI;

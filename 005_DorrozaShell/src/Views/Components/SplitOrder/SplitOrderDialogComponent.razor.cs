@@ -38,7 +38,7 @@ public partial class SplitOrderDialogComponent : BaseComponent
     public async Task AddOrderAsync()
     {
         await ButtonFunctionProcessor.ProcessAsync("AddOrderToParty");
-        ReloadParty();
+        await ReloadPartyAsync();
     }
 
     public async Task DistributeBySeatAsync()
@@ -47,7 +47,7 @@ public partial class SplitOrderDialogComponent : BaseComponent
         // cleared and the party reloaded.
         if(Party.Orders.Where(i => !i.Closed).Count() == 1)
         {
-            using (WaitService.StartWait())
+            using (await WaitService.StartWaitAsync())
             {
                 await ButtonFunctionProcessor.ProcessAsync("SplitBySeat");
             }
@@ -55,7 +55,7 @@ public partial class SplitOrderDialogComponent : BaseComponent
 
         SelectedItems.Clear();
 
-        ReloadParty();
+        await ReloadPartyAsync();
     }
 
     public async Task CombineItemsAsync()
@@ -89,14 +89,14 @@ public partial class SplitOrderDialogComponent : BaseComponent
             }
         }
 
-        using (WaitService.StartWait())
+        using (await WaitService.StartWaitAsync())
         {
             await OrderingButtonFunctionHelper.RecombineItem(Party.Id, order.Id, item.Id);
         }
 
         SelectedItems.Clear();
 
-        ReloadParty();
+        await ReloadPartyAsync();
     }
 
     public async Task SplitItemAsync()
@@ -157,7 +157,7 @@ public partial class SplitOrderDialogComponent : BaseComponent
 
                 try
                 {
-                    using (WaitService.StartWait())
+                    using (await WaitService.StartWaitAsync())
                     {
                         await OrderingService.SplitItemOnOrderAsync(splitItemOnOrder);
 
@@ -184,7 +184,7 @@ public partial class SplitOrderDialogComponent : BaseComponent
 
         SelectedItems.Clear();
 
-        ReloadParty();
+        await ReloadPartyAsync();
     }
 
     private async Task DistributeSplitItemsAsync(Guid fromOrderId, List<Guid> newEntryIds)
@@ -224,7 +224,7 @@ public partial class SplitOrderDialogComponent : BaseComponent
 
             try
             {
-                using (WaitService.StartWait())
+                using (await WaitService.StartWaitAsync())
                 {
                     await OrderingService.MoveItemsAsync(moveItems);
                 }
@@ -236,7 +236,7 @@ public partial class SplitOrderDialogComponent : BaseComponent
             }
         }
 
-        ReloadParty();
+        await ReloadPartyAsync();
     }
 
     public async Task MoveItemsAsync(Guid toOrderId)
@@ -272,7 +272,7 @@ public partial class SplitOrderDialogComponent : BaseComponent
 
         try
         {
-            using (WaitService.StartWait())
+            using (await WaitService.StartWaitAsync())
             {
                 await OrderingService.MoveItemsAsync(moveItems);
             }
@@ -285,7 +285,7 @@ public partial class SplitOrderDialogComponent : BaseComponent
 
         SelectedItems.Clear();
 
-        ReloadParty();
+        await ReloadPartyAsync();
     }
 
     /// <summary>
@@ -307,9 +307,9 @@ public partial class SplitOrderDialogComponent : BaseComponent
     /// The view is rebuilt from ordering state, so everything shown after an action comes from the
     /// state and not from the previous view.
     /// </summary>
-    private void ReloadParty()
+    private async Task ReloadPartyAsync()
     {
-        using (WaitService.StartWait())
+        using (await WaitService.StartWaitAsync())
         {
             var party = OrderingState.GetParty(Party.Id);
             Party = OrderViewService.MapToPartyView(party);
