@@ -1,4 +1,4 @@
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Views.Bases;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -90,7 +90,7 @@ public class ButtonChooserComponent : BaseComponent
             actions.AddAttribute(21, "Size", Size.Large);
             actions.AddAttribute(22, "MudColor", Color.Primary);
             actions.AddAttribute(23, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Cancel()));
-            actions.AddAttribute(24, "ChildContent", (RenderFragment)(label => label.AddContent(25, App.Cancel)));
+            actions.AddAttribute(24, "ChildContent", (RenderFragment)(label => label.AddContent(25, Resources.App.Cancel)));
             actions.CloseComponent();
         }));
 

@@ -1,4 +1,4 @@
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Views.Bases;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -32,7 +32,7 @@ public class CheckboxChooserComponent : BaseComponent
         if (Choices.Where(i => i.Selected).Count() < ChoicesRequired)
         {
             // The prompt task is not awaited, so Ok returns while the message is still showing.
-            MessageDialogService.PromptErrorAsync($"{App.PleaseSelectAtLeast} {ChoicesRequired}.");
+            MessageDialogService.PromptErrorAsync($"{Resources.App.PleaseSelectAtLeast} {ChoicesRequired}.");
         }
         else
             MudDialog.Close(DialogResult.Ok(true));
@@ -97,7 +97,7 @@ public class CheckboxChooserComponent : BaseComponent
             actions.AddAttribute(27, "Variant", Variant.Filled);
             actions.AddAttribute(28, "Color", Color.Primary);
             actions.AddAttribute(29, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Cancel()));
-            actions.AddAttribute(30, "ChildContent", (RenderFragment)(label => label.AddContent(31, App.Cancel)));
+            actions.AddAttribute(30, "ChildContent", (RenderFragment)(label => label.AddContent(31, Resources.App.Cancel)));
             actions.CloseComponent();
 
             // Adds a space between the Cancel and OK buttons.
@@ -107,7 +107,7 @@ public class CheckboxChooserComponent : BaseComponent
             actions.AddAttribute(34, "Variant", Variant.Filled);
             actions.AddAttribute(35, "Color", Color.Primary);
             actions.AddAttribute(36, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Ok()));
-            actions.AddAttribute(37, "ChildContent", (RenderFragment)(label => label.AddContent(38, App.OK)));
+            actions.AddAttribute(37, "ChildContent", (RenderFragment)(label => label.AddContent(38, Resources.App.OK)));
             actions.CloseComponent();
         }));
 

@@ -1,4 +1,4 @@
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Views.Bases;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -77,7 +77,7 @@ public class FilterComponent : BaseComponent
             {
                 toolbar.OpenComponent<MudElement>(24);
                 toolbar.AddAttribute(25, "HtmlTag", "h4");
-                toolbar.AddAttribute(26, "ChildContent", (RenderFragment)(heading => heading.AddContent(27, App.StartsWith)));
+                toolbar.AddAttribute(26, "ChildContent", (RenderFragment)(heading => heading.AddContent(27, Resources.App.StartsWith)));
                 toolbar.CloseComponent();
 
                 toolbar.OpenComponent<MudSpacer>(29);
@@ -122,7 +122,7 @@ public class FilterComponent : BaseComponent
                 // Width 148 is two letter widths of 70 plus the margin between them.
                 letters.AddAttribute(51, "Width", (int?)148);
                 letters.AddAttribute(52, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, (MouseEventArgs e) => SetFilterAsync(string.Empty)));
-                letters.AddAttribute(53, "ChildContent", (RenderFragment)(label => label.AddContent(54, App.ClearFilter)));
+                letters.AddAttribute(53, "ChildContent", (RenderFragment)(label => label.AddContent(54, Resources.App.ClearFilter)));
                 letters.CloseComponent();
             }));
             menu.CloseComponent();

@@ -5,7 +5,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using MudBlazor;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using KeyboardMode = Dorroza.Shell.Dialogs.Keyboard.KeyboardDialog.KeyboardMode;
 
 namespace Dorroza.Shell.Views.Components
@@ -305,7 +305,7 @@ namespace Dorroza.Shell.Views.Components
             builder.AddAttribute(98, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => KeyPressed(Space)));
             builder.AddAttribute(99, "Disabled", KeysDisabled);
             // The label comes from the App resources. The text that is inserted comes from Space.
-            builder.AddAttribute(100, "ChildContent", (RenderFragment)(content => content.AddContent(0, App.Space)));
+            builder.AddAttribute(100, "ChildContent", (RenderFragment)(content => content.AddContent(0, Resources.App.Space)));
             builder.CloseComponent();
             builder.CloseElement();
 
@@ -324,7 +324,7 @@ namespace Dorroza.Shell.Views.Components
             builder.AddAttribute(5, "Disabled", !IsValid);
             builder.AddAttribute(6, "Class", "keyboard-ok");
             builder.AddAttribute(7, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Ok()));
-            builder.AddAttribute(8, "ChildContent", (RenderFragment)(content => content.AddContent(0, App.OK)));
+            builder.AddAttribute(8, "ChildContent", (RenderFragment)(content => content.AddContent(0, Resources.App.OK)));
             builder.CloseComponent();
         }
 

@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Dorroza.Shell.Models.ModifyViews;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.Modifier;
 using Dorroza.Shell.Views.Bases;

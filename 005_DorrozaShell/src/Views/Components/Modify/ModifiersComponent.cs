@@ -1,5 +1,5 @@
 using Dorroza.Shell.Models.ModifyViews;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.Modifier;
 using Dorroza.Shell.Views.Bases;
 using Microsoft.AspNetCore.Components;

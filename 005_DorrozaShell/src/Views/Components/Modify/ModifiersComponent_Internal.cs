@@ -1,4 +1,4 @@
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;

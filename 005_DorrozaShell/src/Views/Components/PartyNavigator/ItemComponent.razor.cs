@@ -3,7 +3,7 @@ using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Shell.Models;
 using Dorroza.Shell.Models.OrderViews;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Views.Bases;
 using Dorroza.Shell.Views.Components.PartyNavigator;
 using Microsoft.AspNetCore.Components;

@@ -1,6 +1,6 @@
 using Dorroza.Shell.Models;
 using Dorroza.Shell.Models.OrderViews;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Views.Bases;
 
 using Microsoft.AspNetCore.Components;

@@ -5,7 +5,7 @@ using Dorroza.Shell.Views.Bases;
 using MudBlazor;
 using Dorroza.Shell.Services;
 using Dorroza.Settings.Layout.Controls.ButtonFunctions.Parameters;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Models.OrderViews;
 
 

@@ -2,7 +2,7 @@ using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Ordering.State;
 using Dorroza.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Shell.Models;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.UI;
 using Dorroza.Shell.TemporarySettings.PanelControls;
 using Dorroza.Shell.Views.Bases;

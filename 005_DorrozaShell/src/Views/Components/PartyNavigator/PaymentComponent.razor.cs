@@ -6,7 +6,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Icons = Dorroza.Shell.Views.Icons;
 
 namespace Dorroza.Shell.Views.Components.PartyNavigator;

@@ -3,7 +3,7 @@ using Dorroza.Ordering.Settings.Site;
 using Dorroza.Ordering.State;
 using Dorroza.Ordering.User;
 using Dorroza.Shell.Models;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.UI;
 using Microsoft.AspNetCore.Components;
