@@ -8,6 +8,8 @@ using Dorroza.Shell.Services.CashDrawer;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.Mqtt;
 using Dorroza.Shell.Services.Printing;
+using IPrintingService = Dorroza.Shell.Services.Printing.IPrintingService;
+using PrintingService = Dorroza.Shell.Services.Printing.PrintingService;
 using Dorroza.Shell.Services.Scanner;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.Services.Surcharge;

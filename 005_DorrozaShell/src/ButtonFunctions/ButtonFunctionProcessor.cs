@@ -42,7 +42,7 @@ public class ButtonFunctionProcessor : IButtonFunctionProcessor
         }
     }
 
-    public async Task<bool> ProcessAsync(string function, IButtonFunctionParameters functionParameters)
+    public async Task<bool> ProcessAsync(string function, IButtonFunctionParameters functionParameters = null)
     {
         if (_handlers.TryGetValue(function, out var handler))
         {

@@ -6,4 +6,5 @@ namespace Dorroza.Shell.TemporarySettings;
 public class ItemModifierGroup
 {
     public Guid ModifierGroupId { get; set; }
+    public int Position { get; set; }
 }

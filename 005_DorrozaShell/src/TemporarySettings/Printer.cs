@@ -15,6 +15,7 @@ public class Printer
     public Guid Id { get; set; }
     public PrinterInterfaceType InterfaceType { get; set; }
     public string Model { get; set; } = string.Empty;
+    public string Name { get; set; } = string.Empty;
     public PrinterParity Parity { get; set; }
     public Guid PrinterPluginId { get; set; }
     public PrinterImageNumber StoredImageNumber { get; set; }

@@ -5,4 +5,6 @@ namespace Dorroza.Shell.TemporarySettings;
 /// </summary>
 public class PrintingSettings
 {
+    public string PrintChitsScript { get; set; } = string.Empty;
+    public string PrintOrderScript { get; set; } = string.Empty;
 }

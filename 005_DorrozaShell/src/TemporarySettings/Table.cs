@@ -6,6 +6,7 @@ namespace Dorroza.Shell.TemporarySettings;
 public class Table
 {
     public Guid AreaId { get; set; }
+    public bool Deleted { get; set; }
     public Guid Id { get; set; }
     public string Name { get; set; } = string.Empty;
     public int Size { get; set; }

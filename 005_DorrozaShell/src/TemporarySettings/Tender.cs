@@ -5,7 +5,8 @@ namespace Dorroza.Shell.TemporarySettings;
 /// </summary>
 public class Tender
 {
-    public decimal Amount { get; set; }
+    public bool Active { get; set; }
+    public decimal? Amount { get; set; }
     public bool Default { get; set; }
     public Guid Id { get; set; }
     public string Name { get; set; } = string.Empty;

@@ -10,7 +10,7 @@ namespace Dorroza.Shell.Services;
 /// </summary>
 internal sealed class SelectedFilterService : ISelectedFilterService, IDisposable {
 	private readonly ICurrentStation _currentStation;
-	private readonly Settings.ISettingsService _settingsService;
+	private readonly Dorroza.Settings.ISettingsService _settingsService;
 
 	private int? _destination;
 	private char? _startsWith;
@@ -50,7 +50,7 @@ internal sealed class SelectedFilterService : ISelectedFilterService, IDisposabl
 		}
 	}
 
-	public SelectedFilterService(ICurrentStation currentStation, Settings.ISettingsService settingsService) {
+	public SelectedFilterService(ICurrentStation currentStation, Dorroza.Settings.ISettingsService settingsService) {
 		_currentStation = currentStation;
 		_settingsService = settingsService;
 		_settingsService.StationChanged += OnStationChanged;

@@ -17,6 +17,8 @@ using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers
 {
+    using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
+
     /// <summary>
     /// Picks a free cash drawer on this device, opens it, and starts a bank for the current
     /// employee with an entered starting amount.
@@ -80,7 +82,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
                 Guid selectedCashDrawerId;
                 // The device is found by host number, and its drawers are then filtered by device
                 // id.
-                var device = _settingsService.GetDevice(_deviceHost.Number);
+                var device = _settingsService.GetDevice((byte)_deviceHost.Number);
                 var cashDrawers = GetDeviceAssignableCashDrawers(device.Id);
 
                 // Assignable drawers are those that are not deleted, belong to this device and
@@ -167,7 +169,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
                 var defaultStartingBank = settingsCashDrawer.DefaultBank > 0 ? settingsCashDrawer.DefaultBank.ToString() : "";
 
                 // The money keypad allows up to 7 characters with a minimum of 0.
-                var amountString = await _inputDialogService.OpenNumericKeypadAsync(ButtonFunctions.EnterStartingBank, defaultStartingBank, NumericKeypadType.Money, 7, 0.0M);
+                var amountString = await _inputDialogService.OpenNumericKeypadAsync(ButtonFunctions.EnterStartingBank, defaultStartingBank, NumericKeypadType.Currency, 7, 0.0M);
 
                 // Null means cancel. An empty string is not treated as cancel; it falls through
                 // and is rejected as an invalid amount.
@@ -209,7 +211,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
                         AssignedToEmployeeId = employee.Id,
                         BankId = Guid.NewGuid(),
                         CashDrawerId = selectedCashDrawerId,
-                        DeviceId = _deviceHost.Id,
+                        DeviceId = _deviceHost.Number,
                         StartingBank = startingBank,
                         TillId = Guid.NewGuid(),
                         Time = DateTimeOffset.Now

@@ -11,6 +11,8 @@ using Dorroza.Shell.Views.Components;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
+using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
+
 /// <summary>
 /// Handles the "ChangeQueue" button: makes a queue current and selects its oldest party that is not
 /// closed, if any.

@@ -13,6 +13,8 @@ using Job = Dorroza.Shell.TemporarySettings.Job;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers
 {
+    using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
+
     /// <summary>
     /// Clocks the current employee into a new shift for the job they pick.
     /// </summary>
@@ -98,7 +100,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
             // offset.
             var clockIn = new Clockin
             {
-                DeviceId = _deviceHost.Id,
+                DeviceId = _deviceHost.Number,
                 EmployeeId = employee.Id,
                 JobId = jobId,
                 ShiftId = Guid.NewGuid(),

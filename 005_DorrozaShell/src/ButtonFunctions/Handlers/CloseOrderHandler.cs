@@ -8,6 +8,8 @@ using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
+using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
+
 /// <summary>
 /// Handles the "CloseOrder" button; an order with any balance due cannot be closed.
 /// </summary>
@@ -33,7 +35,7 @@ internal class CloseOrderHandler : ButtonFunctionHandler<CloseOrderParameters>
 
   protected override async Task<bool> InvokeAsync(CloseOrderParameters functionParameters)
   {
-    var order = _validationHelper.GetOrder(allowNoCurrentOrder: false, mustBeUnclosed: true);
+    var order = _validationHelper.GetOrder(false, true);
     if (order == null)
     {
       return false;

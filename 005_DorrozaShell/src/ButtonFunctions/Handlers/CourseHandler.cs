@@ -14,6 +14,8 @@ using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
+using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
+
 /// <summary>
 /// Handles the "Course" button: sets the course of the single selected item on the current order.
 /// </summary>

@@ -6,6 +6,8 @@ using static Dorroza.Shell.Resources;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
+using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
+
 /// <summary>
 /// Handles the "DeleteAll" button: after a confirmation, deletes every item on the order that is
 /// not already deleted or voided.
@@ -26,7 +28,7 @@ internal class DeleteAllHandler : ButtonFunctionHandler
 
   protected override async Task<bool> InvokeAsync()
   {
-    var order = _validationHelper.GetOrder(allowNoCurrentOrder: false, mustBeUnclosed: true);
+    var order = _validationHelper.GetOrder(false, true);
     if (order == null)
     {
       return false;

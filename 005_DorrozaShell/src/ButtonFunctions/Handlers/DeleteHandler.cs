@@ -12,6 +12,8 @@ using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
+using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
+
 /// <summary>
 /// Handles the "Delete" button: deletes the selected surcharges, payments and modifiers, or, if
 /// none of those are selected, the selected items.
@@ -40,7 +42,7 @@ internal class DeleteHandler : ButtonFunctionHandler
 
   protected override async Task<bool> InvokeAsync()
   {
-    var order = _validationHelper.GetOrder(allowNoCurrentOrder: false, mustBeUnclosed: true);
+    var order = _validationHelper.GetOrder(false, true);
     if (order == null)
     {
       return false;

@@ -12,6 +12,8 @@ using Dorroza.Shell.Views.Components;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
+using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
+
 /// <summary>
 /// Handles discount selection; only a single selected item takes the item-level path.
 /// </summary>

@@ -13,8 +13,11 @@ using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.Services.UI;
 using Dorroza.Shell.TemporarySettings;
 using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
+using OrderItemModifier = Dorroza.Ordering.Services.OrderItemModifier;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
+
+using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
 
 /// <summary>
 /// Toggles one ingredient of the working item as a modifier: removes it if present, otherwise adds

@@ -10,6 +10,8 @@ using Dorroza.Shell.Services.InputDialog;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers
 {
+    using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
+
     /// <summary>
     /// Ends the current employee's break.
     /// </summary>

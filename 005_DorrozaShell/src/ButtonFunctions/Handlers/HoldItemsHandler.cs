@@ -18,6 +18,8 @@ using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
+using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
+
 /// <summary>
 /// Holds items on the order. In inclusive mode it holds every unsent item except the selected ones,
 /// and releases any selected items that are held.

@@ -8,6 +8,8 @@ using Dorroza.Shell.Services.UI;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
+using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
+
 /// <summary>
 /// Toggles which modifier code is active for the ordering screen.
 /// </summary>

@@ -10,6 +10,7 @@ using Dorroza.Shell.Services.Settings;
 using Destination = Dorroza.Settings.Site.Destination;
 using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 using NewOrder = Dorroza.Ordering.Services.NewOrder;
+using Queue = Dorroza.Ordering.Settings.Site.Queue;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
@@ -59,7 +60,7 @@ internal class NewOrderHandler : ButtonFunctionHandler
 		// the third press names the order "Party 03".
 		_orderCount++;
 
-		var device = _settingsService.GetDevice(_deviceHost.Number);
+		var device = _settingsService.GetDevice((byte)_deviceHost.Number);
 
 		Queue queue = _validationHelper.GetQueue();
 		if (queue == null)

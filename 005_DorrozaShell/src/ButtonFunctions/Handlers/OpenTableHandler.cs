@@ -96,7 +96,7 @@ internal class OpenTableHandler : ButtonFunctionHandler<OpenTableParameters>
 			return false;
 		}
 
-		var device = _settingsService.GetDevice(_deviceHost.Number);
+		var device = _settingsService.GetDevice((byte)_deviceHost.Number);
 		IEmployee employee = _validationHelper.GetEmployee();
 		if (employee == null)
 			return false;
@@ -113,7 +113,7 @@ internal class OpenTableHandler : ButtonFunctionHandler<OpenTableParameters>
 		{
 			AreaId = area.Id,
 			DestinationId = destination.Id,
-			DeviceId = _deviceHost.Id,
+			DeviceId = _deviceHost.Number,
 			EmployeeId = employee.Id,
 			PartyId = Guid.NewGuid(),
 			PartySize = (int)selectedTable.Size,

@@ -11,6 +11,7 @@ using Dorroza.Shell.Services.UI;
 using Dorroza.Shell.TemporarySettings;
 using Item = Dorroza.Shell.TemporarySettings.Item;
 using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
+using OrderItemModifier = Dorroza.Ordering.Services.OrderItemModifier;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 

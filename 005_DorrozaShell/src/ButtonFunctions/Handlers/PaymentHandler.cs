@@ -91,7 +91,7 @@ internal class PaymentHandler
             {
                 Amount = paymentAmount.Value,
                 BankId = bank.Id,
-                DeviceId = _deviceHost.Id,
+                DeviceId = _deviceHost.Number,
                 EmployeeId = employee.Id,
                 OrderId = order.Id,
                 PaymentId = Guid.NewGuid(),

@@ -38,7 +38,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
                 return false;
             }
 
-            var order = _validationHelper.GetOrder(canCreate: true, mustBeModifiable: true);
+            var order = _validationHelper.GetOrder(true, true);
 
             if(order == null)
             {

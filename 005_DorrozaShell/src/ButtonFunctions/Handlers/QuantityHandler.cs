@@ -54,7 +54,7 @@ internal class QuantityHandler
                     Resources.ButtonFunctions.EnterQuantity,
                     string.Empty,
                     NumericKeypadType.Integer,
-                    maxDigits: 4);
+                    maximumDigits: 4);
 
             if (!string.IsNullOrEmpty(quantityString))
             {

@@ -82,7 +82,7 @@ internal class QuickCashHandler : ButtonFunctionHandler
             {
                 Amount = balanceDue,
                 BankId = bank.Id,
-                DeviceId = _deviceHost.Id,
+                DeviceId = _deviceHost.Number,
                 EmployeeId = employee.Id,
                 OrderId = order.Id,
                 PaymentId = Guid.NewGuid(),

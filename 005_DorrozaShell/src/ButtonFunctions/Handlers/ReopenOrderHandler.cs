@@ -13,6 +13,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
 using static Dorroza.Shell.Resources;
 using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
+using Table = Dorroza.Shell.TemporarySettings.Table;
 
 /// <summary>
 /// Button handler that reopens a closed order after checking its state and the employee's access.
@@ -49,7 +50,7 @@ internal class ReopenOrderHandler : ButtonFunctionHandler {
 
     protected override async Task<bool> InvokeAsync() {
         // requireOpen is false because this handler only acts on an order that is already closed.
-        IOrder? order = _validationHelper.GetOrder(parameterOrder: false, requireOpen: false);
+        IOrder? order = _validationHelper.GetOrder(false, false);
         if (order is null) {
             return false;
         }
@@ -115,7 +116,7 @@ internal class ReopenOrderHandler : ButtonFunctionHandler {
         Guid? bankId = null;
         ReopenOrder reopenOrder = new() {
             BankId = bankId,
-            DeviceId = _deviceHost.Id,
+            DeviceId = _deviceHost.Number,
             EmployeeId = employee.Id,
             MakeTab = makeTab,
             OrderId = order.Id,

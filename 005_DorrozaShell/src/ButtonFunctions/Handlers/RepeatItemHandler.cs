@@ -29,7 +29,7 @@ internal class RepeatItemHandler : ButtonFunctionHandler<RepeatItemParameters> {
     }
 
     protected override async Task<bool> InvokeAsync(RepeatItemParameters functionParameters) {
-        IOrder? order = _validationHelper.GetOrder(parameterOrder: false, requireOpen: true);
+        IOrder? order = _validationHelper.GetOrder(false, true);
         if (order is null) {
             return false;
         }

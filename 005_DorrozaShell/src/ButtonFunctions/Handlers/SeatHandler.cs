@@ -38,7 +38,7 @@ internal class SeatHandler : ButtonFunctionHandler<SeatParameters> {
     }
 
     protected override async Task<bool> InvokeAsync(SeatParameters functionParameters) {
-        IOrder? order = _validationHelper.GetOrder(parameterOrder: false, requireOpen: true);
+        IOrder? order = _validationHelper.GetOrder(false, true);
         if (order is null) {
             return false;
         }

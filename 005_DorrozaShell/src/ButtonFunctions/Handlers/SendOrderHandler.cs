@@ -28,7 +28,7 @@ internal class SendOrderHandler : ButtonFunctionHandler<SendOrderParameters> {
     }
 
     protected override async Task<bool> InvokeAsync(SendOrderParameters functionParameters) {
-        IOrder? order = _validationHelper.GetOrder(parameterOrder: false, requireOpen: true);
+        IOrder? order = _validationHelper.GetOrder(false, true);
         if (order is null) {
             return false;
         }

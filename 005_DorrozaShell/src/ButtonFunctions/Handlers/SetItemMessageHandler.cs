@@ -37,7 +37,7 @@ internal class SetItemMessageHandler : ButtonFunctionHandler<SetItemMessageParam
     }
 
     protected override async Task<bool> InvokeAsync(SetItemMessageParameters functionParameters) {
-        IOrder? order = _validationHelper.GetOrder(parameterOrder: false, requireOpen: true);
+        IOrder? order = _validationHelper.GetOrder(false, true);
         if (order is null) {
             return false;
         }
@@ -55,9 +55,9 @@ internal class SetItemMessageHandler : ButtonFunctionHandler<SetItemMessageParam
             message = await _inputDialogService.OpenKeyboardAsync(
                 ButtonFunctions.ItemMessage,
                 orderItem.Message ?? string.Empty,
-                multiline: false,
-                preventEnter: false,
-                maximumLength: 128);
+                titleCase: false,
+                required: false,
+                maxLength: 128);
         }
         var setMessageOnItem = new SetMessageOnItem {
             Message = message,

@@ -25,7 +25,7 @@ public class SplitBySeatHandler : ButtonFunctionHandler {
     }
 
     protected override async Task<bool> InvokeAsync() {
-        IOrder? order = _validationHelper.GetOrder(parameterOrder: false, requireOpen: true);
+        IOrder? order = _validationHelper.GetOrder(false, true);
         if (order is null) {
             return false;
         }

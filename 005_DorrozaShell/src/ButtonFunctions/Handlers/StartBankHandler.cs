@@ -75,7 +75,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
                     AssignedToEmployeeId = employee.Id,
                     BankId = Guid.NewGuid(),
                     CashDrawerId = null,
-                    DeviceId = _deviceHost.Id,
+                    DeviceId = _deviceHost.Number,
                     StartingBank = 0M,
                     TillId = null,
                     Time = DateTimeOffset.Now

@@ -10,6 +10,8 @@ using Dorroza.Shell.Services.InputDialog;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers
 {
+    using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
+
     /// <summary>
     /// Starts a new break within the current employee's shift.
     /// </summary>

@@ -10,6 +10,7 @@ using Dorroza.Shell.TemporarySettings;
 using Dorroza.Shell.Views.Components;
 using Dorroza.Settings.Site;
 using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
+using SurchargeMethod = Dorroza.Settings.SurchargeMethod;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers
 {
@@ -45,7 +46,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
         {
             // No order is created here; a surcharge needs an existing order that can still be
             // changed.
-            var order = _validationHelper.GetOrder(canCreate: false, mustBeModifiable: true);
+            var order = _validationHelper.GetOrder(false, true);
 
             if (order == null)
             {
@@ -126,7 +127,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
                 }
                 else
                 {
-                    amountString = await _inputDialogService.OpenNumericKeypadAsync(Resources.ButtonFunctions.EnterAmount, "", NumericKeypadType.Money, 7, 0M, -1M);
+                    amountString = await _inputDialogService.OpenNumericKeypadAsync(Resources.ButtonFunctions.EnterAmount, "", NumericKeypadType.Currency, 7, 0M, -1M);
                 }
 
                 // If the entry cannot be parsed, TryParse leaves the amount at zero rather than

@@ -31,7 +31,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
 
         protected override async Task<bool> InvokeAsync()
         {
-            var order = _validationHelper.GetOrder(canCreate: false, mustBeModifiable: true);
+            var order = _validationHelper.GetOrder(false, true);
 
             if (order == null)
             {

@@ -5,7 +5,15 @@ namespace Dorroza.Shell.Models.OrderViews;
 /// </summary>
 public class OrderItemView
 {
+    public bool CanChangeQuantity { get; set; }
     public bool CanDelete { get; set; }
+    public bool CanHold { get; set; }
+    public bool CanModify { get; set; }
+    public bool CanRelease { get; set; }
+    public bool CanSetCourse { get; set; }
+    public bool CanSetMessage { get; set; }
+    public bool CanSetSeat { get; set; }
+    public bool CanSplit { get; set; }
     public string Course { get; set; }
     public string Description { get; set; }
     public bool Held { get; set; }
@@ -14,6 +22,7 @@ public class OrderItemView
     public bool IsSplit { get; set; }
     public Guid ItemId { get; set; }
     public string Message { get; set; }
+    public string ModifierList { get; set; }
     public List<OrderItemModifierView> Modifiers { get; set; } = new List<OrderItemModifierView>();
     public decimal Price { get; set; }
     public int Quantity { get; set; }

@@ -1,3 +1,4 @@
+using Dorroza.Components.Device;
 using Dorroza.Shell.Views.Components;
 
 namespace Dorroza.Shell.Services.InputDialog;

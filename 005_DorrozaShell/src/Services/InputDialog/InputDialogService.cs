@@ -1,4 +1,5 @@
 using Dorroza.Shell.Services.Settings;
+using Dorroza.Components.Device;
 using Dorroza.Shell.Views.Components;
 using MudBlazor;
 using Serilog;
@@ -31,11 +32,11 @@ namespace Dorroza.Shell.Services.InputDialog
             parameters.Add("TitleCase", titleCase);
             parameters.Add("MaxLength", maxLength);
 
-            var dialogOptions = new DialogOptions { CloseButton = false, NoHeader = true, DisableBackdropClick = true, FullWidth = false, MaxWidth = MaxWidth.False };
+            var dialogOptions = new DialogOptions { CloseButton = false, NoHeader = true, BackdropClick = false, FullWidth = false, MaxWidth = MaxWidth.False };
             var dialog = _dialogService.Show<KeyboardComponent>(title, parameters, dialogOptions);
             var result = await dialog.Result;
 
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 // Reads the value from the component instance, not from the result data.
                 value = (dialog.Dialog as KeyboardComponent).Value;
@@ -59,15 +60,15 @@ namespace Dorroza.Shell.Services.InputDialog
             parameters.Add("MinimumValue", minimumValue);
 
 
-            var dialogOptions = new DialogOptions { CloseButton = false, NoHeader = true, DisableBackdropClick = true, FullWidth = false, MaxWidth = MaxWidth.False };
+            var dialogOptions = new DialogOptions { CloseButton = false, NoHeader = true, BackdropClick = false, FullWidth = false, MaxWidth = MaxWidth.False };
 
             var dialog = _dialogService.Show<NumericKeypadComponent>(title, parameters, dialogOptions);
             var result = await dialog.Result;
 
-            if (result.Cancelled)
+            if (result.Canceled)
                 return null;
 
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 value = (dialog.Dialog as NumericKeypadComponent).Value;
                 return value;
@@ -105,12 +106,12 @@ namespace Dorroza.Shell.Services.InputDialog
             parameters.Add("Choices", choices);
 
 
-            var dialogOptions = new DialogOptions { CloseButton = false, NoHeader = true, DisableBackdropClick = true, FullWidth = false, MaxWidth = MaxWidth.False };
+            var dialogOptions = new DialogOptions { CloseButton = false, NoHeader = true, BackdropClick = false, FullWidth = false, MaxWidth = MaxWidth.False };
 
             var dialog = _dialogService.Show<ButtonChooserComponent>(title, parameters, dialogOptions);
             var result = await dialog.Result;
 
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 return ((ButtonChoice)result.Data).Tag;
             }
@@ -129,12 +130,12 @@ namespace Dorroza.Shell.Services.InputDialog
             parameters.Add("Choices", choices);
 
 
-            var dialogOptions = new DialogOptions { CloseButton = false, NoHeader = true, DisableBackdropClick = true, FullWidth = false, MaxWidth = MaxWidth.False };
+            var dialogOptions = new DialogOptions { CloseButton = false, NoHeader = true, BackdropClick = false, FullWidth = false, MaxWidth = MaxWidth.False };
 
             var dialog = _dialogService.Show<CheckboxChooserComponent>(title, parameters, dialogOptions);
             var result = await dialog.Result;
 
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 return (dialog.Dialog as CheckboxChooserComponent).Choices.Where(i => i.Selected && i.Tag != null).Select(j => j.Tag).ToList();
             }
@@ -152,7 +153,7 @@ namespace Dorroza.Shell.Services.InputDialog
             parameters.Add("PanelId", panelId);
 
 
-            var dialogOptions = new DialogOptions { CloseButton = false, NoHeader = true, DisableBackdropClick = true, FullWidth = false, MaxWidth = MaxWidth.False };
+            var dialogOptions = new DialogOptions { CloseButton = false, NoHeader = true, BackdropClick = false, FullWidth = false, MaxWidth = MaxWidth.False };
 
             var dialog = _dialogService.Show<PopupPanelComponent>(string.Empty, parameters, dialogOptions);
             var result = await dialog.Result;

@@ -1,6 +1,6 @@
 using Dorroza.Ordering;
 using Dorroza.Ordering.State;
-using OrderItemModifier = Dorroza.Ordering.OrderItemModifier;
+using OrderItemModifier = Dorroza.Ordering.Services.OrderItemModifier;
 using Dorroza.Shell.Models.ModifyViews;
 using Dorroza.Shell.TemporarySettings;
 using Item = Dorroza.Shell.TemporarySettings.Item;
@@ -13,6 +13,7 @@ namespace Dorroza.Shell.Services.Modifier;
 public interface IModifierService
 {
     Guid GetContainingModifierGroupForItem(Item modifier, Item parent, bool useRecursion = false);
+    Guid GetContainingModifierGroupForItem(Item modifier, Item item, HashSet<ModifierGroup> groupsChecked, bool useRecursion = false);
     bool ItemHasRequiredModifiers(Guid itemId);
     Task<ModifierGroupView?> OpenModifierGroupDialogAsync(ModifierGroupView modifierGroup);
     Task<ModifierGroupItemView?> OpenModifierGroupsDialogAsync(ModifierGroupItemView item);

@@ -1,6 +1,6 @@
 using Dorroza.Ordering;
 using Dorroza.Ordering.State;
-using OrderItemModifier = Dorroza.Ordering.OrderItemModifier;
+using OrderItemModifier = Dorroza.Ordering.Services.OrderItemModifier;
 using Dorroza.Settings.Site;
 using Dorroza.Shell.Models.ModifyViews;
 using Dorroza.Shell.Services.Settings;
@@ -46,7 +46,7 @@ namespace Dorroza.Shell.Services.Modifier
             parameters["OrderItem"] = orderItem;
             var result = await _dialogService.Show<ModifyDialogComponent>("", parameters, options).Result;
 
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 // Data is assumed to be a ModifyView whenever the dialog is not cancelled.
                 var modifyView = (ModifyView)result.Data;
@@ -86,7 +86,7 @@ namespace Dorroza.Shell.Services.Modifier
             parameters["Title"] = item.Name;
             var result = await _dialogService.Show<ModifierGroupsDialogComponent>("", parameters, options).Result;
 
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 item.ModifierGroups = (List<ModifierGroupView>)result.Data;
             }
@@ -99,14 +99,14 @@ namespace Dorroza.Shell.Services.Modifier
         /// </summary>
         public async Task<ModifierGroupView?> OpenModifierGroupDialogAsync(ModifierGroupView modifierGroup)
         {
-            var option = new DialogOptions { MaxWidth = MaxWidth.Medium, Position = DialogPosition.Center, DisableBackdropClick = true, NoHeader = true };
+            var option = new DialogOptions { MaxWidth = MaxWidth.Medium, Position = DialogPosition.Center, BackdropClick = false, NoHeader = true };
             var parameters = new DialogParameters();
 
             parameters["ModifierGroup"] = modifierGroup;
 
             var result = await _dialogService.Show<ModifierGroupDialogComponent>("", parameters, option).Result;
 
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 modifierGroup = (ModifierGroupView)result.Data;
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Dorroza.Settings;
 using Dorroza.Shell.TemporarySettings;
 using Microsoft.Extensions.Configuration;
 
@@ -196,9 +197,9 @@ namespace Dorroza.Shell.Services.Settings
         {
             // device.Id is read with no null check, so a device for DeviceHost.Number must already
             // be seeded when this runs.
-            var device = GetDevice(DeviceHost.Number);
+            var device = GetDevice((byte)DeviceHost.Number);
             // This is drawer number 1 on that device, and its Type is None.
-            var drawer1 = new CashDrawer() { DeviceId = device.Id, DrawerNumber = 1, Id = GetNextId(), Name = "Device 1 - Drawer 1",Type = DrawerType.None};
+            var drawer1 = new TemporarySettings.CashDrawer() { DeviceId = device.Id, DrawerNumber = 1, Id = GetNextId(), Name = "Device 1 - Drawer 1",Type = DrawerType.None};
             _cashDrawers.Add(drawer1);
 
             // The plugin's Id is created first because the printer stores it as PrinterPluginId.
@@ -502,7 +503,7 @@ namespace Dorroza.Shell.Services.Settings
             // AmountPerItem with LimitItems adds Amount once for each order item whose id is in
             // ValidItemIds. For example, three matching items give 3 × 0.50 = 1.50 as a service
             // charge.
-            var surcharge1 = new Surcharge()
+            var surcharge1 = new TemporarySettings.Surcharge()
             {
                 Amount = 0.5m,
                 Id = new Guid("90d7b0c4-11e5-11ed-861d-0242ac120002"),

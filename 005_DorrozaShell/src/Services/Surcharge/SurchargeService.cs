@@ -1,6 +1,7 @@
 using Dorroza.Ordering.State;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.Services.UI;
+using SurchargeMethod = Dorroza.Settings.SurchargeMethod;
 using Dorroza.Shell.TemporarySettings;
 using Serilog;
 using System;

@@ -35,8 +35,8 @@ namespace Dorroza.Shell.Services.Theme
                 Settings = theme,
                 MudTheme = new MudTheme()
                 {
-                    Palette = MapToMudPallete(theme.Palette),
-                    PaletteDark = MapToMudPallete(theme.PaletteDark)
+                    PaletteLight = MapToMudPallete<PaletteLight>(theme.Palette),
+                    PaletteDark = MapToMudPallete<PaletteDark>(theme.PaletteDark)
                 }
             };
 
@@ -48,9 +48,9 @@ namespace Dorroza.Shell.Services.Theme
         /// the MudBlazor default. A colour string MudColor cannot parse fails here, on the whole
         /// theme load.
         /// </summary>
-        private MudBlazor.Palette MapToMudPallete(Dorroza.Shell.TemporarySettings.Palette pallete)
+        private T MapToMudPallete<T>(Dorroza.Shell.TemporarySettings.Palette pallete) where T : MudBlazor.Palette, new()
         {
-            return new MudBlazor.Palette()
+            return new T()
             {
                 Primary = new MudColor(pallete.Primary),
                 Black = new MudColor(pallete.Black),
@@ -82,7 +82,7 @@ namespace Dorroza.Shell.Services.Theme
                 LinesInputs = new MudColor(pallete.LinesInputs),
                 TextDisabled = new MudColor(pallete.TextDisabled),
                 Background = new MudColor(pallete.Background),
-                BackgroundGrey = new MudColor(pallete.BackgroundGrey),
+                BackgroundGray = new MudColor(pallete.BackgroundGrey),
                 Surface = new MudColor(pallete.Surface),
                 DrawerBackground = new MudColor(pallete.DrawerBackground),
                 DrawerText = new MudColor(pallete.DrawerText),

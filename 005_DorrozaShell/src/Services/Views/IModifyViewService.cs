@@ -1,6 +1,6 @@
 using Dorroza.Ordering;
 using Dorroza.Ordering.State;
-using OrderItemModifier = Dorroza.Ordering.OrderItemModifier;
+using OrderItemModifier = Dorroza.Ordering.Services.OrderItemModifier;
 using Dorroza.Shell.Models.ModifyViews;
 
 namespace Dorroza.Shell.Services.Views;

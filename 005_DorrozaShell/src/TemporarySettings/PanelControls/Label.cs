@@ -5,5 +5,7 @@ namespace Dorroza.Shell.TemporarySettings.PanelControls;
 /// </summary>
 public class Label : PanelControl
 {
+    public BorderProperties Border { get; set; }
+    public FontProperties Font { get; set; }
     public string Text { get; set; } = string.Empty;
 }

@@ -1,4 +1,4 @@
-namespace Dorroza.Ordering;
+namespace Dorroza.Ordering.Services;
 
 /// <summary>
 /// A request to order an item. Declared from its callers: the properties they use.

@@ -1,3 +1,5 @@
+using Dorroza.Ordering.Services;
+
 namespace Dorroza.Ordering;
 
 /// <summary>

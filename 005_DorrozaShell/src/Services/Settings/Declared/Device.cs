@@ -5,5 +5,6 @@ namespace Dorroza.Ordering.Settings;
 /// </summary>
 public class Device
 {
+    public Guid DestinationId { get; set; }
     public Guid Id { get; set; }
 }

@@ -5,6 +5,7 @@ namespace Dorroza.Ordering.Settings.Site;
 /// </summary>
 public class Queue
 {
+    public DateTimeOffset? Deleted { get; set; }
     public Guid Id { get; set; }
     public string Name { get; set; }
 }

@@ -5,5 +5,6 @@ namespace Dorroza.Ordering.Settings.Site;
 /// </summary>
 public class VoidReason
 {
+    public Guid Id { get; set; }
     public string Name { get; set; }
 }

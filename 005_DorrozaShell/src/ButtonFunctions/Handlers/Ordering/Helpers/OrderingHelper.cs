@@ -15,6 +15,7 @@ using Item = Dorroza.Shell.TemporarySettings.Item;
 using Dorroza.Shell.Views.Components;
 using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 using NewOrder = Dorroza.Ordering.Services.NewOrder;
+using NewOrderItem = Dorroza.Ordering.Services.NewOrderItem;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers {
     public class OrderingHelper : IOrderingHelper {
@@ -83,7 +84,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers {
 
                 var voidItemsFromOrder = new VoidItemsFromOrder {
                     BankId = bank.Id,
-                    DeviceId = deviceHost.Id,
+                    DeviceId = deviceHost.Number,
                     EmployeeId = employee.Id,
                     OrderId = orderId,
                     OrderItemIds = itemsToDelete,
@@ -119,7 +120,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers {
         }
 
         public async Task<bool> NewTabAsync(Guid orderId, string tabName) {
-            var device = settingsService.GetDevice(deviceHost.Number);
+            var device = settingsService.GetDevice((byte)deviceHost.Number);
             var employee = validationHelper.GetEmployee();
 
             if(employee == null) {

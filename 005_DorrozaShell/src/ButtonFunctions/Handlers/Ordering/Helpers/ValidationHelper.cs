@@ -47,7 +47,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers {
         }
 
         public Settings.Site.Destination GetDestination() {
-            var settingsDestination = settingsService.GetDevice(deviceHost.Number);
+            var settingsDestination = settingsService.GetDevice((byte)deviceHost.Number);
 
             if(settingsDestination == null) {
                 return null;
@@ -145,7 +145,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers {
         }
 
         public Dorroza.Ordering.Settings.Site.Queue GetQueue() {
-            var device = settingsService.GetDevice(deviceHost.Number);
+            var device = settingsService.GetDevice((byte)deviceHost.Number);
 
             if(device == null) {
                 return null;

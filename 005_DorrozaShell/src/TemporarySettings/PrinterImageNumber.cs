@@ -1,4 +1,4 @@
-namespace Dorroza.Plugins.Printing;
+namespace Dorroza.Shell.TemporarySettings;
 
 /// <summary>
 /// An image stored in a printer. Declared from its callers: the members they use.

@@ -1,6 +1,6 @@
 using System.Reflection;
 
-namespace Dorroza.Plugins;
+namespace Dorroza.Shell.Services;
 
 /// <summary>
 /// Loads a hardware plugin's assembly and makes its factories. Declared from its callers: the members they call.
