@@ -1,9 +1,12 @@
 using Dorroza.Ordering;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 using Dorroza.Ordering.State;
 using Dorroza.Ordering.User;
 using Dorroza.Shell.Models;
 using Dorroza.Shell.Models.OrderViews;
 using Dorroza.Shell.Services.UI;
+using CurrentOrderChangedEventArgs = Dorroza.Shell.Services.UI.CurrentOrderChangedEventArgs;
+using CurrentPartyChangedEventArgs = Dorroza.Shell.Services.UI.CurrentPartyChangedEventArgs;
 using Microsoft.AspNetCore.Components;
 
 namespace Dorroza.Shell.Views.Bases

@@ -24,16 +24,15 @@ namespace Dorroza.Shell.Views.Components
             base.OnParametersSet();
 
             // This sets the starting icon from the current state, because the event fires only on
-            // later changes.
-            SetValues(CommunicationStatus.IsNetworkAvailable, CommunicationStatus.IsWireless);
+            // later changes. This version's status does not tell wired from wireless: the wired
+            // icon shows.
+            SetValues(CommunicationStatus.IsNetworkAvailable, false);
 
             // The handler can run off the renderer's thread. InvokeAsync brings StateHasChanged
             // back onto it.
-            CommunicationStatus.NetworkAvailabilityChanged += (s, e) =>
+            CommunicationStatus.NetworkAvailabilityChanged += available =>
             {
-                // Availability comes from the event, but the wired or wireless flag is read again
-                // from the service each time.
-                SetValues(e.IsAvailable, CommunicationStatus.IsWireless);
+                SetValues(available, false);
 
                 InvokeAsync(StateHasChanged);
             };

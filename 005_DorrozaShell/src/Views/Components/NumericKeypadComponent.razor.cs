@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
+using Dorroza.Components.Device;
 using MudBlazor;
 using System;
 using System.Collections.Generic;
@@ -78,7 +79,7 @@ namespace Dorroza.Shell.Views.Components
         {
             get
             {
-                if (Type == NumericKeypadType.Money)
+                if (Type == NumericKeypadType.Currency)
                 {
                     string integer = new string('0', MaximumDigits - 2);
                     string fraction = new string('0', 2);
@@ -116,7 +117,7 @@ namespace Dorroza.Shell.Views.Components
                 new NumericKey() { Value = "2", Row = 2 },
                 new NumericKey() { Value = "3", Row = 2 },
 
-                new NumericKey() { Value = Type == NumericKeypadType.Money ? "." : "", Row = 3 },
+                new NumericKey() { Value = Type == NumericKeypadType.Currency ? "." : "", Row = 3 },
                 new NumericKey() { Value = "0", Row = 3 },
             };
         }
@@ -145,7 +146,7 @@ namespace Dorroza.Shell.Views.Components
             }
             else
             {
-                if (Type == NumericKeypadType.Money)
+                if (Type == NumericKeypadType.Currency)
                 {
                     // For money, the integer part is capped at MaximumDigits - 2. For example, 6
                     // allows at most 4 digits before the point.

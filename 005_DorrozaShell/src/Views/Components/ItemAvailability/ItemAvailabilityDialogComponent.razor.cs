@@ -1,6 +1,8 @@
 using Dorroza.Ordering.State;
 using Dorroza.Shell.Extensions;
 using Dorroza.Shell.Models;
+using ComponentState = Dorroza.Shell.Models.ComponentState;
+using Item = Dorroza.Shell.TemporarySettings.Item;
 using Dorroza.Shell.TemporarySettings;
 using Dorroza.Shell.Views.Bases;
 using Microsoft.AspNetCore.Components;

@@ -1,3 +1,4 @@
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.State;
 using Dorroza.Shell.Models;
@@ -115,7 +116,9 @@ public partial class ItemsComponent
     {
         var valueString = await InputDialogService.OpenNumericKeypadAsync(
             Dorroza.Shell.Resources.ItemAvailability.QuantityAvailable,
-            itemAvailability.Available.ToString());
+            itemAvailability.Available.ToString(),
+            NumericKeypadType.Integer,
+            4);
         var valueInt = 0;
 
         // An empty or null keypad result sends 0. Text that fails to parse returns without sending
@@ -157,7 +160,9 @@ public partial class ItemsComponent
     {
         var valueString = await InputDialogService.OpenNumericKeypadAsync(
             Dorroza.Shell.Resources.ItemAvailability.QuantityRemaining, 
-            itemAvailability.Remaining.ToString());
+            itemAvailability.Remaining.ToString(),
+            NumericKeypadType.Integer,
+            4);
         var valueInt = 0;
 
         // Same keypad rule as SetQuantityAvailableAsync: empty sends 0, unparsable text sends

@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Dorroza.Components.Device;
 using Dorroza.Shell.Models.ModifyViews;
 using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
@@ -283,7 +284,7 @@ namespace Dorroza.Shell.Views.Components.Modify
             builder.OpenComponent<MudBlazor.MudChip<string>>(63);
             // An empty OnClose handler is set so the chip shows its close icon, here used as an
             // expand arrow; clicking it removes nothing.
-            builder.AddAttribute(64, "OnClose", EventCallback.Factory.Create<MudBlazor.MudChip>(this, (MudBlazor.MudChip chip) => { }));
+            builder.AddAttribute(64, "OnClose", EventCallback.Factory.Create<MudBlazor.MudChip<string>>(this, (MudBlazor.MudChip<string> chip) => { }));
             builder.AddAttribute(65, "CloseIcon", ExpandIcon);
             builder.AddAttribute(66, "Size", MudBlazor.Size.Small);
             // A null code shows an empty default-coloured chip here rather than "+", since the
@@ -304,7 +305,7 @@ namespace Dorroza.Shell.Views.Components.Modify
             builder.OpenComponent<MudBlazor.MudChip<string>>(82);
             builder.AddAttribute(83, "Size", MudBlazor.Size.Small);
             builder.AddAttribute(84, "Color", MudBlazor.Color.Default);
-            builder.AddAttribute(85, "OnClose", EventCallback.Factory.Create<MudBlazor.MudChip>(this, (MudBlazor.MudChip chip) => { }));
+            builder.AddAttribute(85, "OnClose", EventCallback.Factory.Create<MudBlazor.MudChip<string>>(this, (MudBlazor.MudChip<string> chip) => { }));
             builder.AddAttribute(86, "CloseIcon", ExpandIcon);
             builder.AddAttribute(87, "ChildContent", (RenderFragment)(chipBuilder =>
             {

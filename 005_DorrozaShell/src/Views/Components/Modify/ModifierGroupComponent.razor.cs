@@ -154,7 +154,7 @@ public class ModifierGroupComponent : BaseComponent
         var options = new DialogOptions { FullScreen = true, NoHeader = true}; 
         var parameters = new DialogParameters{ {"ModifierGroup", ModifierGroup} }; 
         var result = await DialogService.Show<ModifierGroupDialogComponent>("", parameters, options).Result;
-        if (!result.Cancelled)
+        if (!result.Canceled)
         {
             // The group from the dialog replaces the parameter, and the parent is told so it can
             // keep its copy in step. Cancelling leaves everything unchanged.

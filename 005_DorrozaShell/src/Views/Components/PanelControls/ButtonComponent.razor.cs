@@ -8,6 +8,8 @@ using Dorroza.Shell.Models.OrderViews;
 using Dorroza.Shell.Services.Modifier;
 using Dorroza.Shell.Services.UI;
 using Dorroza.Shell.TemporarySettings;
+using CashDrawer = Dorroza.Shell.TemporarySettings.CashDrawer;
+using Item = Dorroza.Shell.TemporarySettings.Item;
 using Dorroza.Shell.TemporarySettings.PanelControls;
 using Dorroza.Shell.Views.Bases;
 using Microsoft.AspNetCore.Components;

@@ -22,7 +22,7 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
             // argument and acts on the order's current selection. Every action here follows this
             // same select-then-process order.
             Order.SetItemSelection(Item.Id, true, true, true);
-            await ButtonFunctionProcessor.ProcessAsync("Delete");
+            await ButtonFunctionProcessor.ProcessAsync("Delete", null);
         }
 
         public async Task HoldItemAsync()
@@ -83,13 +83,13 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
         public async Task SplitItemAsync()
         {
             Order.SetItemSelection(Item.Id, true, true, true);
-            await ButtonFunctionProcessor.ProcessAsync("SplitItem");
+            await ButtonFunctionProcessor.ProcessAsync("SplitItem", null);
         }
         
         public async Task ModifyAsync()
         {
             Order.SetItemSelection(Item.Id, true, true, true);
-            await ButtonFunctionProcessor.ProcessAsync("Modify");
+            await ButtonFunctionProcessor.ProcessAsync("Modify", null);
         }
     }
 }

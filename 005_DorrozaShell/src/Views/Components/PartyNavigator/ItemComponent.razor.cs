@@ -100,7 +100,7 @@ public partial class ItemComponent : BaseOrderingComponent
         // Closes any half-open swipe drawer so a tap never leaves the delete action showing.
         swipeToDeleteComponent.DrawerOpen = false;
 
-        Order.SetItemSelection(Item.Id, !Item.Selected);
+        Order.SetItemSelection(Item.Id, !Item.Selected, false, true);
     }
 
     public async Task SetMessageOnItemAsync()
@@ -116,9 +116,9 @@ public partial class ItemComponent : BaseOrderingComponent
         {
             // This line becomes the only selection, so the button function acts on it alone;
             // ClearSelections afterwards leaves nothing selected.
-            Order.SetItemSelection(Item.Id, true, true);
+            Order.SetItemSelection(Item.Id, true, true, true);
             await ButtonFunctionProcessor.ProcessAsync("SetItemMessage", new SetItemMessageParameters());
-            Order.ClearSelections();
+            Order.ClearSelections(true);
         }
 
         // Processing is cleared only when the awaited call returns; if it throws, taps stay
@@ -137,9 +137,9 @@ public partial class ItemComponent : BaseOrderingComponent
 
         if (Item.CanSetSeat)
         {
-            Order.SetItemSelection(Item.Id, true, true);
+            Order.SetItemSelection(Item.Id, true, true, true);
             await ButtonFunctionProcessor.ProcessAsync("Seat", new SeatParameters());
-            Order.ClearSelections();
+            Order.ClearSelections(true);
         }
 
         State = ComponentState.Rendered;
@@ -156,9 +156,9 @@ public partial class ItemComponent : BaseOrderingComponent
 
         if (Item.CanSetCourse)
         {
-            Order.SetItemSelection(Item.Id, true, true);
+            Order.SetItemSelection(Item.Id, true, true, true);
             await ButtonFunctionProcessor.ProcessAsync("Course", new CourseParameters());
-            Order.ClearSelections();
+            Order.ClearSelections(true);
         }
         
         State = ComponentState.Rendered;
@@ -172,7 +172,7 @@ public partial class ItemComponent : BaseOrderingComponent
         }
         
         State = ComponentState.Processing;
-        Order.SetItemSelection(Item.Id, true, true);
+        Order.SetItemSelection(Item.Id, true, true, true);
 
         // The 0 quantity is passed as it stands; the processor decides what it means.
         await ButtonFunctionProcessor.ProcessAsync("Quantity", new QuantityParameters
@@ -180,7 +180,7 @@ public partial class ItemComponent : BaseOrderingComponent
             Quantity = 0
         });
 
-        Order.ClearSelections();
+        Order.ClearSelections(true);
         State = ComponentState.Rendered;
     }
 
@@ -190,8 +190,8 @@ public partial class ItemComponent : BaseOrderingComponent
     public async Task DeleteItemAsync()
     {
         swipeToDeleteComponent.DrawerOpen = false;
-        Order.SetItemSelection(Item.Id, true, true);
-        await ButtonFunctionProcessor.ProcessAsync("Delete");
-        Order.ClearSelections();
+        Order.SetItemSelection(Item.Id, true, true, true);
+        await ButtonFunctionProcessor.ProcessAsync("Delete", null);
+        Order.ClearSelections(true);
     }
 }

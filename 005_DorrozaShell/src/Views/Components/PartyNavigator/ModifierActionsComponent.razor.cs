@@ -29,7 +29,7 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
             // ModifierComponent use before a button function, so all three target a modifier the
             // same way.
             Order.SetModifierSelection(Item.Id, Modifier.Id, true, true, true);
-            await ButtonFunctionProcessor.ProcessAsync("Delete");
+            await ButtonFunctionProcessor.ProcessAsync("Delete", null);
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder __builder)

@@ -1,6 +1,7 @@
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Settings.Layout.Controls.ButtonFunctions;
 using Dorroza.Shell.Models;
+using ComponentState = Dorroza.Shell.Models.ComponentState;
 using Dorroza.Shell.Models.OrderViews;
 using Dorroza.Shell.Views.Bases;
 using Microsoft.AspNetCore.Components;
@@ -118,7 +119,7 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
         {
             swipeToDeleteComponent.DrawerOpen = false;
             Order.SetModifierSelection(Item.Id, Modifier.Id, true, true, true);
-            await ButtonFunctionProcessor.ProcessAsync("Delete");
+            await ButtonFunctionProcessor.ProcessAsync("Delete", null);
             Order.ClearSelections(true);
         }
 

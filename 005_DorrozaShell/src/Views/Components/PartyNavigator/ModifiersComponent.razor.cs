@@ -30,7 +30,7 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
                 return;
 
             Order.SetItemSelection(Item.Id, true, true, true);
-            await ButtonFunctionProcessor.ProcessAsync("Modify");
+            await ButtonFunctionProcessor.ProcessAsync("Modify", null);
             Order.ClearSelections(true);
         }
 

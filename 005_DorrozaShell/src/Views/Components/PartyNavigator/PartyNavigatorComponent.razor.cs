@@ -234,7 +234,7 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
         {
             if (Order != null)
             {
-                await ButtonFunctionProcessor!.ProcessAsync("Delete");
+                await ButtonFunctionProcessor!.ProcessAsync("Delete", null);
             }
         }
 
@@ -242,13 +242,13 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
         {
             if (Order != null)
             {
-                await ButtonFunctionProcessor!.ProcessAsync("PrintOrder");
+                await ButtonFunctionProcessor!.ProcessAsync("PrintOrder", null);
             }
         }
 
         public async Task NewPartyAsync()
         {
-            await ButtonFunctionProcessor!.ProcessAsync("NewOrder");
+            await ButtonFunctionProcessor!.ProcessAsync("NewOrder", null);
         }
 
         public async Task TableMapAsync()

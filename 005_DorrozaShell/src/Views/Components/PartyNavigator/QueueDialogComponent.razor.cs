@@ -1,5 +1,6 @@
 using Dorroza.Ordering;
 using Dorroza.Ordering.Settings.Site;
+using Queue = Dorroza.Ordering.Settings.Site.Queue;
 using Dorroza.Ordering.State;
 using Dorroza.Ordering.User;
 using Dorroza.Shell.Models;

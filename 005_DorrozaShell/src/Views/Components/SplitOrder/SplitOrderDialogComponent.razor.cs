@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Dorroza.Ordering;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 using Dorroza.Ordering.State;
 using Dorroza.Shell.ButtonFunctions.Handlers;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
@@ -37,7 +38,7 @@ public partial class SplitOrderDialogComponent : BaseComponent
 
     public async Task AddOrderAsync()
     {
-        await ButtonFunctionProcessor.ProcessAsync("AddOrderToParty");
+        await ButtonFunctionProcessor.ProcessAsync("AddOrderToParty", null);
         await ReloadPartyAsync();
     }
 
@@ -49,7 +50,7 @@ public partial class SplitOrderDialogComponent : BaseComponent
         {
             using (await WaitService.StartWaitAsync())
             {
-                await ButtonFunctionProcessor.ProcessAsync("SplitBySeat");
+                await ButtonFunctionProcessor.ProcessAsync("SplitBySeat", null);
             }
         }
 
