@@ -42,7 +42,7 @@ public class ButtonFunctionProcessor : IButtonFunctionProcessor
         }
     }
 
-    public async Task<bool> ProcessAsync(string function, IButtonFunctionParameters functionParameters = null)
+    public async Task<bool> ProcessAsync(string function, IButtonFunctionParameters functionParameters)
     {
         if (_handlers.TryGetValue(function, out var handler))
         {

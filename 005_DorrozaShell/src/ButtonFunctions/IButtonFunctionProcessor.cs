@@ -6,7 +6,7 @@ namespace Dorroza.Shell.ButtonFunctions {
         #region Methods
 
         Task<bool> ProcessAsync(Button button);
-        Task<bool> ProcessAsync(string function, IButtonFunctionParameters functionParameters = null);
+        Task<bool> ProcessAsync(string function, IButtonFunctionParameters functionParameters);
 
         #endregion Methods
     }

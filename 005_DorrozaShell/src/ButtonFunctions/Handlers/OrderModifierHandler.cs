@@ -166,7 +166,7 @@ internal class OrderModifierHandler
         // Reselects the old modifier id after substitution, so the selection points at an id the
         // substitution replaced.
         _orderingUIState.GetCurrentOrderView()
-            .SetModifierSelection(orderItem.Id, modifierId);
+            .SetModifierSelection(orderItem.Id, modifierId, true, true, true);
 
         // Quantity and modifier code are one-shot: reset after each use so the next button press
         // starts at 1 with no code.

@@ -112,7 +112,7 @@ internal class QuantityHandler
 
             // Passes the modifier's ItemId where the other handlers pass the parent order item id.
             _orderingUIState.GetCurrentOrderView().SetModifierSelection(
-                selectedModifier.ItemId, selectedModifier.Id
+                selectedModifier.ItemId, selectedModifier.Id, true, true, true
             );
 
             try
@@ -156,7 +156,7 @@ internal class QuantityHandler
                 return false;
             }
 
-            _orderingUIState.GetCurrentOrderView().ClearSelections();
+            _orderingUIState.GetCurrentOrderView().ClearSelections(true);
         }
         else
         {

@@ -105,7 +105,7 @@ namespace Dorroza.Shell.Models.OrderViews
         /// Other items stay selected, but their modifiers, all payments and all surcharges are
         /// cleared. The chosen item's own modifiers keep their state.
         /// </summary>
-        public void SetItemSelection(Guid orderItemId, bool selected, bool clearSelections = false, bool notify = true)
+        public void SetItemSelection(Guid orderItemId, bool selected, bool clearSelections, bool notify)
         {
             if (clearSelections)
                 ClearSelections(false);
@@ -134,7 +134,7 @@ namespace Dorroza.Shell.Models.OrderViews
         /// Other items and their modifiers are cleared. The owning item's own Selected flag is left
         /// as it is.
         /// </summary>
-        public void SetModifierSelection(Guid orderItemId, Guid orderModifierId, bool selected = true, bool clearSelections = false, bool notify = true)
+        public void SetModifierSelection(Guid orderItemId, Guid orderModifierId, bool selected, bool clearSelections, bool notify)
         {
             if (clearSelections)
                 ClearSelections(false);
@@ -231,7 +231,7 @@ namespace Dorroza.Shell.Models.OrderViews
         /// <summary>
         /// Internal callers pass false so that one event fires at the end of the whole change.
         /// </summary>
-        public void ClearSelections(bool notify = true)
+        public void ClearSelections(bool notify)
         {
             foreach (var orderItem in Items)
             {

@@ -1,6 +1,7 @@
 using Dorroza.Ordering;
 using Dorroza.Ordering.State;
 using OrderItemModifier = Dorroza.Ordering.Services.OrderItemModifier;
+using Item = Dorroza.Shell.TemporarySettings.Item;
 using Dorroza.Shell.Models.ModifyViews;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.TemporarySettings;
