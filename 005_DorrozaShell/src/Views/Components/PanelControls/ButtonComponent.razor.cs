@@ -569,7 +569,7 @@ namespace Dorroza.Shell.Views.Components.PanelControls
             }
 
             // Check that there's a cash drawer attached to this device.
-            var device = SettingsService.GetDevice(DeviceHost.Number);
+            var device = SettingsService.GetDevice((byte)DeviceHost.Number);
             // Only drawers that are not deleted and are assigned to this device's id count. One
             // such drawer is enough to enable the button.
             List<CashDrawer> cashDrawers = SettingsService.GetCashDrawers()
