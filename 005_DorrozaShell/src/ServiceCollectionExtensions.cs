@@ -8,19 +8,21 @@ using Dorroza.Shell.Services.CashDrawer;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.Mqtt;
 using Dorroza.Shell.Services.Printing;
+using IPrintingService = Dorroza.Shell.Services.Printing.IPrintingService;
+using PrintingService = Dorroza.Shell.Services.Printing.PrintingService;
 using Dorroza.Shell.Services.Scanner;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.Services.Surcharge;
 using Dorroza.Shell.Services.Theme;
 using Dorroza.Shell.Services.UI;
 using Dorroza.Shell.Services.Views;
-using Dorroza.Shell.Services.Wait;
+using Dorroza.Components.Device;
 using Dorroza.Shell.Scripting;
 using Dorroza.Shell.Services.Modifier;
 
 namespace Dorroza.Shell;
 
-public static class ServiceCollectionExtensions
+public static partial class ServiceCollectionExtensions
 {
     /// <summary>
     /// Registers every button handler and the helpers they use, all as singletons, so one instance

@@ -1,8 +1,9 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Shell.ButtonFunctions.Handlers;
 using Dorroza.Shell.TemporarySettings.PanelControls;
 using Serilog;
+using ILogger = Serilog.ILogger;
 
 using Resources = Dorroza.Shell.Resources;
 

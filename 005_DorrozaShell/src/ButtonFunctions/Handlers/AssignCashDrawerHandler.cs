@@ -1,22 +1,24 @@
 using Dorroza.Application;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Settings;
 using Dorroza.Ordering.State;
 using Dorroza.Settings.Layout.Controls.ButtonFunctions;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
 using Dorroza.Shell.ButtonFunctions.Handlers.Helpers;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.CashDrawer;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.Settings;
-using Dorroza.Shell.Services.Wait;
 using Dorroza.Shell.TemporarySettings;
 using Dorroza.Shell.Views.Components;
 using CashDrawer = Dorroza.Shell.TemporarySettings.CashDrawer;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers
 {
+    using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
+
     /// <summary>
     /// Picks a free cash drawer on this device, opens it, and starts a bank for the current
     /// employee with an entered starting amount.
@@ -75,12 +77,12 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
             }
 
             // The wait scope stays open for the whole flow, including the prompts.
-            using (_waitService.StartWait())
+            using (await _waitService.StartWaitAsync())
             {
                 Guid selectedCashDrawerId;
                 // The device is found by host number, and its drawers are then filtered by device
                 // id.
-                var device = _settingsService.GetDevice(_deviceHost.Number);
+                var device = _settingsService.GetDevice((byte)_deviceHost.Number);
                 var cashDrawers = GetDeviceAssignableCashDrawers(device.Id);
 
                 // Assignable drawers are those that are not deleted, belong to this device and
@@ -167,7 +169,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
                 var defaultStartingBank = settingsCashDrawer.DefaultBank > 0 ? settingsCashDrawer.DefaultBank.ToString() : "";
 
                 // The money keypad allows up to 7 characters with a minimum of 0.
-                var amountString = await _inputDialogService.OpenNumericKeypadAsync(ButtonFunctions.EnterStartingBank, defaultStartingBank, NumericKeypadType.Money, 7, 0.0M);
+                var amountString = await _inputDialogService.OpenNumericKeypadAsync(ButtonFunctions.EnterStartingBank, defaultStartingBank, NumericKeypadType.Currency, 7, 0.0M);
 
                 // Null means cancel. An empty string is not treated as cancel; it falls through
                 // and is rejected as an invalid amount.
@@ -209,7 +211,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
                         AssignedToEmployeeId = employee.Id,
                         BankId = Guid.NewGuid(),
                         CashDrawerId = selectedCashDrawerId,
-                        DeviceId = _deviceHost.Id,
+                        DeviceId = _deviceHost.Number,
                         StartingBank = startingBank,
                         TillId = Guid.NewGuid(),
                         Time = DateTimeOffset.Now

@@ -1,10 +1,10 @@
 using Dorroza.Application;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Labor.Services;
 using Dorroza.Labor.State;
 using Dorroza.Settings.Layout.Controls.ButtonFunctions;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.Printing;
 using Dorroza.Shell.Services.Settings;
@@ -13,6 +13,8 @@ using Job = Dorroza.Shell.TemporarySettings.Job;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers
 {
+    using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
+
     /// <summary>
     /// Clocks the current employee into a new shift for the job they pick.
     /// </summary>
@@ -98,7 +100,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
             // offset.
             var clockIn = new Clockin
             {
-                DeviceId = _deviceHost.Id,
+                DeviceId = _deviceHost.Number,
                 EmployeeId = employee.Id,
                 JobId = jobId,
                 ShiftId = Guid.NewGuid(),

@@ -1,12 +1,14 @@
 using System.Threading.Tasks;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
-using Dorroza.Shell.Services.Wait;
+using static Dorroza.Shell.Resources;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
+
+using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
 
 /// <summary>
 /// Handles the "CloseOrder" button; an order with any balance due cannot be closed.
@@ -33,7 +35,7 @@ internal class CloseOrderHandler : ButtonFunctionHandler<CloseOrderParameters>
 
   protected override async Task<bool> InvokeAsync(CloseOrderParameters functionParameters)
   {
-    var order = _validationHelper.GetOrder(allowNoCurrentOrder: false, mustBeUnclosed: true);
+    var order = _validationHelper.GetOrder(false, true);
     if (order == null)
     {
       return false;
@@ -63,7 +65,7 @@ internal class CloseOrderHandler : ButtonFunctionHandler<CloseOrderParameters>
 
     try
     {
-      using (_waitService.StartWait())
+      using (await _waitService.StartWaitAsync())
       {
         // The cash drawer step and the change prompt follow the close, so a failed close raises
         // OrderingException before they run.

@@ -1,12 +1,14 @@
 using System.Threading.Tasks;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.State;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
-using Dorroza.Shell.Services.Wait;
+using static Dorroza.Shell.Resources;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
+
+using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
 
 /// <summary>
 /// Handles the "CloseTable" button: closes the first table of the current party once all its orders
@@ -75,7 +77,7 @@ internal class CloseTableHandler : ButtonFunctionHandler
 
     try
     {
-      using (_waitService.StartWait())
+      using (await _waitService.StartWaitAsync())
       {
         await _orderingService.CloseTableAsync(closeTable);
       }

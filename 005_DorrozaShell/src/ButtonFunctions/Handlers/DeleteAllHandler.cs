@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
+
+using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
 
 /// <summary>
 /// Handles the "DeleteAll" button: after a confirmation, deletes every item on the order that is
@@ -26,7 +28,7 @@ internal class DeleteAllHandler : ButtonFunctionHandler
 
   protected override async Task<bool> InvokeAsync()
   {
-    var order = _validationHelper.GetOrder(allowNoCurrentOrder: false, mustBeUnclosed: true);
+    var order = _validationHelper.GetOrder(false, true);
     if (order == null)
     {
       return false;

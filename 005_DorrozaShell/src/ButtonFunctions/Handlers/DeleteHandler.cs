@@ -1,15 +1,18 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.State;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
 using Dorroza.Shell.Models.OrderViews;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.UI;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
+
+using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
 
 /// <summary>
 /// Handles the "Delete" button: deletes the selected surcharges, payments and modifiers, or, if
@@ -39,7 +42,7 @@ internal class DeleteHandler : ButtonFunctionHandler
 
   protected override async Task<bool> InvokeAsync()
   {
-    var order = _validationHelper.GetOrder(allowNoCurrentOrder: false, mustBeUnclosed: true);
+    var order = _validationHelper.GetOrder(false, true);
     if (order == null)
     {
       return false;

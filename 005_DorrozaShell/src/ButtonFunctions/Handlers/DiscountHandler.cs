@@ -1,9 +1,9 @@
 using System.Linq;
 using System.Threading.Tasks;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.Services.UI;
@@ -11,6 +11,8 @@ using Dorroza.Shell.TemporarySettings;
 using Dorroza.Shell.Views.Components;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
+
+using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
 
 /// <summary>
 /// Handles discount selection; only a single selected item takes the item-level path.

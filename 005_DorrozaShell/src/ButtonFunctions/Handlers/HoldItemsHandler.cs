@@ -2,20 +2,23 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Ordering.State;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.Modifier;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.Services.UI;
 using Dorroza.Shell.TemporarySettings;
 using Dorroza.Shell.Views.Components;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
+
+using ButtonFunctions = Dorroza.Shell.Resources.ButtonFunctions;
 
 /// <summary>
 /// Holds items on the order. In inclusive mode it holds every unsent item except the selected ones,

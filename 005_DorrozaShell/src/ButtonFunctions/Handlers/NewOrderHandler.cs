@@ -1,14 +1,16 @@
 using Dorroza.Application;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Settings.Site;
 using Dorroza.Ordering.State;
 using Dorroza.Ordering.User;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.Settings;
-using Dorroza.Shell.Services.Wait;
 using Destination = Dorroza.Settings.Site.Destination;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
+using NewOrder = Dorroza.Ordering.Services.NewOrder;
+using Queue = Dorroza.Ordering.Settings.Site.Queue;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
@@ -58,7 +60,7 @@ internal class NewOrderHandler : ButtonFunctionHandler
 		// the third press names the order "Party 03".
 		_orderCount++;
 
-		var device = _settingsService.GetDevice(_deviceHost.Number);
+		var device = _settingsService.GetDevice((byte)_deviceHost.Number);
 
 		Queue queue = _validationHelper.GetQueue();
 		if (queue == null)
@@ -94,7 +96,7 @@ internal class NewOrderHandler : ButtonFunctionHandler
 
 		try
 		{
-			using (_waitService.StartWait())
+			using (await _waitService.StartWaitAsync())
 				await _orderingService.CreateOrderAsync(newOrder);
 		}
 		catch (OrderingException ex)

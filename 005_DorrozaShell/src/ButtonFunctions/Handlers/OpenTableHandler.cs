@@ -1,5 +1,5 @@
 using Dorroza.Application;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Services;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
@@ -7,11 +7,11 @@ using Dorroza.Ordering.State;
 using Dorroza.Ordering.User;
 using Dorroza.Shell.ButtonFunctions.Handlers.Helpers;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.Settings;
-using Dorroza.Shell.Services.Wait;
 using TableStatus = Dorroza.Ordering.State.TableStatus;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
@@ -96,7 +96,7 @@ internal class OpenTableHandler : ButtonFunctionHandler<OpenTableParameters>
 			return false;
 		}
 
-		var device = _settingsService.GetDevice(_deviceHost.Number);
+		var device = _settingsService.GetDevice((byte)_deviceHost.Number);
 		IEmployee employee = _validationHelper.GetEmployee();
 		if (employee == null)
 			return false;
@@ -113,7 +113,7 @@ internal class OpenTableHandler : ButtonFunctionHandler<OpenTableParameters>
 		{
 			AreaId = area.Id,
 			DestinationId = destination.Id,
-			DeviceId = _deviceHost.Id,
+			DeviceId = _deviceHost.Number,
 			EmployeeId = employee.Id,
 			PartyId = Guid.NewGuid(),
 			PartySize = (int)selectedTable.Size,
@@ -123,7 +123,7 @@ internal class OpenTableHandler : ButtonFunctionHandler<OpenTableParameters>
 
 		try
 		{
-			using (_waitService.StartWait())
+			using (await _waitService.StartWaitAsync())
 				await _orderingService.OpenTableAsync(newTable);
 		}
 		catch (OrderingException ex)

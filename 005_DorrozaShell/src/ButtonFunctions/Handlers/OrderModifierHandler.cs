@@ -1,14 +1,17 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Ordering.State;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
 using Dorroza.Shell.Models.OrderViews;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.Modifier;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.Services.UI;
 using Dorroza.Shell.TemporarySettings;
+using Item = Dorroza.Shell.TemporarySettings.Item;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
+using OrderItemModifier = Dorroza.Ordering.Services.OrderItemModifier;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
@@ -163,7 +166,7 @@ internal class OrderModifierHandler
         // Reselects the old modifier id after substitution, so the selection points at an id the
         // substitution replaced.
         _orderingUIState.GetCurrentOrderView()
-            .SetModifierSelection(orderItem.Id, modifierId);
+            .SetModifierSelection(orderItem.Id, modifierId, true, true, true);
 
         // Quantity and modifier code are one-shot: reset after each use so the next button press
         // starts at 1 with no code.

@@ -1,8 +1,9 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.State;
 using Dorroza.Ordering.User;
 using Dorroza.Shell.Services.Printing;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers
 {

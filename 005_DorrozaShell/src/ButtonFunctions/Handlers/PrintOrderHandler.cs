@@ -1,7 +1,8 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
 using Dorroza.Shell.Services.Printing;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers
 {
@@ -37,7 +38,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
                 return false;
             }
 
-            var order = _validationHelper.GetOrder(canCreate: true, mustBeModifiable: true);
+            var order = _validationHelper.GetOrder(true, true);
 
             if(order == null)
             {

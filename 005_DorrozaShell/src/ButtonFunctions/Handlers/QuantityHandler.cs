@@ -1,13 +1,14 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Ordering.State;
 using Dorroza.Ordering.User;
 using Dorroza.Shell.Models.OrderViews;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.UI;
 using Dorroza.Shell.Views.Components;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
@@ -53,7 +54,7 @@ internal class QuantityHandler
                     Resources.ButtonFunctions.EnterQuantity,
                     string.Empty,
                     NumericKeypadType.Integer,
-                    maxDigits: 4);
+                    maximumDigits: 4);
 
             if (!string.IsNullOrEmpty(quantityString))
             {
@@ -111,7 +112,7 @@ internal class QuantityHandler
 
             // Passes the modifier's ItemId where the other handlers pass the parent order item id.
             _orderingUIState.GetCurrentOrderView().SetModifierSelection(
-                selectedModifier.ItemId, selectedModifier.Id
+                selectedModifier.ItemId, selectedModifier.Id, true, true, true
             );
 
             try
@@ -155,7 +156,7 @@ internal class QuantityHandler
                 return false;
             }
 
-            _orderingUIState.GetCurrentOrderView().ClearSelections();
+            _orderingUIState.GetCurrentOrderView().ClearSelections(true);
         }
         else
         {

@@ -1,10 +1,10 @@
 using Dorroza.Application;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.State;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
-using Dorroza.Shell.Services.Wait;
+using static Dorroza.Shell.Resources;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
@@ -43,7 +43,7 @@ internal class QuickCashHandler : ButtonFunctionHandler
 
     protected override async Task<bool> InvokeAsync()
     {
-        using (_waitService.StartWait())
+        using (await _waitService.StartWaitAsync())
         {
             IOrder? order = _validationHelper.GetOrder(false, true);
             if (order is null)
@@ -82,7 +82,7 @@ internal class QuickCashHandler : ButtonFunctionHandler
             {
                 Amount = balanceDue,
                 BankId = bank.Id,
-                DeviceId = _deviceHost.Id,
+                DeviceId = _deviceHost.Number,
                 EmployeeId = employee.Id,
                 OrderId = order.Id,
                 PaymentId = Guid.NewGuid(),

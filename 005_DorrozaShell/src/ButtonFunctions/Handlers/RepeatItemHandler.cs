@@ -1,4 +1,4 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Services;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
@@ -7,7 +7,8 @@ using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 /// <summary>
 /// Button handler that adds a repeat of the working item to the open order.
@@ -28,7 +29,7 @@ internal class RepeatItemHandler : ButtonFunctionHandler<RepeatItemParameters> {
     }
 
     protected override async Task<bool> InvokeAsync(RepeatItemParameters functionParameters) {
-        IOrder? order = _validationHelper.GetOrder(parameterOrder: false, requireOpen: true);
+        IOrder? order = _validationHelper.GetOrder(false, true);
         if (order is null) {
             return false;
         }

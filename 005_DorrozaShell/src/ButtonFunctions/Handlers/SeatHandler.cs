@@ -1,4 +1,4 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Ordering.State;
@@ -9,7 +9,8 @@ using Dorroza.Shell.Views.Components;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 /// <summary>
 /// Button handler that sets a seat on one selected item, or sets the seat used for items added
@@ -37,7 +38,7 @@ internal class SeatHandler : ButtonFunctionHandler<SeatParameters> {
     }
 
     protected override async Task<bool> InvokeAsync(SeatParameters functionParameters) {
-        IOrder? order = _validationHelper.GetOrder(parameterOrder: false, requireOpen: true);
+        IOrder? order = _validationHelper.GetOrder(false, true);
         if (order is null) {
             return false;
         }

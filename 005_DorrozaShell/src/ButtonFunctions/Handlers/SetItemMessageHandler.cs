@@ -1,4 +1,4 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Services;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
@@ -9,7 +9,8 @@ using Dorroza.Shell.Services.UI;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 /// <summary>
 /// Button handler that sets or replaces the note on the working item.
@@ -36,7 +37,7 @@ internal class SetItemMessageHandler : ButtonFunctionHandler<SetItemMessageParam
     }
 
     protected override async Task<bool> InvokeAsync(SetItemMessageParameters functionParameters) {
-        IOrder? order = _validationHelper.GetOrder(parameterOrder: false, requireOpen: true);
+        IOrder? order = _validationHelper.GetOrder(false, true);
         if (order is null) {
             return false;
         }
@@ -54,9 +55,9 @@ internal class SetItemMessageHandler : ButtonFunctionHandler<SetItemMessageParam
             message = await _inputDialogService.OpenKeyboardAsync(
                 ButtonFunctions.ItemMessage,
                 orderItem.Message ?? string.Empty,
-                multiline: false,
-                preventEnter: false,
-                maximumLength: 128);
+                titleCase: false,
+                required: false,
+                maxLength: 128);
         }
         var setMessageOnItem = new SetMessageOnItem {
             Message = message,

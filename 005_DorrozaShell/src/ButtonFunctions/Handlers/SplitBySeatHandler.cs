@@ -1,8 +1,9 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Services;
 using Dorroza.Ordering.State;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 namespace Dorroza.Shell.ButtonFunctions.Handlers;
 
 /// <summary>
@@ -24,7 +25,7 @@ public class SplitBySeatHandler : ButtonFunctionHandler {
     }
 
     protected override async Task<bool> InvokeAsync() {
-        IOrder? order = _validationHelper.GetOrder(parameterOrder: false, requireOpen: true);
+        IOrder? order = _validationHelper.GetOrder(false, true);
         if (order is null) {
             return false;
         }

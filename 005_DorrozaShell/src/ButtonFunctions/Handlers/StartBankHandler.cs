@@ -1,11 +1,11 @@
 using Dorroza.Application;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Shell.ButtonFunctions.Handlers.Helpers;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
-using Dorroza.Shell.Services.Wait;
+using static Dorroza.Shell.Resources;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers
 {
@@ -75,7 +75,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
                     AssignedToEmployeeId = employee.Id,
                     BankId = Guid.NewGuid(),
                     CashDrawerId = null,
-                    DeviceId = _deviceHost.Id,
+                    DeviceId = _deviceHost.Number,
                     StartingBank = 0M,
                     TillId = null,
                     Time = DateTimeOffset.Now
@@ -83,7 +83,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
 
                 // we need to lock down the UI so the user can't start another bank while 
                 // ordering is in the process of opening
-                using (_waitService.StartWait())
+                using (await _waitService.StartWaitAsync())
                 {
                      await _orderingService.StartBankAsync(startBank);
                 }

@@ -1,8 +1,9 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers
 {
@@ -30,7 +31,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
 
         protected override async Task<bool> InvokeAsync()
         {
-            var order = _validationHelper.GetOrder(canCreate: false, mustBeModifiable: true);
+            var order = _validationHelper.GetOrder(false, true);
 
             if (order == null)
             {

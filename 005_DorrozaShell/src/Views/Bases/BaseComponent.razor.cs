@@ -1,9 +1,8 @@
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Shell.ButtonFunctions;
 using Dorroza.Shell.Models;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.Services.UI;
-using Dorroza.Shell.Services.Wait;
 using Dorroza.Shell.TemporarySettings.PanelControls;
 using Microsoft.AspNetCore.Components;
 using Serilog;
@@ -17,7 +16,7 @@ namespace Dorroza.Shell.Views.Bases
     /// </summary>
     public class BaseComponent : ComponentBase
     {
-        [Inject] public ILogger Logger { get; set; }
+        [Inject] public Serilog.ILogger Logger { get; set; }
         [Inject] public IUIState UIState { get; set; }
         [Inject] public IButtonFunctionProcessor ButtonFunctionProcessor { get; set; }
         [Inject] public ISettingsService SettingsService { get; set; }

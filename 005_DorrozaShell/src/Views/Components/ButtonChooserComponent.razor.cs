@@ -1,4 +1,4 @@
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Views.Bases;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -15,7 +15,7 @@ namespace Dorroza.Shell.Views.Components;
 public class ButtonChooserComponent : BaseComponent
 {
     [CascadingParameter]
-    private MudDialogInstance MudDialog { get; set; } = null;
+    private IMudDialogInstance MudDialog { get; set; } = null;
 
     [Parameter]
     public List<ButtonChoice> Choices { get; set; }
@@ -62,7 +62,7 @@ public class ButtonChooserComponent : BaseComponent
 
             content.OpenElement(8, "div");
             content.AddAttribute(9, "style", "margin: 12px auto 8px auto;");
-            content.OpenComponent<MudList>(10);
+            content.OpenComponent<MudList<string>>(10);
             content.AddAttribute(11, "ChildContent", (RenderFragment)(list =>
             {
                 // Choices must be set before rendering; a null list throws here, and an empty list
@@ -90,7 +90,7 @@ public class ButtonChooserComponent : BaseComponent
             actions.AddAttribute(21, "Size", Size.Large);
             actions.AddAttribute(22, "MudColor", Color.Primary);
             actions.AddAttribute(23, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Cancel()));
-            actions.AddAttribute(24, "ChildContent", (RenderFragment)(label => label.AddContent(25, App.Cancel)));
+            actions.AddAttribute(24, "ChildContent", (RenderFragment)(label => label.AddContent(25, Resources.App.Cancel)));
             actions.CloseComponent();
         }));
 

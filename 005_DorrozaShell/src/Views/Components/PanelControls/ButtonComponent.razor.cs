@@ -8,6 +8,8 @@ using Dorroza.Shell.Models.OrderViews;
 using Dorroza.Shell.Services.Modifier;
 using Dorroza.Shell.Services.UI;
 using Dorroza.Shell.TemporarySettings;
+using CashDrawer = Dorroza.Shell.TemporarySettings.CashDrawer;
+using Item = Dorroza.Shell.TemporarySettings.Item;
 using Dorroza.Shell.TemporarySettings.PanelControls;
 using Dorroza.Shell.Views.Bases;
 using Microsoft.AspNetCore.Components;
@@ -567,7 +569,7 @@ namespace Dorroza.Shell.Views.Components.PanelControls
             }
 
             // Check that there's a cash drawer attached to this device.
-            var device = SettingsService.GetDevice(DeviceHost.Number);
+            var device = SettingsService.GetDevice((byte)DeviceHost.Number);
             // Only drawers that are not deleted and are assigned to this device's id count. One
             // such drawer is enough to enable the button.
             List<CashDrawer> cashDrawers = SettingsService.GetCashDrawers()

@@ -1,7 +1,6 @@
-using Dorroza.Shell.Managers;
 using Dorroza.Shell.Models;
 using Dorroza.Shell.Models.OrderViews;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Views.Bases;
 using Dorroza.Shell.Views.Components.PartyNavigator;
 using Microsoft.AspNetCore.Components;
@@ -31,7 +30,7 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
                 return;
 
             Order.SetItemSelection(Item.Id, true, true, true);
-            await ButtonFunctionProcessor.ProcessAsync("Modify");
+            await ButtonFunctionProcessor.ProcessAsync("Modify", null);
             Order.ClearSelections(true);
         }
 
@@ -48,7 +47,7 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
                     __builder.AddAttribute(1, "style", "margin: 0 0 0 8px;");
                     foreach (var modifier in Item.Modifiers)
                     {
-                        __builder.OpenComponent<global::MudBlazor.MudChip>(2);
+                        __builder.OpenComponent<global::MudBlazor.MudChip<string>>(2);
                         __builder.AddAttribute(3, "Variant", (object)global::MudBlazor.Variant.Outlined);
                         __builder.AddAttribute(4, "Size", (object)global::MudBlazor.Size.Small);
                         __builder.AddAttribute(5, "Disabled", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
@@ -85,10 +84,10 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
                 {                    
                     __builder.OpenElement(15, "div");
                     __builder.AddAttribute(16, "style", "margin-left: 40px;");
-                    __builder.OpenComponent<global::MudBlazor.MudList>(17);
-                    __builder.AddAttribute(18, "Clickable", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(!Order.Closed));
+                    __builder.OpenComponent<global::MudBlazor.MudList<string>>(17);
+                    __builder.AddAttribute(18, "ReadOnly", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(Order.Closed));
                     __builder.AddAttribute(19, "Dense", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
-                    __builder.AddAttribute(20, "DisableGutters", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
+                    __builder.AddAttribute(20, "Gutters", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(false));
                     __builder.AddAttribute(21, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
                     {
                         foreach (var modifier in Item.Modifiers)

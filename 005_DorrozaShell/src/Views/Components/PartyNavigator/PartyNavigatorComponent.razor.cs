@@ -2,7 +2,7 @@ using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Ordering.State;
 using Dorroza.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Shell.Models;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.UI;
 using Dorroza.Shell.TemporarySettings.PanelControls;
 using Dorroza.Shell.Views.Bases;
@@ -234,7 +234,7 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
         {
             if (Order != null)
             {
-                await ButtonFunctionProcessor!.ProcessAsync("Delete");
+                await ButtonFunctionProcessor!.ProcessAsync("Delete", null);
             }
         }
 
@@ -242,13 +242,13 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
         {
             if (Order != null)
             {
-                await ButtonFunctionProcessor!.ProcessAsync("PrintOrder");
+                await ButtonFunctionProcessor!.ProcessAsync("PrintOrder", null);
             }
         }
 
         public async Task NewPartyAsync()
         {
-            await ButtonFunctionProcessor!.ProcessAsync("NewOrder");
+            await ButtonFunctionProcessor!.ProcessAsync("NewOrder", null);
         }
 
         public async Task TableMapAsync()

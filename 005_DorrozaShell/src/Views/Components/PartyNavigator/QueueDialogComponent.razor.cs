@@ -1,11 +1,10 @@
 using Dorroza.Ordering;
-using Dorroza.Ordering.Settings.Services;
 using Dorroza.Ordering.Settings.Site;
+using Queue = Dorroza.Ordering.Settings.Site.Queue;
 using Dorroza.Ordering.State;
 using Dorroza.Ordering.User;
 using Dorroza.Shell.Models;
-using Dorroza.Shell.Models.UI;
-using Dorroza.Shell.Resources;
+using static Dorroza.Shell.Resources;
 using Dorroza.Shell.Services.InputDialog;
 using Dorroza.Shell.Services.UI;
 using Microsoft.AspNetCore.Components;
@@ -20,10 +19,10 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
     public partial class QueueDialogComponent: Bases.BaseComponent
     {
         /// <summary>
-        /// The dialog host cascades the real instance over this default; Close calls go to
-        /// whichever instance is set when the dialog runs.
+        /// The dialog host cascades the instance; Close calls go to whichever instance is set
+        /// when the dialog runs.
         /// </summary>
-        [CascadingParameter] MudDialogInstance MudDialog { get; set; } = new MudDialogInstance();
+        [CascadingParameter] IMudDialogInstance MudDialog { get; set; } = null!;
 
         [Inject] public IOrderingState OrderingState { get; set; }
         [Inject] public IUserOrderingService UserService { get; set; }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Dorroza.Ordering;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
 using Dorroza.Ordering.State;
 using Dorroza.Shell.ButtonFunctions.Handlers;
 using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
@@ -37,8 +38,8 @@ public partial class SplitOrderDialogComponent : BaseComponent
 
     public async Task AddOrderAsync()
     {
-        await ButtonFunctionProcessor.ProcessAsync("AddOrderToParty");
-        ReloadParty();
+        await ButtonFunctionProcessor.ProcessAsync("AddOrderToParty", null);
+        await ReloadPartyAsync();
     }
 
     public async Task DistributeBySeatAsync()
@@ -47,15 +48,15 @@ public partial class SplitOrderDialogComponent : BaseComponent
         // cleared and the party reloaded.
         if(Party.Orders.Where(i => !i.Closed).Count() == 1)
         {
-            using (WaitService.StartWait())
+            using (await WaitService.StartWaitAsync())
             {
-                await ButtonFunctionProcessor.ProcessAsync("SplitBySeat");
+                await ButtonFunctionProcessor.ProcessAsync("SplitBySeat", null);
             }
         }
 
         SelectedItems.Clear();
 
-        ReloadParty();
+        await ReloadPartyAsync();
     }
 
     public async Task CombineItemsAsync()
@@ -89,14 +90,14 @@ public partial class SplitOrderDialogComponent : BaseComponent
             }
         }
 
-        using (WaitService.StartWait())
+        using (await WaitService.StartWaitAsync())
         {
             await OrderingButtonFunctionHelper.RecombineItem(Party.Id, order.Id, item.Id);
         }
 
         SelectedItems.Clear();
 
-        ReloadParty();
+        await ReloadPartyAsync();
     }
 
     public async Task SplitItemAsync()
@@ -157,7 +158,7 @@ public partial class SplitOrderDialogComponent : BaseComponent
 
                 try
                 {
-                    using (WaitService.StartWait())
+                    using (await WaitService.StartWaitAsync())
                     {
                         await OrderingService.SplitItemOnOrderAsync(splitItemOnOrder);
 
@@ -184,7 +185,7 @@ public partial class SplitOrderDialogComponent : BaseComponent
 
         SelectedItems.Clear();
 
-        ReloadParty();
+        await ReloadPartyAsync();
     }
 
     private async Task DistributeSplitItemsAsync(Guid fromOrderId, List<Guid> newEntryIds)
@@ -224,7 +225,7 @@ public partial class SplitOrderDialogComponent : BaseComponent
 
             try
             {
-                using (WaitService.StartWait())
+                using (await WaitService.StartWaitAsync())
                 {
                     await OrderingService.MoveItemsAsync(moveItems);
                 }
@@ -236,7 +237,7 @@ public partial class SplitOrderDialogComponent : BaseComponent
             }
         }
 
-        ReloadParty();
+        await ReloadPartyAsync();
     }
 
     public async Task MoveItemsAsync(Guid toOrderId)
@@ -272,7 +273,7 @@ public partial class SplitOrderDialogComponent : BaseComponent
 
         try
         {
-            using (WaitService.StartWait())
+            using (await WaitService.StartWaitAsync())
             {
                 await OrderingService.MoveItemsAsync(moveItems);
             }
@@ -285,7 +286,7 @@ public partial class SplitOrderDialogComponent : BaseComponent
 
         SelectedItems.Clear();
 
-        ReloadParty();
+        await ReloadPartyAsync();
     }
 
     /// <summary>
@@ -307,9 +308,9 @@ public partial class SplitOrderDialogComponent : BaseComponent
     /// The view is rebuilt from ordering state, so everything shown after an action comes from the
     /// state and not from the previous view.
     /// </summary>
-    private void ReloadParty()
+    private async Task ReloadPartyAsync()
     {
-        using (WaitService.StartWait())
+        using (await WaitService.StartWaitAsync())
         {
             var party = OrderingState.GetParty(Party.Id);
             Party = OrderViewService.MapToPartyView(party);

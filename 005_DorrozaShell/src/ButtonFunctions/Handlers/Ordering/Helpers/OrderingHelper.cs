@@ -1,5 +1,5 @@
 using Dorroza.Application;
-using Dorroza.Controls;
+using Dorroza.Components.Device;
 using Dorroza.Ordering;
 using Dorroza.Ordering.State;
 using Dorroza.Ordering.User;
@@ -11,7 +11,11 @@ using Dorroza.Shell.Services.Modifier;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.Services.UI;
 using Dorroza.Shell.TemporarySettings;
+using Item = Dorroza.Shell.TemporarySettings.Item;
 using Dorroza.Shell.Views.Components;
+using IOrderingService = Dorroza.Ordering.Services.IOrderingService;
+using NewOrder = Dorroza.Ordering.Services.NewOrder;
+using NewOrderItem = Dorroza.Ordering.Services.NewOrderItem;
 
 namespace Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers {
     public class OrderingHelper : IOrderingHelper {
@@ -80,7 +84,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers {
 
                 var voidItemsFromOrder = new VoidItemsFromOrder {
                     BankId = bank.Id,
-                    DeviceId = deviceHost.Id,
+                    DeviceId = deviceHost.Number,
                     EmployeeId = employee.Id,
                     OrderId = orderId,
                     OrderItemIds = itemsToDelete,
@@ -116,7 +120,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers {
         }
 
         public async Task<bool> NewTabAsync(Guid orderId, string tabName) {
-            var device = settingsService.GetDevice(deviceHost.Number);
+            var device = settingsService.GetDevice((byte)deviceHost.Number);
             var employee = validationHelper.GetEmployee();
 
             if(employee == null) {
