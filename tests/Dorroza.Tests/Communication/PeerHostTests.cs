@@ -37,7 +37,7 @@ public class PeerHostTests
     {
         private readonly List<Device> _devices =
         [
-            new() { Number = 1, AuthCode = "host-code", IsRegistered = true, SystemId = "host-system", IPAddress = IPAddress.Parse("10.0.0.1") },
+            new() { Number = 1, AuthCode = "host-code", IsRegistered = true, SystemId = "host-system", IPAddress = IPAddress.Loopback },
             new() { Number = 2, AuthCode = "peer-code", IsRegistered = true, SystemId = "peer-system" }
         ];
 
@@ -199,15 +199,13 @@ public class PeerHostTests
         var statuses = Channel.CreateUnbounded<DiscoveryStatus>();
         services.GetRequiredService<IPeerService>().DiscoveryStatusChanged += status => statuses.Writer.TryWrite(status);
         var peerCommunication = services.GetRequiredService<IPeerCommunication>();
-        var host = services.GetRequiredService<IHost>();
+        var running = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+        services.GetRequiredService<IHost>().StatusChanged += status => { if (status == HostingStatus.Running) running.TrySetResult(); };
         peerCommunication.Initialize();
         try
         {
             // Peer 2 has no fixed address and dials this device, so discovery runs until it does.
             while (await statuses.Reader.ReadAsync().AsTask().WaitAsync(TimeSpan.FromSeconds(10)) != DiscoveryStatus.Running) { }
-            var running = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
-            host.StatusChanged += status => { if (status == HostingStatus.Running) running.TrySetResult(); };
-            host.Start(IPAddress.Loopback, port);
             await running.Task.WaitAsync(TimeSpan.FromSeconds(10));
             using var socket = services.GetRequiredService<IPeerSocketFactory>().CreateSocket(2);
             await socket.ConnectAsync(IPAddress.Loopback, port, CancellationToken.None);
@@ -220,7 +218,6 @@ public class PeerHostTests
         }
         finally
         {
-            host.Stop();
             peerCommunication.Terminate();
         }
     }
@@ -234,14 +231,12 @@ public class PeerHostTests
         var elected = new TaskCompletionSource<int?>(TaskCreationOptions.RunContinuationsAsynchronously);
         leaderService.LeaderChanged += leader => elected.TrySetResult(leader);
         var peerCommunication = services.GetRequiredService<IPeerCommunication>();
-        var host = services.GetRequiredService<IHost>();
+        var running = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+        services.GetRequiredService<IHost>().StatusChanged += status => { if (status == HostingStatus.Running) running.TrySetResult(); };
         peerCommunication.Initialize();
         try
         {
             Assert.Equal(1, await elected.Task.WaitAsync(TimeSpan.FromSeconds(10)));
-            var running = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
-            host.StatusChanged += status => { if (status == HostingStatus.Running) running.TrySetResult(); };
-            host.Start(IPAddress.Loopback, port);
             await running.Task.WaitAsync(TimeSpan.FromSeconds(10));
             using var socket = services.GetRequiredService<IPeerSocketFactory>().CreateSocket(2);
             await socket.ConnectAsync(IPAddress.Loopback, port, CancellationToken.None);
@@ -252,7 +247,6 @@ public class PeerHostTests
         }
         finally
         {
-            host.Stop();
             peerCommunication.Terminate();
         }
     }
