@@ -7,4 +7,5 @@ public class Theme
 {
     public Palette Palette { get; set; } = new Palette();
     public Palette PaletteDark { get; set; } = new Palette();
+    public bool DarkModeEnabled { get; set; }
 }
