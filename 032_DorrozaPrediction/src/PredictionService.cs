@@ -17,6 +17,7 @@ class PredictionService : IPredictionServiceInternal, IPredictionService, IPurge
   private readonly IItemService _itemService;
   private readonly ILogger _logger;
   private readonly IPredictionRepository _repository;
+  private Task _check = Task.CompletedTask;
 
   public PredictionService(
     IItemService itemService,
@@ -77,6 +78,7 @@ class PredictionService : IPredictionServiceInternal, IPredictionService, IPurge
   public async Task<bool> RefreshAsync(RefreshContext context, bool itemsChanged, bool durationsChanged, CancellationToken cancellationToken)
   {
     _logger.LogDebug("Refreshing predictions data.");
+    await _check;
 
     // A target trigger refreshes only what changed; any other trigger refreshes both. A
     // failed item refresh returns false before durations are touched.
@@ -123,9 +125,9 @@ class PredictionService : IPredictionServiceInternal, IPredictionService, IPurge
 
   private void DynamicDurations_Changed(bool enabled)
   {
-    // Runs on the thread pool so the event raiser is not blocked. Nothing awaits the task, so
-    // every exception must be caught and reported here.
-    _ = Task.Run(async () =>
+    // Runs on the thread pool so the event raiser is not blocked; a refresh waits for it, so the
+    // database exists before data is stored. Every exception is caught and reported here.
+    _check = Task.Run(async () =>
     {
       try
       {

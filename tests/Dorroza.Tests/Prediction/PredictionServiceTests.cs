@@ -25,6 +25,7 @@ public sealed class PredictionServiceTests : IDisposable
     private static readonly Item Burger = new() { Id = Guid.NewGuid(), Name = "Burger", SourceId = "77", Updated = Updated };
     private readonly string _directory = Directory.CreateTempSubdirectory().FullName;
     private int _remoteCalls;
+    private bool _enabled = true;
 
     private ServiceProvider CreateProvider() => new ServiceCollection()
         .AddSharedServices()
@@ -32,7 +33,7 @@ public sealed class PredictionServiceTests : IDisposable
         .AddPrediction()
         .AddSingleton(typeof(ILogger<>), typeof(NullLogger<>))
         .AddSingleton(Fake.Of<IApplicationDirectories>(("GetDatabase", () => _directory)))
-        .AddSingleton(Fake.Of<IDynamicDurationAggregator>(("get_IsEnabled", () => true)))
+        .AddSingleton(Fake.Of<IDynamicDurationAggregator>(("get_IsEnabled", () => _enabled)))
         .AddSingleton(Fake.Of<INotificationService>())
         .AddSingleton(Fake.Of<IRemoteItemProvider>(("GetItemsAsync", (PagedRequest _, RefreshContext _, CancellationToken _) =>
         {
@@ -72,6 +73,22 @@ public sealed class PredictionServiceTests : IDisposable
             Assert.Equal([(1, 120), (2, 45)], prediction.GetDurations("Burger", "77").Select(d => (d.Step, d.Duration)));
             Assert.Equal(1, _remoteCalls);
         }
+    }
+
+    [Fact]
+    public async Task DurationsRefreshedAsSoonAsDynamicDurationsAreTurnedOnAreStored()
+    {
+        _enabled = false;
+        using var provider = CreateProvider();
+        var prediction = provider.GetRequiredService<IPredictionServiceInternal>();
+        await prediction.InitializeAsync(CancellationToken.None);
+
+        _enabled = true;
+        Fake.Raise(provider.GetRequiredService<IDynamicDurationAggregator>(), "Changed", true);
+        Assert.True(await prediction.RefreshAsync(new RefreshContext(RefreshTriggers.Target, true, true, null, false), true, true, CancellationToken.None));
+
+        Assert.Equal([(1, 120), (2, 45)], prediction.GetDurations("Burger", "77").Select(d => (d.Step, d.Duration)));
+        await prediction.TerminateAsync();
     }
 
     public void Dispose()
