@@ -1,8 +1,11 @@
 using Dorroza.Settings;
+using Dorroza.Settings.Site;
+using Dorroza.Shell;
 using Dorroza.Shell.Dialogs.OrderDetails;
 using Dorroza.Shell.Handlers;
 using Dorroza.Shell.Resolvers;
 using Dorroza.Shell.Services;
+using Dorroza.Shell.Stations.Make.MakeItem;
 using Dorroza.Shell.Stations.Make.Released;
 using Dorroza.Shell.Utilities;
 using Dorroza.State;
@@ -14,6 +17,7 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.JSInterop;
+using MudBlazor;
 using MudBlazor.Services;
 
 namespace Dorroza.Tests.Shell;
@@ -28,7 +32,9 @@ public class OrderComponentsTests
         public Navigation() => Initialize("http://127.0.0.1/", "http://127.0.0.1/");
     }
 
-    private static ServiceProvider Services(IState state) => new ServiceCollection()
+    private static ServiceProvider Services(IState state) => Collection(state).BuildServiceProvider();
+
+    private static ServiceCollection Collection(IState state) => (ServiceCollection)new ServiceCollection()
         .AddLogging()
         .AddSharedServices()
         .AddMudServices()
@@ -43,8 +49,7 @@ public class OrderComponentsTests
         .AddSingleton(Fake.Of<IStartMakeItemHandler>())
         .AddSingleton(Fake.Of<IFinishMakeItemHandler>())
         .AddSingleton<NavigationManager, Navigation>()
-        .AddSingleton(Fake.Of<IJSRuntime>())
-        .BuildServiceProvider();
+        .AddSingleton(Fake.Of<IJSRuntime>());
 
     private static async Task<(HtmlRenderer Renderer, Func<Task<string>> Html)> RenderAsync<T>(IServiceProvider services, string name, object value)
         where T : IComponent
@@ -74,6 +79,34 @@ public class OrderComponentsTests
             await Task.Delay(100);
         Assert.DoesNotContain("kd-timer-text", await html());
         Assert.Contains("mud-button-filled-dark", await html());
+    }
+
+    [Fact]
+    public async Task MakeItemCard_ShowsRemoveWhenTheOrderOfAStartedItemIsCancelled()
+    {
+        using var harness = new StateHarness();
+        var order = StateHarness.NewOrder("Ben");
+        harness.Apply(order);
+        var item = Assert.Single(harness.State.GetMakeQueue(StateHarness.MakeStation).GetItems());
+        harness.Apply(new MakeItemReleaseCommand { Order = order.Id, Item = item.Id, Station = StateHarness.MakeStation });
+        harness.Apply(new MakeItemStartCommand { Order = order.Id, Item = item.Id, Station = StateHarness.MakeStation });
+        await using var services = Collection(harness.State)
+            .AddSingleton(Fake.Of<ICurrentDevice>(("get_Settings", () => new DeviceSettings()), ("get_System", () => new SystemSettings())))
+            .AddSingleton(Fake.Of<ICurrentStation>(("get_Settings", () => new Dorroza.Settings.Site.Station())))
+            .AddSingleton(Fake.Of<IButtonInfoProvider>())
+            .AddSingleton(Fake.Of<IDestinationResolver>())
+            .AddSingleton(Fake.Of<IActionScheduler>())
+            .Configure<PopoverOptions>(o => o.CheckForPopoverProvider = false)
+            .BuildServiceProvider();
+        var (renderer, html) = await RenderAsync<MakeItemCard>(services, nameof(MakeItemCard.MakeItem), item);
+        await using var _ = renderer;
+        Assert.DoesNotContain(Dorroza.Shell.Resources.Remove, await html());
+
+        harness.Apply(new OrderCancelCommand { Order = order.Id });
+
+        for (var i = 0; i < 50 && !(await html()).Contains(Dorroza.Shell.Resources.Remove); i++)
+            await Task.Delay(100);
+        Assert.Contains(Dorroza.Shell.Resources.Remove, await html());
     }
 
     [Fact]

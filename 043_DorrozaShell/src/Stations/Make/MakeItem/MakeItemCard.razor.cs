@@ -37,14 +37,15 @@ public partial class MakeItemCard : BaseComponent
     }
 
     /// <summary>
-    /// Only status changes (start and finish) affect the progress, timer and action rendering, so
-    /// other change types are ignored.
+    /// Only status changes (start and finish) and a cancel affect the progress, timer and action
+    /// rendering, so other change types are ignored.
     /// </summary>
     private void ItemChanged(IMakeItem makeItem, MakeItemChangeType change)
     {
         switch (change)
         {
             case MakeItemChangeType.Status:
+            case MakeItemChangeType.Canceled:
                 // Debounced so a burst of changes on one item yields a single re-render.
                 ReRenderDebounced();
                 break;
