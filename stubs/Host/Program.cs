@@ -24,7 +24,10 @@ builder.Services.AddSingleton<IDeviceApplication>(i => new HostDeviceApplication
 // Error reporting stays off: its service can't be had here, and the code names no address for it.
 builder.Services.AddApplicationServices(null, true, enableSentryReporting: false);
 builder.Services.AddSingleton<IDeviceHostRuntimeProperties, DeviceHostRuntimeProperties>();
-builder.Services.AddRazorComponents().AddInteractiveServerComponents();
+// The Windows program's window never leaves its view, so its one dialog service (015) has one page
+// to show on. A page that has gone (a reload, a closed tab) ends at once here, rather than being
+// kept for minutes to reconnect, so that nothing of the application calls into it.
+builder.Services.AddRazorComponents().AddInteractiveServerComponents(i => i.DisconnectedCircuitMaxRetained = 0);
 // An open page reconnects while the host stops and holds the stop for the whole timeout (ASP.NET
 // Core issue 58947); the device's services have terminated by then, so the wait is kept short.
 builder.Services.Configure<HostOptions>(i => i.ShutdownTimeout = TimeSpan.FromSeconds(3));

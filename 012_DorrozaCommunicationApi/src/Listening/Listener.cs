@@ -126,7 +126,18 @@ namespace Dorroza.Communication.Api.Listening
 					// never waits on processing.
 					while (_listener.IsListening)
 					{
-						var context = await listener.GetContextAsync();
+						IHttpListenerContext context;
+
+						try
+						{
+							context = await listener.GetContextAsync();
+						}
+						catch (ObjectDisposedException) when (listener.IsListening)
+						{
+							//- The listener already answered this request itself (such as 411 for a POST without a body) and closed its response
+							continue;
+						}
+
 						_router.Route(context);
 					}
 				}

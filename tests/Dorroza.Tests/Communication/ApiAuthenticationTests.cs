@@ -83,11 +83,9 @@ public class ApiAuthenticationTests
         return port;
     }
 
-    [Fact]
-    public async Task ATokenIssuedForTheApplication_OpensItsRoutes_WhileAnUnknownTokenOrWrongSiteIsRefused()
+    private static async Task<(ServiceProvider Services, IApiCommunication Api)> StartAsync(int port)
     {
-        var port = FreePort();
-        using var services = new ServiceCollection()
+        var services = new ServiceCollection()
             .AddLogging()
             .AddSharedServices()
             .AddApiCommunication()
@@ -101,9 +99,17 @@ public class ApiAuthenticationTests
         var listening = new TaskCompletionSource<ListeningStatus>(TaskCreationOptions.RunContinuationsAsynchronously);
         api.ListeningStatusChanged += status => listening.TrySetResult(status);
         api.Initialize();
+        Assert.NotEqual(ListeningStatus.None, await listening.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+        return (services, api);
+    }
+
+    [Fact]
+    public async Task ATokenIssuedForTheApplication_OpensItsRoutes_WhileAnUnknownTokenOrWrongSiteIsRefused()
+    {
+        var port = FreePort();
+        var (services, api) = await StartAsync(port);
         try
         {
-            Assert.NotEqual(ListeningStatus.None, await listening.Task.WaitAsync(TimeSpan.FromSeconds(10)));
             using var client = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{port}/") };
 
             var wrongSite = await client.PostAsJsonAsync("authentication", new { accessKey = "key", accessSecret = "secret", site = Guid.NewGuid() });
@@ -123,6 +129,35 @@ public class ApiAuthenticationTests
         finally
         {
             api.Terminate();
+            await services.DisposeAsync();
+        }
+    }
+
+    [Fact]
+    public async Task APostWithoutABody_IsRefusedByTheListener_AndListeningGoesOn()
+    {
+        var port = FreePort();
+        var (services, api) = await StartAsync(port);
+        try
+        {
+            using (var tcp = new TcpClient())
+            {
+                await tcp.ConnectAsync(IPAddress.Loopback, port);
+                var stream = tcp.GetStream();
+                await stream.WriteAsync("POST /orders/query HTTP/1.1\r\nHost: 127.0.0.1\r\n\r\n"u8.ToArray());
+                using var reader = new StreamReader(stream);
+                Assert.Contains("411", await reader.ReadLineAsync());
+            }
+            using var client = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{port}/") };
+
+            var signIn = await client.PostAsJsonAsync("authentication", new { accessKey = "key", accessSecret = "secret", site = SiteId });
+
+            Assert.Equal(HttpStatusCode.OK, signIn.StatusCode);
+        }
+        finally
+        {
+            api.Terminate();
+            await services.DisposeAsync();
         }
     }
 }
