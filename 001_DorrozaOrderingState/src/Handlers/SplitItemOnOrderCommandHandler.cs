@@ -69,12 +69,12 @@ internal class SplitItemOnOrderCommandHandler : OrderCommandHandler<SplitItemOnO
         List<OrderItemModifier> splitOrderItemModifiers = splitOrderItems
             .SelectMany((OrderItem i) => i.Modifiers)
             .ToList();
-        // Copied modifiers keep their parent's Id only if the OrderItemModifier constructor stores
-        // the first argument as Id; otherwise this match finds just the original.
+        // Copied modifiers take new ids but keep their parent's SplitModifierId, so they are
+        // matched by that.
         foreach (OrderItemModifier parentModifier in item.Modifiers)
         {
             MoneyHelper.Allocate(
-                splitOrderItemModifiers.Where((OrderItemModifier i) => i.Id == parentModifier.Id),
+                splitOrderItemModifiers.Where((OrderItemModifier i) => i.SplitModifierId == parentModifier.SplitModifierId),
                 parentModifier.Price,
                 (OrderItemModifier i) => i.Price / command.SplitCount,
                 (OrderItemModifier i, decimal a) => i.UpdatePrice(a)
