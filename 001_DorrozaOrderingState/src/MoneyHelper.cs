@@ -78,7 +78,7 @@ namespace Dorroza.Ordering.State
                 }
                 
                 // Each item moves by at most one penny; if more pennies are left over than there
-                // are items, MoveNext runs past the end.
+                // are items, the remaining gap is left unallocated.
                 var enumerator = sortedItemAmounts.GetEnumerator();
 
 
@@ -86,7 +86,10 @@ namespace Dorroza.Ordering.State
                 // the gap is zero.
                 do
                 {
-                    enumerator.MoveNext();
+                    if (!enumerator.MoveNext())
+                    {
+                        break;
+                    }
                     
                     if(nearestPenny > decimal.Zero)
                     {
