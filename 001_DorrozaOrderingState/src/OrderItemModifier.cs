@@ -10,6 +10,7 @@ namespace Dorroza.Ordering.State
         private readonly Guid _modifierGroupId;
         private readonly Guid _parentEntryId;
         private Guid _splitModifierId;
+        private readonly List<IOrderEntryDiscount> _discounts = new List<IOrderEntryDiscount>();
 
         public Guid? ModifierCodeId
         {
@@ -37,7 +38,7 @@ namespace Dorroza.Ordering.State
             get { return _splitModifierId; }
         }
 
-        public IReadOnlyList<IOrderEntryDiscount> Discounts { get => Discounts; }
+        public IReadOnlyList<IOrderEntryDiscount> Discounts { get => _discounts; }
 
         /// <summary>
         /// The split modifier id starts out equal to the modifier's own id, until
