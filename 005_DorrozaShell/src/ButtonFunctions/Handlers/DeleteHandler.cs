@@ -141,16 +141,19 @@ internal class DeleteHandler : ButtonFunctionHandler
         return false;
       }
       
-      // Single() throws unless all selected modifiers belong to one item, so modifiers from two
-      // items cannot be deleted together.
-      var modifiersToDelete =
-        new DeleteModifiersFromOrder
-        {
-          OrderId = order.Id,
-          ModifierIds = selectedModifiers.Select(i => i.Id).ToList(),
-          OrderItemId = selectedModifiers.Select(i => i.OrderItemId).Distinct().Single()
-        };
-      await _orderingService.DeleteModifiersFromOrderAsync(modifiersToDelete);
+      // Selected modifiers are grouped by the item they belong to, and each item's modifiers are
+      // deleted in a separate request.
+      foreach (var itemModifiers in selectedModifiers.GroupBy(i => i.OrderItemId))
+      {
+        var modifiersToDelete =
+          new DeleteModifiersFromOrder
+          {
+            OrderId = order.Id,
+            ModifierIds = itemModifiers.Select(i => i.Id).ToList(),
+            OrderItemId = itemModifiers.Key
+          };
+        await _orderingService.DeleteModifiersFromOrderAsync(modifiersToDelete);
+      }
     }
 
     var selectedItems = orderModel.SelectedItems.Select(i => i.Id).ToList();
