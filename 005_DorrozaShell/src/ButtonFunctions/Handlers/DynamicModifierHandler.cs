@@ -135,14 +135,14 @@ internal class DynamicModifierHandler : ButtonFunctionHandler<DynamicModifierPar
                 {
                     new ()
                     {
-                        // Price is set from the parent item's price.
+                        // Price is set from the modifier item's own price.
                         Description = modifier.Name,
                         ItemId = modifier.Id,
                         Id = Guid.NewGuid(),
                         ModifierGroupId = modifierGroupId,
                         ParentEntryId = orderItem.Id,
                         Quantity = 1,
-                        Price = item.Price,
+                        Price = modifier.Price,
                         ModifierCodeId = modifierCodeId
                     }
                 }
