@@ -141,17 +141,18 @@ internal class HoldItemsHandler : ButtonFunctionHandler<HoldItemsParameters>
             finalItemIdsToHold.Add(orderItem.Id);
         }
 
-        if (!finalItemIdsToHold.Any())
+        if (!finalItemIdsToHold.Any() && !itemIdsToRelease.Any())
         {
             await _messageDialogService.PromptErrorAsync(ButtonFunctions.NoItemsToHold);
             return false;
         }
         
-        // Null delay means the held items wait for manual release.
+        // Null delay means the held items wait for manual release. With only releases to do, no
+        // delay is asked for.
         byte? newMinutes = null;
         switch (functionParameters.ReleaseType)
         {
-            case ReleaseType.WithDelay:
+            case ReleaseType.WithDelay when finalItemIdsToHold.Any():
             {
                 // Both delay types read Minutes with `!`, so a button using them must have Minutes
                 // set. The keypad allows 3 digits, but byte.Parse throws above 255.
@@ -185,6 +186,11 @@ internal class HoldItemsHandler : ButtonFunctionHandler<HoldItemsParameters>
                 OrderItemIds = itemIdsToRelease
             };
             await _orderingService.ReleaseItemsOnOrderAsync(releaseItemsOnOrder);
+        }
+        
+        if (!finalItemIdsToHold.Any())
+        {
+            return true;
         }
         
         var holdItemsOnOrder = new HoldItemsOnOrder
