@@ -33,7 +33,7 @@ internal class MovePartyHandler : ButtonFunctionHandler
 		IOrderingState orderingState,
 		IWaitService waitService,
 		IValidationHelper validationHelper)
-		: base("NameParty")
+		: base("MoveParty")
 	{
 		_inputDialogService = inputDialogService;
 		_messageDialogService = messageDialogService;
