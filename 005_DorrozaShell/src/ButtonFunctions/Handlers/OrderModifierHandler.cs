@@ -83,7 +83,7 @@ internal class OrderModifierHandler
 
             // The substitute path returns false even when the substitution goes ahead; only the
             // add path reports true.
-            HandleSelectedModifiers(order, modifier, _orderingUIState.Quantity,
+            await HandleSelectedModifiers(order, modifier, _orderingUIState.Quantity,
                 selectedOrderItem, selectedModifiers[0].Id);
 
             return false;
@@ -98,16 +98,16 @@ internal class OrderModifierHandler
                 return false;
             }
 
-            HandleOrderModifiers(order, modifier, orderItem);
+            await HandleOrderModifiers(order, modifier, orderItem);
         }
         return true;
     }
 
     /// <summary>
-    /// Not awaited by the caller, so the dialog and service calls below are started without being
-    /// awaited; exceptions thrown inside the returned tasks are not observed here.
+    /// The dialog calls below are started without being awaited; exceptions thrown inside those
+    /// tasks are not observed here.
     /// </summary>
-    private void HandleSelectedModifiers(IOrder order, Item modifier, int quantity,
+    private async Task HandleSelectedModifiers(IOrder order, Item modifier, int quantity,
         IOrderItem orderItem, Guid modifierId)
     {
         if (orderItem.IsSent)
@@ -153,9 +153,8 @@ internal class OrderModifierHandler
 
         try
         {
-            // Without an await, only an OrderingException thrown synchronously reaches the catch
-            // below.
-            _orderingService.SubstituteModifiersAsync(change);
+            // Awaited so that an OrderingException from the service reaches the catch below.
+            await _orderingService.SubstituteModifiersAsync(change);
         }
         catch (OrderingException ex)
         {
@@ -174,7 +173,7 @@ internal class OrderModifierHandler
         _orderingUIState.ModifierCodeId = null;
     }
 
-    private void HandleOrderModifiers(IOrder order, Item modifier,
+    private async Task HandleOrderModifiers(IOrder order, Item modifier,
         IOrderItem orderItem)
     {
         if (orderItem.IsSent)
@@ -214,7 +213,7 @@ internal class OrderModifierHandler
             OrderId = order.Id,
         };
 
-        _orderingService.OrderModifiersAsync(change);
+        await _orderingService.OrderModifiersAsync(change);
 
         _orderingUIState.Quantity = 1;
         _orderingUIState.ModifierCodeId = null;
