@@ -158,9 +158,10 @@ internal class QuantityHandler
 
             _orderingUIState.GetCurrentOrderView().ClearSelections(true);
         }
-        else
+        else if (!selectedModifiers.Any())
         {
-            // Zero or several selected items: the quantity becomes pending rather than applied.
+            // No modifier updated and zero or several selected items: the quantity becomes pending
+            // rather than applied.
             _orderingUIState.Quantity = quantity;
         }
 
