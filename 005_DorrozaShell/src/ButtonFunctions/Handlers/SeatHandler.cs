@@ -22,6 +22,7 @@ internal class SeatHandler : ButtonFunctionHandler<SeatParameters> {
     private readonly IOrderingService _orderingService;
     private readonly IOrderingUIState _orderingUIState;
     private readonly IValidationHelper _validationHelper;
+    private static readonly object NoSeatTag = new();
 
     public SeatHandler(
         IOrderingService orderingService,
@@ -46,7 +47,7 @@ internal class SeatHandler : ButtonFunctionHandler<SeatParameters> {
         // With no seat configured on the button, staff pick one from "No seat" plus seats 1 to 8.
         if (functionParameters.Seat is null) {
             List<ButtonChoice> buttons = new();
-            buttons.Add(new ButtonChoice { Label = ButtonFunctions.NoSeat, Tag = null });
+            buttons.Add(new ButtonChoice { Label = ButtonFunctions.NoSeat, Tag = NoSeatTag });
             // Seats are offered only from 1 to 8; a button with a configured seat can use any byte
             // value.
             for (byte i = 1; i <= 8; i++) {
@@ -56,7 +57,7 @@ internal class SeatHandler : ButtonFunctionHandler<SeatParameters> {
             if (button is null) {
                 return false;
             }
-            seat = (byte?)button;
+            seat = ReferenceEquals(button, NoSeatTag) ? null : (byte?)button;
         } else {
             seat = functionParameters.Seat;
         }
@@ -72,7 +73,7 @@ internal class SeatHandler : ButtonFunctionHandler<SeatParameters> {
             var updateSeatOnItem = new UpdateSeatOnItem {
                 OrderId = order.Id,
                 OrderItemId = orderItem.Id,
-                Seat = seat.Value,
+                Seat = seat,
             };
             try {
                 await _orderingService.UpdateSeatOnItemAsync(updateSeatOnItem);

@@ -7,5 +7,5 @@ public class UpdateSeatOnItem
 {
     public Guid OrderId { get; set; }
     public Guid OrderItemId { get; set; }
-    public byte Seat { get; set; }
+    public byte? Seat { get; set; }
 }
