@@ -53,7 +53,7 @@ internal class SendOrderHandler : ButtonFunctionHandler<SendOrderParameters> {
             }
         }
         var sendOrder = new SendOrder {
-            LimitItems = false,
+            LimitItems = functionParameters.LimitToSelectedItems,
             OrderId = order.Id,
             OrderItemIds = orderItemIds,
             Time = DateTimeOffset.Now,
