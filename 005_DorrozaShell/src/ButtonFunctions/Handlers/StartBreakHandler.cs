@@ -45,6 +45,11 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
         {
             var employee = _validationHelper.GetEmployee();
 
+            if (employee == null)
+            {
+                return false;
+            }
+
             var laborEmployee = _state.GetEmployee(employee.Id);
 
             // A second break is refused while one is already running.
