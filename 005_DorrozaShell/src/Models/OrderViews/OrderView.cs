@@ -170,7 +170,6 @@ namespace Dorroza.Shell.Models.OrderViews
             {
                 foreach (var orderItemModifier in modifiers)
                 {
-                    orderItemModifier.Selected = selected;
                     SetModifierSelection(orderItemModifier.Modifiers, orderModifierId, selected);
                 }
             }
