@@ -106,7 +106,10 @@ namespace Dorroza.Shell.Scripting
         {
             try
             {
-                _engine.Execute(code);
+                // The script runs off the caller's thread, so a script that waits for staff's
+                // answer (ButtonChooser.GetChoice) leaves the UI thread free to show the prompt.
+                var engine = _engine;
+                await Task.Run(() => engine.Execute(code));
             }
             catch (Exception ex)
             {

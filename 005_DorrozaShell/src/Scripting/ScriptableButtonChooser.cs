@@ -36,7 +36,7 @@ namespace Dorroza.Shell.Scripting
         public int GetChoice()
         {
             int value = -1;
-            ExceptionProtect(async () =>
+            ExceptionProtect(() =>
             {
                 var id = 1;
                 var _buttonChoices = new List<ButtonChoice>();
@@ -46,7 +46,7 @@ namespace Dorroza.Shell.Scripting
                 }
                 
                 var result = _inputDialogService.OpenButtonPromptAsync(_prompt, _buttonChoices);
-                await Task.Run(() => { if (result.Result != null) {  value = (int)result.Result; } });
+                Task.Run(() => { if (result.Result != null) {  value = (int)result.Result; } }).Wait();
             });
             return value;
         }
