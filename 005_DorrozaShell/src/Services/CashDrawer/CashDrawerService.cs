@@ -67,7 +67,7 @@ namespace Dorroza.Shell.Services.CashDrawer
                     if (iCashDrawer == null)
                     {
                         _messageDialogService.PromptErrorAsync(Dorroza.Shell.Resources.CashDrawerService.ErrorInitializingCashDrawer + " " + drawer.Name);
-                        break;
+                        continue;
                     }
                 }
                 var localCashDrawer = new LocalCashDrawer { CashDrawer = iCashDrawer, DrawerNumber = drawer.DrawerNumber };
