@@ -183,7 +183,7 @@ namespace Dorroza.Shell.Services.Modifier
 
                 foreach (var group in modifierGroups)
                 {
-                    if (groupsChecked.Contains(group))
+                    if (group == null || groupsChecked.Contains(group))
                         continue;
 
                     groupsChecked.Add(group);
@@ -191,6 +191,9 @@ namespace Dorroza.Shell.Services.Modifier
 
                     foreach (var groupItem in groupItems)
                     {
+                        if (groupItem == null)
+                            continue;
+
                         if (groupItem.Id == modifier.Id)
                             return group.Id;
 

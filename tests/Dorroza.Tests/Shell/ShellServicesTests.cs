@@ -1,0 +1,39 @@
+using Dorroza.Shell.Services.Modifier;
+using Dorroza.Shell.Services.Settings;
+using Dorroza.Shell.TemporarySettings;
+
+namespace Dorroza.Tests.Shell;
+
+/// <summary>
+/// The point-of-sale services of part 005 that run on their own.
+/// </summary>
+public class ShellServicesTests
+{
+    [Fact]
+    public void ContainingModifierGroup_SkipsAGroupOrItemMissingFromSettings()
+    {
+        var cheddar = new Item { Id = Guid.NewGuid(), Name = "Cheddar Cheese" };
+        var cheese = new ModifierGroup
+        {
+            Id = Guid.NewGuid(),
+            Name = "Cheese Options",
+            Items = [new ModifierGroupItem { ItemId = Guid.NewGuid() }, new ModifierGroupItem { ItemId = cheddar.Id }]
+        };
+        var burger = new Item
+        {
+            Id = Guid.NewGuid(),
+            Name = "Hamburger",
+            ModifierGroups =
+            [
+                new ItemModifierGroup { ModifierGroupId = Guid.NewGuid(), Position = 1 },
+                new ItemModifierGroup { ModifierGroupId = cheese.Id, Position = 2 }
+            ]
+        };
+        var settings = Fake.Of<ISettingsService>(
+            ("GetItem", (Guid id) => id == cheddar.Id ? cheddar : id == burger.Id ? burger : null),
+            ("GetModifierGroup", (Guid id) => id == cheese.Id ? cheese : null));
+        var service = new ModifierService(null!, settings, null!, null!);
+
+        Assert.Equal(cheese.Id, service.GetContainingModifierGroupForItem(cheddar, burger));
+    }
+}
