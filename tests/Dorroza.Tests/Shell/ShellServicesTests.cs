@@ -1,4 +1,5 @@
 using Dorroza.Shell.Services.Modifier;
+using Dorroza.Shell.Services.Printing;
 using Dorroza.Shell.Services.Settings;
 using Dorroza.Shell.TemporarySettings;
 
@@ -35,5 +36,21 @@ public class ShellServicesTests
         var service = new ModifierService(null!, settings, null!, null!);
 
         Assert.Equal(cheese.Id, service.GetContainingModifierGroupForItem(cheddar, burger));
+    }
+
+    [Fact]
+    public void PrintJob_BuildsEveryLineWhenALineIsWiderThanThePaper()
+    {
+        var job = new PrintJob();
+        job.AddLine("Order 12");
+        job.AddRightLine("Total due including service 12.00");
+        job.AddLeftRightLine("Tip", "Thank you for dining with us");
+
+        var lines = job.GetPrinterStrings(20);
+
+        Assert.Equal(3, lines.Count);
+        Assert.Equal("Order 12\n", lines[0]);
+        Assert.Equal("Total due including service 12.00\n", lines[1]);
+        Assert.Equal(" Thank you for dining with us\n", lines[2]);
     }
 }

@@ -283,8 +283,8 @@ namespace Dorroza.Shell.Services.Printing
         /// <summary>
         /// Example at width 40: "Coffee" (6) and "3.50" (4) get 30 spaces between them. When the
         /// two parts don't fit, Left is cut to width - right - 1 characters plus one space. With a
-        /// 38-character Left and "3.50", that keeps 35 characters. This throws when Right alone is
-        /// as long as the width or longer.
+        /// 38-character Left and "3.50", that keeps 35 characters. When Right alone is as long as
+        /// the width or longer, Left is dropped and Right follows the space, not cut.
         /// </summary>
         public override string GetPrinterString(int width)
         {
@@ -295,7 +295,10 @@ namespace Dorroza.Shell.Services.Printing
             if (leftLength + rightLength >= width)
             {
                 int pos = width - rightLength - 1;
-                sb.Append(Left.Substring(0, pos));
+                if (pos > 0)
+                {
+                    sb.Append(Left.Substring(0, pos));
+                }
                 sb.Append(' ');
             }
             else
@@ -791,13 +794,13 @@ namespace Dorroza.Shell.Services.Printing
 
 
         /// <summary>
-        /// Example: "12.00" at width 40 gets 35 leading spaces. Text longer than the width makes
-        /// the count negative, and Append throws ArgumentOutOfRangeException.
+        /// Example: "12.00" at width 40 gets 35 leading spaces. Text longer than the width gets
+        /// no leading spaces and is not cut.
         /// </summary>
         public override string GetPrinterString(int width)
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append(' ', width - this.Text.Length);
+            sb.Append(' ', Math.Max(0, width - this.Text.Length));
             sb.Append(this.Text);
             sb.Append(NewLine);
 
