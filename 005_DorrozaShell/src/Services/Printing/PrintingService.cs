@@ -78,9 +78,9 @@ public class PrintingService : IPrintingService
             if (localPrinter == null)
             {
                 _messageDialogService.PromptErrorAsync(Resources.PrintingService.ErrorInitializingPrinter + " " + printer.Name);
-                // This ends the loop, so printers listed after one whose driver returns null get
-                // no local printer. A missing plugin only skips that one printer.
-                break;
+                // This skips only this printer, as a missing plugin does, and later printers are
+                // still set up.
+                continue;
             }
             else
             {
