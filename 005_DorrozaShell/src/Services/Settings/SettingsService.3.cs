@@ -686,8 +686,8 @@ namespace Dorroza.Shell.Services.Settings
                     new Guid("d7526732-11c3-11ed-861d-0242ac120002")
                 }
             });
-            // The table map and expediter panels share this Guid. Any screen listing it resolves
-            // through this single Id.
+            // The table map and expediter panels each have their own Guid. Each screen lists the
+            // Id of its own panel.
             _panels.Add(new Panel()
             {
                 Id = new Guid("cb603c9c-11c3-11ed-861d-0242ac120002"),
@@ -721,7 +721,7 @@ namespace Dorroza.Shell.Services.Settings
             });
             _panels.Add(new Panel()
             {
-                Id = new Guid("cb603c9c-11c3-11ed-861d-0242ac120002"),
+                Id = new Guid("e1c4f7a6-11c3-11ed-861d-0242ac120002"),
                 Top = 0,
                 Left = 0,
                 Width = 1366,
@@ -747,7 +747,7 @@ namespace Dorroza.Shell.Services.Settings
                 Width = 1366,
                 PanelIds = new List<Guid>
                 {
-                    new Guid("cb603c9c-11c3-11ed-861d-0242ac120002")
+                    new Guid("e1c4f7a6-11c3-11ed-861d-0242ac120002")
                 }
             });
             // The production queue fills the panel with a 6-pixel border: 1354 = 1366 - 12 and 756
