@@ -110,7 +110,7 @@ namespace Dorroza.Shell.Services.Settings
             _items.Add(new Item() { Id = Guid.Parse("0de35660-1676-11ed-861d-0242ac120002"), Name = "No Bun", Price = 0.00m});
             _items.Add(new Item() { Id = Guid.Parse("0de35ad4-1676-11ed-861d-0242ac120002"), Name = "Lettuce Wrap", Price = 0.00m});
 
-            _items.Add(new Item() { Id = Guid.Parse("75adb2be-0dc4-11ed-861d-0242ac120002"), Name = "Ketchup", Price = 0m });
+            _items.Add(new Item() { Id = Guid.Parse("ba6ce3f0-1676-11ed-861d-0242ac120002"), Name = "Ketchup", Price = 0m });
             _items.Add(new Item() { Id = Guid.Parse("ba6ce504-1676-11ed-861d-0242ac120002"), Name = "Mustard", Price = 0m });
             _items.Add(new Item() { Id = Guid.Parse("ba6ce70c-1676-11ed-861d-0242ac120002"), Name = "Honey Mustard", Price = 0m });
             _items.Add(new Item() { Id = Guid.Parse("ba6ce7fc-1676-11ed-861d-0242ac120002"), Name = "Relish", Price = 0m });
