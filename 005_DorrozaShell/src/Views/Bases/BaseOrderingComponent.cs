@@ -15,7 +15,7 @@ namespace Dorroza.Shell.Views.Bases
     /// Base for screens that follow the current order and party and react when either changes or is
     /// updated.
     /// </summary>
-    public class BaseOrderingComponent : BaseComponent, IHandleEvent
+    public class BaseOrderingComponent : BaseComponent, IHandleEvent, IDisposable
     {
         [Inject]
         public IOrderingUIState OrderingUIState { get; set; } = default!;
@@ -205,5 +205,17 @@ namespace Dorroza.Shell.Views.Bases
         /// components must request renders themselves.
         /// </summary>
         Task IHandleEvent.HandleEventAsync(EventCallbackWorkItem callback, object? arg) => callback.InvokeAsync(arg);
+
+        public virtual void Dispose()
+        {
+            if (eventsSubscribed)
+            {
+                eventsSubscribed = false;
+                OrderingUIState.CurrentOrderChanged -= OrderingUIState_CurrentOrderChanged;
+                OrderingUIState.CurrentOrderUpdated -= OrderingUIState_CurrentOrderUpdated;
+                OrderingUIState.CurrentPartyChanged -= OrderingUIState_CurrentPartyChanged;
+                OrderingUIState.CurrentPartyUpdated -= OrderingUIState_CurrentPartyUpdated;
+            }
+        }
     }
 }
