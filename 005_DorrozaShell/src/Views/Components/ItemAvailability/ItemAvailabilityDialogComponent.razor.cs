@@ -109,6 +109,12 @@ public class ItemAvailabilityDialogComponent : BaseComponent {
         try {
             await Task.Delay(0);
 
+            foreach (IItem subscribed in stateItems) {
+                subscribed.ItemChanged -= StateItemChanged;
+            }
+            stateItems.Clear();
+            Items.Clear();
+
             IReadOnlyList<Item> items = SettingsService.GetItems();
 
             // Items are added in name order, so every filtered list and count stays alphabetical.
