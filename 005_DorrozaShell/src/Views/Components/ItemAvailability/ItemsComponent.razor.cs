@@ -173,17 +173,9 @@ public partial class ItemsComponent
                 return;
         }
 
-        // Falls back to the row's Available when the state has no such item or its
-        // QuantityAvailable is null.
-        var item = OrderingState.GetItem(itemAvailability.ItemId);
-        if (item is null || item.QuantityAvailable is null)
-        {
-            valueInt = itemAvailability.Available - valueInt;
-        }
-        else
-        {
-            valueInt = (int)item.QuantityAvailable - valueInt;
-        }
+        // The new available is the row's Sold plus the entered remaining, whether or not the
+        // state has the item with a QuantityAvailable.
+        valueInt = itemAvailability.Sold + valueInt;
 
         var data = new UpdateItemAvailability
         {
