@@ -138,7 +138,7 @@ namespace Dorroza.Shell.Views.Components
         {
             // The guard is needed because the range 0..^1 on an empty string would end before it
             // starts.
-            if (Value.Length > 0)
+            if (!string.IsNullOrEmpty(Value))
             {
                 // This keeps every character except the last, so "abc" becomes "ab".
                 Value = Value[0..^1];
