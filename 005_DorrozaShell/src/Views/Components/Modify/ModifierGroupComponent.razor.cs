@@ -104,6 +104,10 @@ public class ModifierGroupComponent : BaseComponent
                     {
                         item.Modifiers.OrderByDescending(i => i.Price).FirstOrDefault()!.Quantity--;
                     }
+                    else if (item.Modifiers.Count() > 1)
+                    {
+                        item.Modifiers.Remove(item.Modifiers.OrderByDescending(i => i.Price).FirstOrDefault()!);
+                    }
                     else
                     {
                         item.ClearModifiers();
