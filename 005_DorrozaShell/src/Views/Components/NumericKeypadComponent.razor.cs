@@ -125,7 +125,7 @@ namespace Dorroza.Shell.Views.Components
         /// <summary>
         /// A key is disabled in three cases. The first is a second decimal point. The second is
         /// once two fraction digits are entered, which disables every key. The third is when no
-        /// point is present and the integer part has reached its limit.
+        /// point is present and the integer part has reached its limit, except the point key for money.
         /// </summary>
         private bool KeyDisabled(string key)
         {
@@ -150,7 +150,7 @@ namespace Dorroza.Shell.Views.Components
                 {
                     // For money, the integer part is capped at MaximumDigits - 2. For example, 6
                     // allows at most 4 digits before the point.
-                    if (Value.Length >= MaximumDigits - 2)
+                    if (key != "." && Value.Length >= MaximumDigits - 2)
                     {
                         return true;
                     }
