@@ -12,13 +12,12 @@ public partial class LabelComponent
     [Parameter]
     public Label Settings { get; set; } = null!;
 
-    // When the settings change, then update the UI.
-    protected override void OnParametersSet()
+    // Subscribe to the shared state once per component instance.
+    protected override void OnInitialized()
     {
-        base.OnParametersSet();
+        base.OnInitialized();
 
-        // Handlers are lambdas added on every parameter set, so they cannot be unsubscribed and
-        // each parameter change adds another set.
+        // Handlers are lambdas added once per instance, so they cannot be unsubscribed.
         OrderingUIState.CurrentPartyChanged += (s, e) => UpdateParameterizedElements();
         OrderingUIState.CurrentOrderChanged += (s, e) => UpdateParameterizedElements();
         OrderingUIState.CurrentOrderUpdated += (s, e) =>
@@ -37,6 +36,12 @@ public partial class LabelComponent
                 UpdateParameterizedElements();
             }
         };
+    }
+
+    // When the settings change, then update the UI.
+    protected override void OnParametersSet()
+    {
+        base.OnParametersSet();
 
         UpdateParameterizedElements();
     }
@@ -55,8 +60,8 @@ public partial class LabelComponent
         string destinationToken = "%OrderDestination%";
         string quantityToken = "%Quantity%";
 
-        // Each token branch below replaces from Settings.Text rather than from TextToDisplay, so
-        // when several tokens appear only the last matching branch's replacement survives.
+        // Each token branch below replaces within TextToDisplay, so all matching tokens are
+        // replaced.
         TextToDisplay = Settings.Text;
 
         if (Settings.Text.Contains(destinationToken))
@@ -75,7 +80,7 @@ public partial class LabelComponent
                 {
                     // Replace here ignores case using the current culture, so "%orderdestination%"
                     // also matches.
-                    TextToDisplay = Settings.Text.Replace(destinationToken, destination.Name, true, null);
+                    TextToDisplay = TextToDisplay.Replace(destinationToken, destination.Name, true, null);
                 }
             }
 
@@ -84,7 +89,7 @@ public partial class LabelComponent
 
         if (Settings.Text.Contains(quantityToken))
         {
-            TextToDisplay = Settings.Text.Replace(quantityToken, OrderingUIState.Quantity.ToString(), true, null);
+            TextToDisplay = TextToDisplay.Replace(quantityToken, OrderingUIState.Quantity.ToString(), true, null);
             InvokeAsync(StateHasChanged);
         }
 
@@ -92,7 +97,7 @@ public partial class LabelComponent
         {
             // Always shows the first configured employee; throws if the employee list is empty.
             var employee = SettingsService.GetEmployees()[0];
-            TextToDisplay = Settings.Text.Replace(employeeToken, employee.Name, true, null);
+            TextToDisplay = TextToDisplay.Replace(employeeToken, employee.Name, true, null);
             InvokeAsync(StateHasChanged);
         }
 
@@ -105,7 +110,7 @@ public partial class LabelComponent
                 queueName = SettingsService.GetQueue(OrderingUIState.CurrentQueueId.Value)?.Name;
             }
 
-            TextToDisplay = Settings.Text.Replace(queueToken, queueName, true, null);
+            TextToDisplay = TextToDisplay.Replace(queueToken, queueName, true, null);
             InvokeAsync(StateHasChanged);
         }
     }
