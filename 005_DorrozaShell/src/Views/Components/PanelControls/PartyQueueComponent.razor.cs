@@ -44,14 +44,24 @@ namespace Dorroza.Shell.Views.Components.PanelControls
 
         public void Initialize()
         {
-            // Subscribed again on every parameter set; each extra subscription makes a reload run
-            // LoadQueue once more.
+            // Removed before adding so repeated parameter sets keep a single subscription.
+            StateLoader.StateLoaded -= StateLoader_StateLoaded;
             StateLoader.StateLoaded += StateLoader_StateLoaded;
 
             // the queue shown is the first configured queue.
             _queueId = SettingsService.GetQueues().First().Id;
 
             LoadQueue();
+        }
+
+        // Removes the handlers so a disposed component is no longer kept or reloaded.
+        public override void Dispose()
+        {
+            StateLoader.StateLoaded -= StateLoader_StateLoaded;
+            if (_queue != null)
+                _queue.QueueChanged -= QueueChangedHandler;
+
+            base.Dispose();
         }
 
         protected override async Task OnPartyChangedAsync()
