@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
 using Dorroza.Settings.Layout.Controls.ButtonFunctions.Parameters;
@@ -13,6 +14,8 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator;
 public partial class ItemComponent : BaseOrderingComponent
 {
     private SwipeToDeleteComponent swipeToDeleteComponent;
+    private object subscribedOrder;
+    private Action unsubscribeSelectionsChanged;
 
     [Parameter]
     public OrderItemView Item { get; set; }
@@ -23,17 +26,30 @@ public partial class ItemComponent : BaseOrderingComponent
     {
         base.OnParametersSet();
 
-        if (Order != null)
+        if (Order != null && !ReferenceEquals(Order, subscribedOrder))
         {
-            // A new handler is attached on every parameter set and never removed, so one change
-            // can trigger several re-renders.
-            Order.SelectionsChanged += (s, e) =>
-            {
-                // The event can fire outside the renderer's context, so the re-render is
-                // marshalled through InvokeAsync.
-                InvokeAsync(StateHasChanged);
-            };
+            // One handler is kept per order; it is moved when the order changes and removed on dispose.
+            unsubscribeSelectionsChanged?.Invoke();
+            var order = Order;
+            order.SelectionsChanged += OnSelectionsChanged;
+            subscribedOrder = order;
+            unsubscribeSelectionsChanged = () => order.SelectionsChanged -= OnSelectionsChanged;
         }
+    }
+
+    private void OnSelectionsChanged(object sender, EventArgs e)
+    {
+        // The event can fire outside the renderer's context, so the re-render is
+        // marshalled through InvokeAsync.
+        InvokeAsync(StateHasChanged);
+    }
+
+    public override void Dispose()
+    {
+        unsubscribeSelectionsChanged?.Invoke();
+        unsubscribeSelectionsChanged = null;
+        subscribedOrder = null;
+        base.Dispose();
     }
 
     public string GetItemContainerStyle()
