@@ -19,6 +19,7 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
     /// </summary>
     public class ModifierComponent : BaseOrderingComponent
     {
+        private Action? detachSelectionsChanged;
         /// <summary>
         /// Filled by the component reference capture during render. It is null until the first
         /// render has completed, so the click and delete handlers rely on the row having rendered
@@ -53,23 +54,36 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
         }
 
         /// <summary>
-        /// A new handler is attached on every parameter set and none is ever detached. Each
-        /// re-render with parameters adds another subscription, so one selection change can trigger
-        /// several StateHasChanged calls.
+        /// The previous handler is detached before one is attached on each parameter set, so the
+        /// row holds at most one subscription, which is released on dispose.
         /// </summary>
         protected override void OnParametersSet()
         {
             base.OnParametersSet();
 
+            detachSelectionsChanged?.Invoke();
+            detachSelectionsChanged = null;
+
             if (Order != null)
             {
-                Order.SelectionsChanged += (s, e) =>
-                {
-                    // InvokeAsync is used because SelectionsChanged may be raised off the
-                    // renderer's synchronization context.
-                    InvokeAsync(StateHasChanged);
-                };
+                var order = Order;
+                order.SelectionsChanged += OnSelectionsChanged;
+                detachSelectionsChanged = () => order.SelectionsChanged -= OnSelectionsChanged;
             }
+        }
+
+        private void OnSelectionsChanged(object sender, EventArgs e)
+        {
+            // InvokeAsync is used because SelectionsChanged may be raised off the
+            // renderer's synchronization context.
+            InvokeAsync(StateHasChanged);
+        }
+
+        public override void Dispose()
+        {
+            detachSelectionsChanged?.Invoke();
+            detachSelectionsChanged = null;
+            base.Dispose();
         }
 
         /// <summary>
