@@ -128,7 +128,13 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
         {
             // Only seat updates cause a re-render here, and only while items are grouped by seat.
             // Other update types are ignored by this handler.
-            OrderingUIState.UIUpdated += (object? s, UIUpdatedEventArgs e) => {
+            OrderingUIState.UIUpdated -= OnUIUpdated;
+            OrderingUIState.UIUpdated += OnUIUpdated;
+        }
+
+        private void OnUIUpdated(object? s, UIUpdatedEventArgs e)
+        {
+            {
                 switch (e.Type)
                 {
                     case UIUpdateType.Seat:
@@ -139,7 +145,13 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
 
                         break;
                 }
-            };
+            }
+        }
+
+        public override void Dispose()
+        {
+            OrderingUIState.UIUpdated -= OnUIUpdated;
+            base.Dispose();
         }
 
         protected override async Task OnOrderChangedAsync()
