@@ -17,6 +17,7 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator;
 public class PaymentComponent : BaseOrderingComponent
 {
     private SwipeToDeleteComponent swipeToDeleteComponent;
+    private Action unsubscribeSelectionsChanged;
     
     [Parameter] public OrderPaymentView Payment { get; set; }
     
@@ -24,13 +25,26 @@ public class PaymentComponent : BaseOrderingComponent
     {
         base.OnParametersSet();
 
+        unsubscribeSelectionsChanged?.Invoke();
+        unsubscribeSelectionsChanged = null;
+
         if (Order != null)
         {
-            // A new handler is added on every parameter set and never removed, so repeated
-            // parameter updates attach more handlers to the same order. Each handler only
-            // re-renders this row, so duplicates cost extra renders rather than changing behavior.
-            Order.SelectionsChanged += (s, e) => InvokeAsync(StateHasChanged);
+            // The handler from the previous parameter set is removed above, so only one handler
+            // is attached to the current order at a time; it re-renders this row.
+            var order = Order;
+            order.SelectionsChanged += OnSelectionsChanged;
+            unsubscribeSelectionsChanged = () => order.SelectionsChanged -= OnSelectionsChanged;
         }
+    }
+
+    private void OnSelectionsChanged(object sender, EventArgs e) => InvokeAsync(StateHasChanged);
+
+    public override void Dispose()
+    {
+        unsubscribeSelectionsChanged?.Invoke();
+        unsubscribeSelectionsChanged = null;
+        base.Dispose();
     }
 
     public void PaymentClicked()
