@@ -16,7 +16,7 @@ using System.Threading.Tasks;
 
 namespace Dorroza.Shell.Views.Components.PartyNavigator
 {
-    public partial class QueueDialogComponent: Bases.BaseComponent
+    public partial class QueueDialogComponent: Bases.BaseComponent, IDisposable
     {
         /// <summary>
         /// The dialog host cascades the instance; Close calls go to whichever instance is set
@@ -38,8 +38,9 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
         protected override void OnParametersSet()
         {
             base.OnParametersSet();
-            // This runs on every parameter set and nothing here removes the handler, so each pass
-            // adds another StateLoaded subscription.
+            // This runs on every parameter set, so the handler is removed before it is added and
+            // only one StateLoaded subscription remains.
+            StateLoader.StateLoaded -= StateLoader_StateLoaded;
             StateLoader.StateLoaded += StateLoader_StateLoaded; ;
             // Value throws if PartyQueueId has no value, so the dialog must only be opened once a
             // queue has been chosen.
@@ -51,6 +52,16 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
         private void Done()
         {
             MudDialog.Close(DialogResult.Cancel());
+        }
+
+        /// <summary>
+        /// A closed dialog is disposed, however it was closed; its handlers go with it, so it no
+        /// longer reloads queues on state reloads or queue changes.
+        /// </summary>
+        public void Dispose()
+        {
+            StateLoader.StateLoaded -= StateLoader_StateLoaded;
+            if (_queue != null) _queue.QueueChanged -= QueueChangedHandler;
         }
         private void QueueChangedHandler(object sender, QueueChangedEventArgs e)
         {
@@ -143,10 +154,12 @@ namespace Dorroza.Shell.Views.Components.PartyNavigator
             if (result == null)
                 return;
 
-            // Only PartyQueueId changes here; _queueId and _queue still point to the old queue, so
-            // LoadParties reloads that queue's parties.
+            // PartyQueueId, _queueId and _queue all move to the chosen queue before its parties
+            // are loaded.
             OrderingUIState.PartyQueueId = (result as Queue)!.Id;
+            _queueId = (result as Queue)!.Id;
             Search = "";
+            LoadQueue();
             LoadParties();
         }
 
