@@ -3,6 +3,7 @@ using Dorroza.Shell.Views.Bases;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
+using System;
 
 namespace Dorroza.Shell.Views.Components.PartyNavigator;
 
@@ -17,15 +18,30 @@ public class SurchargeComponent : BaseOrderingComponent
 
     private SwipeToDeleteComponent? swipeToDeleteComponent;
 
+    private Action? unsubscribeSelections;
+
+    private void OnSelectionsChanged(object? sender, EventArgs e) => InvokeAsync(StateHasChanged);
+
+    public override void Dispose()
+    {
+        unsubscribeSelections?.Invoke();
+        unsubscribeSelections = null;
+        base.Dispose();
+    }
+
     protected override void OnParametersSet()
     {
         base.OnParametersSet();
 
+        unsubscribeSelections?.Invoke();
+        unsubscribeSelections = null;
+
         if (Order is not null)
         {
-            // Adds a new handler on every parameter set and never removes it, so repeated renders
-            // stack subscriptions.
-            Order.SelectionsChanged += (s, e) => InvokeAsync(StateHasChanged);
+            // Replaces any earlier handler so only one subscription exists; it is removed on dispose.
+            var order = Order;
+            order.SelectionsChanged += OnSelectionsChanged;
+            unsubscribeSelections = () => order.SelectionsChanged -= OnSelectionsChanged;
         }
     }
 
