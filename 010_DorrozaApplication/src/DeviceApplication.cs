@@ -136,6 +136,14 @@ public abstract class DeviceApplication : IDeviceApplication
         // Terminating is reported before services are torn down, so status readers see it during
         // shutdown.
         _statusManager.UpdateStatus(ApplicationStatus.Terminating);
-        _serviceInitializer.TerminateServicesAsync();
+        try
+        {
+            // Runs off the caller's context and waits, so services finish stopping before exit proceeds.
+            Task.Run(() => _serviceInitializer.TerminateServicesAsync()).GetAwaiter().GetResult();
+        }
+        catch (Exception ex)
+        {
+            _logger.LogError(ex, "Service termination failed.");
+        }
     }
 }
