@@ -27,7 +27,7 @@ namespace Dorroza.Application.Windows
         public async Task InvokeAsync(Func<Task> workItem)
         {
             if (Dispatcher.HasShutdownStarted) return;
-            await Dispatcher.InvokeAsync(workItem);
+            await await Dispatcher.InvokeAsync(workItem);
         }
     }
 }
