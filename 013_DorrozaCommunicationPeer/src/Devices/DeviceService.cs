@@ -9,6 +9,7 @@ namespace Dorroza.Communication.Peer.Devices;
 internal class DeviceService : IDeviceService, IDisposable
 {
     private readonly Dictionary<byte, Persistence.System.Device> _deviceLookup = new();
+    private readonly object _deviceLock = new();
     private readonly ILogger<DeviceService> _logger;
     private readonly ISystemRepository _repository;
     /// <summary>
@@ -25,7 +26,16 @@ internal class DeviceService : IDeviceService, IDisposable
         _sharedSettingsServiceClient = sharedSettingsServiceClient;
     }
 
-    public int DeviceCount => _deviceLookup.Count;
+    public int DeviceCount
+    {
+        get
+        {
+            lock (_deviceLock)
+            {
+                return _deviceLookup.Count;
+            }
+        }
+    }
 
     public void Dispose()
     {
@@ -35,13 +45,19 @@ internal class DeviceService : IDeviceService, IDisposable
 
     public Persistence.System.Device? GetDevice(byte number)
     {
-        _deviceLookup.TryGetValue(number, out var device);
-        return device;
+        lock (_deviceLock)
+        {
+            _deviceLookup.TryGetValue(number, out var device);
+            return device;
+        }
     }
 
     public List<Persistence.System.Device> GetDevices()
     {
-        return _deviceLookup.Values.ToList();
+        lock (_deviceLock)
+        {
+            return _deviceLookup.Values.ToList();
+        }
     }
 
     public async Task InitializeAsync(CancellationToken cancellationToken)
@@ -61,7 +77,10 @@ internal class DeviceService : IDeviceService, IDisposable
             foreach (var device in localDevices)
             {
                 // Duplicate numbers make Add throw and abort initialization.
-                _deviceLookup.Add(device.Number, device);
+                lock (_deviceLock)
+                {
+                    _deviceLookup.Add(device.Number, device);
+                }
             }
             if (refreshDevices)
             {
@@ -78,7 +97,11 @@ internal class DeviceService : IDeviceService, IDisposable
 
     public async Task UpdateDeviceConnectionToAsync(byte number, IPAddress address)
     {
-        var device = _deviceLookup[number];
+        Persistence.System.Device device;
+        lock (_deviceLock)
+        {
+            device = _deviceLookup[number];
+        }
         var now = DateTimeOffset.UtcNow;
         device.LastIPAddress = address;
         device.LastConnectionTo = now;
@@ -87,7 +110,11 @@ internal class DeviceService : IDeviceService, IDisposable
 
     public async Task UpdateDeviceConnectionFromAsync(byte number, IPAddress address)
     {
-        var device = _deviceLookup[number];
+        Persistence.System.Device device;
+        lock (_deviceLock)
+        {
+            device = _deviceLookup[number];
+        }
         var now = DateTimeOffset.UtcNow;
         device.LastIPAddress = address;
         device.LastConnectionFrom = now;
@@ -155,7 +182,7 @@ internal class DeviceService : IDeviceService, IDisposable
     {
         // Only changes since the newest stored update are requested; Max throws if no devices are
         // loaded.
-        var maxUpdated = _deviceLookup.Values.Max(i => i.Updated);
+        var maxUpdated = GetDevices().Max(i => i.Updated);
         List<Device>? serverDevices;
         try
         {
@@ -172,7 +199,7 @@ internal class DeviceService : IDeviceService, IDisposable
             return;
         }
         // Matched by id because a device's number can change on the server.
-        var localDeviceLookup = _deviceLookup.Values.ToDictionary(i => i.Id);
+        var localDeviceLookup = GetDevices().ToDictionary(i => i.Id);
         foreach (var serverDevice in serverDevices.OrderBy(i => i.Updated))
         {
             if (localDeviceLookup.TryGetValue(serverDevice.Id, out var localDevice))
@@ -181,7 +208,10 @@ internal class DeviceService : IDeviceService, IDisposable
                 {
                     // Removed by the server's number, which is the key only if the number did not
                     // change in the same update.
-                    _deviceLookup.Remove(serverDevice.Number);
+                    lock (_deviceLock)
+                    {
+                        _deviceLookup.Remove(serverDevice.Number);
+                    }
                     await _repository.DeleteDeviceAsync(localDevice.Id, CancellationToken.None);
                 }
                 else
@@ -189,8 +219,11 @@ internal class DeviceService : IDeviceService, IDisposable
                     // Re-keys the lookup before ApplyUpdates overwrites the local number.
                     if (localDevice.Number != serverDevice.Number)
                     {
-                        _deviceLookup.Remove(localDevice.Number);
-                        _deviceLookup.Add(serverDevice.Number, localDevice);
+                        lock (_deviceLock)
+                        {
+                            _deviceLookup.Remove(localDevice.Number);
+                            _deviceLookup.Add(serverDevice.Number, localDevice);
+                        }
                     }
                     ApplyUpdates(serverDevice, localDevice);
                     await _repository.UpdateDeviceAsync(localDevice, CancellationToken.None);
@@ -201,7 +234,10 @@ internal class DeviceService : IDeviceService, IDisposable
                 localDevice = new Persistence.System.Device();
                 ApplyUpdates(serverDevice, localDevice);
                 await _repository.AddDeviceAsync(localDevice, CancellationToken.None);
-                _deviceLookup.Add(localDevice.Number, localDevice);
+                lock (_deviceLock)
+                {
+                    _deviceLookup.Add(localDevice.Number, localDevice);
+                }
             }
         }
     }
