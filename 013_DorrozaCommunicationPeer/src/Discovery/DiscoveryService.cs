@@ -97,11 +97,11 @@ internal class DiscoveryService(
     }
 
     /// <summary>
-    /// Unlike the lookup below, this one is not null-conditional, so it assumes the host device
-    /// exists in the device service.
+    /// Like the lookup below, this one is null-conditional, so a host device missing from the
+    /// device service is treated as having no configured address.
     /// </summary>
     private bool ShouldBroadcast()
-        => _deviceService.GetDevice(_hostDevice).IPAddress is null;
+        => _deviceService.GetDevice(_hostDevice)?.IPAddress is null;
 
     private bool TryReportDiscoveryAddressMismatch()
     {
