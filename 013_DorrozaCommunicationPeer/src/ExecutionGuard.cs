@@ -23,9 +23,11 @@ internal class ExecutionGuard : IExecutionGuard, IDisposable
         // yet.
         UpdateAllowed(true);
 
-        // Both leader flags read IsLeader, so either one needs leader-change notifications.
+        // Both leader flags and HostConnected read IsLeader, so any of them needs leader-change
+        // notifications.
         if(requirements.HasFlag(ExecutionGuardRequirements.Leader)||
-           requirements.HasFlag(ExecutionGuardRequirements.LeaderKnown))
+           requirements.HasFlag(ExecutionGuardRequirements.LeaderKnown)||
+           requirements.HasFlag(ExecutionGuardRequirements.HostConnected))
         {
             _leaderService.IsLeaderChanged+=LeaderService_IsLeaderChanged;
         }
@@ -52,7 +54,8 @@ internal class ExecutionGuard : IExecutionGuard, IDisposable
     public void Dispose()
     {
         if(_requirements.HasFlag(ExecutionGuardRequirements.Leader)||
-           _requirements.HasFlag(ExecutionGuardRequirements.LeaderKnown))
+           _requirements.HasFlag(ExecutionGuardRequirements.LeaderKnown)||
+           _requirements.HasFlag(ExecutionGuardRequirements.HostConnected))
         {
             _leaderService.IsLeaderChanged-=LeaderService_IsLeaderChanged;
         }
