@@ -540,7 +540,7 @@ internal class LeaderService : ILeaderServiceInternal, ILeaderService
 
         // A cleared leader leaves waiters waiting; only a known leader releases them.
         if (device.HasValue)
-            _leaderWaitEvent?.SetResult(true);
+            _leaderWaitEvent?.TrySetResult(true);
 
         // Events are raised outside the lock so that handlers which read the public properties
         // cannot deadlock.
