@@ -13,7 +13,12 @@ internal class LogScopeProvider : ILogScopeProvider
         // The set is created lazily per async flow; child flows started after this see the same
         // set instance.
         _activeScopes.Value ??= [];
-        if (_activeScopes.Value.Contains(identifier))
+        bool isActive;
+        lock (_activeScopes.Value)
+        {
+            isActive = _activeScopes.Value.Contains(identifier);
+        }
+        if (isActive)
         {
             // A null return means the scope is already open, and callers must allow for that in
             // their using block.
@@ -28,6 +33,13 @@ internal class LogScopeProvider : ILogScopeProvider
             }
             else
             {
+                // Each new scope works on its own copy of the set, so parallel child flows do not
+                // share one set.
+                var current = _activeScopes.Value;
+                lock (current)
+                {
+                    _activeScopes.Value = new HashSet<string>(current);
+                }
                 // The identifier is added to the set in ActiveScope's constructor and removed on
                 // Dispose.
                 return new ActiveScope(scope, identifier, _activeScopes.Value);
@@ -55,7 +67,10 @@ internal class LogScopeProvider : ILogScopeProvider
         {
             // The logger scope is closed before the identifier is released.
             _scope.Dispose();
-            _activeScopes.Remove(_identifier);
+            lock (_activeScopes)
+            {
+                _activeScopes.Remove(_identifier);
+            }
             GC.SuppressFinalize(this);
         }
     }
