@@ -11,6 +11,7 @@ using Dorroza.Communication.Peer.Hosting.Sockets.Routing;
 using Dorroza.Communication.Peer.Leadership;
 using Dorroza.Communication.Peer.Peering;
 using Dorroza.Communication.Peer.Sockets;
+using Dorroza.Communication.Peer.Sockets.Messaging;
 using Dorroza.Communication.Server;
 using Dorroza.Persistence.System;
 using Dorroza.Devices;
@@ -149,6 +150,60 @@ public class PeerHostTests
 
             Assert.Null(leader.Reply);
             Assert.Equal(AuthenticationResultCode.Mismatch, refused.Reply!.Code);
+        }
+        finally
+        {
+            host.Stop();
+            router.Stop();
+        }
+    }
+
+    [Fact]
+    public async Task Requests_ThatArriveInPiecesOverSeveralReads_AreEachAnswered()
+    {
+        var port = FreePort();
+        using var services = CreateServices(port);
+        var router = services.GetRequiredService<IMessageRouter>();
+        var host = services.GetRequiredService<IHost>();
+        router.Start();
+        var running = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+        host.StatusChanged += status => { if (status == HostingStatus.Running) running.TrySetResult(); };
+        host.Start(IPAddress.Loopback, port);
+        try
+        {
+            await running.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            var serializer = services.GetRequiredService<IMessageSerializer>();
+            var first = serializer.Serialize<NoRequest>(1, 1, "leader.get", default);
+            var second = serializer.Serialize<NoRequest>(1, 2, "leader.get", default);
+            using var client = new TcpClient { NoDelay = true };
+            await client.ConnectAsync(IPAddress.Loopback, port);
+            var stream = client.GetStream();
+
+            // The first request in two reads, the second one's start with the first one's end,
+            // then the rest of the second in two more reads.
+            byte[][] pieces = [first[..10], [.. first[10..], .. second[..10]], second[10..20], second[20..]];
+            foreach (var piece in pieces)
+            {
+                await stream.WriteAsync(piece);
+                await Task.Delay(200);
+            }
+            var replies = new List<int>();
+            var buffer = new byte[4096];
+            var received = 0;
+            while (replies.Count < 2)
+            {
+                var read = await stream.ReadAsync(buffer.AsMemory(received)).AsTask().WaitAsync(TimeSpan.FromSeconds(10));
+                Assert.NotEqual(0, read);
+                received += read;
+                while (serializer.Evaluate(buffer, 0, received) is { Code: EvaluateResultCode.Full, Length: int length })
+                {
+                    replies.Add(serializer.Deserialize(buffer, 0, length)!.Body.Id);
+                    received -= length;
+                    Array.Copy(buffer, length, buffer, 0, received);
+                }
+            }
+
+            Assert.Equal([1, 2], replies);
         }
         finally
         {

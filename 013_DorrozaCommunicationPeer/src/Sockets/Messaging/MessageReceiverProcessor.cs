@@ -124,9 +124,10 @@ internal class MessageReceiverProcessor : IMessageReceiverProcessor
         if (!Process(data, ref index, count))
             return false;
 
-        if (index < count)
+        var end = _carryoverBuffer.Length == 0 ? count : _carryoverBuffer.Offset + count;
+        if (index < end)
         {
-            var carryOverLength = count - index;
+            var carryOverLength = end - index;
             if (_carryoverBuffer.Length == 0)
                 _carryoverBuffer.Append(buffer, index, carryOverLength);
             else
