@@ -9,7 +9,7 @@ namespace Dorroza.Communication.Peer.Sockets.Messaging;
 
 internal class MessageSender(ISocket socket, IMessageSerializer serializer, int maxWaitMilliseconds, ILogger logger) : IMessageSender
 {
-    private static readonly SemaphoreSlim _lock = new(1, 1);
+    private readonly SemaphoreSlim _lock = new(1, 1);
     private int _id;
     private readonly ILogger _logger = logger;
     private readonly int _maxWaitMilliseconds = maxWaitMilliseconds;
