@@ -81,7 +81,7 @@ namespace Dorroza.Communication.Peer.Sockets.Messaging
             int size = BitConverter.ToInt32(data, index + 1);
             // Checked before waiting for the rest, so a bogus header can't make the reader buffer
             // an unbounded amount.
-            if (size > MaxPayloadSize)
+            if (size < 0 || size > MaxPayloadSize)
             {
                 return new EvaluateResult(EvaluateResultCode.Invalid);
             }
