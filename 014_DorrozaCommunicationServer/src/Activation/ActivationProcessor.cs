@@ -41,8 +41,8 @@ class ActivationProcessor(
     /// <returns>Returns activation progress.</returns>
     public async Task<ActivationProgress?> CheckStatusAsync(CancellationToken cancellationToken = default)
     {
-        // Without a code there is nothing to poll, so the caller gets null and treats it as "stop
-        // polling".
+        // Without a code there is nothing to poll, so the caller gets null, as for a failed server
+        // call.
         if (!AlreadyHasCode)
         {
             return null;

@@ -87,10 +87,11 @@ class ActivationService : IActivationService
 
         _logger.LogDebug("The activation status is: {Status}.", status);
 
-        // A missing code or failed server call stops polling without raising an event.
+        // A missing code or failed server call raises no event; polling continues while the code
+        // has not been reported yet or was last reported as pending redemption.
         if (status == null)
         {
-            return -1;
+            return _previousStatus is null or ActivationProgress.PendingRedemption ? CheckStatusInterval : -1;
         }
 
         if (status == ActivationProgress.Expired)
