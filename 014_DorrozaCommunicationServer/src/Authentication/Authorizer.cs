@@ -76,6 +76,7 @@ internal class Authorizer : IAuthorizer
   /// </summary>
   public async Task<string?> AuthorizeAsync(CancellationToken cancellationToken)
   {
+    bool attempted = false;
     try
     {
       // After a server-side registration reset, this always returns null. Nothing in this class
@@ -114,6 +115,7 @@ internal class Authorizer : IAuthorizer
 
       // Each new attempt starts from Pending. The steps below use any change away from Pending as
       // their abort signal.
+      attempted = true;
       SetStatus(AuthenticationStatus.Pending);
 
       // if we have never attempted authorization, then initialize
@@ -157,7 +159,7 @@ internal class Authorizer : IAuthorizer
         SetStatus(AuthenticationStatus.Failure);
       throw;
     }
-    finally { _lastAttempt = DateTimeOffset.UtcNow; }
+    finally { if (attempted) _lastAttempt = DateTimeOffset.UtcNow; }
   }
 
   /// <summary>
