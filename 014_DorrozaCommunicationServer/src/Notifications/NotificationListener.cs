@@ -19,6 +19,7 @@ internal class NotificationListener : INotificationListener
 	private readonly IBackgrounder _backgrounder;
 	private readonly ILogger _logger;
 	private ArraySegment<byte>? _receiveBuffer;
+	private readonly Decoder _decoder = Encoding.UTF8.GetDecoder();
 	private readonly IMessageSerializer _serializer;
 	private readonly IClientWebSocket _webSocket;
 
@@ -87,11 +88,14 @@ internal class NotificationListener : INotificationListener
 
 		if (receiveResult.MessageType == WebSocketMessageType.Text)
 		{
-			var encoding = Encoding.UTF8;
-			// Each fragment is decoded on its own. A multi-byte UTF-8 character split across two
-			// fragments is not rejoined before decoding.
-			var message = encoding.GetString(_receiveBuffer.Value.Array!, 0,
-				receiveResult.Count);
+			var bytes = _receiveBuffer.Value.Array!;
+			// Fragments share one decoder. A multi-byte UTF-8 character split across two
+			// fragments is held back until the rest of its bytes arrive.
+			var chars = new char[_decoder.GetCharCount(bytes, 0, receiveResult.Count,
+				receiveResult.EndOfMessage)];
+			var charCount = _decoder.GetChars(bytes, 0, receiveResult.Count, chars, 0,
+				receiveResult.EndOfMessage);
+			var message = new string(chars, 0, charCount);
 			return new ReceiveResult(message, receiveResult.EndOfMessage);
 		}
 

@@ -1,5 +1,8 @@
+using System.Net.WebSockets;
+using System.Text;
 using Dorroza.Activation;
 using Dorroza.Activation.Site;
+using Dorroza.Api.Order.Notification.Site;
 using Dorroza.Application;
 using Dorroza.Authentication.Site;
 using Dorroza.Communication.Server;
@@ -7,6 +10,9 @@ using Dorroza.Communication.Server.Activation;
 using Dorroza.Communication.Server.Authentication;
 using Dorroza.Communication.Server.Clients;
 using Dorroza.Communication.Server.Connection;
+using Dorroza.Communication.Server.Notifications;
+using Dorroza.Communication.Server.Notifications.WebSockets;
+using Dorroza.Notification.Site;
 using Dorroza.Persistence.System;
 using Dorroza.Platform.Device;
 using Dorroza.Registration.Site;
@@ -85,5 +91,47 @@ public class ServerCommunicationTests
         Assert.NotNull(await activation.CreateActivationAsync());
 
         await activated.Task.WaitAsync(TimeSpan.FromSeconds(10));
+    }
+
+    [Fact]
+    public async Task ANotification_WhoseCharacterIsSplitBetweenTwoFragments_ArrivesWhole()
+    {
+        var text = $$"""
+            {"Type":"{{typeof(SubmitOrderMessage).FullName}}","Message":{"Order":{"Name":"Zoë","SourceChannelName":"Online",
+            "Items":[{"Name":"Burger","Price":9.5,"Quantity":1}]},"Id":"{{Guid.NewGuid()}}","Application":"{{Guid.NewGuid()}}",
+            "Timestamp":"2026-01-01T12:00:00+00:00"},"Id":"{{Guid.NewGuid()}}"}
+            """;
+        var bytes = Encoding.UTF8.GetBytes(text);
+        // The first fragment ends after the first of the two bytes of "ë".
+        var split = Array.IndexOf(bytes, (byte)0xC3) + 1;
+        var fragments = new Queue<(byte[] Bytes, bool End)>([(bytes[..split], false), (bytes[split..], true)]);
+        await using var services = new ServiceCollection()
+            .AddLogging()
+            .AddSharedServices()
+            .AddServerCommunication()
+            .BuildServiceProvider();
+        var socket = Fake.Of<IClientWebSocket>(
+            ("get_State", () => fragments.Count > 0 ? WebSocketState.Open : WebSocketState.Closed),
+            ("ReceiveAsync", (ArraySegment<byte> buffer, CancellationToken _) =>
+            {
+                var (fragment, end) = fragments.Dequeue();
+                fragment.CopyTo(buffer.Array!, buffer.Offset);
+                return Task.FromResult(new WebSocketReceiveResult(fragment.Length, WebSocketMessageType.Text, end));
+            }));
+        var listener = services.GetRequiredService<INotificationListenerFactory>().CreateListener(socket);
+        var received = new TaskCompletionSource<IMessage>(TaskCreationOptions.RunContinuationsAsynchronously);
+        listener.NotificationReceived += (message, _) => received.TrySetResult(message);
+
+        listener.Start();
+        try
+        {
+            var message = await received.Task.WaitAsync(TimeSpan.FromSeconds(10));
+
+            Assert.Equal("Zoë", Assert.IsType<SubmitOrderMessage>(message).Order.Name);
+        }
+        finally
+        {
+            listener.Stop();
+        }
     }
 }
