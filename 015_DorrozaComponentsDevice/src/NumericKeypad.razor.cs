@@ -135,7 +135,7 @@ private List<NumericKey> Keys { get; set; }
                 // With MaximumDigits 6, digit keys stop after four integer digits, but "." stays
                 // enabled.
                 if (Type == NumericKeypadType.Currency)
-                    return Value.Length >= (MaximumDigits - 2);
+                    return key != "." && Value.Length >= (MaximumDigits - 2);
 
                 return Value.Length >= MaximumDigits;
             }
