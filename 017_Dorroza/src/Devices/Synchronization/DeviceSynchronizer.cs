@@ -99,9 +99,9 @@ internal class DeviceSynchronizer : IDeviceSynchronizer
 
         RecordsWithTime<ServerDevice> devices;
 
-        // A leader, or a device that does not yet know whether it is leader, reads from the
-        // server. Only a known follower asks the leader peer.
-        if (isLeader == true || isLeader == null)
+        // A leader, or a device that does not yet know whether it is leader or which device
+        // leads, reads from the server. Only a known follower with a known leader asks the leader peer.
+        if (isLeader == true || isLeader == null || leaderDevice == null)
         {
             _logger.LogDebug("Getting devices from server.");
             // Taken before the request, so records changed while it is in flight fall after this
@@ -129,7 +129,7 @@ internal class DeviceSynchronizer : IDeviceSynchronizer
         else
         {
             _logger.LogDebug("Getting devices from leader.");
-            // Assumes a known follower always has a leader device; a null here throws.
+            // The leader device is known here, as a null leader reads from the server above.
             int device = leaderDevice.Value;
 
             try
