@@ -109,7 +109,7 @@ internal class SiteInfoService : ISiteInfoServiceInternal, ISiteInfoService
                     var c = new RefreshContext(RefreshTriggers.None, true, null, null, false);
                     // On an exception the handler stays subscribed, so a later Online status
                     // retries; a completed call unsubscribes even when it returns null.
-                    _siteInfo = await _remoteProvider.GetSiteInfoAsync(c, CancellationToken.None);
+                    await RefreshSiteInfoAsync(c, CancellationToken.None);
 
                     // stop listening for connection
                     _serverCommunication.AuthenticationStatusChanged -= OnAuthenticationStatusChanged;
