@@ -244,6 +244,10 @@ internal class HistoricalDataService : IHistoricalDataService
                 {
                     synchronizer.NextDue = newDue;
                 }
+                if (nextDue is null || synchronizer.NextDue < nextDue)
+                {
+                    nextDue = synchronizer.NextDue;
+                }
             }
             catch (ServerCommunicationException scex)
             {
@@ -275,7 +279,7 @@ internal class HistoricalDataService : IHistoricalDataService
         CheckOffsetEnabled(failed == 0);
         // Example: a due time 15.4 s away gives 15400; a due time already passed while syncing
         // gives 0, so the next pass runs at once.
-        return nextDue is null ? Interval : Math.Max((int)(nextDue.Value - now).TotalMilliseconds, 0);
+        return nextDue is null ? Interval : Math.Max((int)(nextDue.Value - DateTimeOffset.Now).TotalMilliseconds, 0);
     }
 
     private void ServerConnectionStatus_StatusChanged(object sender, bool connected)
