@@ -110,9 +110,9 @@ internal abstract class Synchronizer :
         {
             if (_loaded)
             {
-                // On later runs the cached value is returned without the minute rewind. Only the
-                // first load after a reset is rewound.
-                return _lastPushed;
+                // On later runs the cached value is returned with the same rewind as the first load
+                // after a reset.
+                return _lastPushed?.AddSeconds(-LastPushedRewindSeconds);
             }
         }
 
