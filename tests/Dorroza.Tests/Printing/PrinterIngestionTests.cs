@@ -69,6 +69,41 @@ public class PrinterIngestionTests : IDisposable
     }
 
     [Fact]
+    public async Task TicketWithAQRCode_BecomesTheOrderWithoutTheCodesBytes()
+    {
+        var ordered = new TaskCompletionSource<(NewOrderInternal Order, Guid Application)>(TaskCreationOptions.RunContinuationsAsynchronously);
+        await using var provider = Build(Guid.NewGuid(), ordered, Fake<ICommunicationStatus>.With());
+        var ingestor = provider.GetServices<IIngestor>().Single();
+        var failed = new TaskCompletionSource<IIngestionFailure>(TaskCreationOptions.RunContinuationsAsynchronously);
+        ingestor.IngestionFailed += failure => failed.TrySetResult(failure);
+        await ingestor.InitializeAsync(CancellationToken.None);
+        await Task.Delay(2000);
+
+        using (var client = await ConnectAsync())
+        {
+            // The QR code as an Epson point of sale sends it: model, size, error correction, the
+            // stored data and the print function.
+            byte[] ticket =
+            [
+                0x1B, 0x40, .. Encoding.ASCII.GetBytes("Order 42\n2 Burger\n"),
+                0x1D, 0x28, 0x6B, 0x04, 0x00, 0x31, 0x41, 0x32, 0x00,
+                0x1D, 0x28, 0x6B, 0x03, 0x00, 0x31, 0x43, 0x06,
+                0x1D, 0x28, 0x6B, 0x03, 0x00, 0x31, 0x45, 0x33,
+                0x1D, 0x28, 0x6B, 0x0B, 0x00, 0x31, 0x50, 0x30, .. Encoding.ASCII.GetBytes("order=42"),
+                0x1D, 0x28, 0x6B, 0x03, 0x00, 0x31, 0x51, 0x30,
+                0x1D, 0x56, 0x41, 0x00
+            ];
+            await client.GetStream().WriteAsync(ticket);
+        }
+
+        await Task.WhenAny(ordered.Task, failed.Task).WaitAsync(TimeSpan.FromSeconds(20));
+        Assert.False(failed.Task.IsCompleted);
+        var item = Assert.Single((await ordered.Task).Order.Items!);
+        Assert.Equal(("Burger", 2), (item.Name, item.Quantity));
+        await ingestor.TerminateAsync();
+    }
+
+    [Fact]
     public async Task DiscoveryQueries_AreAnsweredWithTheDeviceAddressAndTheTicketConnectionsClient()
     {
         var address = IPAddress.Parse("192.0.2.10");
@@ -120,6 +155,18 @@ public class PrinterIngestionTests : IDisposable
         }
 
         await ingestor.TerminateAsync();
+    }
+
+    private static async Task<TcpClient> ConnectAsync()
+    {
+        var client = new TcpClient();
+        // The listener starts in the background, so the first attempts may come too early.
+        for (var attempt = 0; !client.Connected; attempt++)
+        {
+            try { await client.ConnectAsync(IPAddress.Loopback, 9100); }
+            catch (SocketException) when (attempt < 50) { await Task.Delay(100); }
+        }
+        return client;
     }
 
     private ServiceProvider Build(
