@@ -1,7 +1,7 @@
 namespace Dorroza.Ingestion.Printer.Commands;
 
 /// <summary>
-/// Consumed only, with one payload byte.
+/// Consumed only, with two payload bytes.
 /// </summary>
 internal class SetQRCodeModelCommand : ICommand
 {
@@ -15,6 +15,6 @@ internal class SetQRCodeModelCommand : ICommand
 
     public int GetPayloadLength(byte[] data)
     {
-        return 1;
+        return 2;
     }
 }
