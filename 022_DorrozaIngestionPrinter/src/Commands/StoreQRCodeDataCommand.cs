@@ -1,7 +1,7 @@
 namespace Dorroza.Ingestion.Printer.Commands;
 
 /// <summary>
-/// Shares its code with PrintQRCodeCommand and also consumes only one byte.
+/// Shares its code with PrintQRCodeCommand and consumes the two length bytes and the bytes they count.
 /// </summary>
 internal class StoreQRCodeDataCommand : ICommand
 {
@@ -14,6 +14,13 @@ internal class StoreQRCodeDataCommand : ICommand
 
     public int GetPayloadLength(byte[] data)
     {
-        return 1;
+        // data starts at the code, so pL and pH are at indexes 3 and 4. Until they have
+        // arrived, only they are asked for.
+        if (data.Length < 5)
+        {
+            return 2;
+        }
+
+        return 2 + data[3] + (data[4] << 8);
     }
 }
