@@ -81,7 +81,17 @@ internal class ConnectionListener : IConnectionListener
 
                 // The client socket is disposed at the end of each iteration, after the processor
                 // has returned.
-                await processor.ProcessAsync(cancellationToken);
+                try
+                {
+                    await processor.ProcessAsync(cancellationToken);
+                }
+                catch(Exception exception) when(!cancellationToken.IsCancellationRequested)
+                {
+                    _logger.LogError(
+                        exception,
+                        "Unexpected exception processing printer ingestion connection."
+                    );
+                }
             }
         }
         catch(SocketException exception) when
