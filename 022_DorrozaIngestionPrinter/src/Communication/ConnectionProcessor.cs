@@ -168,7 +168,7 @@ internal class ConnectionProcessor: IConnectionProcessor
     {
         // Grows the buffer to hold at least the bytes already queued on the socket, so a single
         // receive can drain them.
-        _buffer.EnsureCapacity(_socket.Available);
+        _buffer.EnsureCapacity(Math.Max(_socket.Available, 1));
 
         int bytesRead;
         try

@@ -104,6 +104,36 @@ public class PrinterIngestionTests : IDisposable
     }
 
     [Fact]
+    public async Task CommandCompletedAfterTheReceiveBufferFilled_EndsTheTicket()
+    {
+        var ordered = new TaskCompletionSource<(NewOrderInternal Order, Guid Application)>(TaskCreationOptions.RunContinuationsAsynchronously);
+        await using var provider = Build(Guid.NewGuid(), ordered, Fake<ICommunicationStatus>.With());
+        var ingestor = provider.GetServices<IIngestor>().Single();
+        await ingestor.InitializeAsync(CancellationToken.None);
+        await Task.Delay(2000);
+
+        using (var client = await ConnectAsync())
+        {
+            // 1024 bytes, the size of the receive buffer, that end inside the cut command; the
+            // cut's mode follows a moment later.
+            byte[] start =
+            [
+                .. Enumerable.Repeat<byte[]>([0x1B, 0x40], 502).SelectMany(i => i),
+                .. Encoding.ASCII.GetBytes("Order 42\n2 Burger\n"), 0x1D, 0x56
+            ];
+            Assert.Equal(1024, start.Length);
+            await client.GetStream().WriteAsync(start);
+            await Task.Delay(500);
+            await client.GetStream().WriteAsync(new byte[] { 0x41, 0x00 });
+
+            var (order, _) = await ordered.Task.WaitAsync(TimeSpan.FromSeconds(20));
+            Assert.Equal("42", order.Name);
+        }
+
+        await ingestor.TerminateAsync();
+    }
+
+    [Fact]
     public async Task DiscoveryQueries_AreAnsweredWithTheDeviceAddressAndTheTicketConnectionsClient()
     {
         var address = IPAddress.Parse("192.0.2.10");
