@@ -6,9 +6,12 @@ using Dorroza.Application;
 using Dorroza.Communication;
 using Dorroza.Ingestion;
 using Dorroza.Ingestion.Printer;
+using Dorroza.Ingestion.Printer.Generation;
 using Dorroza.Ordering;
 using Dorroza.Persistence;
 using Dorroza.Printing;
+using Dorroza.Printing.Documents;
+using Dorroza.Printing.Templates.Parsing;
 using Dorroza.Settings;
 using Dorroza.Settings.Integrations.System;
 using Dorroza.Settings.Site;
@@ -134,6 +137,25 @@ public class PrinterIngestionTests : IDisposable
     }
 
     [Fact]
+    public async Task ModifierOutdentedBySeveralLevels_IsNestedUnderItsOwnParent()
+    {
+        await using var provider = Build(Guid.NewGuid(), new(), Fake<ICommunicationStatus>.With());
+        var template = provider.GetRequiredService<IPrintTemplateBodyParser>().Parse(
+            "<Body><Line><Text>Order {OrderName}</Text></Line><Items><Item><Line><Text>{ItemQuantity} {ItemName}</Text></Line>" +
+            "<Modifiers><Modifier><Line><Text>{ModifierName}</Text></Line></Modifier></Modifiers></Item></Items></Body>");
+        var document = new Document
+        {
+            Lines = [Text("Order 42"), Text("2 Burger"), Text("  Cheese"), Text("    Extra"), Text("      Lots"), Text("  Bacon")]
+        };
+
+        var order = provider.GetRequiredService<IOrderGeneratorFactory>().CreateGenerator(document, template).Generate();
+
+        var modifiers = Assert.Single(order.Items!).Modifiers!;
+        Assert.Equal(["Cheese", "Bacon"], modifiers.Select(i => i.Name));
+        Assert.Equal("Extra", Assert.Single(modifiers[0].Modifiers!).Name);
+    }
+
+    [Fact]
     public async Task DiscoveryQueries_AreAnsweredWithTheDeviceAddressAndTheTicketConnectionsClient()
     {
         var address = IPAddress.Parse("192.0.2.10");
@@ -186,6 +208,8 @@ public class PrinterIngestionTests : IDisposable
 
         await ingestor.TerminateAsync();
     }
+
+    private static Line Text(string text) => new() { Blocks = [new TextBlock { Text = text }] };
 
     private static async Task<TcpClient> ConnectAsync()
     {

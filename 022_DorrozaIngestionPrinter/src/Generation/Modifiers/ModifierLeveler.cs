@@ -58,9 +58,18 @@ internal class ModifierLeveler : IModifierLeveler
             }
             else
             {
-                // Moves up only one level per line, even when the indent drops by several steps.
-                _level--;
-                _spaceCount = _levelSpaceCounts.Pop();
+                // Moves up one level for each recorded indent step the line drops below.
+                while (_levelSpaceCounts.Count > 0 && spaceCount < _spaceCount)
+                {
+                    _level--;
+                    _spaceCount = _levelSpaceCounts.Pop();
+                }
+
+                if (_levelSpaceCounts.Count == 0 && spaceCount < _spaceCount)
+                {
+                    _level = 0;
+                    _spaceCount = spaceCount;
+                }
             }
         }
     }
