@@ -156,6 +156,21 @@ public class PrinterIngestionTests : IDisposable
     }
 
     [Fact]
+    public async Task ItemWithAFeedBeforeItsModifiers_BecomesTheItemWithItsModifiers()
+    {
+        await using var provider = Build(Guid.NewGuid(), new(), Fake<ICommunicationStatus>.With());
+        var template = provider.GetRequiredService<IPrintTemplateBodyParser>().Parse(
+            "<Body><Line><Text>Order {OrderName}</Text></Line><Items><Item><Line><Text>{ItemQuantity} {ItemName}</Text></Line><Feed/>" +
+            "<Modifiers><Modifier><Line><Text>{ModifierName}</Text></Line></Modifier></Modifiers></Item></Items></Body>");
+        var document = new Document { Lines = [Text("Order 42"), Text("2 Burger"), new Line { Feed = 1 }, Text("  Cheese")] };
+
+        var order = provider.GetRequiredService<IOrderGeneratorFactory>().CreateGenerator(document, template).Generate();
+
+        var item = Assert.Single(order.Items!);
+        Assert.Equal(("Burger", "Cheese"), (item.Name, Assert.Single(item.Modifiers!).Name));
+    }
+
+    [Fact]
     public async Task DiscoveryQueries_AreAnsweredWithTheDeviceAddressAndTheTicketConnectionsClient()
     {
         var address = IPAddress.Parse("192.0.2.10");

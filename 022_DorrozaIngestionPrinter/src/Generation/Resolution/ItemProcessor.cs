@@ -118,10 +118,14 @@ namespace Dorroza.Ingestion.Printer.Generation.Resolution
 
           // Process modifiers
         }
-        else
+        else if (element.Type == ElementType.Modifiers)
         {
           _modifiersIndex = i;
           return true;
+        }
+        else if (!_elementProcessor.ProcessFeed(require))
+        {
+          return false;
         }
       }
       // An item with no Modifiers element returns false here, so only its leading line matches are
