@@ -148,6 +148,10 @@ internal class TemplateResolver : ITemplateResolver, IElementProcessor
             var noBlocks = blocksNull || (documentLine.Blocks!.Count == 0 && template.Elements.Count > 0);
             if (noBlocks)
             {
+                if (partialMatched)
+                {
+                    break;
+                }
                 return null;
             }
             var differentElements = documentLine.Blocks!.Count != template.Elements.Count;
