@@ -31,6 +31,7 @@ internal class PrinterIngestor : IIngestor
     private readonly ISettingsService _settingsService;
     private readonly ISystemApplicationSettingsSerializer _systemApplicationSettingsSerializer;
     private readonly ITaskStatics _taskStatics;
+    private readonly SemaphoreSlim _integrationChangeLock = new(1, 1);
 
     public PrinterIngestor
     (
@@ -173,7 +174,15 @@ internal class PrinterIngestor : IIngestor
         {
             try
             {
-                await OnIntegrationChangeAsync(integrationNumber);
+                await _integrationChangeLock.WaitAsync();
+                try
+                {
+                    await OnIntegrationChangeAsync(integrationNumber);
+                }
+                finally
+                {
+                    _integrationChangeLock.Release();
+                }
             }
             catch (Exception exception)
             {
