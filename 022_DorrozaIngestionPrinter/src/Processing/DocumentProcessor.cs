@@ -82,6 +82,8 @@ internal class DocumentProcessor : IDocumentProcessor
 
 		using (_lockObject.EnterScope())
 		{
+			// Storage holds every queued document that has not been processed, so it replaces the memory queue.
+			_queue.Clear();
 			_queue.AddRange(documents.Select(_translator.ToDocumentWithInfo));
 		}
 

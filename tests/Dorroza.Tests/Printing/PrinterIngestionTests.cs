@@ -7,6 +7,7 @@ using Dorroza.Communication;
 using Dorroza.Ingestion;
 using Dorroza.Ingestion.Printer;
 using Dorroza.Ingestion.Printer.Generation;
+using Dorroza.Ingestion.Printer.Processing;
 using Dorroza.Ordering;
 using Dorroza.Persistence;
 using Dorroza.Printing;
@@ -27,6 +28,7 @@ public class PrinterIngestionTests : IDisposable
         "<Body><Line><Text>Order {OrderName}</Text></Line>" +
         "<Items><Item><Line><Text>{ItemQuantity} {ItemName}</Text></Line></Item></Items></Body>";
     private readonly string _directory = Directory.CreateTempSubdirectory("ingestion").FullName;
+    private int _orderCount;
 
     public void Dispose() => Directory.Delete(_directory, true);
 
@@ -133,6 +135,25 @@ public class PrinterIngestionTests : IDisposable
             Assert.Equal("42", order.Name);
         }
 
+        await ingestor.TerminateAsync();
+    }
+
+    [Fact]
+    public async Task DocumentQueuedAsTheProcessorStarts_BecomesOneOrder()
+    {
+        var ordered = new TaskCompletionSource<(NewOrderInternal Order, Guid Application)>(TaskCreationOptions.RunContinuationsAsynchronously);
+        await using var provider = Build(Guid.NewGuid(), ordered, Fake<ICommunicationStatus>.With());
+        var ingestor = provider.GetServices<IIngestor>().Single();
+        await ingestor.InitializeAsync(CancellationToken.None);
+        var processor = provider.GetRequiredService<IDocumentProcessor>();
+
+        processor.Stop();
+        processor.Queue(new Document { Lines = [Text("Order 42"), Text("2 Burger")] });
+        processor.Start();
+
+        await ordered.Task.WaitAsync(TimeSpan.FromSeconds(20));
+        await Task.Delay(1000);
+        Assert.Equal(1, _orderCount);
         await ingestor.TerminateAsync();
     }
 
@@ -260,6 +281,7 @@ public class PrinterIngestionTests : IDisposable
                 (nameof(ISettingsService.GetPrintTemplate), _ => new PrintTemplate { Number = 7, Body = Template })))
             .AddSingleton(Fake<IOrderingService>.With((nameof(IOrderingService.AddOrderAsync), a =>
             {
+                Interlocked.Increment(ref _orderCount);
                 ordered.TrySetResult(((NewOrderInternal)a[0]!, (Guid)a[1]!));
                 return Task.CompletedTask;
             })))
