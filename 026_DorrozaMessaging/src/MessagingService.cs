@@ -24,6 +24,7 @@ internal class MessagingService : IMessagingService {
     /// nothing.
     /// </summary>
     private bool _servicesInitialized;
+    private readonly SemaphoreSlim _servicesLock = new SemaphoreSlim(1, 1);
     private readonly ITextService _textService;
     private readonly IWebhookService _webhookService;
 
@@ -45,32 +46,42 @@ internal class MessagingService : IMessagingService {
     }
 
     public async Task TerminateAsync() {
-        if (_servicesInitialized) {
-            await TerminateServicesAsync();
+        await _servicesLock.WaitAsync();
+        try {
+            if (_servicesInitialized) {
+                await TerminateServicesAsync();
+            }
+        } finally {
+            _servicesLock.Release();
         }
     }
 
     private async Task CheckServicesAsync(bool target, CancellationToken cancellationToken = default) {
-        if (_servicesInitialized != target) {
-            // Set before the awaits so an overlapping change with the same target sees the new
-            // state and skips.
-            _servicesInitialized = target;
+        await _servicesLock.WaitAsync(cancellationToken);
+        try {
+            if (_servicesInitialized != target) {
+                // Set before the awaits so a later change with the same target sees the new
+                // state and skips.
+                _servicesInitialized = target;
 
-            if (target) {
-                _logger.LogDebug("Initializing core messaging services.");
-                // The repository is initialized first and the order monitor last, so no order
-                // event reaches a target before storage and delivery services are ready.
-                await _repository.InitializeAsync(cancellationToken);
-                await _textService.InitializeAsync(cancellationToken);
-                await _webhookService.InitializeAsync(cancellationToken);
-                _orderMonitor.Initialize();
-            } else {
-                _logger.LogDebug("Messaging not allowed; terminating services and deleting data.");
-                // Services are stopped before the database is deleted so nothing writes to it
-                // during deletion.
-                await TerminateServicesAsync();
-                await _repository.EnsureDatabaseDeletedAsync(cancellationToken);
+                if (target) {
+                    _logger.LogDebug("Initializing core messaging services.");
+                    // The repository is initialized first and the order monitor last, so no order
+                    // event reaches a target before storage and delivery services are ready.
+                    await _repository.InitializeAsync(cancellationToken);
+                    await _textService.InitializeAsync(cancellationToken);
+                    await _webhookService.InitializeAsync(cancellationToken);
+                    _orderMonitor.Initialize();
+                } else {
+                    _logger.LogDebug("Messaging not allowed; terminating services and deleting data.");
+                    // Services are stopped before the database is deleted so nothing writes to it
+                    // during deletion.
+                    await TerminateServicesAsync();
+                    await _repository.EnsureDatabaseDeletedAsync(cancellationToken);
+                }
             }
+        } finally {
+            _servicesLock.Release();
         }
     }
 
