@@ -141,14 +141,16 @@ internal class WebhookInvoker : IWebhookInvoker
 
             attempt.Result = WebhookAttemptResult.Timeout;
         }
-        catch (TaskCanceledException e)
+        catch (TaskCanceledException)
         {
-            // Cancellation Requested
-            if (e.CancellationToken.IsCancellationRequested)
+            // Cancellation Requested (the exception's own token is also canceled by an HTTP client
+            // timeout, so the caller's token decides)
+            if (cancellationToken.IsCancellationRequested)
             {
                 _logger.LogError(
                     "Webhook invocation canceled for {Application} at {Url} for Order {Order}.",
                     job.ApplicationName, job.Url, job.Order);
+                throw;
             }
             // TCP Network Timeout
             else
