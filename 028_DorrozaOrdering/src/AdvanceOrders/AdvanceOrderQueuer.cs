@@ -272,6 +272,10 @@ namespace Dorroza.Ordering.AdvanceOrders
             if (nextTime == null)
                 return null;
 
+            // With no threshold configured, every held order is already due.
+            if (_thresholdTime == null)
+                return 0;
+
             // This is the delay until the next held order enters the window. Example: next request
             // 12:45, now 12:00, threshold 30 minutes gives 15 minutes, or 900000 ms. Rounding up
             // avoids waking a fraction early and finding nothing due. An overdue order gives 0,
