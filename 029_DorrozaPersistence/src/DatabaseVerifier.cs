@@ -78,7 +78,7 @@ internal class DatabaseVerifier : IDatabaseVerifier
 
             return true;
         }
-        catch (SqliteException e) when (e.SqliteErrorCode == 14)
+        catch (SqliteException e) when (e.SqliteErrorCode is 11 or 14 or 26)
         {
             _logger.LogWarning(
                 "Database file for {DatabaseName} could not be opened: {Message}",

@@ -47,6 +47,20 @@ public class DatabaseVerifierTests
     }
 
     [Fact]
+    public async Task A_file_that_is_no_database_is_archived()
+    {
+        using var directories = new TempDirectories();
+        Directory.CreateDirectory(directories.GetDatabase());
+        var path = Path.Combine(directories.GetDatabase(), "sample.db");
+        File.WriteAllText(path, new string('x', 4096));
+
+        await CreateVerifier(directories).VerifyAsync("sample", CancellationToken.None);
+
+        Assert.False(File.Exists(path));
+        Assert.True(File.Exists(path + ".bak1"));
+    }
+
+    [Fact]
     public async Task A_healthy_database_stays()
     {
         using var directories = new TempDirectories();
