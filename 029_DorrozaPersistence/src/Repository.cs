@@ -40,6 +40,8 @@ public abstract class Repository<TDbContext> : IDisposable, IRepository
         {
             using var dbContext = await _contextFactory.CreateDbContextAsync(cancellationToken);
 
+            _initialized = false;
+
             return await dbContext.Database.EnsureDeletedAsync(cancellationToken);
         }
         finally

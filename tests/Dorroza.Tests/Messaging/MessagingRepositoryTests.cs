@@ -61,6 +61,21 @@ public class MessagingRepositoryTests : IDisposable
         await restarted.TerminateAsync();
     }
 
+    [Fact]
+    public async Task ADeletedDatabase_IsCreatedAgain_WhenMessagingIsAllowedOnceMore()
+    {
+        var repository = CreateRepository();
+        await repository.InitializeAsync(CancellationToken.None);
+        await repository.EnsureDatabaseDeletedAsync(CancellationToken.None);
+
+        await repository.InitializeAsync(CancellationToken.None);
+        var text = Text(DateTimeOffset.UtcNow);
+        await repository.AddTextAsync(text);
+
+        Assert.Equal(text.Id, Assert.Single(await repository.GetTextsAsync(CancellationToken.None)).Id);
+        await repository.TerminateAsync();
+    }
+
     public void Dispose()
     {
         SqliteConnection.ClearAllPools();
