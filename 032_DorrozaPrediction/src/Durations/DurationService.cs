@@ -55,7 +55,7 @@ internal class DurationService : IDurationService
         // With no paging needed, the full unsorted result and the cache-wide last-updated time are
         // returned as they are.
         var results = GetDurations(request.UpdatedSince);
-        if (results.Records.Count > request.PageSize)
+        if (results.Records.Count >= request.PageSize)
         {
             // The sort keys give a stable order across calls, so page numbers stay consistent.
             // Page is 1-based; for example, with Page 3 and PageSize 1000, records 2000 to 2999
@@ -134,6 +134,8 @@ internal class DurationService : IDurationService
         {
             List<Duration> durations = await _repository.GetDurationsAsync(cancellationToken);
 
+            using Lock.Scope _ = _lockObject.EnterScope();
+
             foreach (Duration duration in durations)
             {
                 AddDurationToCache(duration);
@@ -160,7 +162,8 @@ internal class DurationService : IDurationService
     /// </summary>
     public void Reset()
     {
-        // Runs without taking the lock.
+        using Lock.Scope _ = _lockObject.EnterScope();
+
         _durationsById.Clear();
         _durationsByItem.Clear();
         _lastUpdated = null;
@@ -339,8 +342,10 @@ internal class DurationService : IDurationService
         foreach (Duration duration in toDelete)
         {
             await _repository.DeleteDurationAsync(duration.Id, cancellationToken);
-            // This removal runs outside the lock.
-            RemoveDurationFromCache(duration);
+            using (Lock.Scope _ = _lockObject.EnterScope())
+            {
+                RemoveDurationFromCache(duration);
+            }
         }
     }
 }

@@ -91,6 +91,19 @@ public sealed class PredictionServiceTests : IDisposable
         await prediction.TerminateAsync();
     }
 
+    [Fact]
+    public async Task AFollowerAskingTheLeaderForThePageAfterAFullOne_GetsNothingMore()
+    {
+        using var provider = CreateProvider();
+        var prediction = provider.GetRequiredService<IPredictionServiceInternal>();
+        await prediction.InitializeAsync(CancellationToken.None);
+        Assert.True(await prediction.RefreshAsync(new RefreshContext(RefreshTriggers.Initial, true, true, null, false), false, false, CancellationToken.None));
+
+        // The leader holds 4 durations, so a page of that size is full and the follower asks again.
+        Assert.Empty(provider.GetRequiredService<IDurationService>().GetDurations(new PagedRequest { Page = 2, PageSize = 4 }).Records);
+        await prediction.TerminateAsync();
+    }
+
     public void Dispose()
     {
         SqliteConnection.ClearAllPools();
