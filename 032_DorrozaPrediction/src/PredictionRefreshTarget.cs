@@ -58,9 +58,13 @@ namespace Dorroza.Prediction
             _notificationService.Subscribe<ItemsChangedMessage>(Leader_ItemsChanged);
 
             _refreshHost = refreshHost;
-            _predictionsLoaded = _predictionService.IsLoaded;
 
             _predictionService.Loaded += PredictionService_Loaded;
+
+            using (_lockObject.EnterScope())
+            {
+                _predictionsLoaded = _predictionsLoaded || _predictionService.IsLoaded;
+            }
 
             _dynamicDurations.Changed += DynamicDurations_Changed;
 
