@@ -1,3 +1,4 @@
+using System.Globalization;
 using Dorroza.Printing;
 using Dorroza.Printing.Templates.Elements;
 using Dorroza.Printing.Templates.Parsing;
@@ -25,6 +26,21 @@ public class PrintTemplateTests
         Assert.Equal(
             [new TextToken("ItemQuantity", true), new TextToken(" x ", false), new TextToken("ItemName", true)],
             text.Tokens);
+    }
+
+    [Fact]
+    public void Parse_ReadsAPaperWidthWithADecimalPointWhateverTheCulture()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(69.5, CreateParser().Parse("<Body PaperWidth=\"69.5\"/>").PaperWidth);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Theory]

@@ -1,4 +1,5 @@
 using Dorroza.Printing.Templates.Elements;
+using System.Globalization;
 using System.Net;
 using System.Xml.Linq;
 
@@ -50,9 +51,8 @@ namespace Dorroza.Printing.Templates.Parsing.Elements
 
         public static double ParseDouble(string value, string propertyName, string elementName)
         {
-            // Uses the current culture, so on a system that writes decimals with a comma "69.5"
-            // may be rejected.
-            if (double.TryParse(value, out double d))
+            // Uses the invariant culture, so "69.5" parses the same on every system.
+            if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double d))
             {
                 return d;
             }
