@@ -115,7 +115,14 @@ internal class PrinterConfigurationService : IPrinterConfigurationService, IDisp
             {
                 _taskStatics.Run(async () =>
                 {
-                    await _printerProfileManager.EnsureProfileAppliedAsync(printer, false, CancellationToken.None);
+                    try
+                    {
+                        await _printerProfileManager.EnsureProfileAppliedAsync(printer, false, CancellationToken.None);
+                    }
+                    catch (Exception ex)
+                    {
+                        _logger.LogAndReportError(ex, "Failed to apply printer profile after printer change.");
+                    }
                 });
             }
         }
@@ -134,7 +141,14 @@ internal class PrinterConfigurationService : IPrinterConfigurationService, IDisp
             {
                 _taskStatics.Run(async () =>
                 {
-                    await _printerProfileManager.EnsureProfileAppliedAsync(printer, false, CancellationToken.None);
+                    try
+                    {
+                        await _printerProfileManager.EnsureProfileAppliedAsync(printer, false, CancellationToken.None);
+                    }
+                    catch (Exception ex)
+                    {
+                        _logger.LogAndReportError(ex, "Failed to apply printer profile after profile change.");
+                    }
                 });
             }
         }
