@@ -201,25 +201,21 @@ internal class PrintQueueProcessor(
             // - remove all attempted remaining jobs, leaving delayed/new in their existing order
             // - those that printed or expired have already been removed here
             var countBeforeProcess = _printJobs.Count;
-            // True when jobs were added during the pass, since added jobs are appended after the
-            // attempted ones.
-            var countDuringProcess = _printJobs.Count != attemptedJobs.Count;
+            var attempted = attemptedJobs.ToHashSet();
+            // True when jobs were added during the pass.
+            var countDuringProcess = _printJobs.Any(j => !attempted.Contains(j));
             if (failedJobs.Count > 0)
             {
-                // Attempted jobs are the first entries of the list, so only that prefix is
-                // scanned, backwards so RemoveAt keeps earlier indexes valid. If every attempt
-                // failed, nothing is removed.
+                // Attempted jobs that did not fail are removed by identity, since jobs may have
+                // been added or removed during the pass. If every attempt failed, nothing is
+                // removed.
                 if (failedJobs.Count != attemptedJobs.Count)
-                    for (var i = attemptedJobs.Count - 1; i >= 0; --i)
-                    {
-                        if (!failedJobs.Contains(_printJobs[i]))
-                            _printJobs.RemoveAt(i);
-                    }
+                    _printJobs.RemoveAll(j => attempted.Contains(j) && !failedJobs.Contains(j));
             }
-            else if (attemptedJobs.Count == _printJobs.Count)
+            else if (!countDuringProcess)
                 _printJobs.Clear();
             else
-                _printJobs.RemoveRange(0, attemptedJobs.Count);
+                _printJobs.RemoveAll(attempted.Contains);
             raisePrintJobCountChanged = countBeforeProcess != _printJobs.Count; 
             
             // New or rerouted jobs ask for an immediate pass; otherwise remaining failures wait

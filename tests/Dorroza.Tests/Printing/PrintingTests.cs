@@ -11,6 +11,8 @@ using Dorroza.Printing;
 using Dorroza.Printing.Documents;
 using Dorroza.Printing.Documents.Failures;
 using Dorroza.Printing.Epson;
+using Dorroza.Printing.Persistence;
+using Dorroza.Printing.Processing;
 using Dorroza.Printing.Processing.Notifications;
 using Dorroza.Printing.Status;
 using Dorroza.Printing.Virtual;
@@ -125,6 +127,42 @@ public class PrintingTests : IDisposable
         var lines = (await printed.Task.WaitAsync(TimeSpan.FromSeconds(20))).Lines
             .Select(i => string.Concat(i.Blocks?.Select(b => b.Text) ?? []).Trim());
         Assert.Contains("2 Fries", lines);
+        await printing.TerminateAsync();
+    }
+
+    [Fact]
+    public async Task JobAddedWhileAQueuedJobLeavesDuringAPass_IsPrinted()
+    {
+        await using var provider = CreateProvider(Virtual(1));
+        var printing = provider.GetRequiredService<IPrintingService>();
+        var queue = provider.GetRequiredService<IPrintQueueProcessor>();
+        var repository = provider.GetRequiredService<IPrintRepository>();
+        PrintJob Job(string text) => new() { Id = Guid.NewGuid(), Document = Ticket(text), Printer = 1, Time = DateTimeOffset.Now };
+        var (first, second, later) = (Job("first"), Job("second"), Job("later"));
+        // Both jobs are restored from storage, so one pass attempts them together.
+        await repository.InitializeAsync(CancellationToken.None);
+        await repository.AddPrintAsync(first);
+        await repository.AddPrintAsync(second);
+        var printedLater = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+        provider.GetRequiredService<IVirtualPrinterNotifier>().Printed += args =>
+        {
+            switch (args.Document.Lines[0].Blocks![0].Text)
+            {
+                // While the pass prints, the second job leaves the queue, as rerouting takes it,
+                // and a new job arrives.
+                case "first":
+                    queue.RemoveAsync(queue.GetQueuedJobs().Single(i => i.Id == second.Id)).GetAwaiter().GetResult();
+                    queue.AddAsync(later).GetAwaiter().GetResult();
+                    break;
+                case "later":
+                    printedLater.TrySetResult();
+                    break;
+            }
+        };
+
+        await printing.InitializeAsync(CancellationToken.None);
+
+        await printedLater.Task.WaitAsync(TimeSpan.FromSeconds(20));
         await printing.TerminateAsync();
     }
 
