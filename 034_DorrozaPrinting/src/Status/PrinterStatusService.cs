@@ -351,6 +351,12 @@ internal class PrinterStatusService : IPrinterStatusServiceInternal
 
                 foreach (var kvp in statuses)
                 {
+                    // Skip local printers (we probe those ourselves)
+                    if (IsLocalPrinter(kvp.Key))
+                    {
+                        continue;
+                    }
+
                     // Entries are merged one by one. Printers the leader does not report keep
                     // their current entries.
                     SetStatusInternal(kvp.Key, kvp.Value.Status, kvp.Value.LastUpdated);
