@@ -8,8 +8,8 @@ namespace Dorroza.Settings.Persistence;
 public interface ISettingsRepository : IRepository
 {
     /// <summary>
-    /// Clears the last-updated marks older than resetBefore, which forces those types to refresh in
-    /// full.
+    /// Moves the last-updated marks later than resetBefore back to it, which makes those types
+    /// refresh everything changed since then; earlier marks are kept.
     /// </summary>
     Task ResetAllLastUpdatedAsync(DateTimeOffset resetBefore, CancellationToken cancellationToken);
 }

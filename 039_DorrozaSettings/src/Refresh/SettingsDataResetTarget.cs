@@ -33,7 +33,7 @@ namespace Dorroza.Settings.Refresh
             // SettingsRefreshTarget skips every refresh.
             _upgradeDataResetState.IsResetInProgress = true;
 
-            // Resets the last-updated times of all types to resetBefore.
+            // Moves the last-updated times of all types later than resetBefore back to it.
             await _repository.ResetAllLastUpdatedAsync(resetBefore, cancellationToken);
 
             _logger.LogDebug(

@@ -186,4 +186,26 @@ public class SettingsServiceTests
         Assert.All(site.Asked.Values, i => Assert.Equal(resetBefore, i));
         await SettingsServices.StopAsync(services);
     }
+
+    [Fact]
+    public async Task ASecondUpgradeDataReset_ToALaterTime_KeepsTheEarlierPullDates()
+    {
+        using var directories = new TempDirectories();
+        using var site = new SiteSettings();
+        var services = SettingsServices.Create(directories, site);
+        await SettingsServices.StartAsync(services);
+        var target = services.GetServices<IUpgradeDataResetTarget>().OfType<SettingsDataResetTarget>().Single();
+        var firstReset = DateTimeOffset.UtcNow.AddDays(-3);
+        await target.ResetAsync(firstReset, CancellationToken.None);
+        await target.ResetAsync(DateTimeOffset.UtcNow.AddDays(-2), CancellationToken.None);
+        await SettingsServices.StopAsync(services);
+
+        services = SettingsServices.Create(directories, site);
+        var settings = await SettingsServices.StartAsync(services);
+        await settings.RefreshSettingsAsync(DateTimeOffset.UtcNow.AddDays(-1), false, CancellationToken.None);
+
+        Assert.Equal(28, site.Asked.Count);
+        Assert.All(site.Asked.Values, i => Assert.Equal(firstReset, i));
+        await SettingsServices.StopAsync(services);
+    }
 }
