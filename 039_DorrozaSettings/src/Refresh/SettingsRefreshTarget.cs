@@ -53,10 +53,13 @@ namespace Dorroza.Settings.Refresh
             IRefreshHost refreshHost)
         {
             _refreshHost = refreshHost;
-            _settingsLoaded = _settingsService.IsLoaded;
-            // IsLoaded is copied before subscribing. If Loaded fires in between, the handler still
-            // sets the flag.
+            // The handler is attached before IsLoaded is checked, and the flag is only ever raised,
+            // never cleared, so a load that completes in between is not lost.
             _settingsService.Loaded += SettingsService_Loaded;
+            if (_settingsService.IsLoaded)
+            {
+                _settingsLoaded = true;
+            }
         }
 
         public async Task<bool> ProcessAsync(
