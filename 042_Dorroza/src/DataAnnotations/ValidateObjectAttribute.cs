@@ -18,7 +18,10 @@ public class ValidateObjectAttribute : ValidationAttribute
     {
         // Collection detection relies on the declared property type implementing ICollection of T,
         // not on the runtime value.
-        var collectionInterface = validationContext.ObjectType.GetProperty(validationContext.MemberName!)!.PropertyType.GetInterface("ICollection`1");
+        var propertyType = validationContext.ObjectType.GetProperty(validationContext.MemberName!)!.PropertyType;
+        var collectionInterface = propertyType.IsInterface && propertyType.IsGenericType && propertyType.GetGenericTypeDefinition() == typeof(ICollection<>)
+            ? propertyType
+            : propertyType.GetInterface("ICollection`1");
         if (collectionInterface is null)
         {
             return ValidateObject(value, validationContext);
@@ -43,6 +46,12 @@ public class ValidateObjectAttribute : ValidationAttribute
 
         foreach (var item in (IEnumerable)value)
         {
+            // A null item has nothing to validate a context on, so it fails instead of throwing.
+            if (item is null)
+            {
+                return new ValidationResult($"The {validationContext.DisplayName} field cannot contain a null item.");
+            }
+
             // The child context keeps the parent as service provider and shares the Items
             // dictionary, so nested attributes see the same items.
             var context = new ValidationContext(item, validationContext, validationContext.Items);
