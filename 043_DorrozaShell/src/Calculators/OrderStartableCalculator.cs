@@ -60,7 +60,7 @@ internal class OrderStartableCalculator : IOrderStartableCalculator
             return diff < order.EarlyThreshold;
         }
 
-        // Otherwise it can be started unless the difference is exactly zero
-        return diff.Value.TotalSeconds != 0;
+        // Otherwise it can be started unless the requested finish is later than expected
+        return diff.Value.TotalSeconds <= 0;
     }
 }

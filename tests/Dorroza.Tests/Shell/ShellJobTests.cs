@@ -8,6 +8,7 @@ using Dorroza.Components.Device;
 using Dorroza.IO;
 using Dorroza.Shell.Calculators;
 using Dorroza.Shell.Handlers;
+using Dorroza.State;
 using Dorroza.Tests.Ordering;
 using Microsoft.Extensions.Logging.Abstractions;
 
@@ -31,6 +32,20 @@ public class ShellJobTests
         calculator.SetIdsOutsideViewport(ids, actionable, new ActionableScrollInfo([ids[3]], true, false), left, right);
         Assert.Empty(left);
         Assert.Equal([ids[5]], right);
+    }
+
+    [Fact]
+    public void OrderStartable_WaitsForARequestedFinishLaterThanExpected()
+    {
+        var expected = DateTimeOffset.Now.AddMinutes(5);
+        IOrder Requested(DateTimeOffset finish) => Fake.Of<IOrder>(
+            ("get_RequestedFinishTime", () => (DateTimeOffset?)finish),
+            ("get_ExpectedFinishTime", () => expected));
+        var calculator = new OrderStartableCalculator(Fake.Of<IState>());
+
+        Assert.False(calculator.IsStartable(Requested(expected.AddHours(2))));
+        Assert.True(calculator.IsStartable(Requested(expected)));
+        Assert.True(calculator.IsStartable(Requested(expected.AddMinutes(-10))));
     }
 
     private sealed class Device
