@@ -128,6 +128,10 @@ public class ActionableButtons<T> : BaseComponent, IDisposable, IAsyncDisposable
     }
     public async ValueTask DisposeAsync()
     {
+        // The synchronous cleanup runs here too, because only this method is called when both
+        // dispose interfaces are implemented.
+        if (!_disposed) { Dispose(); }
+
         // This is set here as well, because either dispose path may run on its own.
         _disposed = true;
 
