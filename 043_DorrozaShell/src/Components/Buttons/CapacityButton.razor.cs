@@ -74,6 +74,7 @@ public class CapacityButton : ComponentBase
             __builder2.CloseComponent();
         }
         ));
+        __builder.AddComponentParameter(28, "OnClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, OnClick)));
         __builder.CloseComponent();
     }
         
