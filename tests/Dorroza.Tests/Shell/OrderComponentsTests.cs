@@ -1,6 +1,7 @@
 using Dorroza.Settings;
 using Dorroza.Settings.Site;
 using Dorroza.Shell;
+using Dorroza.Shell.Components.Buttons;
 using Dorroza.Shell.Dialogs.OrderDetails;
 using Dorroza.Shell.Handlers;
 using Dorroza.Shell.Resolvers;
@@ -13,6 +14,7 @@ using Dorroza.State.Changes;
 using Dorroza.State.Commands;
 using Dorroza.Tests.State;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.RenderTree;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
@@ -30,6 +32,34 @@ public class OrderComponentsTests
     private sealed class Navigation : NavigationManager
     {
         public Navigation() => Initialize("http://127.0.0.1/", "http://127.0.0.1/");
+    }
+
+    /// <summary>
+    /// Renders one component and clicks the last button it drew, as the web view does on a tap.
+    /// </summary>
+    private sealed class ClickRenderer(IServiceProvider services) : Renderer(services, services.GetRequiredService<ILoggerFactory>())
+    {
+        private ulong _click;
+
+        public override Dispatcher Dispatcher { get; } = Dispatcher.CreateDefault();
+
+        public Task RenderAsync<T>(string name, object value) where T : IComponent => Dispatcher.InvokeAsync(() =>
+            RenderRootComponentAsync(AssignRootComponentId(InstantiateComponent(typeof(T))),
+                ParameterView.FromDictionary(new Dictionary<string, object?> { [name] = value })));
+
+        public Task ClickAsync() => Dispatcher.InvokeAsync(() => DispatchEventAsync(_click, null, new MouseEventArgs()));
+
+        protected override void HandleException(Exception exception)
+        {
+        }
+
+        protected override Task UpdateDisplayAsync(in RenderBatch batch)
+        {
+            foreach (var frame in batch.ReferenceFrames.Array.Take(batch.ReferenceFrames.Count))
+                if (frame.FrameType == RenderTreeFrameType.Attribute && frame.AttributeName == "onclick")
+                    _click = frame.AttributeEventHandlerId;
+            return Task.CompletedTask;
+        }
     }
 
     private static ServiceProvider Services(IState state) => Collection(state).BuildServiceProvider();
@@ -107,6 +137,23 @@ public class OrderComponentsTests
         for (var i = 0; i < 50 && !(await html()).Contains(Dorroza.Shell.Resources.Remove); i++)
             await Task.Delay(100);
         Assert.Contains(Dorroza.Shell.Resources.Remove, await html());
+    }
+
+    [Fact]
+    public async Task DelayButton_SchedulesItsUnlockWhenTheHandlerFails()
+    {
+        using var harness = new StateHarness();
+        List<Action> scheduled = [];
+        await using var services = Collection(harness.State)
+            .AddSingleton(Fake.Of<IActionScheduler>(("RunAt", (DateTimeOffset time, Action action) => { scheduled.Add(action); return (Guid?)Guid.NewGuid(); })))
+            .BuildServiceProvider();
+        await using var renderer = new ClickRenderer(services);
+        await renderer.RenderAsync<DelayButton>(nameof(DelayButton.OnClick),
+            EventCallback.Factory.Create<MouseEventArgs>(this, (Action)(() => throw new InvalidOperationException("printer offline"))));
+
+        await renderer.ClickAsync();
+
+        Assert.Single(scheduled);
     }
 
     [Fact]

@@ -108,11 +108,17 @@ public class DelayButton : KonButton, IDisposable
             // while the handler is still running.
             _processing = true;
             StateHasChanged();
-            await OnClick.InvokeAsync(null);
-            // The delay is counted from when the handler finishes, not from the tap. With Delay
-            // 1000 and a 300 ms handler, the button unlocks about 1.3 s after the tap. If the
-            // handler throws, no Refresh is scheduled and the button stays locked.
-            _taskId = ActionScheduler.RunAt(DateTimeOffset.Now.AddMilliseconds(Delay), Refresh);
+            try
+            {
+                await OnClick.InvokeAsync(null);
+            }
+            finally
+            {
+                // The delay is counted from when the handler finishes, not from the tap. With Delay
+                // 1000 and a 300 ms handler, the button unlocks about 1.3 s after the tap. If the
+                // handler throws, Refresh is still scheduled so the button unlocks.
+                _taskId = ActionScheduler.RunAt(DateTimeOffset.Now.AddMilliseconds(Delay), Refresh);
+            }
         }
     }
 }
