@@ -67,7 +67,8 @@ public partial class ActionsContainer : ComponentBase
     }
 
     /// <summary>
-    /// async void: exceptions from the recall call are not returned to the caller.
+    /// async void: exceptions from the recall call are not returned to the caller, so they are
+    /// shown here instead.
     /// </summary>
     private async void Recall()
     {
@@ -78,7 +79,15 @@ public partial class ActionsContainer : ComponentBase
             Station = CurrentStation.Settings.Number
         };
 
-        await StateService.RecallExpoOrderAsync(request);
+        try
+        {
+            await StateService.RecallExpoOrderAsync(request);
+        }
+        catch (Exception ex)
+        {
+            await MessageDialogService.PromptErrorAsync(ex.Message);
+            return;
+        }
 
         MudDialog.CancelAll();
     }
@@ -94,7 +103,15 @@ public partial class ActionsContainer : ComponentBase
             Manual = true
         };
 
-        await StateService.ReleaseExpoOrderAsync(request);
+        try
+        {
+            await StateService.ReleaseExpoOrderAsync(request);
+        }
+        catch (Exception ex)
+        {
+            await MessageDialogService.PromptErrorAsync(ex.Message);
+            return;
+        }
 
         MudDialog.CancelAll();
     }
