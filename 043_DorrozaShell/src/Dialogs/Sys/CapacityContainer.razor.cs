@@ -209,12 +209,12 @@ public class CapacityContainer : BaseComponent
     {
         UnsubscribeFromStationChanges();
         SubscribeToStationChanges();
-        ReRenderDebounced();
+        LoadData(false);
     }
 
     private void OnCapacityOverrideChanged()
     {
-        ReRenderDebounced();
+        LoadData(false);
     }
 
     /// <summary>
