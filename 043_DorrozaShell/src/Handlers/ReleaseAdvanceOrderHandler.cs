@@ -26,6 +26,7 @@ internal class ReleaseAdvanceOrderHandler
 
         // If the wait times out, GetOrder can still return null here.
         var order = _state.GetOrder(orderId);
+        if (order == null) { return; }
         // An order with no expo orders is released item by item at the makeline; otherwise each of
         // its expo orders is released instead.
         if (order.ExpoOrders.Count == 0) {
