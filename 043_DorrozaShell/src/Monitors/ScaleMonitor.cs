@@ -98,9 +98,11 @@ namespace Dorroza.Shell.Monitors
             }
 
             // On device change, set the scale to the scale set on the device
-            if (CurrentDevice.Settings.Scale != ScaleManager.Scale)
+            // A zero or negative device scale falls back to 100.
+            var scale = CurrentDevice.Settings.Scale > 0 ? CurrentDevice.Settings.Scale : 100;
+            if (scale != ScaleManager.Scale)
             {
-                ScaleManager.Scale = CurrentDevice.Settings.Scale;
+                ScaleManager.Scale = scale;
             }
         }
 

@@ -4,6 +4,7 @@ using Dorroza.Shell;
 using Dorroza.Shell.Components.Buttons;
 using Dorroza.Shell.Dialogs.OrderDetails;
 using Dorroza.Shell.Handlers;
+using Dorroza.Shell.Monitors;
 using Dorroza.Shell.Resolvers;
 using Dorroza.Shell.Services;
 using Dorroza.Shell.Stations.Make.MakeItem;
@@ -137,6 +138,24 @@ public class OrderComponentsTests
         for (var i = 0; i < 50 && !(await html()).Contains(Dorroza.Shell.Resources.Remove); i++)
             await Task.Delay(100);
         Assert.Contains(Dorroza.Shell.Resources.Remove, await html());
+    }
+
+    [Fact]
+    public async Task ScaleMonitor_KeepsFullScaleWhenAChangedDeviceHasNoScale()
+    {
+        using var harness = new StateHarness();
+        var scale = new ScaleManager();
+        await using var services = Collection(harness.State)
+            .AddSingleton(Fake.Of<ICurrentDevice>(("get_Settings", () => new DeviceSettings { Number = 1 })))
+            .AddSingleton<IScaleManager>(scale)
+            .AddSingleton(Fake.Of<ILayoutService>())
+            .BuildServiceProvider();
+        await using var renderer = new HtmlRenderer(services, services.GetRequiredService<ILoggerFactory>());
+        await renderer.Dispatcher.InvokeAsync(() => renderer.RenderComponentAsync<ScaleMonitor>());
+
+        await renderer.Dispatcher.InvokeAsync(() => Fake.Raise(services.GetRequiredService<ISettingsService>(), nameof(ISettingsService.DeviceChanged), 1));
+
+        Assert.Equal(100, scale.Scale);
     }
 
     [Fact]
