@@ -118,6 +118,11 @@ internal class CurrentStation : ICurrentStation
         // Open is reset first so a device that lost its station, or whose station has no state
         // yet, reports open.
         _isOpen = true;
+        if (_stationState is not null)
+        {
+            _stationState.IsOpenChanged -= OnIsOpenChanged;
+            _stationState = null;
+        }
 
         if (!IsAssigned)
         {
