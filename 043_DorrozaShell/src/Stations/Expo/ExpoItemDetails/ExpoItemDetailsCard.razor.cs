@@ -76,15 +76,31 @@ public class ExpoItemDetailsCard : BaseComponent
     /// </summary>
     private bool IsApproved => ((IStationItem)ExpoItem).OrderItem.OrderItemReview.Status == OrderItemReviewStatus.Approved;
 
+    private IExpoItem? _subscribedItem;
+
     protected override void OnInitialized()
     {
         base.OnInitialized();
+        _subscribedItem = ExpoItem;
         ExpoItem.Changed += ItemChanged;
+    }
+
+    protected override void OnParametersSet()
+    {
+        base.OnParametersSet();
+        if (!ReferenceEquals(_subscribedItem, ExpoItem))
+        {
+            if (_subscribedItem != null)
+                _subscribedItem.Changed -= ItemChanged;
+            _subscribedItem = ExpoItem;
+            ExpoItem.Changed += ItemChanged;
+        }
     }
 
     public override void Dispose()
     {
-        ExpoItem.Changed -= ItemChanged;
+        if (_subscribedItem != null)
+            _subscribedItem.Changed -= ItemChanged;
         base.Dispose();
     }
 
