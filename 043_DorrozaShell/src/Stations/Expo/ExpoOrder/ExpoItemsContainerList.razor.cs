@@ -25,6 +25,12 @@ public partial class ExpoItemsContainerList : BaseComponent
         _columns = SplitIntoColumns(ExpoOrder.Items);
     }
 
+    protected override void OnParametersSet()
+    {
+        base.OnParametersSet();
+        _columns = SplitIntoColumns(ExpoOrder.Items);
+    }
+
     /// <summary>
     /// Greedy fill in item order. For example, with 500 available and heights 200, 200, 200, the
     /// columns are [200, 200] and [200]. Batched items still take space here; the markup hides them
