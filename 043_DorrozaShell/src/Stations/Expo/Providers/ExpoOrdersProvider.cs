@@ -232,7 +232,7 @@ internal sealed class ExpoOrdersProvider : IExpoOrdersProvider
             {
                 // The removed order is taken out of the built cache directly instead of
                 // invalidating it, avoiding a full re-sort.
-                _cache?.Remove(record);
+                _cache?.RemoveAll(x => x.Id == id);
             }
         }
 
