@@ -73,9 +73,9 @@ internal sealed class ActionableExpoOrdersService : IActionableQueueItemsService
 				_reload = false;
 			    LoadData( );
 			}
-			// These are the service's own lists, so later events change what a caller already
-			// holds.
-			return (_allIds, _actionableIds);
+			// These are copies of the service's lists, so later events do not change what a caller
+			// already holds.
+			return (_allIds.ToArray( ), _actionableIds.ToArray( ));
 		}
 	}
 
@@ -104,8 +104,11 @@ internal sealed class ActionableExpoOrdersService : IActionableQueueItemsService
 
 	private void OnRemoved(IExpoOrder order)
 	{
-		_allIds.Remove(order.Id);
-		_actionableIds.Remove(order.Id);
+		lock (_lock)
+		{
+			_allIds.Remove(order.Id);
+			_actionableIds.Remove(order.Id);
+		}
 		Changed?.Invoke();
 	}
 
@@ -139,14 +142,20 @@ internal sealed class ActionableExpoOrdersService : IActionableQueueItemsService
 	private void EvaluateOrder(IExpoOrder order)
 	{
 		// Adds only ids not yet present, and raises Changed only when one was added.
-		if
-		(
-			IsActionable(order) &&
-			!_actionableIds.Contains(order.Id)
-		)
+		bool added = false;
+		lock (_lock)
 		{
-			_actionableIds.Add(order.Id);
-			Changed?.Invoke( );
+			if
+			(
+				IsActionable(order) &&
+				!_actionableIds.Contains(order.Id)
+			)
+			{
+				_actionableIds.Add(order.Id);
+				added = true;
+			}
 		}
+		if (added)
+			Changed?.Invoke( );
 	}
 }
