@@ -19,6 +19,31 @@ namespace Dorroza.Tests.Shell;
 /// </summary>
 public class StationServicesTests
 {
+    private static ICurrentStation At(int number) =>
+        Fake.Of<ICurrentStation>(("get_Settings", () => new Station { Number = number, FilterDefault = StatusFilterType.All }));
+
+    [Fact]
+    public void FulfillmentOrders_LetterFilterSkipsAnOrderWithoutName()
+    {
+        using var harness = new StateHarness();
+        harness.Apply(new DayPartSetCommand
+        {
+            Id = Guid.NewGuid(),
+            DayPart = 1,
+            Stations = [new StationInfo { Number = 3, Type = StationType.Fulfillment }]
+        });
+        foreach (var order in new[] { StateHarness.NewOrder(null!), StateHarness.NewOrder("Ann") })
+        {
+            order.Workflows[0].Steps = [new OrderAddCommand.Step { Number = 1, Station = 3, Duration = 10 }];
+            harness.Apply(order);
+        }
+        var station = At(3);
+        var filters = new SelectedFilterService(station, Fake.Of<ISettingsService>()) { StartsWith = 'a' };
+        using var provider = new FulfillmentOrdersProvider(station, filters, harness.State, NullLogger<FulfillmentOrdersProvider>.Instance);
+
+        Assert.Equal(["Ann"], provider.GetRecords().Select(o => o.Name));
+    }
+
     [Fact]
     public async Task CurrentStation_FollowsOnlyTheStationTheDeviceIsMovedTo()
     {

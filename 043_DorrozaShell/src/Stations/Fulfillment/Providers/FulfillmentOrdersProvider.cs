@@ -216,7 +216,7 @@ internal sealed class FulfillmentOrdersProvider : IFulfillmentOrdersProvider, ID
     {
         if (_filterService.Status == StatusFilterType.InProgress && !order.Order.IsReleased) return false;
         if (_filterService.StartsWith is { } letter)
-            return order.Name.StartsWith(letter.ToString(), StringComparison.OrdinalIgnoreCase);
+            return order.Name?.StartsWith(letter.ToString(), StringComparison.OrdinalIgnoreCase) == true;
         if (_filterService.Destination is { } destination)
             return order.Order.DestinationNumber == destination;
 
