@@ -155,10 +155,10 @@ public class FinishedItemActions : BaseComponent
     }
 
     /// <summary>
-    /// Async void, so an exception from the state service is not observed by the caller, and the
+    /// Returns a task, so an exception from the state service is observed by the caller, and the
     /// dialog stays open if the call throws.
     /// </summary>
-    private async void Recall()
+    private async Task Recall()
     {
         RecallItem command = new()
         {
