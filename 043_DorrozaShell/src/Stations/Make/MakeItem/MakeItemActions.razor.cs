@@ -38,6 +38,6 @@ public partial class MakeItemActions : BaseComponent
     /// </summary>
     private async Task FinishAsync()
     {
-        FinishMakeItemHandler.ExecuteAsync(MakeItem);
+        await FinishMakeItemHandler.ExecuteAsync(MakeItem);
     }
 }
