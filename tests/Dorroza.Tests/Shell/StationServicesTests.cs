@@ -23,6 +23,31 @@ public class StationServicesTests
         Fake.Of<ICurrentStation>(("get_Settings", () => new Station { Number = number, FilterDefault = StatusFilterType.All }));
 
     [Fact]
+    public async Task KeyIngredients_CountAStartedItemAsInProgress()
+    {
+        using var harness = new StateHarness();
+        var order = StateHarness.NewOrder("Ann");
+        harness.Apply(order);
+        var item = Assert.Single(harness.State.GetMakeQueue(StateHarness.MakeStation).GetItems());
+        using var provider = new KeyIngredientsProvider(
+            harness.State,
+            Fake.Of<IKeyIngredientCalculator>(("Calculate", (IMakeItem _) => new Dictionary<int, int> { [7] = 2 })),
+            StateHarness.MakeStation);
+
+        harness.Apply(new MakeItemReleaseCommand { Order = order.Id, Item = item.Id, Station = StateHarness.MakeStation });
+        harness.Apply(new MakeItemStartCommand { Order = order.Id, Item = item.Id, Station = StateHarness.MakeStation });
+
+        // The state raises its events on its dispatcher's thread.
+        var count = provider.GetCounts()[7];
+        for (var attempt = 0; attempt < 50 && count.InProgressCount == 0; attempt++)
+        {
+            await Task.Delay(100);
+            count = provider.GetCounts()[7];
+        }
+        Assert.Equal((0, 0, 2), (count.BacklogCount, count.ReleasedCount, count.InProgressCount));
+    }
+
+    [Fact]
     public void FulfillmentOrders_LetterFilterSkipsAnOrderWithoutName()
     {
         using var harness = new StateHarness();

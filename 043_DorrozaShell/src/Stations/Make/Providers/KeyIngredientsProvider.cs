@@ -152,7 +152,7 @@ namespace Dorroza.Shell.Stations.Make.Providers
 
         private void Queue_ItemStarted(IMakeItem makeItem)
         {
-            RemoveItem(makeItem.Id);
+            AddOrUpdateItem(makeItem);
         }
 
         private void Queue_ItemStatusChanged(IMakeItem makeItem, Status status)
