@@ -70,7 +70,7 @@ internal class MakeItemsInProgressProvider : IMakeItemsInProgressProvider, IDisp
 
     /// <summary>
     /// Returns the shared cached list itself, not a copy; callers get the same instance until the
-    /// next add or reload.
+    /// next add, removal or reload.
     /// </summary>
     public List<IMakeItem> GetRecords()
     {
@@ -164,13 +164,18 @@ internal class MakeItemsInProgressProvider : IMakeItemsInProgressProvider, IDisp
 
     private void RemoveItem(IMakeItem record)
     {
-        // Removal edits the cached list in place instead of clearing it, since dropping an entry
-        // keeps the remaining order sorted.
+        // Removal swaps in a copy of the cached list without the entry instead of clearing it,
+        // since dropping an entry keeps the remaining order sorted.
         if (_records.TryRemove(record.Id, out var removed))
         {
             lock (_cacheLock)
             {
-                _cache?.Remove(removed);
+                if (_cache is not null)
+                {
+                    var copy = new List<IMakeItem>(_cache);
+                    copy.Remove(removed);
+                    _cache = copy;
+                }
             }
             Removed?.Invoke(record);
         }
