@@ -70,17 +70,27 @@ public class MakeQueueHeader : BaseComponent
         // the next parameter set.
         if ( _reactionTime != TimeSpan.Zero || _makeTime != TimeSpan.Zero )
         {
-            // The re-render is scheduled one minute ahead. ReRenderDebounced comes from
-            // BaseComponent and is not shown, so whether it recomputes the times depends on
-            // whether it triggers OnParametersSet.
-            _token = ActionScheduler.RunAt( DateTimeOffset.Now.AddMinutes( 1 ), ReRenderDebounced );
+            // The refresh is scheduled one minute ahead. It recomputes the times, schedules the
+            // next refresh when needed, and then re-renders.
+            _token = ActionScheduler.RunAt( DateTimeOffset.Now.AddMinutes( 1 ), Refresh );
         }
     }
 
     private void Refresh()
     {
+        OnParametersSet();
         ReRenderDebounced();
     }
+
+    /// <summary>
+    /// Each refresh schedules the next one, so the pending refresh is cancelled here.
+    /// </summary>
+    public override void Dispose()
+    {
+        ActionScheduler.Cancel( _token );
+        base.Dispose();
+    }
+
     /// <summary>
     /// Station.ReactionTime is taken as whole seconds, so a value of 90 is displayed as the
     /// formatted 1:30 span in the tooltip.
