@@ -36,6 +36,14 @@ namespace Dorroza.Shell.Stations.Overwatch.Production.Make
         [Parameter]
         public int Duration { get; set; }
 
+        protected override void OnParametersSet()
+        {
+            // New parameters may move the deadline, so the pending repaint is dropped and
+            // scheduled again after the next render.
+            ActionScheduler.Cancel(_token);
+            _token = null;
+        }
+
         protected override void OnAfterRender(bool firstRender)
         {
             // Runs after every render. The token check makes repeat calls do nothing once a
