@@ -41,10 +41,13 @@ internal class PriorityFormatter : IPriorityFormatter, IDisposable
         if (!rank.HasValue)
             return style;
 
-        // Read without taking _lock while LoadColors may be rebuilding the dictionary on another
+        // Read under _lock since LoadColors may be rebuilding the dictionary on another
         // thread.
-        if (_priorityStyles.TryGetValue(rank.Value, out var val))
-            return val;
+        using (_lock.EnterScope())
+        {
+            if (_priorityStyles.TryGetValue(rank.Value, out var val))
+                return val;
+        }
 
         return style;
     }
