@@ -75,17 +75,19 @@ internal sealed class RenderCoalescer : IRenderCoalescer
         bool shouldRunAgain;
         do
         {
+            bool rendered = false;
             try
             {
                 // Wait for Blazor to do its rendering stuff
                 await _renderAction();
+                rendered = true;
             }
             finally
             {
                 lock (_lock)
                 {
                     // Check if anything dared to knock on the door while we were busy
-                    shouldRunAgain = !_disposed && _queued;
+                    shouldRunAgain = rendered && !_disposed && _queued;
                     // Requests made during the next render set this flag again, so a burst of them
                     // costs one extra pass.
                     _queued        = false;

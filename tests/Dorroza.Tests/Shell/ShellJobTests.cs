@@ -8,8 +8,10 @@ using Dorroza.Components.Device;
 using Dorroza.IO;
 using Dorroza.Shell.Calculators;
 using Dorroza.Shell.Handlers;
+using Dorroza.Shell.Utilities;
 using Dorroza.State;
 using Dorroza.Tests.Ordering;
+using Dorroza.Threading;
 using Microsoft.Extensions.Logging.Abstractions;
 
 namespace Dorroza.Tests.Shell;
@@ -46,6 +48,32 @@ public class ShellJobTests
         Assert.False(calculator.IsStartable(Requested(expected.AddHours(2))));
         Assert.True(calculator.IsStartable(Requested(expected)));
         Assert.True(calculator.IsStartable(Requested(expected.AddMinutes(-10))));
+    }
+
+    [Fact]
+    public async Task RenderCoalescer_RendersAgainAfterARenderThrewWithARequestQueued()
+    {
+        var renders = 0;
+        var gate = new TaskCompletionSource();
+        var coalescer = new RenderCoalescer(async () =>
+        {
+            if (Interlocked.Increment(ref renders) == 1)
+            {
+                await gate.Task;
+                throw new InvalidOperationException("render failed");
+            }
+        }, new DebouncerFactory());
+
+        coalescer.RequestRender();
+        coalescer.RequestRender();
+        gate.SetResult();
+
+        for (var i = 0; i < 50 && renders < 2; i++)
+        {
+            await Task.Delay(20);
+            coalescer.RequestRender();
+        }
+        Assert.Equal(2, renders);
     }
 
     private sealed class Device
