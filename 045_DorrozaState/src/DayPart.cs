@@ -44,7 +44,10 @@ internal class DayPart : IDayPartInternal
         {
             // Placeholder metrics are hidden from callers but kept in the dictionary so the same
             // instance comes back for that station.
-            return _stationMetrics.Values.Where(i => !i.IsPlaceholder).ToList();
+            using (_lockObject.EnterScope())
+            {
+                return _stationMetrics.Values.Where(i => !i.IsPlaceholder).ToList();
+            }
         }
     }
 
