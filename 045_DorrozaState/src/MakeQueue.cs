@@ -18,8 +18,7 @@ namespace Dorroza.State
         private readonly IEventDispatcher _eventDispatcher;
         private readonly List<IMakeItemInternal> _items;
         /// <summary>
-        /// The lock guards the list and most lookup writes; GetItemInternal reads the lookup
-        /// without it.
+        /// The lock guards the list and the lookup's reads and writes.
         /// </summary>
         private readonly Dictionary<Guid, IMakeItemInternal> _itemLookup;
         private readonly Lock _lockObject;
@@ -158,9 +157,12 @@ namespace Dorroza.State
         /// <inheritdoc />
         public IMakeItemInternal? GetItemInternal(Guid id)
         {
-            // Reads without the lock, unlike the other getters.
-            _itemLookup.TryGetValue(id, out var entity);
-            return entity;
+            // Reads under the lock, like the other getters.
+            using (_lockObject.EnterScope())
+            {
+                _itemLookup.TryGetValue(id, out var entity);
+                return entity;
+            }
         }
 
         /// <inheritdoc />
