@@ -81,7 +81,7 @@ internal class ActivityTracker : IActivityTracker
     {
         // Mirrors the finish path: it recomputes the same duration from the prior finish time and
         // removes it from the station that recorded it.
-        if (!makeItem.IsStarted || makeItem.Station != priorFinishedStation)
+        if (!makeItem.IsStarted || makeItem.WasPreviouslyRejected || makeItem.Station != priorFinishedStation)
         {
             return;
         }
