@@ -145,7 +145,7 @@ namespace Dorroza.State
 
         public IOrder? GetOrder(Guid id)
         {
-            return GetOrderInternal(id);
+            lock (_lockObject) { return GetOrderInternal(id); }
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace Dorroza.State
 
         public IStation? GetStation(int stationNumber)
         {
-            return GetStationInternal(stationNumber);
+            lock (_lockObject) { return GetStationInternal(stationNumber); }
         }
 
         /// <summary>
