@@ -108,9 +108,9 @@ namespace Dorroza.State
             // Removing an unknown schedule leaves the override null and the next line then throws.
             _capacityOverrides.Remove(capacitySchedule, out var @override);
 
-            // Only clears the current override when the removed one was active; its event is
-            // raised even if another override was current.
-            if (@override!.Active) SetCapacityOverride(null);
+            // Only clears the current override when the removed one was active and current; its
+            // event is raised only then.
+            if (@override!.Active && ReferenceEquals(@override, _capacityOverride)) SetCapacityOverride(null);
         }
 
         public void SetCapacity(int? capacity) => _capacity = capacity;

@@ -31,4 +31,32 @@ public class StationStateTests
         Assert.Equal(Status.InProgress, makeItem.Status);
         Assert.Equal(100, metrics.MakeItemAverageOnTime);
     }
+
+    [Fact]
+    public void RemovingAnActiveOverrideThatIsNotCurrentKeepsTheCurrentOne()
+    {
+        using var harness = new StateHarness();
+        var now = DateTimeOffset.Now;
+        StationCapacityOverrideCommand.Override Add(int schedule) => new()
+        {
+            Action = StationCapacityOverrideCommand.OverrideAction.Add,
+            Schedule = schedule,
+            Capacity = schedule,
+            Start = now.AddHours(-1),
+            End = now.AddHours(1),
+            Active = true
+        };
+        harness.Apply(new StationCapacityOverrideCommand { Id = Guid.NewGuid(), Station = StateHarness.MakeStation, Overrides = [Add(1), Add(2)] });
+        var station = harness.State.GetStation(StateHarness.MakeStation);
+        Assert.Equal(2, station.CapacityOverride?.CapacitySchedule);
+
+        harness.Apply(new StationCapacityOverrideCommand
+        {
+            Id = Guid.NewGuid(),
+            Station = StateHarness.MakeStation,
+            Overrides = [new() { Action = StationCapacityOverrideCommand.OverrideAction.Remove, Schedule = 1 }]
+        });
+
+        Assert.Equal(2, station.CapacityOverride?.CapacitySchedule);
+    }
 }
