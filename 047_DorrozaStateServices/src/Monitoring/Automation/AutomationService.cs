@@ -65,7 +65,7 @@ internal class AutomationService : IAutomationService, IAutomationHost
     }
 
     /// <summary>
-    /// Stop tears down unconditionally and does not update _status.IsRunning.
+    /// Stop tears down unconditionally and sets _status.IsRunning to false.
     /// </summary>
     public void Stop()
     {
@@ -73,6 +73,7 @@ internal class AutomationService : IAutomationService, IAutomationHost
         _station?.Terminate();
         _station = null;
         _started = false;
+        _status.IsRunning = false;
     }
 
     /// <summary>
