@@ -103,8 +103,9 @@ internal class CapacityOverrideCalculator : ICapacityOverrideCalculator
         else // we must be checking against or intending to exist on two calendar days.
         {
             // Covers the part of the window from Start to midnight, plus up to AheadMinutes before
-            // Start.
-            if (time >= schedule.Start || (schedule.Start - time).TotalMinutes <= AheadMinutes) // either the override is pending but not ongoing or the override is ongoing.
+            // Start while yesterday's window is not still running.
+            var ongoingFromYesterday = time < schedule.End && schedule.Days.HasFlag(now.AddDays(-1).DayOfWeek.ToDays());
+            if (time >= schedule.Start || ((schedule.Start - time).TotalMinutes <= AheadMinutes && !ongoingFromYesterday)) // either the override is pending but not ongoing or the override is ongoing.
             {
                 if (schedule.Days.HasFlag(day))
                 {
