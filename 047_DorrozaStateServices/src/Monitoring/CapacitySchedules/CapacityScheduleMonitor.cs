@@ -104,15 +104,37 @@ internal class CapacityScheduleMonitor(
         }
         else
         {
-            wait = await ProcessCoreAsync(cancellationToken);
+            try
+            {
+                wait = await ProcessCoreAsync(cancellationToken);
+            }
+            catch
+            {
+                lock (_lockObject)
+                {
+                    _nextDue ??= nextDue;
+                }
+
+                throw;
+            }
         }
 
         if (wait == -1)
         {
             _logger.LogWarning("No enabled capacity schedules defined.");
-            // This is set outside the lock. A schedule change then stays idle until the next
-            // change calls OnCapacityScheduleChanged.
-            _noSchedules = true;
+            // This is set under the lock, and only when no change handler set a new due time
+            // during the run.
+            lock (_lockObject)
+            {
+                if (_nextDue == null)
+                {
+                    _noSchedules = true;
+                }
+                else
+                {
+                    wait = (int)Math.Ceiling((_nextDue.Value - _timeProvider.GetLocalNow()).TotalMilliseconds);
+                }
+            }
         }
         else
         {
