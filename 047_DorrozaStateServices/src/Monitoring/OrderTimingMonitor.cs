@@ -317,7 +317,7 @@ internal class OrderTimingMonitor :
 	{
 		using (this._lockObject.EnterScope())
 		{
-			this._trigger = trigger;
+			this._trigger = this._trigger == RecalculateOrderTimingTrigger.OrderPrioritized ? this._trigger : trigger;
 			this._reason = Reason.StateRequest;
 		}
 
