@@ -88,6 +88,8 @@ internal class ExpoQueueMonitor :
 
 			// Handlers are attached before the order is evaluated; wakes only when evaluation
 			// reports work.
+			this.DetachOrder(order);
+
 			if (this.MonitorOrder(order))
 			{
 				this.Backgrounder.Wake();
