@@ -156,7 +156,16 @@ internal class ExpoQueueMonitorProcessor : IExpoQueueMonitorProcessor
         }
 
         foreach (var o in orders)
-            await _printer.PrintAsync(o);
+        {
+            try
+            {
+                await _printer.PrintAsync(o);
+            }
+            catch (Exception ex)
+            {
+                _logger.LogError(ex, "Failed to print triggered order {OrderId}.", o.Id);
+            }
+        }
     }
 
     /// <summary>
