@@ -293,7 +293,11 @@ internal class MakeQueueMonitorProcessor : IMakeQueueMonitorProcessor
         _station = newStation;
 
         // Compares the nullable capacities; if either is null the comparison is false.
-        return newStation.ReleasedItems > currentStation.ReleasedItems;
+        var raised = newStation.ReleasedItems > currentStation.ReleasedItems;
+        if (raised)
+            UpdateNextProcess(_timeProvider.GetLocalNow());
+
+        return raised;
     }
 
     private readonly IAutomationStatus _automationStatus;
