@@ -113,6 +113,7 @@ internal class QueueMonitorOrchestrator : IQueueMonitorOrchestrator
 
             // See if the monitor needs to be stopped and/or started.
             var monitor = _deviceSettings?.Station != null ? GetMonitor(_deviceSettings.Station.Value) : null;
+            var hadStation = _deviceSettings?.Station != null;
             // A restart is needed when the station number differs from the running monitor, or
             // when the device is disabled. With no running monitor the left side compares null
             // with the new station, so a device that now has a station starts one.
@@ -142,6 +143,24 @@ internal class QueueMonitorOrchestrator : IQueueMonitorOrchestrator
             // The settings are kept even when the monitor is left alone, so ShouldMonitor sees the
             // latest device station and disabled flag.
             _deviceSettings = deviceSettings;
+
+            // Virtual station monitors depend on the device having a station, so they follow it.
+            if (hadStation != (deviceSettings.Station != null))
+            {
+                foreach (var station in _settingsService.GetStations().Where(i => i.IsVirtual))
+                {
+                    var virtualMonitor = GetMonitor(station.Number);
+                    var shouldMonitor = ShouldMonitor(station);
+                    if (shouldMonitor && virtualMonitor == null)
+                    {
+                        StartMonitor(station);
+                    }
+                    else if (!shouldMonitor && virtualMonitor != null)
+                    {
+                        StopMonitor(virtualMonitor);
+                    }
+                }
+            }
         }
     }
 
@@ -239,7 +258,7 @@ internal class QueueMonitorOrchestrator : IQueueMonitorOrchestrator
         }
 
         // The device station and a physical station share the same number, so are tied together.
-        if (!station.IsVirtual && _deviceSettings?.Station == station.Number)
+        if (!station.IsVirtual && _deviceSettings?.Station == station.Number && !_deviceSettings.Disabled)
         {
             return true;
         }
