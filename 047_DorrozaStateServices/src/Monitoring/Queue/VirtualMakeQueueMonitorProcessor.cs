@@ -182,9 +182,23 @@ internal class VirtualMakeQueueMonitorProcessor : IMakeQueueMonitorProcessor
             switch (item.Status)
             {
                 case Status.Pending:
-                    await ReleaseItemAsync(item);
-                    // A pending item is released and started in one pass, so its finish time is
-                    // the next due time for it.
+                    var now = _timeProvider.GetLocalNow();
+                    var pendingDue = !item.IsReleased && item.ExpectedReleaseTime > now ? item.ExpectedReleaseTime
+                        : (item.ExpectedStartTime > now ? item.ExpectedStartTime : (DateTimeOffset?)null);
+                    if (!item.IsReleased && item.ExpectedReleaseTime <= now)
+                    {
+                        await ReleaseItemAsync(item);
+                    }
+                    if (pendingDue.HasValue)
+                    {
+                        if (!nextProcess.HasValue || pendingDue.Value < nextProcess.Value)
+                        {
+                            nextProcess = pendingDue.Value;
+                        }
+                        break;
+                    }
+                    // A pending item whose release and start times have been reached is started
+                    // now, so its finish time is the next due time for it.
                     await StartItemAsync(item);
                     // Reads StartedTime from the same item instance, so StartItemAsync must have
                     // set it on that instance.
