@@ -58,7 +58,10 @@ namespace Dorroza.State.Services.Server
 			string        path        = $"events/getEvents";
 			List<Event>   events      = await _connection.MakeRequestAsync<EventsRequest, List<Event>>( path, eventsRequest, JsonSerializerOptionsCache.Web, cancellationToken );
 
-			LogReceived( events );
+			if ( events != null )
+			{
+				LogReceived( events );
+			}
 
 			return events;
 		}
