@@ -131,13 +131,12 @@ namespace Dorroza.State.Services.Synchronization
                 localIgnoreCache.TryGetValue(device, out var localIgnoreCacheList);
                 remoteIgnoreCache.TryGetValue(device, out var remoteIgnoreCacheList);
 
-                // Counts are passed as the last sequence, which equals the last sequence only when
-                // a device's range starts at 1.
+                // Each side's last sequence is its starting sequence plus its count, less one.
                 CompareIgnored(localIgnoreCacheList,
-                    localSummary.Count,
+                    localSummary.StartingSequence + localSummary.Count - 1,
                     localIgnoredNeeds,
                     remoteIgnoreCacheList,
-                    remoteSummary.Count,
+                    remoteSummary.StartingSequence + remoteSummary.Count - 1,
                     remoteIgnoredNeeds);
             }
 

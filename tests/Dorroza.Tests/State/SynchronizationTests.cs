@@ -86,4 +86,19 @@ public class SynchronizationTests
         var events = await services.GetRequiredService<IStateRepository>().GetEventsAsync(CancellationToken.None);
         Assert.Equal([1, 2], events.Where(e => e.Device == Leader).Select(e => e.Sequence));
     }
+
+    [Fact]
+    public void AnIgnoreMarkOnAnEventBothSidesHold_IsExchanged_WhenTheirEventsStartAfterOne()
+    {
+        // Both sides hold events 5 to 7 of the leader, the earlier ones purged; only the other
+        // side has event 6 marked ignored.
+        var local = new EventSummary([new DeviceEventSummary(Leader, 5, 3)], []);
+        var remote = new EventSummary([new DeviceEventSummary(Leader, 5, 3)], [new EventIdentifier(Leader, 6)]);
+
+        var comparer = new EventComparer(local, remote);
+        comparer.Compare();
+
+        var needed = Assert.Single(comparer.LocalIgnoreNeeds);
+        Assert.Equal((Leader, 6), (needed.Device, needed.Sequence));
+    }
 }
