@@ -166,7 +166,7 @@ internal class EventListenerProcessor : IEventListenerProcessor
 
             // The fast clear relies on the processed list matching the whole queue. Otherwise
             // processed items are removed one by one.
-            if (processed.Count == _queuedEvents.Count)
+            if (processed.Count == _queuedEvents.Count && _queuedEvents.All(processed.Contains))
             {
                 _queuedEvents.Clear();
             }
