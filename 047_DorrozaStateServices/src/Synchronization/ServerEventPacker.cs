@@ -31,8 +31,9 @@ namespace Dorroza.State.Services.Synchronization
                 CommandType = envelope.Type,
                 CommandVersion = envelope.Version
             };
-            // Payloads with a Time property get command version 0.
-            if (data.Contains("\"Time\":"))
+            // Payloads with a top-level Time property get command version 0.
+            using var document = JsonDocument.Parse(data);
+            if (document.RootElement.TryGetProperty("Time", out _))
             {
                 // This has the old Time and no Version -- ignore it.
                 eventInfo.CommandVersion = 0;
