@@ -74,7 +74,7 @@ internal class ItemsConverter : IItemsConverter
             }
             else if (item.Workflow != parentItem.Workflow)
             {
-                if (_settingsService.GetWorkflow(item.Workflow.Value, true).Target != WorkflowTarget.Manual)
+                if (_settingsService.GetWorkflow(item.Workflow.Value, true) is { Target: not WorkflowTarget.Manual })
                 {
                     orderItem.Workflow = item.Workflow.Value;
                     _workflowPackager.Add(item.Workflow.Value, item.Quantity);
