@@ -231,10 +231,10 @@ internal class SlotLocator : ISlotLocator
         {
             // Returns null once every candidate time lies before the current time, which ends
             // AdvanceTime.
-            return list.Where(t => t >= current).Min();
+            return list.Where(t => t >= current).Select(t => (DateTimeOffset?) t).Min();
         }
 
-        return list.Where(t => t > current).Min();
+        return list.Where(t => t > current).Select(t => (DateTimeOffset?) t).Min();
     }
 
     private DateTimeOffset GetNextReleaseTime
