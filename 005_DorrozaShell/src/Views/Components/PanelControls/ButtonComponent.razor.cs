@@ -188,12 +188,45 @@ namespace Dorroza.Shell.Views.Components.PanelControls
             }
         }
 
+        private void StateItem_ItemChanged(object? sender, ItemChangedEventArgs e)
+        {
+            UpdateItemAvailability(e.Item);
+            _ = InvokeAsync(StateHasChanged);
+        }
+
+        /// <summary>
+        /// Removes the handlers that Initialize attaches, so each parameter set leaves one of each
+        /// and a disposed button keeps none.
+        /// </summary>
+        private void DetachHandlers()
+        {
+            OrderingUIState.UIUpdated -= OnUIUpdated;
+            if (Order is not null)
+            {
+                Order.SelectionsChanged -= Order_SelectionsChanged;
+            }
+            if (_stateItem is not null)
+            {
+                _stateItem.ItemChanged -= StateItem_ItemChanged;
+                _stateItem = null;
+            }
+        }
+
+        public override void Dispose()
+        {
+            DetachHandlers();
+            base.Dispose();
+        }
+
         #endregion
         /// <summary>
         /// Initializes the <see cref="ButtonComponent"/>.
         /// </summary>
         public void Initialize()
         {
+            // Initialize runs on every parameter set, so the handlers of the last pass go first.
+            DetachHandlers();
+
             // Reset the badges.
             ResetBadges();
 
@@ -1420,11 +1453,7 @@ namespace Dorroza.Shell.Views.Components.PanelControls
                     // Subscribes to live stock changes for this item so the availability badge
                     // follows the ordering state. The callback queues its own render because it
                     // runs outside any component event.
-                    _stateItem.ItemChanged += (s, e) =>
-                    {
-                        UpdateItemAvailability(e.Item);
-                        _ = InvokeAsync(StateHasChanged);
-                    };
+                    _stateItem.ItemChanged += StateItem_ItemChanged;
                     UpdateItemAvailability(_stateItem);
                 }
                 // Inactive items skip this call, so they never show the in-order dot.
@@ -1571,11 +1600,7 @@ namespace Dorroza.Shell.Views.Components.PanelControls
                 _stateItem = OrderingState.GetItem(item.Id);
                 if (_stateItem is not null)
                 {
-                    _stateItem.ItemChanged += (s, e) =>
-                    {
-                        UpdateItemAvailability(e.Item);
-                        _ = InvokeAsync(StateHasChanged);
-                    };
+                    _stateItem.ItemChanged += StateItem_ItemChanged;
                     UpdateItemAvailability(_stateItem);
                 }
                 UpdateOrderModifier(UpdateType.All);
