@@ -320,13 +320,14 @@ public class ReleasedCard : BaseComponent
 
     /// <summary>
     /// A cancelled item is finished to clear it from the list. Any other item is started. The
-    /// handlers' tasks are not awaited, so the method returns before either completes.
+    /// finish is awaited, so the button reports its errors; the start is not awaited, so the method
+    /// returns before it completes.
     /// </summary>
     private async Task ProcessAsync()
     {
         if (MakeItem.IsCanceled)
         {
-            FinishMakeItemHandler.ExecuteAsync(MakeItem);
+            await FinishMakeItemHandler.ExecuteAsync(MakeItem);
         }
         else
         {
