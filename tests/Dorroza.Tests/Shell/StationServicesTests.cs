@@ -70,6 +70,19 @@ public class StationServicesTests
     }
 
     [Fact]
+    public void ExpoOrders_LetterFilterSkipsAnOrderWithoutName()
+    {
+        using var harness = new StateHarness();
+        harness.Apply(StateHarness.NewOrder(null!));
+        harness.Apply(StateHarness.NewOrder("Ann"));
+        var station = At(StateHarness.ExpoStation);
+        var filters = new SelectedFilterService(station, Fake.Of<ISettingsService>()) { StartsWith = 'a' };
+        using var provider = new ExpoOrdersProvider(station, filters, harness.State, NullLogger<ExpoOrdersProvider>.Instance);
+
+        Assert.Equal(["Ann"], provider.GetRecords().Select(o => o.Name));
+    }
+
+    [Fact]
     public async Task CurrentStation_FollowsOnlyTheStationTheDeviceIsMovedTo()
     {
         using var harness = new StateHarness();

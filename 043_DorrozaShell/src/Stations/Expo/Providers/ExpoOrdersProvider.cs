@@ -260,7 +260,7 @@ internal sealed class ExpoOrdersProvider : IExpoOrdersProvider
             var c = _filterService.StartsWith.Value;
 
             // Comparison ignores case, so 'a' matches "Adams".
-            return order.Name.StartsWith(c.ToString(), StringComparison.OrdinalIgnoreCase);
+            return order.Name?.StartsWith(c.ToString(), StringComparison.OrdinalIgnoreCase) == true;
         }
 
         if (_filterService.Destination.HasValue)
