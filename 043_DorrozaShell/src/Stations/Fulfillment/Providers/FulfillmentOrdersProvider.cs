@@ -200,7 +200,7 @@ internal sealed class FulfillmentOrdersProvider : IFulfillmentOrdersProvider, ID
         {
             lock (_cacheLock)
             {
-                _cache?.Remove(record);
+                _cache?.RemoveAll(x => x.Id == id);
             }
         }
 
