@@ -71,6 +71,9 @@ namespace Dorroza.Shell.Monitors
         {
             SettingsService.DeviceChanged -= OnDeviceChanged;
             ScaleManager.ScaleChanged -= OnScaleChanged;
+            // Only this method is called when both dispose interfaces are implemented, so the base
+            // component's cleanup runs here too.
+            Dispose();
 
             if (_module != null)
             {
