@@ -59,6 +59,9 @@ internal class MakeQueueMonitor : QueueMonitor
     {
         if (type == CollectionChangeType.ItemAdded)
         {
+            // Detached first, since SubscribeChanges may already have attached an item added
+            // while it ran.
+            DetachItem(item);
             AttachItem(item);
             // Entering and leaving the state lock before OnItemAdded means any writer holding it
             // has finished before the new item is evaluated.
