@@ -62,7 +62,7 @@ internal class PullEventsFromServerTask(
 
         do
         {
-            List<Site.Event> events;
+            List<Site.Event>? events;
 
             try
             {
@@ -79,6 +79,13 @@ internal class PullEventsFromServerTask(
                     _logger.LogAndReportError(ex, "Unexpected error retrieving events from server.");
                 }
 
+                return SynchronizationStatus.GeneralError;
+            }
+
+            // A null reply means the server call did not succeed.
+            if (events == null)
+            {
+                _logger.LogWarning("No events obtained from server.");
                 return SynchronizationStatus.GeneralError;
             }
 
