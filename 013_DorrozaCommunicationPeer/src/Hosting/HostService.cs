@@ -275,14 +275,14 @@ internal class HostService : IHostService, IDisposable
 
     private void OnDeviceChanged(bool firstCall)
     {
-        Device device = _deviceService.GetDevice(_hostDevice);
+        Device? device = _deviceService.GetDevice(_hostDevice);
 
         // Restarts only when the port or address actually changed, unless this is the first call.
-        if(firstCall || device.Port != _port || device.IPAddress != _ipAddress)
+        if(firstCall || device?.Port != _port || device?.IPAddress != _ipAddress)
         {
-            _ipAddress = device.IPAddress;
-            _port = device.Port;
-            _ipAddressSettings = device.IPEndpoint;
+            _ipAddress = device?.IPAddress;
+            _port = device?.Port;
+            _ipAddressSettings = device?.IPEndpoint;
             OnEndpointChanged();
         }
     }
