@@ -497,7 +497,7 @@ namespace Dorroza.Communication.Peer.Peering
         {
             // The host's own port comes from its device record, falling back to the hosting
             // settings.
-            int port = _devices.GetDevice(_hostDevice.Number).Port ?? _settings.Port;
+            int port = _devices.GetDevice(_hostDevice.Number)?.Port ?? _settings.Port;
             if (peer.Port != port)
             {
                 return true;
