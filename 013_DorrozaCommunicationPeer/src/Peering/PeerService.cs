@@ -232,7 +232,7 @@ internal class PeerService : IPeerServiceInternal
     /// </summary>
     private void DeviceSettingsProvider_IPEndpointSettingChanged(int number)
     {
-        if (_devices.GetDevice(_hostDevice.Number).IPEndpoint == number)
+        if (_devices.GetDevice(_hostDevice.Number)?.IPEndpoint == number)
         {
             _connecting.OnHostDeviceChanged();
             return;
