@@ -58,9 +58,15 @@ namespace Dorroza.Prediction
             }
 
             // Items are rewound before durations; if the second call throws, only the item date
-            // has moved.
-            await _repository.SetItemsLastUpdatedAsync(resetBefore);
-            await _repository.SetDurationsLastUpdatedAsync(resetBefore);
+            // has moved. A date already before resetBefore is kept, so it is never moved forward.
+            if (!(await _repository.GetItemsLastUpdatedAsync(cancellationToken) < resetBefore))
+            {
+                await _repository.SetItemsLastUpdatedAsync(resetBefore);
+            }
+            if (!(await _repository.GetDurationsLastUpdatedAsync(cancellationToken) < resetBefore))
+            {
+                await _repository.SetDurationsLastUpdatedAsync(resetBefore);
+            }
 
             _logger.LogDebug("Prediction data pull dates reset complete.");
         }
