@@ -37,9 +37,12 @@ internal class DeviceDataResetTarget : IUpgradeDataResetTarget
         _upgradeDataResetState.IsResetInProgress = true;
 
         // Rewinding the last-updated times makes the next pull request everything changed since
-        // resetBefore instead of only newer records.
-        await _repository.SetDevicesLastUpdatedAsync(resetBefore);
-        await _repository.SetDeviceRegistrationsLastUpdatedAsync(resetBefore);
+        // resetBefore instead of only newer records. A time already before resetBefore is kept,
+        // so it is never moved forward.
+        if (!(await _repository.GetDevicesLastUpdatedAsync(cancellationToken) < resetBefore))
+            await _repository.SetDevicesLastUpdatedAsync(resetBefore);
+        if (!(await _repository.GetDeviceRegistrationsLastUpdatedAsync(cancellationToken) < resetBefore))
+            await _repository.SetDeviceRegistrationsLastUpdatedAsync(resetBefore);
 
         await ResetApplicationUpdatedTimesAsync(resetBefore, cancellationToken);
 
@@ -56,9 +59,9 @@ internal class DeviceDataResetTarget : IUpgradeDataResetTarget
         IEnumerable<Dorroza.Persistence.System.Application> applications =
             await _repository.GetApplicationsAsync(cancellationToken);
 
-        // Every application gets the same time, so none keeps a pull date later than the device
-        // data.
-        foreach (Dorroza.Persistence.System.Application i in applications)
+        // Every application later than resetBefore gets that time, so none keeps a pull date later
+        // than the device data.
+        foreach (Dorroza.Persistence.System.Application i in applications.Where(i => i.Updated > resetBefore))
         {
             i.Updated = resetBefore;
             i.Verification = i.GenerateVerificationHash();
