@@ -54,7 +54,7 @@ internal class ItemService : IItemService
     public RecordsWithTime<Item> GetItems(PagedRequest request)
     {
         var results = GetItems(request.UpdatedSince);
-        if (results.Records.Count > request.PageSize)
+        if (results.Records.Count >= request.PageSize)
         {
             List<Item> records = results.Records
                 .OrderBy(i => i.Updated)

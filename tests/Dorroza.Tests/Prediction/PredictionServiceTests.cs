@@ -99,7 +99,8 @@ public sealed class PredictionServiceTests : IDisposable
         await prediction.InitializeAsync(CancellationToken.None);
         Assert.True(await prediction.RefreshAsync(new RefreshContext(RefreshTriggers.Initial, true, true, null, false), false, false, CancellationToken.None));
 
-        // The leader holds 4 durations, so a page of that size is full and the follower asks again.
+        // The leader holds 1 item and 4 durations, so a page of that size is full and the follower asks again.
+        Assert.Empty(provider.GetRequiredService<IItemService>().GetItems(new PagedRequest { Page = 2, PageSize = 1 }).Records);
         Assert.Empty(provider.GetRequiredService<IDurationService>().GetDurations(new PagedRequest { Page = 2, PageSize = 4 }).Records);
         await prediction.TerminateAsync();
     }
