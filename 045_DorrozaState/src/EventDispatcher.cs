@@ -42,11 +42,11 @@ internal class EventDispatcher : IEventDispatcher
             {
                 action();
             }
-            catch (Exception errr)
+            catch (Exception ex)
             {
                 // A failing handler is logged and skipped so later notifications still get
                 // delivered.
-                _logger.LogAndReportError(errr,
+                _logger.LogAndReportError(ex,
                                           "Unexpected error dispatching state event.");
             }
         }

@@ -23,7 +23,7 @@ internal class DocumentConverter : IDocumentConverter
     /// <summary>
     /// Per-line state read by BuildStyle, so the instance is not safe for concurrent ToHtml calls.
     /// </summary>
-    private bool _lineHasDoubleHight;
+    private bool _lineHasDoubleHeight;
 
     public DocumentConverter(IQRCodeUtility qrCodeUtility)
     {
@@ -48,7 +48,7 @@ internal class DocumentConverter : IDocumentConverter
         {
             lineNumber++;
 
-            _lineHasDoubleHight = line.Blocks?.Any(b => b.Height > 1) == true;
+            _lineHasDoubleHeight = line.Blocks?.Any(b => b.Height > 1) == true;
 
             builder.Append("<div style=\"margin-top: 4px;\">");
 
@@ -190,7 +190,7 @@ internal class DocumentConverter : IDocumentConverter
         {
             // Normal-height blocks on a line that also has a double-height block are pushed down
             // to sit on the same baseline.
-            if (_lineHasDoubleHight)
+            if (_lineHasDoubleHeight)
             {
                 styles.Add($"margin-top: 14px;");
             }

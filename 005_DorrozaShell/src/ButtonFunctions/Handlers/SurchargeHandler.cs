@@ -161,7 +161,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
                 count++;
             }
 
-            var addSurchargesToOrdernd = new AddSurchargesToOrder()
+            var addSurchargesToOrder = new AddSurchargesToOrder()
             {
                 OrderId = order.Id,
                 Surcharges = surchargesToAdd,
@@ -171,7 +171,7 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
             try
             {
                 // prompt to add the surcharge and then let ordering know!
-                await _orderingService.AddSurchargesToOrderAsync(addSurchargesToOrdernd);
+                await _orderingService.AddSurchargesToOrderAsync(addSurchargesToOrder);
             }
 
             catch (OrderingException exception)

@@ -110,11 +110,11 @@ public class ServiceItems : BaseComponent
 
         var serviceItems = ServiceItemResolver.GetServiceItems(ExpoOrder.Order);
 
-        foreach (var serivceItem in serviceItems)
+        foreach (var serviceItem in serviceItems)
         {
             // Keys without a configured service item setting are skipped, so they never appear on
             // screen.
-            var serviceItemSetting = SettingsService.GetServiceItem(serivceItem.Key);
+            var serviceItemSetting = SettingsService.GetServiceItem(serviceItem.Key);
             
             // Ignore it.
             if (serviceItemSetting == null)
@@ -123,7 +123,7 @@ public class ServiceItems : BaseComponent
             var vm = new ViewModel()
             {
                 Name = serviceItemSetting.Name,
-                Quantity = serivceItem.Value,
+                Quantity = serviceItem.Value,
             };
             viewModels.Add(vm);
         }
