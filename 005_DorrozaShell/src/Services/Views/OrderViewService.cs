@@ -29,7 +29,7 @@ public class OrderViewService : IOrderViewService
         // MapToOrderView calls on the same thread do not deadlock.
         lock (stateLock)
         {
-            PartyView pv = new()
+            PartyView partyView = new()
             {
                 Closed = party.IsClosed,
                 Id = party.Id,
@@ -38,9 +38,9 @@ public class OrderViewService : IOrderViewService
             };
 
             // The party can send if any of its orders can; a party with no orders gives false.
-            pv.CanSend = pv.Orders.Where(i => i.CanSend).Any();
+            partyView.CanSend = partyView.Orders.Where(i => i.CanSend).Any();
 
-            return pv;
+            return partyView;
         }
     }
 
@@ -67,13 +67,13 @@ public class OrderViewService : IOrderViewService
     {
         lock (stateLock)
         {
-            OrderView ov = MapToOrderView(order);
+            OrderView orderView = MapToOrderView(order);
             // A null order gives null, and a null previous view returns the fresh view with no
             // selections.
-            if (ov == default || selectionsFromOrderView == default)
-                return ov;
+            if (orderView == default || selectionsFromOrderView == default)
+                return orderView;
 
-            foreach (OrderItemView orderItem in ov.Items)
+            foreach (OrderItemView orderItem in orderView.Items)
             {
                 // A linear search per row, so cost grows with rows times previous rows; with
                 // duplicate Ids the first match wins.
@@ -87,7 +87,7 @@ public class OrderViewService : IOrderViewService
                 }
             }
 
-            foreach (OrderPaymentView orderPayment in ov.Payments)
+            foreach (OrderPaymentView orderPayment in orderView.Payments)
             {
                 OrderPaymentView selectionItem = selectionsFromOrderView.Payments.FirstOrDefault(x => x.Id == orderPayment.Id);
                 if (selectionItem != null)
@@ -96,7 +96,7 @@ public class OrderViewService : IOrderViewService
                 }
             }
 
-            foreach (OrderSurchargeView orderSurcharge in ov.Surcharges)
+            foreach (OrderSurchargeView orderSurcharge in orderView.Surcharges)
             {
                 OrderSurchargeView selectionItem = selectionsFromOrderView.Surcharges.FirstOrDefault(x => x.Id == orderSurcharge.Id);
                 if (selectionItem != null)
@@ -105,7 +105,7 @@ public class OrderViewService : IOrderViewService
                 }
             }
 
-            return ov;
+            return orderView;
         }
     }
 
@@ -135,7 +135,7 @@ public class OrderViewService : IOrderViewService
 
         lock (stateLock)
         {
-            OrderView ov = new()
+            OrderView orderView = new()
             {
                 Balance = order.Balance,
                 Closed = order.IsClosed,
@@ -154,7 +154,7 @@ public class OrderViewService : IOrderViewService
                 Total = order.Total
             };
 
-            return ov;
+            return orderView;
         }
     }
 
@@ -176,7 +176,7 @@ public class OrderViewService : IOrderViewService
 
     private OrderItemView MapToOrderItemView(IOrderItem orderItem)
     {
-        OrderItemView oiv = new()
+        OrderItemView orderItemView = new()
         {
             Id = orderItem.Id,
             ItemId = orderItem.ItemId,
@@ -194,7 +194,7 @@ public class OrderViewService : IOrderViewService
             IsSent = orderItem.IsSent,
             SplitCount = orderItem.SplitCount
         };
-        return oiv;
+        return orderItemView;
     }
 
     /// <summary>
@@ -215,7 +215,7 @@ public class OrderViewService : IOrderViewService
 
     private OrderItemModifierView MapToOrderItemModifierView(IOrderItemModifier orderItemModifier, Guid orderItemId)
     {
-        OrderItemModifierView oimv = new OrderItemModifierView()
+        OrderItemModifierView orderItemModifierView = new OrderItemModifierView()
         {
             Id = orderItemModifier.Id,
             OrderItemId = orderItemId,
@@ -228,7 +228,7 @@ public class OrderViewService : IOrderViewService
             Modifiers = MapToOrderItemModifierViewList(orderItemModifier.Modifiers, orderItemId)
         };
 
-        return oimv;
+        return orderItemModifierView;
     }
 
     private List<OrderPaymentView> MapToOrderPaymentViewList(IReadOnlyList<IPayment> orderPayments)
@@ -244,13 +244,13 @@ public class OrderViewService : IOrderViewService
 
     private OrderPaymentView MapToOrderPaymentView(IPayment orderPayment)
     {
-        OrderPaymentView opv = new OrderPaymentView()
+        OrderPaymentView orderPaymentView = new OrderPaymentView()
         {
             Id = orderPayment.Id,
             Name = GetTenderName(orderPayment.TenderId),
             Amount = orderPayment.Amount
         };
-        return opv;
+        return orderPaymentView;
     }
 
     private List<OrderSurchargeView> MapToOrderSurchargeViewList(IReadOnlyList<IOrderSurcharge> orderSurcharges)
@@ -266,13 +266,13 @@ public class OrderViewService : IOrderViewService
 
     private OrderSurchargeView MapToOrderSurchargeView(IOrderSurcharge orderSurcharge)
     {
-        OrderSurchargeView osv = new OrderSurchargeView()
+        OrderSurchargeView orderSurchargeView = new OrderSurchargeView()
         {
             Id = orderSurcharge.Id,
             Name = orderSurcharge.Name,
             Amount = orderSurcharge.Amount
         };
-        return osv;
+        return orderSurchargeView;
     }
 
     /// <summary>
@@ -302,13 +302,13 @@ public class OrderViewService : IOrderViewService
             return string.Empty;
         }
 
-        ModifierCode mc = settingsService.GetModifierCode(id.Value);
-        if (mc == null)
+        ModifierCode modifierCode = settingsService.GetModifierCode(id.Value);
+        if (modifierCode == null)
         {
             return string.Empty;
         }
 
-        return mc.Name;
+        return modifierCode.Name;
     }
 
     /// <summary>
@@ -330,8 +330,8 @@ public class OrderViewService : IOrderViewService
     /// </summary>
     private string GetTenderName(Guid id)
     {
-        Tender tend = settingsService.GetTender(id);
-        if (tend == null)
+        Tender tender = settingsService.GetTender(id);
+        if (tender == null)
         {
             return string.Empty;
         }

@@ -36,7 +36,7 @@ public class ScreenViewService : IScreenViewService
             return null;
         }
 
-        ScreenView sv = new()
+        ScreenView screenView = new()
         {
             Id = screen.Id,
             Height = screen.Height,
@@ -52,10 +52,10 @@ public class ScreenViewService : IScreenViewService
             PanelView panel = GetPanelView(panelId);
             if (panel != null)
             {
-                sv.Panels.Add(panel);
+                screenView.Panels.Add(panel);
             }
         }
-        return sv;
+        return screenView;
     }
 
     private List<PanelView> MapToPanelViewList(IReadOnlyList<Panel> panels)
@@ -76,7 +76,7 @@ public class ScreenViewService : IScreenViewService
             return null;
         }
 
-        PanelView pv = new()
+        PanelView panelView = new()
         {
             Id = panel.Id,
             Height = panel.Height,
@@ -87,7 +87,7 @@ public class ScreenViewService : IScreenViewService
             Name = panel.Name,
             Controls = panel.Controls
         };
-        return pv;
+        return panelView;
     }
 
 }
