@@ -184,13 +184,13 @@ public class PrintingService : IPrintingService
                     break;
 
                 case PrintJobCommandType.LeftAndRightLine:
-                    LeftRightLine lrl = jobItem as LeftRightLine;
-                    localPrinter.PrintLeftRight(lrl.Left, lrl.Right);
+                    LeftRightLine leftRightLine = jobItem as LeftRightLine;
+                    localPrinter.PrintLeftRight(leftRightLine.Left, leftRightLine.Right);
                     break;
 
                 case PrintJobCommandType.LeftCenterRightLine:
-                    LeftCenterRightLine lcrl = jobItem as LeftCenterRightLine;
-                    localPrinter.PrintLeftCenterRight(lcrl.Left, lcrl.Center, lcrl.Right);
+                    LeftCenterRightLine leftCenterRightLine = jobItem as LeftCenterRightLine;
+                    localPrinter.PrintLeftCenterRight(leftCenterRightLine.Left, leftCenterRightLine.Center, leftCenterRightLine.Right);
                     break;
 
                 case PrintJobCommandType.FontB:
@@ -318,11 +318,11 @@ public class PrintingService : IPrintingService
                     case PrintJobCommandType.Cut:
                         // Example: width 40 gives (40 - 6) / 2 = 17 dashes on each side of " Cut
                         // ", 39 characters in all. Width 56 gives 25 on each side.
-                        int bsl = (width - 6) / 2;
+                        int dashesPerSide = (width - 6) / 2;
                         s.Append("<pre style=\"display:inline\">");
-                        s.Append('-', bsl);
+                        s.Append('-', dashesPerSide);
                         s.Append(" Cut ");
-                        s.Append('-', bsl);
+                        s.Append('-', dashesPerSide);
                         s.Append("</pre>");
                         break;
 
@@ -338,20 +338,20 @@ public class PrintingService : IPrintingService
                         // Each command's trailing newline is stripped because every pre block
                         // already starts its own line. Command types that return an empty string
                         // show as empty blocks.
-                        string dh = jobItem.GetPrinterString(width);
-                        if (dh != null)
+                        string line = jobItem.GetPrinterString(width);
+                        if (line != null)
                         {
-                            dh = dh.Replace("\n", "");
+                            line = line.Replace("\n", "");
                         }
                         if (fontb)
                         {
                             if (red)
                             {
-                                s.Append($"<preB style={"\"color:red\""}>{dh}</preB><br/>");
+                                s.Append($"<preB style={"\"color:red\""}>{line}</preB><br/>");
                             }
                             else
                             {
-                                s.Append($"<preB>{dh}</preB><br/>");
+                                s.Append($"<preB>{line}</preB><br/>");
                             }
 
                         }
@@ -359,11 +359,11 @@ public class PrintingService : IPrintingService
                         {
                             if (red)
                             {
-                                s.Append($"<pre style={"\"color:red\""}>{dh}</pre>");
+                                s.Append($"<pre style={"\"color:red\""}>{line}</pre>");
                             }
                             else
                             {
-                                s.Append($"<pre>{dh}</pre>");
+                                s.Append($"<pre>{line}</pre>");
                             }
 
                         }
@@ -393,15 +393,15 @@ public class PrintingService : IPrintingService
             // The path is relative, so the file lands in the current directory. An existing file
             // of the same name is overwritten.
             System.IO.File.WriteAllText(fileName, s.ToString());
-            Process machine = new Process();
-            machine.StartInfo = new ProcessStartInfo(fileName)
+            Process process = new Process();
+            process.StartInfo = new ProcessStartInfo(fileName)
             {
                 UseShellExecute = true
             };
 
             // UseShellExecute must be true to open a document path with its associated app. On
             // .NET 6 it defaults to false.
-            machine.Start();
+            process.Start();
         }
         catch (Exception ex)
         {
