@@ -26,15 +26,15 @@ public partial class SettingsService : ISettingsService
     // hamburger, get their own buttons in row 1.
     var standardItems = items.Where(i => !i.Ingredients.Any()).ToList();
 
-    // cnt is the row index and buttonsPerRow is the column index. A button sits at Top = _padding
-    // + cnt * (60 + _buttonMargin) and Left = 400 + 2 * _padding + column * (130 + _buttonMargin).
+    // A button sits at Top = _padding + row * (60 + _buttonMargin) and Left = 400 + 2 * _padding
+    // + column * (130 + _buttonMargin).
     // For example, with _padding 10 and _buttonMargin 4, row 2 column 3 is at Top 138 and Left
     // 822.
-    var cnt = 0;
-    var buttonsPerRow = 0;
+    var row = 0;
+    var column = 0;
     
     // Row 0 holds at most seven item buttons. Its Top is _padding, which matches the row formula
-    // with cnt = 0.
+    // with row = 0.
     for (int i = 0; i < 7; i++)
     {
       // With fewer than seven standard items the loop stops early, so row 0 gets one button per
@@ -48,7 +48,7 @@ public partial class SettingsService : ISettingsService
       panel.Controls.Add(new Button
       {
         Top = _padding,
-        Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+        Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
         Width = buttonWidth,
         Height = buttonHeight,
         Color = darkColor,
@@ -61,14 +61,14 @@ public partial class SettingsService : ISettingsService
     
     // Every row resets the column to 0 and sets a new row index. The post-increment in each Left
     // means the next button moves one column right.
-    cnt = 1;
-    buttonsPerRow = 0;
+    row = 1;
+    column = 0;
     
     // Dynamically add special items
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor,
@@ -81,8 +81,8 @@ public partial class SettingsService : ISettingsService
     // The four DynamicModifer buttons differ only in Position, which runs from 1 to 4.
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Text = "DynamicModifer",
@@ -93,8 +93,8 @@ public partial class SettingsService : ISettingsService
     
      panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Text = "DynamicModifer",
@@ -105,8 +105,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Text = "DynamicModifer",
@@ -117,8 +117,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Text = "DynamicModifer",
@@ -130,8 +130,8 @@ public partial class SettingsService : ISettingsService
     //// Hamburger Surcharge Button
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -148,8 +148,8 @@ public partial class SettingsService : ISettingsService
     // somewhere other than the button.
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = errorColor,
@@ -160,14 +160,14 @@ public partial class SettingsService : ISettingsService
 
     // Row 2 holds the ingredient modifiers, the modifier codes, a gap and up to two tenders, for
     // at most eight columns.
-    cnt = 2;
-    buttonsPerRow = 0;
+    row = 2;
+    column = 0;
     
     /// Modifiers
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Text = "Onions",
@@ -181,8 +181,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Text = "Tomatos",
@@ -198,8 +198,8 @@ public partial class SettingsService : ISettingsService
     // has to exist for the button to mean anything.
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Text = "No",
@@ -211,8 +211,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Text = "Extra",
@@ -225,7 +225,7 @@ public partial class SettingsService : ISettingsService
     // Skipping a column leaves one empty slot between the "Extra" modifier code and the tender
     // buttons. The first tender lands in column 5 because "Onions", "Tomatos", "No" and "Extra"
     // fill columns 0 to 3.
-    buttonsPerRow++;
+    column++;
 
     // At most the first two tenders get a button, in whatever order GetTenders returns them. Each
     // button passes the tender's Amount on to the Payment function.
@@ -242,8 +242,8 @@ public partial class SettingsService : ISettingsService
 
       panel.Controls.Add(new Button
       {
-        Top = _padding + cnt * (buttonHeight + _buttonMargin),
-        Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+        Top = _padding + row * (buttonHeight + _buttonMargin),
+        Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
         Width = buttonWidth,
         Height = buttonHeight,
         Text = tenders[i].Name,
@@ -260,13 +260,13 @@ public partial class SettingsService : ISettingsService
 
     // Rows 3 to 9 each hold one fixed set of function buttons. Row 3 has seven buttons, so the
     // widest row spans columns 0 to 6 plus the item row.
-    cnt = 3;
-    buttonsPerRow = 0;
+    row = 3;
+    column = 0;
 
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -277,8 +277,8 @@ public partial class SettingsService : ISettingsService
 
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -289,8 +289,8 @@ public partial class SettingsService : ISettingsService
 
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -302,8 +302,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -314,8 +314,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -330,8 +330,8 @@ public partial class SettingsService : ISettingsService
 
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = errorColor, 
@@ -342,8 +342,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -354,13 +354,13 @@ public partial class SettingsService : ISettingsService
     });
     
     // Row 4 holds the delete, destination, discount, hold and lookup functions.
-    cnt = 4;
-    buttonsPerRow = 0;
+    row = 4;
+    column = 0;
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -371,8 +371,8 @@ public partial class SettingsService : ISettingsService
 
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -383,8 +383,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -396,8 +396,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -409,8 +409,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -422,8 +422,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -434,8 +434,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = errorColor, 
@@ -445,13 +445,13 @@ public partial class SettingsService : ISettingsService
     });
 
     // Row 5 holds eight buttons, columns 0 to 7.
-    cnt = 5;
-    buttonsPerRow = 0;
+    row = 5;
+    column = 0;
 
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = errorColor, 
@@ -463,8 +463,8 @@ public partial class SettingsService : ISettingsService
 
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = errorColor, 
@@ -475,8 +475,8 @@ public partial class SettingsService : ISettingsService
 
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -488,8 +488,8 @@ public partial class SettingsService : ISettingsService
 
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Text = "Modify",
@@ -501,8 +501,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Text = "MoveParty",
@@ -514,8 +514,8 @@ public partial class SettingsService : ISettingsService
 
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Text = "NameParty",
@@ -527,8 +527,8 @@ public partial class SettingsService : ISettingsService
 
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -538,13 +538,13 @@ public partial class SettingsService : ISettingsService
     });
 
     // Row 6 holds the tab, no-sale, table, payment, print and quantity buttons.
-    cnt = 6;
-    buttonsPerRow = 0;
+    row = 6;
+    column = 0;
 
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = errorColor, 
@@ -559,8 +559,8 @@ public partial class SettingsService : ISettingsService
 
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = errorColor, 
@@ -572,8 +572,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = errorColor, 
@@ -587,8 +587,8 @@ public partial class SettingsService : ISettingsService
     // set TenderId and Amount.
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = errorColor, 
@@ -600,8 +600,8 @@ public partial class SettingsService : ISettingsService
 
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = errorColor, 
@@ -612,8 +612,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = errorColor, 
@@ -624,8 +624,8 @@ public partial class SettingsService : ISettingsService
 
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -636,13 +636,13 @@ public partial class SettingsService : ISettingsService
     });
 
     // Row 7 holds eight buttons, columns 0 to 7.
-    cnt = 7;
-    buttonsPerRow = 0;
+    row = 7;
+    column = 0;
 
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = errorColor, 
@@ -654,8 +654,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -667,8 +667,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -683,8 +683,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Text = "ReopenOrder",
@@ -694,8 +694,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -708,8 +708,8 @@ public partial class SettingsService : ISettingsService
     // The script button carries empty code.
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Text = "Script",
@@ -724,8 +724,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -738,13 +738,13 @@ public partial class SettingsService : ISettingsService
     });
 
     // Row 8 holds the send, item message and split functions.
-    cnt = 8;
-    buttonsPerRow = 0;
+    row = 8;
+    column = 0;
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Text = "SendOrder",
@@ -759,8 +759,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Text = "SendParty",
@@ -772,8 +772,8 @@ public partial class SettingsService : ISettingsService
 
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -785,8 +785,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -797,8 +797,8 @@ public partial class SettingsService : ISettingsService
 
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -809,8 +809,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Color = darkColor, 
@@ -821,13 +821,13 @@ public partial class SettingsService : ISettingsService
 
     // Row 9 is the last grid row, with clock-in, clock-out and break buttons. The party queue is
     // placed below it.
-    cnt = 9;
-    buttonsPerRow = 0;
+    row = 9;
+    column = 0;
 
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Text = "ClockIn",
@@ -839,8 +839,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Text = "ClockOut",
@@ -852,8 +852,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Text = "StartBreak",
@@ -865,8 +865,8 @@ public partial class SettingsService : ISettingsService
     
     panel.Controls.Add(new Button
     {
-      Top = _padding + cnt * (buttonHeight + _buttonMargin),
-      Left = 400 + _padding * 2 + buttonsPerRow++ * (buttonWidth + _buttonMargin),
+      Top = _padding + row * (buttonHeight + _buttonMargin),
+      Left = 400 + _padding * 2 + column++ * (buttonWidth + _buttonMargin),
       Width = buttonWidth,
       Height = buttonHeight,
       Text = "EndBreak",
