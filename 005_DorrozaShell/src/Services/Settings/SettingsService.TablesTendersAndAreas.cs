@@ -141,18 +141,17 @@ namespace Dorroza.Shell.Services.Settings
 		private void AddAreas()
 		{
 
-			// The local variable names do not match the Name values. The area named "Patio" is
-			// held in roof, and Dining Room is held in patio. Only the Id and Name are stored, so
-			// the Name is what identifies the area outside this method.
-			Area patio = new Area() { Id = Guid.Parse("eb1d5eea-1f0e-11ed-861d-0242ac120002"), Name = "Dining Room" };
+			// Only the Id and Name are stored, so the Name is what identifies the area outside this
+			// method.
+			Area diningRoom = new Area() { Id = Guid.Parse("eb1d5eea-1f0e-11ed-861d-0242ac120002"), Name = "Dining Room" };
 			Area bar = new Area() { Id = Guid.Parse("fceb9c72-1f0e-11ed-861d-0242ac120002"), Name = "Bar" };
-			Area roof = new Area() { Id = Guid.Parse("01b744b8-1f0f-11ed-861d-0242ac120002"), Name = "Patio" };
+			Area patio = new Area() { Id = Guid.Parse("01b744b8-1f0f-11ed-861d-0242ac120002"), Name = "Patio" };
 
 			// Areas are added in this order, Dining Room, Bar, then Patio. That is the order they
 			// appear in _areas.
-			_areas.Add(patio);
+			_areas.Add(diningRoom);
 			_areas.Add(bar);
-			_areas.Add(roof);
+			_areas.Add(patio);
 
 		}
 
