@@ -22,11 +22,11 @@ internal class KeyIngredientCalculator : IKeyIngredientCalculator
 
     private static void AddCounts(Dictionary<int, int> result, IOrderItem item, int parentQuantity)
     {
-        foreach (var kdi in item.KeyIngredients)
+        foreach (var keyIngredient in item.KeyIngredients)
         {
-            var keyIngredientId = kdi.KeyIngredient;
+            var keyIngredientId = keyIngredient.KeyIngredient;
             // For example, a multiplier of 2 on an item of quantity 3 counts 6.
-            var totalAmount = kdi.Multiplier * parentQuantity;
+            var totalAmount = keyIngredient.Multiplier * parentQuantity;
 
             if (result.TryGetValue(keyIngredientId, out var existingCount))
             {

@@ -240,9 +240,9 @@ public class StationOpenDialog : ComponentBase, IDisposable
         MudDialog!.Close();
     }
 
-    private void SetTransfer(bool transter)
+    private void SetTransfer(bool transfer)
     {
-        _transfer = transter;
+        _transfer = transfer;
     }
 
     private void Cancel()

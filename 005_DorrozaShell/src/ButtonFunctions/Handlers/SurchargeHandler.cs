@@ -102,10 +102,10 @@ namespace Dorroza.Shell.ButtonFunctions.Handlers
             // The business date is taken from the local calendar date at the moment of the press.
             var businessDate = DateOnly.FromDateTime(DateTime.Today);
             var destinations = _settingsService.GetDestinations();
-            var destnationList = destinations.ToList();
+            var destinationList = destinations.ToList();
 
             // now we check if this surcharge can be applied to this order
-            if (!_surchargeService.IsAutoAppliedSurchargeValidForOrder(surcharge, order, businessDate, destnationList))
+            if (!_surchargeService.IsAutoAppliedSurchargeValidForOrder(surcharge, order, businessDate, destinationList))
             {
                 await _messageDialogService.PromptErrorAsync(Resources.ButtonFunctions.OrderNotQualifiedForSurcharge);
                 return false;

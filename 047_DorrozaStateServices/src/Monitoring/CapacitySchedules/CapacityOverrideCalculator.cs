@@ -82,14 +82,14 @@ internal class CapacityOverrideCalculator : ICapacityOverrideCalculator
                 {
                     // The window today is over, so tomorrow's is taken if it begins within
                     // AheadMinutes, e.g. 23:30 now and a 00:15 start.
-                    var time2 = CreateDateTime(now.AddDays(1), schedule.Start);
-                    if (schedule.Days.HasFlag(time2.DayOfWeek.ToDays()))
+                    var tomorrowStart = CreateDateTime(now.AddDays(1), schedule.Start);
+                    if (schedule.Days.HasFlag(tomorrowStart.DayOfWeek.ToDays()))
                     {
-                        var minutes = (time2 - now).TotalMinutes;
+                        var minutes = (tomorrowStart - now).TotalMinutes;
                         if (minutes <= AheadMinutes)
                         {
-                            start = time2;
-                            end = CreateDateTime(time2, schedule.End);
+                            start = tomorrowStart;
+                            end = CreateDateTime(tomorrowStart, schedule.End);
                         }
                     }
                 }
@@ -117,10 +117,10 @@ internal class CapacityOverrideCalculator : ICapacityOverrideCalculator
             {
                 // After midnight the window began yesterday, so the day flag is checked against
                 // yesterday's day.
-                var time2 = CreateDateTime(now.AddDays(-1), schedule.Start);
-                if (time < schedule.End && schedule.Days.HasFlag(time2.DayOfWeek.ToDays()))
+                var yesterdayStart = CreateDateTime(now.AddDays(-1), schedule.Start);
+                if (time < schedule.End && schedule.Days.HasFlag(yesterdayStart.DayOfWeek.ToDays()))
                 {
-                    start = time2;
+                    start = yesterdayStart;
                     end = CreateDateTime(now, schedule.End);
                 }
             }

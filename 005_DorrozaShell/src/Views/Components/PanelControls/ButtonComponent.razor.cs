@@ -113,7 +113,7 @@ namespace Dorroza.Shell.Views.Components.PanelControls
             await ButtonFunctionProcessor.ProcessAsync(Settings);
         }
 
-        protected void OnUIUpdated(object? sender, UIUpdatedEventArgs ars)
+        protected void OnUIUpdated(object? sender, UIUpdatedEventArgs args)
         {
             try
             {

@@ -83,9 +83,9 @@ namespace Dorroza.Shell.Views.Components.PanelControls
 
             if (_queue != null)
             {
-                foreach (var qp in _queue.Parties)
+                foreach (var queueParty in _queue.Parties)
                 {
-                    var party = OrderingState.GetParty(qp.PartyId);
+                    var party = OrderingState.GetParty(queueParty.PartyId);
 
                     // Parties unknown to the ordering state or already closed get no button.
                     if (party == null || party.IsClosed)
@@ -93,8 +93,8 @@ namespace Dorroza.Shell.Views.Components.PanelControls
 
                     QueuePartyView view = new QueuePartyView
                     {
-                        PartyId = qp.PartyId,
-                        Name = qp.Name,
+                        PartyId = queueParty.PartyId,
+                        Name = queueParty.Name,
                         Selected = false,
                         Color = MudBlazor.Color.Default
                     };
