@@ -10,5 +10,5 @@ public interface IHistoricalDataSummary
 	/// <summary>
 	/// Null means no push time is cached for that kind.
 	/// </summary>
-	DateTimeOffset? GetCachedLastPush(SynchronizerType syncronizerType);
+	DateTimeOffset? GetCachedLastPush(SynchronizerType synchronizerType);
 }

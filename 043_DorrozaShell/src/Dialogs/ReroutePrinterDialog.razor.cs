@@ -24,7 +24,7 @@ public sealed partial class ReroutePrinterDialog : IDisposable
 	protected override void OnInitialized()
 	{
 		PrintingService.PrinterStatusChanged += OnPrinterStatusChanged;
-		PrintingService.ReroutingChanged += OnRerountingChanged;
+		PrintingService.ReroutingChanged += OnReroutingChanged;
 	}
 
 	/// <summary>
@@ -34,7 +34,7 @@ public sealed partial class ReroutePrinterDialog : IDisposable
 	public void Dispose()
 	{
 		PrintingService.PrinterStatusChanged -= OnPrinterStatusChanged;
-		PrintingService.ReroutingChanged -= OnRerountingChanged;
+		PrintingService.ReroutingChanged -= OnReroutingChanged;
 	}
 
 	private void OnPrinterStatusChanged(PrinterStatusChange change)
@@ -44,7 +44,7 @@ public sealed partial class ReroutePrinterDialog : IDisposable
 		InvokeAsync(StateHasChanged);
 	}
 
-	private void OnRerountingChanged()
+	private void OnReroutingChanged()
 	{
 		InvokeAsync(StateHasChanged);
 	}

@@ -86,12 +86,12 @@ public class VirtualPrinterDialog : ComponentBase, IDisposable
     {
         // Must be paired with the unsubscribe in Dispose; otherwise the notifier keeps this
         // disposed dialog alive and keeps calling it.
-        VirtualPrinterNotifier.Printed += VirtualPinterPrinted;
+        VirtualPrinterNotifier.Printed += VirtualPrinterPrinted;
     }
 
     public void Dispose()
     {
-        VirtualPrinterNotifier.Printed -= VirtualPinterPrinted;
+        VirtualPrinterNotifier.Printed -= VirtualPrinterPrinted;
     }
 
     private void Close()
@@ -108,7 +108,7 @@ public class VirtualPrinterDialog : ComponentBase, IDisposable
     /// Runs on the notifier's thread. The parameter is overwritten directly, and the title update
     /// and re-render are marshalled through InvokeAsync.
     /// </summary>
-    private void VirtualPinterPrinted(VirtualPrintJobArgs args)
+    private void VirtualPrinterPrinted(VirtualPrintJobArgs args)
     {
         Document = args.Document;
         InvokeAsync(async () =>

@@ -34,17 +34,17 @@ internal class PrioritizedOrderCalculator : IOrderCalculator
     public IOrderCalculation Calculate(OrderCalculatorOptions options = OrderCalculatorOptions.None)
     {
         IOrderCalculationInternal calculation = _calculator.CalculateInternal(options);
-        ICalculatedOrder calclulatedOrder = _calculatedOrderFactory.Create(_calculator, calculation);
+        ICalculatedOrder calculatedOrder = _calculatedOrderFactory.Create(_calculator, calculation);
 
         // These services are resolved on each call instead of in the constructor.
         IState state = _serviceProvider.GetRequiredService<IState>();
         CalculationProvider calculationProvider = new CalculationProvider();
-        CalculateOrderListProvider orderListProvider = new CalculateOrderListProvider(calclulatedOrder, _calculator.Context, state, _calculatorFactory, calculationProvider, _calculatedOrderFactory, _orderListFactory);
+        CalculateOrderListProvider orderListProvider = new CalculateOrderListProvider(calculatedOrder, _calculator.Context, state, _calculatorFactory, calculationProvider, _calculatedOrderFactory, _orderListFactory);
 
         IPriorityService priorityService = _serviceProvider.GetRequiredService<IPriorityService>();
 
         // Priority 
-        PriorityResult priority = priorityService.Evaluate(calclulatedOrder, orderListProvider, PriorityOptions.AssignRank);
+        PriorityResult priority = priorityService.Evaluate(calculatedOrder, orderListProvider, PriorityOptions.AssignRank);
         if(priority.Prioritized)
         {
             IOrderCalculationInternal prioritizedCalculation = priority.Calculation!;

@@ -40,7 +40,7 @@ internal class OrderRecalculator : IOrderRecalculator
     /// </summary>
     public IEnumerable<ICalculatedOrder> Execute()
     {
-        List<ICalculatedOrder> calulatedOrders = [];
+        List<ICalculatedOrder> calculatedOrders = [];
 
         foreach (IOrder order in _orders)
         {
@@ -57,17 +57,17 @@ internal class OrderRecalculator : IOrderRecalculator
                 continue;
             }
 
-            ICalculatedOrder calulatedOrder = _calculatedOrderFactory.Create(calculator, calculation);
+            ICalculatedOrder calculatedOrder = _calculatedOrderFactory.Create(calculator, calculation);
 
-            ValueTuple<ICalculatedOrder, int> position = _prioritizer.Execute(calulatedOrder, calulatedOrders);
-            calulatedOrder = position.Item1;
+            ValueTuple<ICalculatedOrder, int> position = _prioritizer.Execute(calculatedOrder, calculatedOrders);
+            calculatedOrder = position.Item1;
             int index = position.Item2;
 
-            calulatedOrders.Insert(index, calulatedOrder);
+            calculatedOrders.Insert(index, calculatedOrder);
         }
 
         // Ranks are evened out once every order has its position.
-        _rankAdjustor.Adjust(calulatedOrders);
-        return calulatedOrders;
+        _rankAdjustor.Adjust(calculatedOrders);
+        return calculatedOrders;
     }
 }

@@ -35,8 +35,8 @@ namespace Dorroza.Shell.Services.Theme
                 Settings = theme,
                 MudTheme = new MudTheme()
                 {
-                    PaletteLight = MapToMudPallete<PaletteLight>(theme.Palette),
-                    PaletteDark = MapToMudPallete<PaletteDark>(theme.PaletteDark)
+                    PaletteLight = MapToMudPalette<PaletteLight>(theme.Palette),
+                    PaletteDark = MapToMudPalette<PaletteDark>(theme.PaletteDark)
                 }
             };
 
@@ -48,47 +48,47 @@ namespace Dorroza.Shell.Services.Theme
         /// the MudBlazor default. A colour string MudColor cannot parse fails here, on the whole
         /// theme load.
         /// </summary>
-        private T MapToMudPallete<T>(Dorroza.Shell.TemporarySettings.Palette pallete) where T : MudBlazor.Palette, new()
+        private T MapToMudPalette<T>(Dorroza.Shell.TemporarySettings.Palette palette) where T : MudBlazor.Palette, new()
         {
             return new T()
             {
-                Primary = new MudColor(pallete.Primary),
-                Black = new MudColor(pallete.Black),
-                PrimaryContrastText = new MudColor(pallete.PrimaryContrastText),
-                Secondary = new MudColor(pallete.Secondary),
-                SecondaryContrastText = new MudColor(pallete.SecondaryContrastText),
-                Tertiary = new MudColor(pallete.Tertiary),
-                TertiaryContrastText = new MudColor(pallete.TertiaryContrastText),
-                Info = new MudColor(pallete.Info),
-                InfoContrastText = new MudColor(pallete.InfoContrastText),
-                Success = new MudColor(pallete.Success),
-                SuccessContrastText = new MudColor(pallete.SuccessContrastText),
-                Warning = new MudColor(pallete.Warning),
-                WarningContrastText = new MudColor(pallete.WarningContrastText),
-                Error = new MudColor(pallete.Error),
-                ErrorContrastText = new MudColor(pallete.ErrorContrastText),
-                Dark = new MudColor(pallete.Dark),
-                DarkContrastText = new MudColor(pallete.DarkContrastText),
-                TextPrimary = new MudColor(pallete.TextPrimary),
-                TextSecondary = new MudColor(pallete.TextSecondary),
-                ActionDefault = new MudColor(pallete.ActionDefault),
-                ActionDisabled = new MudColor(pallete.ActionDisabled),
-                ActionDisabledBackground = new MudColor(pallete.ActionDisabledBackground),
-                Divider = new MudColor(pallete.Divider),
-                DividerLight = new MudColor(pallete.DividerLight),
-                TableLines = new MudColor(pallete.TableLines),
-                TableStriped = new MudColor(pallete.TableStriped),
-                LinesDefault = new MudColor(pallete.LinesDefault),
-                LinesInputs = new MudColor(pallete.LinesInputs),
-                TextDisabled = new MudColor(pallete.TextDisabled),
-                Background = new MudColor(pallete.Background),
-                BackgroundGray = new MudColor(pallete.BackgroundGrey),
-                Surface = new MudColor(pallete.Surface),
-                DrawerBackground = new MudColor(pallete.DrawerBackground),
-                DrawerText = new MudColor(pallete.DrawerText),
-                DrawerIcon = new MudColor(pallete.DrawerIcon),
-                AppbarBackground = new MudColor(pallete.AppbarBackground),
-                AppbarText = new MudColor(pallete.AppbarText)
+                Primary = new MudColor(palette.Primary),
+                Black = new MudColor(palette.Black),
+                PrimaryContrastText = new MudColor(palette.PrimaryContrastText),
+                Secondary = new MudColor(palette.Secondary),
+                SecondaryContrastText = new MudColor(palette.SecondaryContrastText),
+                Tertiary = new MudColor(palette.Tertiary),
+                TertiaryContrastText = new MudColor(palette.TertiaryContrastText),
+                Info = new MudColor(palette.Info),
+                InfoContrastText = new MudColor(palette.InfoContrastText),
+                Success = new MudColor(palette.Success),
+                SuccessContrastText = new MudColor(palette.SuccessContrastText),
+                Warning = new MudColor(palette.Warning),
+                WarningContrastText = new MudColor(palette.WarningContrastText),
+                Error = new MudColor(palette.Error),
+                ErrorContrastText = new MudColor(palette.ErrorContrastText),
+                Dark = new MudColor(palette.Dark),
+                DarkContrastText = new MudColor(palette.DarkContrastText),
+                TextPrimary = new MudColor(palette.TextPrimary),
+                TextSecondary = new MudColor(palette.TextSecondary),
+                ActionDefault = new MudColor(palette.ActionDefault),
+                ActionDisabled = new MudColor(palette.ActionDisabled),
+                ActionDisabledBackground = new MudColor(palette.ActionDisabledBackground),
+                Divider = new MudColor(palette.Divider),
+                DividerLight = new MudColor(palette.DividerLight),
+                TableLines = new MudColor(palette.TableLines),
+                TableStriped = new MudColor(palette.TableStriped),
+                LinesDefault = new MudColor(palette.LinesDefault),
+                LinesInputs = new MudColor(palette.LinesInputs),
+                TextDisabled = new MudColor(palette.TextDisabled),
+                Background = new MudColor(palette.Background),
+                BackgroundGray = new MudColor(palette.BackgroundGrey),
+                Surface = new MudColor(palette.Surface),
+                DrawerBackground = new MudColor(palette.DrawerBackground),
+                DrawerText = new MudColor(palette.DrawerText),
+                DrawerIcon = new MudColor(palette.DrawerIcon),
+                AppbarBackground = new MudColor(palette.AppbarBackground),
+                AppbarText = new MudColor(palette.AppbarText)
             };
         }
     }

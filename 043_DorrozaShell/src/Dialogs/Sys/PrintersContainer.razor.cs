@@ -169,14 +169,14 @@ public class PrintersContainer : BaseComponent
         // service would keep calling into a disposed component.
         PrintingService.PrinterStatusChanged += OnPrinterStatusChanged;
         PrintingService.PrintQueueCountChanged += OnPrintQueueCountChanged;
-        PrintingService.ReroutingChanged += OnRerountingChanged;
+        PrintingService.ReroutingChanged += OnReroutingChanged;
     }
 
     public override void Dispose()
     {
         PrintingService.PrinterStatusChanged -= OnPrinterStatusChanged;
         PrintingService.PrintQueueCountChanged -= OnPrintQueueCountChanged;
-        PrintingService.ReroutingChanged -= OnRerountingChanged;
+        PrintingService.ReroutingChanged -= OnReroutingChanged;
 
         base.Dispose();
     }
@@ -196,7 +196,7 @@ public class PrintersContainer : BaseComponent
         ReRenderDebounced();
     }
 
-    void OnRerountingChanged()
+    void OnReroutingChanged()
     {
         ReRender();
     }

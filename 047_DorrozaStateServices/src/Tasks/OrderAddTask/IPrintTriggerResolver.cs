@@ -8,5 +8,5 @@ internal interface IPrintTriggerResolver
     /// <summary>
     /// destination may be null when an order has none.
     /// </summary>
-    PrintTrigger Resolve(Step step, int? desitnation);
+    PrintTrigger Resolve(Step step, int? destination);
 }
