@@ -20,17 +20,17 @@ public class ItemAvailabilityDialogComponent : BaseComponent {
 
     public List<ItemAvailabilityView> Items { get; set; } = new();
     public string Search { get; set; } = "";
-    public ItemAilabilityFilterType FilterType { get; set; }
+    public ItemAvailabilityFilterType FilterType { get; set; }
     /// <summary>
     /// MudList binds its selection as object, so this wraps FilterType. A value that is not an
-    /// ItemAilabilityFilterType throws InvalidCastException on the cast.
+    /// ItemAvailabilityFilterType throws InvalidCastException on the cast.
     /// </summary>
     public object SelectedFilterType {
         get {
             return FilterType;
         }
         set {
-            FilterType = (ItemAilabilityFilterType)value;
+            FilterType = (ItemAvailabilityFilterType)value;
         }
     }
     /// <summary>
@@ -40,19 +40,19 @@ public class ItemAvailabilityDialogComponent : BaseComponent {
     /// </summary>
     public List<ItemAvailabilityView> FilteredItems {
         get {
-            if (FilterType == ItemAilabilityFilterType.Limited) {
+            if (FilterType == ItemAvailabilityFilterType.Limited) {
                 if(String.IsNullOrEmpty(Search)) {
                     return Items.Where(i => i.Limited).ToList();
                 }
                 return Items.Where(i => i.Limited && i.Name.Contains(Search, StringComparison.OrdinalIgnoreCase)).ToList();
             }
-            if (FilterType == ItemAilabilityFilterType.FrequentlyUsed) {
+            if (FilterType == ItemAvailabilityFilterType.FrequentlyUsed) {
                 if(String.IsNullOrEmpty(Search)) {
                     return Items.Where(i => i.FrequentlyUsed).ToList();
                 }
                 return Items.Where(i => i.FrequentlyUsed && i.Name.Contains(Search, StringComparison.OrdinalIgnoreCase)).ToList();
             }
-            if (FilterType == ItemAilabilityFilterType.Unavailable) {
+            if (FilterType == ItemAvailabilityFilterType.Unavailable) {
                 if(String.IsNullOrEmpty(Search)) {
                     return Items.Where(i => i.Unavailable).ToList();
                 }
@@ -240,7 +240,7 @@ public class ItemAvailabilityDialogComponent : BaseComponent {
                     __builder3.AddAttribute(30, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder4) => {
                         __builder4.OpenComponent<MudListItem<object>>(31);
                         __builder4.AddAttribute(32, "Class", "px-6 py-2");
-                        __builder4.AddAttribute(33, "Value", (object)ItemAilabilityFilterType.All);
+                        __builder4.AddAttribute(33, "Value", (object)ItemAvailabilityFilterType.All);
                         __builder4.AddAttribute(34, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder5) => {
                             __builder5.AddContent(35, Resources.ItemAvailability.AllItems);
                             __builder5.AddMarkupContent(36, "\n                                    ");
@@ -257,7 +257,7 @@ public class ItemAvailabilityDialogComponent : BaseComponent {
                         __builder4.AddMarkupContent(42, "\n                                ");
                         __builder4.OpenComponent<MudListItem<object>>(43);
                         __builder4.AddAttribute(44, "Class", "px-6 py-2");
-                        __builder4.AddAttribute(45, "Value", (object)ItemAilabilityFilterType.Limited);
+                        __builder4.AddAttribute(45, "Value", (object)ItemAvailabilityFilterType.Limited);
                         __builder4.AddAttribute(46, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder5) => {
                             __builder5.AddContent(47, Resources.ItemAvailability.LimitedItems);
                             __builder5.AddMarkupContent(48, "\n                                    ");
@@ -275,7 +275,7 @@ public class ItemAvailabilityDialogComponent : BaseComponent {
                         __builder4.AddMarkupContent(55, "\n                                ");
                         __builder4.OpenComponent<MudListItem<object>>(56);
                         __builder4.AddAttribute(57, "Class", "px-6 py-2");
-                        __builder4.AddAttribute(58, "Value", (object)ItemAilabilityFilterType.Unavailable);
+                        __builder4.AddAttribute(58, "Value", (object)ItemAvailabilityFilterType.Unavailable);
                         __builder4.AddAttribute(59, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder5) => {
                             __builder5.AddContent(60, Resources.ItemAvailability.UnavailableItems);
                             __builder5.AddMarkupContent(61, "\n                                    ");
@@ -293,7 +293,7 @@ public class ItemAvailabilityDialogComponent : BaseComponent {
                         __builder4.AddMarkupContent(68, "\n                                ");
                         __builder4.OpenComponent<MudListItem<object>>(69);
                         __builder4.AddAttribute(70, "Class", "px-6 py-2");
-                        __builder4.AddAttribute(71, "Value", (object)ItemAilabilityFilterType.FrequentlyUsed);
+                        __builder4.AddAttribute(71, "Value", (object)ItemAvailabilityFilterType.FrequentlyUsed);
                         __builder4.AddAttribute(72, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder5) => {
                             __builder5.AddContent(73, Resources.ItemAvailability.FrequentlyUsed);
                             __builder5.AddMarkupContent(74, "\n                                    ");

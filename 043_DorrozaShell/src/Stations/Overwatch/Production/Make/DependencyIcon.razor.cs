@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace Dorroza.Shell.Stations.Overwatch.Production.Make;
 
-public partial class DependancyIcon : Components.BaseComponent
+public partial class DependencyIcon : Components.BaseComponent
 {
     [Inject] private IOrderChangeNotifier OrderChangeNotifier { get; set; }
 

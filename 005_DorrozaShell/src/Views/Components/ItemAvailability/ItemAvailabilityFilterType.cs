@@ -4,7 +4,7 @@ namespace Dorroza.Shell.Models;
 /// Which items the availability dialog lists. Declared from its callers: nothing of this program
 /// calls it.
 /// </summary>
-public enum ItemAilabilityFilterType
+public enum ItemAvailabilityFilterType
 {
     All,
     FrequentlyUsed,
