@@ -480,9 +480,9 @@ namespace Dorroza.Shell {
         /// <summary>
         ///   Looks up a localized string similar to The diagnostics could not be submitted..
         /// </summary>
-        internal static string DiagnosticSubmitionFailed {
+        internal static string DiagnosticSubmissionFailed {
             get {
-                return ResourceManager.GetString("DiagnosticSubmitionFailed", resourceCulture);
+                return ResourceManager.GetString("DiagnosticSubmissionFailed", resourceCulture);
             }
         }
         

@@ -65,7 +65,7 @@ internal class DiagnosticSubmissionHandler
 
         catch (Exception e)
         {
-            _snackbarService.Add(Resources.DiagnosticSubmitionFailed, Severity.Error, config =>
+            _snackbarService.Add(Resources.DiagnosticSubmissionFailed, Severity.Error, config =>
             {
                 config.RequireInteraction = false;
                 config.ShowCloseIcon = true;
