@@ -14,10 +14,10 @@ namespace Dorroza.Shell.Services.Settings
             // FirstOrDefault returns null when no course has this exact, case-sensitive name, and
             // reading .Id then throws. Courses named Appetizers, Desserts, Drinks and Entrees must
             // therefore exist before this method runs.
-            var c1 = GetCourses().FirstOrDefault(i => i.Name == "Appetizers").Id;
-            var c2 = GetCourses().FirstOrDefault(i => i.Name == "Desserts").Id;
-            var c3 = GetCourses().FirstOrDefault(i => i.Name == "Drinks").Id;
-            var c4 = GetCourses().FirstOrDefault(i => i.Name == "Entrees").Id;
+            var appetizersId = GetCourses().FirstOrDefault(i => i.Name == "Appetizers").Id;
+            var dessertsId = GetCourses().FirstOrDefault(i => i.Name == "Desserts").Id;
+            var drinksId = GetCourses().FirstOrDefault(i => i.Name == "Drinks").Id;
+            var entreesId = GetCourses().FirstOrDefault(i => i.Name == "Entrees").Id;
             // Each ingredient points at an item by Id, and Position sets the order 1 to 4. These
             // four ids match Cheddar Cheese, Pickles, Ketchup and Mustard, which are added further
             // down.
@@ -71,7 +71,7 @@ namespace Dorroza.Shell.Services.Settings
                     new ItemModifierGroup() { ModifierGroupId = TemporarySettingsIds.AllModifierGroup}
                 },
                 Price = 1.99m,
-                CourseId = c4
+                CourseId = entreesId
         };
 
         // Add the items.
@@ -156,8 +156,8 @@ namespace Dorroza.Shell.Services.Settings
             _items.Add(new Item() { Id = Guid.Parse("ba6cfc24-1676-11ed-861d-0242ac120002"), Name = "Crispy", Price = 0m});
             _items.Add(new Item() { Id = Guid.Parse("ba6cfd00-1676-11ed-861d-0242ac120002"), Name = "Mega Crispy", Price = 0m});
 
-            // Drinks get CourseId c3, the course looked up by the name "Drinks".
-            _items.Add(new Item() { Id = Guid.Parse("9a6d6e58-1677-11ed-861d-0242ac120002"), Name = "Fountain Soda", Price = 0m, CourseId = c3,
+            // Drinks get CourseId drinksId, the course looked up by the name "Drinks".
+            _items.Add(new Item() { Id = Guid.Parse("9a6d6e58-1677-11ed-861d-0242ac120002"), Name = "Fountain Soda", Price = 0m, CourseId = drinksId,
                 ModifierGroups = new List<ItemModifierGroup>
                 {
                     new ItemModifierGroup() { ModifierGroupId = Guid.Parse("9a6d76be-1677-11ed-861d-0242ac120002") }
@@ -165,19 +165,19 @@ namespace Dorroza.Shell.Services.Settings
             });
             // Bottled Water is the only item with a Sku. It is kept as a string so that every
             // digit stays as written.
-            _items.Add(new Item() { Id = Guid.Parse("9a6d6f3e-1677-11ed-861d-0242ac120002"), Name = "Bottled Water", Price = 0m, CourseId = c3, Sku = "719362621142"});
-            _items.Add(new Item() { Id = Guid.Parse("9a6d701a-1677-11ed-861d-0242ac120002"), Name = "Milk Shake", Price = 0m, CourseId = c3,
+            _items.Add(new Item() { Id = Guid.Parse("9a6d6f3e-1677-11ed-861d-0242ac120002"), Name = "Bottled Water", Price = 0m, CourseId = drinksId, Sku = "719362621142"});
+            _items.Add(new Item() { Id = Guid.Parse("9a6d701a-1677-11ed-861d-0242ac120002"), Name = "Milk Shake", Price = 0m, CourseId = drinksId,
                 ModifierGroups = new List<ItemModifierGroup>
                 {
                     new ItemModifierGroup() { ModifierGroupId = Guid.Parse("9a6d7790-1677-11ed-861d-0242ac120002") }
                 }
             });
-            _items.Add(new Item() { Id = Guid.Parse("9a6d70ec-1677-11ed-861d-0242ac120002"), Name = "Coke", Price = 0m, CourseId = c3 });
-            _items.Add(new Item() { Id = Guid.Parse("9a6d71d2-1677-11ed-861d-0242ac120002"), Name = "Diet Coke", Price = 0m, CourseId = c3});
-            _items.Add(new Item() { Id = Guid.Parse("9a6d7376-1677-11ed-861d-0242ac120002"), Name = "Mountain Dew", Price = 0m, CourseId = c3});
-            _items.Add(new Item() { Id = Guid.Parse("9a6d7452-1677-11ed-861d-0242ac120002"), Name = "Chocolate", Price = 0m, CourseId = c3});
-            _items.Add(new Item() { Id = Guid.Parse("9a6d751a-1677-11ed-861d-0242ac120002"), Name = "Vanilla", Price = 0m, CourseId = c3});
-            _items.Add(new Item() { Id = Guid.Parse("9a6d75ec-1677-11ed-861d-0242ac120002"), Name = "Strawberry", Price = 0m, CourseId = c3});
+            _items.Add(new Item() { Id = Guid.Parse("9a6d70ec-1677-11ed-861d-0242ac120002"), Name = "Coke", Price = 0m, CourseId = drinksId });
+            _items.Add(new Item() { Id = Guid.Parse("9a6d71d2-1677-11ed-861d-0242ac120002"), Name = "Diet Coke", Price = 0m, CourseId = drinksId});
+            _items.Add(new Item() { Id = Guid.Parse("9a6d7376-1677-11ed-861d-0242ac120002"), Name = "Mountain Dew", Price = 0m, CourseId = drinksId});
+            _items.Add(new Item() { Id = Guid.Parse("9a6d7452-1677-11ed-861d-0242ac120002"), Name = "Chocolate", Price = 0m, CourseId = drinksId});
+            _items.Add(new Item() { Id = Guid.Parse("9a6d751a-1677-11ed-861d-0242ac120002"), Name = "Vanilla", Price = 0m, CourseId = drinksId});
+            _items.Add(new Item() { Id = Guid.Parse("9a6d75ec-1677-11ed-861d-0242ac120002"), Name = "Strawberry", Price = 0m, CourseId = drinksId});
         }
 
         private void AddItemGroups()
