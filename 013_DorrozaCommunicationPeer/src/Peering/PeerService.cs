@@ -266,9 +266,9 @@ internal class PeerService : IPeerServiceInternal
         }
         else if (changeType == DeviceChangeType.Registered)
         {
-            var device2 = _devices.GetDevice(number);
+            var device = _devices.GetDevice(number);
 
-            if (!device2.IsRegistered)
+            if (!device.IsRegistered)
             {
                 shouldPeer = false;
             }

@@ -32,7 +32,7 @@ namespace Dorroza.Messaging.Texts
 
             // The guest-facing name, when set, is used only inside the message body. The SiteName
             // field keeps the plain site name.
-            var siteName2 = string.IsNullOrEmpty(siteGuestFacingName) ? siteName : siteGuestFacingName;
+            var messageSiteName = string.IsNullOrEmpty(siteGuestFacingName) ? siteName : siteGuestFacingName;
 
             return new TextRequest
             {
@@ -41,7 +41,7 @@ namespace Dorroza.Messaging.Texts
                 GuestMessage = message.GuestMessage.Number,
                 GuestMessageName = message.GuestMessage.Name,
                 Id = System.Guid.NewGuid(),
-                Message = BuildMessage(message, order, siteName2),
+                Message = BuildMessage(message, order, messageSiteName),
                 Order = order?.Id,
                 OrderName = order?.Name,
                 Phone = phone,

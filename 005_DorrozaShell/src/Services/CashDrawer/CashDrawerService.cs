@@ -59,11 +59,11 @@ namespace Dorroza.Shell.Services.CashDrawer
                         continue;
                     }
 
-                    var settings1 = new CashDrawerSettings
+                    var settings = new CashDrawerSettings
                     {
                         DataBits = 8
                     };
-                    iCashDrawer= plugin.GetDrawer(settings1);
+                    iCashDrawer= plugin.GetDrawer(settings);
                     if (iCashDrawer == null)
                     {
                         _messageDialogService.PromptErrorAsync(Dorroza.Shell.Resources.CashDrawerService.ErrorInitializingCashDrawer + " " + drawer.Name);

@@ -196,7 +196,7 @@ internal sealed class ScanStateClient(
             return new ScanResult(ScanResultStatus.Success);
         }
 
-        var fulfillmentOrder2 = new Dorroza.State.Services.FulfillmentOrder
+        var fulfillOrder = new Dorroza.State.Services.FulfillmentOrder
         {
             Id = fulfillmentOrder.Id,
             Station = fulfillmentOrder.Station,
@@ -205,7 +205,7 @@ internal sealed class ScanStateClient(
 
         try
         {
-            await stateService.FulfillFulfillmentOrderAsync(fulfillmentOrder2);
+            await stateService.FulfillFulfillmentOrderAsync(fulfillOrder);
             // Waits up to 5000 ms for IsFulfilled before reporting success.
             await state.WaitForConditionAsync(() => fulfillmentOrder.IsFulfilled, 5000);
         }
