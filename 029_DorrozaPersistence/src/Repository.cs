@@ -103,7 +103,7 @@ public abstract class Repository<TDbContext> : IDisposable, IRepository
         try
         {
             // Clear the connection pool for the device so that another process can delete the
-            // database file. See https://github.com/dotnet/efcore/issues/26580.
+            // database file.
             using var dbContext = _contextFactory.CreateDbContext();
 
             SqliteConnection.ClearPool((SqliteConnection)dbContext.Database.GetDbConnection());

@@ -28,8 +28,8 @@ builder.Services.AddSingleton<IDeviceHostRuntimeProperties, DeviceHostRuntimePro
 // to show on. A page that has gone (a reload, a closed tab) ends at once here, rather than being
 // kept for minutes to reconnect, so that nothing of the application calls into it.
 builder.Services.AddRazorComponents().AddInteractiveServerComponents(i => i.DisconnectedCircuitMaxRetained = 0);
-// An open page reconnects while the host stops and holds the stop for the whole timeout (ASP.NET
-// Core issue 58947); the device's services have terminated by then, so the wait is kept short.
+// An open page reconnects while the host stops and holds the stop for the whole timeout; the
+// device's services have terminated by then, so the wait is kept short.
 builder.Services.Configure<HostOptions>(i => i.ShutdownTimeout = TimeSpan.FromSeconds(3));
 
 var app = builder.Build();
