@@ -1041,8 +1041,7 @@ internal class EpsonPrinter: IPrinter
         // pL = 6 covers m, fn, the two key codes and the two scale bytes that follow the header,
         // and the scale is fixed at 1 x 1. The image is always centred, and that justification
         // stays in effect for following lines until a different one is set.
-        var command = new byte[] { 0x1d, 0x28, 0x4c, pL, 0x00, 48, 69, image.KeyCode1, image.KeyCode2, 1, 1 };
-        await _connection.SendAsync(command, cancellationToken);
+        await _connection.SendAsync(new byte[] { 0x1d, 0x28, 0x4c, pL, 0x00, 48, 69, image.KeyCode1, image.KeyCode2, 1, 1 }, cancellationToken);
     }
 
     /// <summary>

@@ -135,7 +135,7 @@ public class OrderViewService : IOrderViewService
 
         lock (stateLock)
         {
-            OrderView orderView = new()
+            return new()
             {
                 Balance = order.Balance,
                 Closed = order.IsClosed,
@@ -153,8 +153,6 @@ public class OrderViewService : IOrderViewService
                 TaxExempt = order.IsTaxExempt,
                 Total = order.Total
             };
-
-            return orderView;
         }
     }
 
@@ -176,7 +174,7 @@ public class OrderViewService : IOrderViewService
 
     private OrderItemView MapToOrderItemView(IOrderItem orderItem)
     {
-        OrderItemView orderItemView = new()
+        return new()
         {
             Id = orderItem.Id,
             ItemId = orderItem.ItemId,
@@ -194,7 +192,6 @@ public class OrderViewService : IOrderViewService
             IsSent = orderItem.IsSent,
             SplitCount = orderItem.SplitCount
         };
-        return orderItemView;
     }
 
     /// <summary>
@@ -215,7 +212,7 @@ public class OrderViewService : IOrderViewService
 
     private OrderItemModifierView MapToOrderItemModifierView(IOrderItemModifier orderItemModifier, Guid orderItemId)
     {
-        OrderItemModifierView orderItemModifierView = new OrderItemModifierView()
+        return new OrderItemModifierView()
         {
             Id = orderItemModifier.Id,
             OrderItemId = orderItemId,
@@ -227,8 +224,6 @@ public class OrderViewService : IOrderViewService
             Quantity = orderItemModifier.Quantity,
             Modifiers = MapToOrderItemModifierViewList(orderItemModifier.Modifiers, orderItemId)
         };
-
-        return orderItemModifierView;
     }
 
     private List<OrderPaymentView> MapToOrderPaymentViewList(IReadOnlyList<IPayment> orderPayments)
@@ -244,13 +239,12 @@ public class OrderViewService : IOrderViewService
 
     private OrderPaymentView MapToOrderPaymentView(IPayment orderPayment)
     {
-        OrderPaymentView orderPaymentView = new OrderPaymentView()
+        return new OrderPaymentView()
         {
             Id = orderPayment.Id,
             Name = GetTenderName(orderPayment.TenderId),
             Amount = orderPayment.Amount
         };
-        return orderPaymentView;
     }
 
     private List<OrderSurchargeView> MapToOrderSurchargeViewList(IReadOnlyList<IOrderSurcharge> orderSurcharges)
@@ -266,13 +260,12 @@ public class OrderViewService : IOrderViewService
 
     private OrderSurchargeView MapToOrderSurchargeView(IOrderSurcharge orderSurcharge)
     {
-        OrderSurchargeView orderSurchargeView = new OrderSurchargeView()
+        return new OrderSurchargeView()
         {
             Id = orderSurcharge.Id,
             Name = orderSurcharge.Name,
             Amount = orderSurcharge.Amount
         };
-        return orderSurchargeView;
     }
 
     /// <summary>

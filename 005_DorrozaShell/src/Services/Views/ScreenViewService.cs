@@ -76,7 +76,7 @@ public class ScreenViewService : IScreenViewService
             return null;
         }
 
-        PanelView panelView = new()
+        return new()
         {
             Id = panel.Id,
             Height = panel.Height,
@@ -87,7 +87,6 @@ public class ScreenViewService : IScreenViewService
             Name = panel.Name,
             Controls = panel.Controls
         };
-        return panelView;
     }
 
 }
