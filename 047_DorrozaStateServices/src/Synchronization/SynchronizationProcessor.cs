@@ -610,9 +610,9 @@ internal class SynchronizationProcessor(
         switch (result)
         {
             case PushResult.Success:
-                var ignoreSente = await ProcessServerIgnorePushAsync(cancellationToken);
+                var ignoresSent = await ProcessServerIgnorePushAsync(cancellationToken);
 
-                if (ignoreSente)
+                if (ignoresSent)
                 {
                     _serverPushDueTime = _timeProvider.GetLocalNow().AddMilliseconds(ServerEventPushFrequencyMilliseconds);
                     return null;
