@@ -1,4 +1,4 @@
-// Stand-in for the Windows host (011_DorrozaApplicationWindows: WPF with a BlazorWebView, and the
+// Stand-in for the Windows host (Dorroza/Application/Windows, 011: WPF with a BlazorWebView, and the
 // Windows Program in 005), which can't run here. It takes the same steps as that Program and
 // WindowsDeviceApplicationBuilder, and shows Root through ASP.NET Core's Blazor server rendering
 // on 127.0.0.1 instead of a window.
