@@ -193,12 +193,12 @@ internal class DeviceDataSynchronizer : IDeviceDataSynchronizer
 
         using (_lockObject.EnterScope())
         {
-            // Pending flags are merged only on request triggers, but they are cleared on every
-            // refresh that reaches this point.
+            // Pending flags are merged only on request triggers; only the flags this refresh
+            // processes are cleared, so the rest wait for the request-triggered refresh.
             if (context.Triggers.HasFlag(RefreshTriggers.Target))
                 targets |= _targets;
 
-            _targets = SynchronizationTargets.None;
+            _targets &= ~targets;
         }
 
         return targets;

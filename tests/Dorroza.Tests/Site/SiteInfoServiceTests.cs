@@ -1,8 +1,11 @@
+using System.Collections.Concurrent;
 using Dorroza.Application;
 using Dorroza.Communication.Peer.Notifications;
 using Dorroza.Communication.Server;
 using Dorroza.Data;
 using Dorroza.Device.Services;
+using Dorroza.Devices;
+using Dorroza.Devices.Synchronization;
 using Dorroza.Persistence.System;
 using Dorroza.SiteInfo;
 using Dorroza.Tests.Persistence;
@@ -54,5 +57,32 @@ public class SiteInfoServiceTests
         var stored = await services.GetRequiredService<ISystemRepository>().GetSiteInfoAsync(CancellationToken.None);
         Assert.Equal("Europe/Madrid", stored!.TimeZone);
         await services.GetRequiredService<ISystemRepository>().TerminateAsync();
+    }
+
+    [Fact]
+    public async Task ADeviceChange_PendingWhileTheLeaderRefreshesForAnotherCause_IsSynchronizedOnItsOwnRefresh()
+    {
+        var synchronized = 0;
+        await using var services = new ServiceCollection()
+            .AddLogging()
+            .AddDeviceServices()
+            .AddSingleton(Fake.Of<INotificationService>())
+            .AddSingleton(Fake.Of<IRegistrationSynchronizer>(("SynchronizeAsync", (Dictionary<int, DeviceRegistration> _, CancellationToken _) => Task.FromResult(new List<int>()))))
+            .AddSingleton(Fake.Of<IDeviceSynchronizer>(("SynchronizeAsync", (ConcurrentDictionary<int, Dorroza.Persistence.System.Device> _, CancellationToken _) =>
+            {
+                synchronized++;
+                return Task.FromResult(new List<DeviceChange>());
+            })))
+            .BuildServiceProvider();
+        var synchronizer = services.GetRequiredService<IDeviceDataSynchronizer>();
+        await synchronizer.InitializeAsync(1, new() { [1] = new() { Number = 1 } }, [], CancellationToken.None);
+        await synchronizer.ProcessAsync(new RefreshContext(RefreshTriggers.Initial, true, true, 1, false), CancellationToken.None);
+
+        // The change's own refresh comes after one for a leader change notice.
+        synchronizer.OnDevicesChanged();
+        await synchronizer.ProcessAsync(new RefreshContext(RefreshTriggers.LeaderChanged, true, true, 1, false), CancellationToken.None);
+        await synchronizer.ProcessAsync(new RefreshContext(RefreshTriggers.Target, true, true, 1, false), CancellationToken.None);
+
+        Assert.Equal(2, synchronized);
     }
 }
