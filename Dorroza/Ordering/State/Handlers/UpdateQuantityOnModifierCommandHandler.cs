@@ -9,13 +9,13 @@ internal class UpdateQuantityOnModifierCommandHandler : OrderCommandHandler<Upda
     }
 
     /// <summary>
-    /// Unlike the other item handlers, this one reports no order change after updating the modifier
-    /// quantity.
+    /// Changes one modifier's quantity and reports the modifiers as updated.
     /// </summary>
     protected override void HandleCommand(UpdateQuantityOnModifierCommand command, Order order)
     {
         OrderItem item = GetValidOrderItem(command.OrderItemId, order);
         OrderItemModifier modifier = GetValidOrderItemModifier(command.ModifierId, item);
         modifier.UpdateQuantity(command.Quantity);
+        order.ReportChange(OrderChangedType.ModifiersUpdated);
     }
 }
