@@ -1,16 +1,20 @@
 using System.Collections.Concurrent;
 using Dorroza.Application;
+using Dorroza.Communication.Peer.Leadership;
 using Dorroza.Communication.Peer.Notifications;
 using Dorroza.Communication.Server;
 using Dorroza.Data;
 using Dorroza.Device.Services;
+using Dorroza.Device.Services.Refresh;
 using Dorroza.Devices;
 using Dorroza.Devices.Synchronization;
 using Dorroza.Persistence.System;
 using Dorroza.SiteInfo;
 using Dorroza.Tests.Persistence;
 using Dorroza.Tests.State;
+using Dorroza.Threading;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
 
 namespace Dorroza.Tests.Site;
 
@@ -84,5 +88,57 @@ public class SiteInfoServiceTests
         await synchronizer.ProcessAsync(new RefreshContext(RefreshTriggers.Target, true, true, 1, false), CancellationToken.None);
 
         Assert.Equal(2, synchronized);
+    }
+
+    /// <summary>
+    /// A device with no stored site info whose site, or leader, has it named "Main Street".
+    /// </summary>
+    private static ServiceProvider CreateServices(TempDirectories directories) => new ServiceCollection()
+        .AddLogging()
+        .AddSharedServices()
+        .AddSystemPersistence()
+        .AddDeviceServices()
+        .AddSingleton<IApplicationDirectories>(directories)
+        .AddSingleton<IDeviceHostConfigProperties>(new HostDevice())
+        .AddSingleton(Fake.Of<IServerCommunication>())
+        .AddSingleton(Fake.Of<INotificationService>())
+        .AddSingleton(Fake.Of<IRemoteSiteInfoProvider>(("GetSiteInfoAsync", (RefreshContext _, CancellationToken _) =>
+            Task.FromResult(new Dorroza.Site.SiteInfo
+            {
+                BrandId = Guid.NewGuid(),
+                BrandName = "Dorroza",
+                SiteGuestFacingName = "Main Street",
+                SiteName = "Main Street",
+                TimeZone = "Europe/Madrid"
+            }))))
+        .BuildServiceProvider();
+
+    [Fact]
+    public async Task TheLeader_ConnectedWhenTheRefreshMonitorStarts_RefreshesSiteInfoOnItsFirstCycle()
+    {
+        using var directories = new TempDirectories();
+        await using var services = CreateServices(directories);
+        var siteInfo = services.GetRequiredService<ISiteInfoServiceInternal>();
+        var changed = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+        siteInfo.SiteInfoChanged += () => changed.TrySetResult();
+        await siteInfo.InitializeAsync(CancellationToken.None);
+        // Reading the leader state takes a moment, as the loop's thread may already be running.
+        var leader = Fake.Of<ILeaderService>(("get_IsLeader", () => { Thread.Sleep(500); return (bool?)true; }), ("get_LeaderDevice", () => (int?)1));
+        var monitor = new RefreshMonitor([ActivatorUtilities.CreateInstance<SiteInfoRefreshTarget>(services)], leader,
+            Fake.Of<IServerConnectionStatus>(("get_IsConnected", () => true)), new NoUpgrade(), new HostDevice(),
+            services.GetRequiredService<IBackgrounderFactory>(), services.GetRequiredService<ILogger<RefreshMonitor>>());
+
+        monitor.Start();
+        try
+        {
+            await changed.Task.WaitAsync(TimeSpan.FromSeconds(10));
+        }
+        finally
+        {
+            monitor.Stop();
+        }
+
+        Assert.Equal("Main Street", siteInfo.GetSiteInfo()!.SiteName);
+        await services.GetRequiredService<ISystemRepository>().TerminateAsync();
     }
 }

@@ -56,9 +56,8 @@ namespace Dorroza.Device.Services.Refresh
         public void Start()
         {
             _logger.LogDebug("Starting refresh monitor.");
-            // Subscriptions and the initial state reads come after the loop is started, so early
-            // events may already trigger a wake before these fields are set.
-            _backgrounder.Start();
+            // Subscriptions and the initial state reads come before the loop is started, so its
+            // first cycle sees the current state.
             _leaderService.LeaderChanged += LeaderService_LeaderChanged;
             _serverConnectionStatus.StatusChanged+= ServerConnectionStatus_StatusChanged;
             _upgradeService.UpgradeRequired += UpgradeService_UpgradeRequired;
@@ -66,6 +65,7 @@ namespace Dorroza.Device.Services.Refresh
             _isServerConnected = _serverConnectionStatus.IsConnected;
             _leaderDevice = _leaderService.LeaderDevice;
             _upgradeRequired = _upgradeService.IsUpgradeRequired;
+            _backgrounder.Start();
         }
 
         public void Stop()
