@@ -116,7 +116,10 @@ namespace Dorroza.Device.Services.Refresh
                     if (!await target.Target.ProcessAsync(target.Context, cancellationToken))
                     {
                         // Target processing was terminated early, trigger reattempt.
-                        _targets[target.Target] |= target.Context.Triggers | RefreshTriggers.Retry;
+                        lock (_lockObject)
+                        {
+                            _targets[target.Target] |= target.Context.Triggers | RefreshTriggers.Retry;
+                        }
                     }
                 }
                 catch (OperationCanceledException) { }
