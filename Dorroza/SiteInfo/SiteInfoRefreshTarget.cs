@@ -118,8 +118,8 @@ internal class SiteInfoRefreshTarget : IRefreshTarget
         }
         else
         {
-            // The leader is the master for all values.
-            if (context.Triggers.HasFlag(RefreshTriggers.LeaderChanged))
+            // The leader is the master for all values; its change notices wake this device.
+            if (context.Triggers.HasFlag(RefreshTriggers.LeaderChanged) || context.Triggers.HasFlag(RefreshTriggers.Target))
             {
                 return true;
             }

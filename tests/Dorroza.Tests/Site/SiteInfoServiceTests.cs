@@ -141,4 +141,20 @@ public class SiteInfoServiceTests
         Assert.Equal("Main Street", siteInfo.GetSiteInfo()!.SiteName);
         await services.GetRequiredService<ISystemRepository>().TerminateAsync();
     }
+
+    [Fact]
+    public async Task AFollower_WokenByItsLeadersSiteInfoChangeNotice_RefreshesSiteInfo()
+    {
+        using var directories = new TempDirectories();
+        await using var services = CreateServices(directories);
+        var siteInfo = services.GetRequiredService<ISiteInfoServiceInternal>();
+        await siteInfo.InitializeAsync(CancellationToken.None);
+        var target = ActivatorUtilities.CreateInstance<SiteInfoRefreshTarget>(services);
+        target.Initialize(Fake.Of<IRefreshHost>());
+
+        Assert.True(await target.ProcessAsync(new RefreshContext(RefreshTriggers.Target, true, false, 2, false), CancellationToken.None));
+
+        Assert.Equal("Main Street", siteInfo.GetSiteInfo()?.SiteName);
+        await services.GetRequiredService<ISystemRepository>().TerminateAsync();
+    }
 }
