@@ -62,9 +62,9 @@ public class PeerHostTests
         public DeviceSettings? GetSettings(int number) => new();
     }
 
-    private sealed class Network : ICommunicationStatus
+    private sealed class Network(bool available) : ICommunicationStatus
     {
-        public bool IsNetworkAvailable => true;
+        public bool IsNetworkAvailable => available;
         public IReadOnlyList<IPAddress> LocalIPAddresses => [IPAddress.Parse("10.0.0.1")];
         public event Action<bool>? NetworkAvailabilityChanged { add { } remove { } }
     }
@@ -89,7 +89,7 @@ public class PeerHostTests
         public string GetUpgrade() => Path.Combine(root, "upgrade");
     }
 
-    private static ServiceProvider CreateServices(int port, int discoveryPort = 0, int peerConnectionTimeout = 30_000)
+    private static ServiceProvider CreateServices(int port, int discoveryPort = 0, int peerConnectionTimeout = 30_000, bool network = true)
     {
         var host = new Host();
         return new ServiceCollection()
@@ -111,7 +111,7 @@ public class PeerHostTests
             .AddSingleton<IDeviceHostRuntimeProperties>(host)
             .AddSingleton<IDeviceService, Devices>()
             .AddSingleton<IDeviceSettingsProvider, Settings>()
-            .AddSingleton<ICommunicationStatus, Network>()
+            .AddSingleton<ICommunicationStatus>(new Network(network))
             .AddSingleton<ISystemInfo, System>()
             .AddSingleton<IUpgradeStatus, Upgrade>()
             .BuildServiceProvider();
@@ -270,6 +270,24 @@ public class PeerHostTests
 
             Assert.Equal(AuthenticationResultCode.Success, authenticated.Reply!.Code);
             while (await statuses.Reader.ReadAsync().AsTask().WaitAsync(TimeSpan.FromSeconds(10)) != DiscoveryStatus.Disabled) { }
+        }
+        finally
+        {
+            peerCommunication.Terminate();
+        }
+    }
+
+    [Fact]
+    public async Task WithNoNetwork_DiscoveryIsReportedDisabled()
+    {
+        using var services = CreateServices(FreePort(), FreePort(), network: false);
+        var status = new TaskCompletionSource<DiscoveryStatus>(TaskCreationOptions.RunContinuationsAsynchronously);
+        services.GetRequiredService<IPeerService>().DiscoveryStatusChanged += s => status.TrySetResult(s);
+        var peerCommunication = services.GetRequiredService<IPeerCommunication>();
+        peerCommunication.Initialize();
+        try
+        {
+            Assert.Equal(DiscoveryStatus.Disabled, await status.Task.WaitAsync(TimeSpan.FromSeconds(10)));
         }
         finally
         {

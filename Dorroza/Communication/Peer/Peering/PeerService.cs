@@ -206,7 +206,7 @@ internal class PeerService : IPeerServiceInternal
 
         if (status == DiscoveryEnabledStatus.NoNetwork)
         {
-            RaiseDiscoveryStatusChanged(DiscoveryStatus.Running);
+            RaiseDiscoveryStatusChanged(DiscoveryStatus.Disabled);
             return;
         }
     }
