@@ -53,4 +53,19 @@ public class ShellServicesTests
         Assert.Equal("Total due including service 12.00\n", lines[1]);
         Assert.Equal(" Thank you for dining with us\n", lines[2]);
     }
+
+    [Fact]
+    public void SettingsService_SeedsThePrinterWithItsPlugin()
+    {
+        var device = new Dorroza.Ordering.Settings.Device { Id = Guid.NewGuid() };
+        var courses = new[] { "Appetizers", "Desserts", "Drinks", "Entrees" }.Select(n => new Dorroza.Settings.Site.Course { Id = Guid.NewGuid(), Name = n }).ToList();
+        var service = new SettingsService(
+            Fake.Of<Dorroza.Ordering.Settings.IOrderingSettingsService>(("GetDevice", (byte _) => device)),
+            Fake.Of<Dorroza.Settings.ISharedSettingsService>(("GetCourses", () => courses)),
+            Fake.Of<Dorroza.Application.IDeviceHost>());
+
+        var printer = Assert.Single(service.GetPrinters());
+        Assert.Equal(device.Id, printer.DeviceId);
+        Assert.Equal(PluginType.Printer, service.GetPlugin(printer.PrinterPluginId)?.Type);
+    }
 }

@@ -210,6 +210,7 @@ namespace Dorroza.Shell.Services.Settings
                 Type = PluginType.Printer,
                 AssemblyPath = "c:\\TestProjets\\EpsonSerialPrinter\\bin\\Debug\\net6.0\\EpsonPrinters.dll"
             };
+            _plugins.Add(printer);
             
             // Width 42 is the number of characters per printed line, and the script's left/right
             // and centered lines are laid out within it. The serial settings (ComPort, BaudRate,
@@ -228,6 +229,7 @@ namespace Dorroza.Shell.Services.Settings
                 Width = 42,
                 StoredImageNumber = PrinterImageNumber.One
             };
+            _printers.Add(printer1);
 
         }
         private void AddModifierCodes()
