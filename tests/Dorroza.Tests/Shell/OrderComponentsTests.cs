@@ -4,12 +4,15 @@ using Dorroza.Shell;
 using Dorroza.Shell.Components.Buttons;
 using Dorroza.Shell.Dialogs.OrderDetails;
 using Dorroza.Shell.Handlers;
+using Dorroza.Shell.Models.OrderViews;
 using Dorroza.Shell.Monitors;
 using Dorroza.Shell.Resolvers;
 using Dorroza.Shell.Services;
+using Dorroza.Shell.Services.UI;
 using Dorroza.Shell.Stations.Make.MakeItem;
 using Dorroza.Shell.Stations.Make.Released;
 using Dorroza.Shell.Utilities;
+using Dorroza.Shell.Views.Bases;
 using Dorroza.State;
 using Dorroza.State.Changes;
 using Dorroza.State.Commands;
@@ -194,5 +197,32 @@ public class OrderComponentsTests
         await using var _ = renderer;
 
         Assert.Contains(Dorroza.Shell.Resources.AllItemsFinished, await html());
+    }
+
+    private sealed class OrderFollower : BaseOrderingComponent
+    {
+        public TaskCompletionSource Hold { get; } = new();
+
+        public void Follow() => OnParametersSet();
+
+        protected override Task OnOrderChangedAsync() => Hold.Task;
+    }
+
+    [Fact]
+    public async Task OrderingComponent_TakesAnOrderChangeThatArrivesWhileAnotherWaits()
+    {
+        var ui = Fake.Of<IOrderingUIState>();
+        var follower = new OrderFollower { OrderingUIState = ui };
+        follower.Follow();
+        var (first, updated, next) = (new OrderView(), new OrderView(), new OrderView());
+
+        Fake.Raise(ui, nameof(IOrderingUIState.CurrentOrderChanged), null, new CurrentOrderChangedEventArgs(first));
+        Fake.Raise(ui, nameof(IOrderingUIState.CurrentOrderUpdated), null, new CurrentOrderUpdatedEventArgs(updated, default));
+        Fake.Raise(ui, nameof(IOrderingUIState.CurrentOrderChanged), null, new CurrentOrderChangedEventArgs(next));
+        follower.Hold.SetResult();
+
+        for (var i = 0; i < 50 && follower.Order != next; i++)
+            await Task.Delay(100);
+        Assert.Same(next, follower.Order);
     }
 }

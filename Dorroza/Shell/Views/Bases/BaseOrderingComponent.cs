@@ -30,7 +30,8 @@ namespace Dorroza.Shell.Views.Bases
 
         public OrderView? Order { get; private set; }
         public PartyView? Party { get; private set; }
-        private bool waitingToProcess = false;
+        private int queuedEvents = 0;
+        private int servedEvents = 0;
 
         /// <summary>
         /// Counts completed renders; incremented after each render, including the first.
@@ -73,21 +74,20 @@ namespace Dorroza.Shell.Views.Bases
         /// </summary>
         private async void OrderingUIState_CurrentOrderChanged(object? sender, CurrentOrderChangedEventArgs e)
         {
-            // waitingToProcess is shared by all four handlers, so while one waits, any other event
-            // arriving is dropped, not queued.
-            if (waitingToProcess) return;
-            // Polls every 25 ms until the handler that is running leaves Processing.
-            while (State == ComponentState.Processing)
+            // The turn is shared by all four handlers, so events are taken in the order they
+            // arrive. Polls every 25 ms until the earlier events are taken and the handler that is
+            // running leaves Processing.
+            var turn = Interlocked.Increment(ref queuedEvents) - 1;
+            while (turn != servedEvents || State == ComponentState.Processing)
             {
-                waitingToProcess = true;
                 await Task.Delay(25);
             }
-            // Cleared before processing so the next event can wait its turn.
-            waitingToProcess = false;
+            // Passed on before processing so the next event can wait its turn.
+            servedEvents++;
 
             try
             {
-                // Marks the component busy so events arriving meanwhile wait or are dropped.
+                // Marks the component busy so events arriving meanwhile wait.
                 State = ComponentState.Processing;
                 Order = e.Order;
                 await OnOrderChangedAsync();
@@ -104,13 +104,12 @@ namespace Dorroza.Shell.Views.Bases
 
         private async void OrderingUIState_CurrentOrderUpdated(object? sender, CurrentOrderUpdatedEventArgs e)
         {
-            if (waitingToProcess) return;
-            while (State == ComponentState.Processing)
+            var turn = Interlocked.Increment(ref queuedEvents) - 1;
+            while (turn != servedEvents || State == ComponentState.Processing)
             {
-                waitingToProcess = true;
                 await Task.Delay(25);
             }
-            waitingToProcess = false;
+            servedEvents++;
 
             try
             {
@@ -129,13 +128,12 @@ namespace Dorroza.Shell.Views.Bases
 
         private async void OrderingUIState_CurrentPartyChanged(object? sender, CurrentPartyChangedEventArgs e)
         {
-            if (waitingToProcess) return;
-            while (State == ComponentState.Processing)
+            var turn = Interlocked.Increment(ref queuedEvents) - 1;
+            while (turn != servedEvents || State == ComponentState.Processing)
             {
-                waitingToProcess = true;
                 await Task.Delay(25);
             }
-            waitingToProcess = false;
+            servedEvents++;
 
             try
             {
@@ -154,13 +152,12 @@ namespace Dorroza.Shell.Views.Bases
 
         private async void OrderingUIState_CurrentPartyUpdated(object? sender, CurrentPartyUpdatedEventArgs e)
         {
-            if (waitingToProcess) return;
-            while (State == ComponentState.Processing)
+            var turn = Interlocked.Increment(ref queuedEvents) - 1;
+            while (turn != servedEvents || State == ComponentState.Processing)
             {
-                waitingToProcess = true;
                 await Task.Delay(25);
             }
-            waitingToProcess = false;
+            servedEvents++;
 
             try
             {
