@@ -1,3 +1,4 @@
+using Dorroza.Components.Device;
 using Dorroza.Settings;
 using Dorroza.Settings.Site;
 using Dorroza.Shell;
@@ -6,15 +7,18 @@ using Dorroza.Shell.Dialogs.OrderDetails;
 using Dorroza.Shell.Handlers;
 using Dorroza.Shell.Models.OrderViews;
 using Dorroza.Shell.Monitors;
+using Dorroza.Shell.Providers;
 using Dorroza.Shell.Resolvers;
 using Dorroza.Shell.Services;
 using Dorroza.Shell.Services.UI;
+using Dorroza.Shell.Stations.Make.Dialogs;
 using Dorroza.Shell.Stations.Make.MakeItem;
 using Dorroza.Shell.Stations.Make.Released;
 using Dorroza.Shell.Utilities;
 using Dorroza.Shell.Views.Bases;
 using Dorroza.State;
 using Dorroza.State.Changes;
+using Dorroza.State.Services;
 using Dorroza.State.Commands;
 using Dorroza.Tests.State;
 using Microsoft.AspNetCore.Components;
@@ -224,5 +228,38 @@ public class OrderComponentsTests
         for (var i = 0; i < 50 && follower.Order != next; i++)
             await Task.Delay(100);
         Assert.Same(next, follower.Order);
+    }
+
+    [Fact]
+    public async Task MakeItemsDialog_PendingListDropsAnItemStartedElsewhere()
+    {
+        using var harness = new StateHarness();
+        var order = StateHarness.NewOrder("Ann");
+        harness.Apply(order);
+        var item = Assert.Single(harness.State.GetMakeQueue(StateHarness.MakeStation).GetItems());
+        harness.Apply(new MakeItemReleaseCommand { Order = order.Id, Item = item.Id, Station = StateHarness.MakeStation });
+        await using var services = Collection(harness.State)
+            .AddSingleton(Fake.Of<ICurrentStation>(("get_Settings", () => new Dorroza.Settings.Site.Station { Number = StateHarness.MakeStation })))
+            .AddSingleton(Fake.Of<IDialogUtility>())
+            .AddSingleton(Fake.Of<IOrderDetailsDialogProvider>())
+            .AddSingleton(Fake.Of<IMessageDialogService>())
+            .AddSingleton(Fake.Of<IDestinationResolver>())
+            .AddSingleton(Fake.Of<IStateService>())
+            .AddSingleton(Fake.Of<Dorroza.Shell.Dialogs.Keyboard.IKeyboardService>())
+            .AddSingleton(Fake.Of<ISettingsService>(("GetDestinations", () => (IReadOnlyList<Destination>)[])))
+            .Configure<PopoverOptions>(o => o.CheckForPopoverProvider = false)
+            .BuildServiceProvider();
+        var (renderer, html) = await RenderAsync<MudDialogProvider>(services, nameof(MudDialogProvider.FullWidth), true);
+        await renderer.Dispatcher.InvokeAsync(() => services.GetRequiredService<IDialogService>().ShowAsync<MakeItemsDialog>("",
+            new DialogParameters { [nameof(MakeItemsDialog.Mode)] = MakeItemsDialog.DisplayMode.Pending }));
+        await using var _ = renderer;
+        // The rows are virtualized, so the toolbar's filtered/total count shows the list.
+        Assert.Contains(">1/1<", await html());
+
+        harness.Apply(new MakeItemStartCommand { Order = order.Id, Item = item.Id, Station = StateHarness.MakeStation });
+
+        for (var i = 0; i < 50 && !(await html()).Contains(">0/0<"); i++)
+            await Task.Delay(100);
+        Assert.Contains(">0/0<", await html());
     }
 }

@@ -632,11 +632,11 @@ public class MakeItemsDialog : BaseComponent
     private void ItemStatusChanged(IMakeItem makeItem, Status status)
     {
         // Just refresh from queue on status change since it will figure out mode and change list appropriately
-        if (Mode == DisplayMode.InProgress && status == Status.Finished)
+        if (status == Status.Finished)
         {
             RefreshData();
         }
-        else if (Mode == DisplayMode.InProgress && status == Status.InProgress)
+        else if (status == Status.InProgress)
         {
             RefreshData();
         }
