@@ -7,7 +7,9 @@ using Dorroza.Shell.Services;
 using Dorroza.Shell.Stations.Expo.Providers;
 using Dorroza.Shell.Stations.Fulfillment.Providers;
 using Dorroza.Shell.Stations.Make.Providers;
+using Dorroza.Shell.Stations.Overwatch.Providers;
 using Dorroza.State;
+using Dorroza.State.Changes;
 using Dorroza.State.Commands;
 using Dorroza.Tests.State;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -101,5 +103,18 @@ public class StationServicesTests
 
         Assert.Equal(StateHarness.ExpoStation, current.Settings!.Number);
         Assert.True(current.IsOpen);
+    }
+
+    [Fact]
+    public async Task OverwatchItems_RaiseChangedWhenAnItemJoinsTheQueue()
+    {
+        using var harness = new StateHarness();
+        using var provider = new OverwatchItemsProvider(harness.State, Fake.Of<IOrderChangeNotifier>(), StateHarness.MakeStation);
+        var changed = new TaskCompletionSource();
+        provider.Changed += () => changed.TrySetResult();
+
+        harness.Apply(StateHarness.NewOrder("Ann"));
+
+        await changed.Task.WaitAsync(TimeSpan.FromSeconds(5));
     }
 }

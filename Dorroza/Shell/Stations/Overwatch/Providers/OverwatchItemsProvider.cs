@@ -76,12 +76,16 @@ internal class OverwatchItemsProvider : IOverwatchItemsProvider
                 return;
 
             AddOrUpdateItem(makeItem);
+            Notify();
             return;
         }
 
         if (change == CollectionChangeType.ItemRemoved)
         {
-            RemoveItem(makeItem.Id);
+            if (RemoveItem(makeItem.Id))
+            {
+                Notify();
+            }
         }
     }
 
