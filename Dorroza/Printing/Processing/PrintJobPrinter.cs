@@ -372,10 +372,13 @@ internal class PrintJobPrinter : IPrintJobPrinter
         out IPrinter? printer)
     {
         // get if host printer
-        if (_printers.TryGetValue(printerNumber, out var p))
+        lock (_lockObject)
         {
-            printer = p;
-            return false;
+            if (_printers.TryGetValue(printerNumber, out var p))
+            {
+                printer = p;
+                return false;
+            }
         }
 
         // else is remote so return remote printer
@@ -445,6 +448,7 @@ internal class PrintJobPrinter : IPrintJobPrinter
         // note that a printer may appear in this list but the actual change
         // may already have been picked up by another printer queued before it, 
         // hence distinguishing behaviours
+        lock (_lockObject)
         foreach (var printerNumber in printers)
         {
             // retrieve updated printer settings

@@ -186,6 +186,26 @@ public class PrintingTests : IDisposable
     }
 
     [Fact]
+    public async Task PrinterChangesProcessedOnTwoThreads_LeaveThePrinterInPlace()
+    {
+        await using var provider = CreateProvider(Epson(1, 9));
+        var jobPrinter = provider.GetRequiredService<IPrintJobPrinter>();
+        jobPrinter.Initialize();
+
+        // A change is taken up by the print queue's pass and by a profile notification alike.
+        await Task.WhenAll(Enumerable.Range(0, 2).Select(_ => Task.Run(() =>
+        {
+            for (var i = 0; i < 20000; i++)
+            {
+                jobPrinter.OnPrinterChanged(1);
+                jobPrinter.GetPrinters();
+            }
+        })));
+
+        Assert.Equal([1], jobPrinter.GetPrinterNumbers());
+    }
+
+    [Fact]
     public async Task Reroute_SendsJobsToTheTargetPrinterUntilDeleted()
     {
         await using var provider = CreateProvider(Virtual(1), Virtual(2));
