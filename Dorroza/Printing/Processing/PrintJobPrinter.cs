@@ -501,7 +501,8 @@ internal class PrintJobPrinter : IPrintJobPrinter
                 }
                 
                 _logger.LogDebug("Updating {Printer}.", GetLogDescription(printer));
-                if (TryGetIpEndpointSettings(printerSettings, out var ipSetting))
+                IPEndpoint? ipSetting = null;
+                if (printerSettings.Type == PrinterType.Virtual || TryGetIpEndpointSettings(printerSettings, out ipSetting))
                 {
                     var updatedPrinter = factory.CreatePrinter(printerSettings, ipSetting!);
                     _printers.Add(printerNumber, updatedPrinter!);
@@ -521,7 +522,8 @@ internal class PrintJobPrinter : IPrintJobPrinter
                 }
                 
                 _logger.LogDebug("Adding new printer '{Printer}'.", printerSettings.Name);
-                if (TryGetIpEndpointSettings(printerSettings, out var ipEndpointSettings))
+                IPEndpoint? ipEndpointSettings = null;
+                if (printerSettings.Type == PrinterType.Virtual || TryGetIpEndpointSettings(printerSettings, out ipEndpointSettings))
                 {
                     var newPrinter = factory.CreatePrinter(printerSettings, ipEndpointSettings!);
                     _printers.Add(printerNumber, newPrinter!);

@@ -206,6 +206,18 @@ public class PrintingTests : IDisposable
     }
 
     [Fact]
+    public async Task VirtualPrinterChanged_IsBuiltAgain()
+    {
+        await using var provider = CreateProvider(Virtual(1));
+        var jobPrinter = provider.GetRequiredService<IPrintJobPrinter>();
+        jobPrinter.Initialize();
+
+        jobPrinter.OnPrinterChanged(1);
+
+        Assert.Equal(1, Assert.Single(jobPrinter.GetPrinters()).Number);
+    }
+
+    [Fact]
     public async Task Reroute_SendsJobsToTheTargetPrinterUntilDeleted()
     {
         await using var provider = CreateProvider(Virtual(1), Virtual(2));
