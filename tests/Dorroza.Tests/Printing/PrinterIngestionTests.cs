@@ -192,6 +192,20 @@ public class PrinterIngestionTests : IDisposable
     }
 
     [Fact]
+    public async Task LineStartingWithItsFill_BecomesTheOrder()
+    {
+        await using var provider = Build(Guid.NewGuid(), new(), Fake<ICommunicationStatus>.With());
+        var template = provider.GetRequiredService<IPrintTemplateBodyParser>().Parse(
+            "<Body><Line><Fill>*</Fill><Text>Order {OrderName}</Text></Line>" +
+            "<Items><Item><Line><Text>{ItemQuantity} {ItemName}</Text></Line></Item></Items></Body>");
+        var document = new Document { Lines = [Text("***Order 42"), Text("2 Burger")] };
+
+        var order = provider.GetRequiredService<IOrderGeneratorFactory>().CreateGenerator(document, template).Generate();
+
+        Assert.Equal(("42", "Burger"), (order.Name, Assert.Single(order.Items!).Name));
+    }
+
+    [Fact]
     public async Task DiscoveryQueries_AreAnsweredWithTheDeviceAddressAndTheTicketConnectionsClient()
     {
         var address = IPAddress.Parse("192.0.2.10");

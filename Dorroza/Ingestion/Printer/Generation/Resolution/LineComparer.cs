@@ -38,10 +38,18 @@ internal class LineComparer(ITextParser textParser) : ILineComparer
                     t++;
                     d++;
                     break;
-                // A fill only matching the start of the block consumes the fill but keeps the
-                // block, so the rest of it is compared with the next element.
+                // A fill only matching the start of the block takes its repeats as a block of their
+                // own, so the rest of the block is compared with the next element.
                 case TextCompareResult.PartialDocument:
+                    var fill = block.Clone();
+                    while (block.Text.StartsWith(((Fill)element).Text!))
+                    {
+                        block.Text = block.Text[((Fill)element).Text!.Length..];
+                    }
+                    fill.Text = fill.Text[..^block.Text.Length];
+                    document.Blocks.Insert(d, fill);
                     t++;
+                    d++;
                     break;
                 case TextCompareResult.PartialTemplate:
                     d++;
