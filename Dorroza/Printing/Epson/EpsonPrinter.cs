@@ -374,6 +374,7 @@ internal class EpsonPrinter: IPrinter
             if (_resetRequired)
             {
                 await ResetAsync(cancellationToken);
+                _resetRequired = false;
             }
 
             foreach (var line in document.Lines)

@@ -218,6 +218,26 @@ public class PrintingTests : IDisposable
     }
 
     [Fact]
+    public async Task EpsonPrintsAfterAFailedOne_KeepTheModelsReverseCommand()
+    {
+        using var device = new EpsonDevice();
+        var setting = Epson(1, device.Port);
+        await using var provider = CreateProvider(setting);
+        using var printer = provider.GetServices<Dorroza.Printing.Printer.IPrinterFactory>().Single(i => i.CanCreate(setting)).CreatePrinter(setting, _endpoints[1]);
+        // Printing before the connection is open fails, so the next print resets the printer.
+        await Assert.ThrowsAnyAsync<Exception>(() => printer.PrintAsync(Ticket("lost"), CancellationToken.None));
+        await printer.ConnectAsync(CancellationToken.None);
+
+        // As a job is printed: the status check identifies the model, then the document is sent.
+        await printer.GetStatusAsync(CancellationToken.None);
+        await printer.PrintAsync(Ticket("first"), CancellationToken.None);
+        await printer.GetStatusAsync(CancellationToken.None);
+        await printer.PrintAsync(new Document { Lines = [new Line { Blocks = [new TextBlock { Text = "second", Reverse = true }] }] }, CancellationToken.None);
+
+        Assert.True((await device.WaitForAsync(Encoding.ASCII.GetBytes("second"))).AsSpan().IndexOf([(byte)0x1D, (byte)0x42, (byte)0x01]) >= 0);
+    }
+
+    [Fact]
     public async Task Reroute_SendsJobsToTheTargetPrinterUntilDeleted()
     {
         await using var provider = CreateProvider(Virtual(1), Virtual(2));
