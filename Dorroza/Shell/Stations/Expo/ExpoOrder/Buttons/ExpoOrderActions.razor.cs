@@ -7,8 +7,8 @@ using Microsoft.AspNetCore.Components.Rendering;
 namespace Dorroza.Shell.Stations.Expo.ExpoOrder.Buttons;
 
 /// <summary>
-/// Shows exactly one action for the order: finish once it is released, release before that. Only a
-/// bulk update triggers a re-render here.
+/// Shows exactly one action for the order: finish once it is released, release before that. Only an
+/// item status change triggers a re-render here.
 /// </summary>
 public class ExpoOrderActions : BaseComponent
 {
@@ -48,8 +48,8 @@ public class ExpoOrderActions : BaseComponent
 
     private void OnOrderChanged(IExpoOrder expoOrder, ExpoOrderChangeType change)
     {
-        // Other change types are ignored, so the release/finish swap shows only after a bulk
-        // update or a render driven by the parent.
+        // Other change types are ignored, so the release/finish swap shows after an item status
+        // change or a render driven by the parent (the card renders again on Released).
         if (change == ExpoOrderChangeType.ItemStatus)
         {
             ReRender();

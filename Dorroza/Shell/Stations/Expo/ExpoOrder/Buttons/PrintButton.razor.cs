@@ -126,7 +126,7 @@ public class PrintButton : BaseComponent
     }
 
     /// <summary>
-    /// Printed, Released and BulkUpdated each change the badge, color or disabled state, so each
+    /// Printed, Released and ItemStatus each change the badge, color or disabled state, so each
     /// forces a re-render; other changes do not.
     /// </summary>
     private void OnOrderChanged(IExpoOrder expoOrder, ExpoOrderChangeType change)

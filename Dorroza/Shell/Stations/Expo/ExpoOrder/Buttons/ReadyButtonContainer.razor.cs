@@ -56,8 +56,7 @@ public class ReadyButtonContainer : BaseComponent
 
     private void OnItemChanged(IExpoItem expoItem, ExpoItemChangeType change)
     {
-        // Only bulk item updates re-render, so a single item's make status change alone does not
-        // refresh the button.
+        // Only an item's make status change re-renders the button among the item's changes.
         if (change == ExpoItemChangeType.MakeStatusChanged)
         {
             ReRender();
