@@ -29,26 +29,7 @@ public class SiteInfoServiceTests
     {
         using var directories = new TempDirectories();
         var server = Fake.Of<IServerCommunication>();
-        var host = new HostDevice();
-        await using var services = new ServiceCollection()
-            .AddLogging()
-            .AddSharedServices()
-            .AddSystemPersistence()
-            .AddDeviceServices()
-            .AddSingleton<IApplicationDirectories>(directories)
-            .AddSingleton<IDeviceHostConfigProperties>(host)
-            .AddSingleton(server)
-            .AddSingleton(Fake.Of<INotificationService>())
-            .AddSingleton(Fake.Of<IRemoteSiteInfoProvider>(("GetSiteInfoAsync", (RefreshContext _, CancellationToken _) =>
-                Task.FromResult(new Dorroza.Site.SiteInfo
-                {
-                    BrandId = Guid.NewGuid(),
-                    BrandName = "Dorroza",
-                    SiteGuestFacingName = "Main Street",
-                    SiteName = "Main Street",
-                    TimeZone = "Europe/Madrid"
-                }))))
-            .BuildServiceProvider();
+        await using var services = CreateServices(directories, server);
         var siteInfo = services.GetRequiredService<ISiteInfoServiceInternal>();
         var changed = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
         siteInfo.SiteInfoChanged += () => changed.TrySetResult();
@@ -93,14 +74,14 @@ public class SiteInfoServiceTests
     /// <summary>
     /// A device with no stored site info whose site, or leader, has it named "Main Street".
     /// </summary>
-    private static ServiceProvider CreateServices(TempDirectories directories) => new ServiceCollection()
+    private static ServiceProvider CreateServices(TempDirectories directories, IServerCommunication? server = null) => new ServiceCollection()
         .AddLogging()
         .AddSharedServices()
         .AddSystemPersistence()
         .AddDeviceServices()
         .AddSingleton<IApplicationDirectories>(directories)
         .AddSingleton<IDeviceHostConfigProperties>(new HostDevice())
-        .AddSingleton(Fake.Of<IServerCommunication>())
+        .AddSingleton(server ?? Fake.Of<IServerCommunication>())
         .AddSingleton(Fake.Of<INotificationService>())
         .AddSingleton(Fake.Of<IRemoteSiteInfoProvider>(("GetSiteInfoAsync", (RefreshContext _, CancellationToken _) =>
             Task.FromResult(new Dorroza.Site.SiteInfo
