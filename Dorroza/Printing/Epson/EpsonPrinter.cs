@@ -1129,12 +1129,13 @@ internal class EpsonPrinter: IPrinter
             var mode = GetModes(font, isBold, height, width, underline);
             await _connection.SendAsync(new byte[] { 0x1b, 0x21, mode }, cancellationToken);
             _state.Font = font;
-            _state.Height = height;
+            // ESC ! only doubles, so a larger size is left to SetCharacterSizeAsync.
+            _state.Height = height == 1 ? 1 : 2;
             _state.IsBold = isBold;
             // 2 => 1 because while we support (for now) text with a thicker underline (probably because some other
             // printer model does so), we can only support an underline of the same thickness as the text.
             _state.Underline = underline == Underline.Double ? Underline.Single : underline;
-            _state.Width = width;
+            _state.Width = width == 1 ? 1 : 2;
         }
     }
 

@@ -238,6 +238,21 @@ public class PrintingTests : IDisposable
     }
 
     [Fact]
+    public async Task EpsonTextLargerThanDouble_IsSentItsCharacterSize()
+    {
+        using var device = new EpsonDevice();
+        var setting = Epson(1, device.Port);
+        await using var provider = CreateProvider(setting);
+        using var printer = provider.GetServices<Dorroza.Printing.Printer.IPrinterFactory>().Single(i => i.CanCreate(setting)).CreatePrinter(setting, _endpoints[1]);
+        await printer.ConnectAsync(CancellationToken.None);
+        await printer.GetStatusAsync(CancellationToken.None);
+
+        await printer.PrintAsync(new Document { Lines = [new Line { Blocks = [new TextBlock { Text = "big", Height = 3, Width = 3 }] }] }, CancellationToken.None);
+
+        Assert.True((await device.WaitForAsync(Encoding.ASCII.GetBytes("big"))).AsSpan().IndexOf([(byte)0x1D, (byte)0x21, (byte)0x22]) >= 0);
+    }
+
+    [Fact]
     public async Task Reroute_SendsJobsToTheTargetPrinterUntilDeleted()
     {
         await using var provider = CreateProvider(Virtual(1), Virtual(2));
