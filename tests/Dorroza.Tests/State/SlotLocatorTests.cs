@@ -22,4 +22,24 @@ public class SlotLocatorTests
         Assert.Equal(now.AddSeconds(30), slot.Start);
         Assert.Equal(now.AddSeconds(90), slot.Finish);
     }
+
+    [Fact]
+    public void ARestoredReservationOfAnItemNotYetReleasedGoesBackIntoTheQueueItWasReservedIn()
+    {
+        // The station has room, so an item reserved from now is released at once.
+        var now = new DateTimeOffset(2026, 3, 4, 12, 0, 0, TimeSpan.Zero);
+        var limits = Fake.Of<IStationLimitsProvider>(("get_MaxReleased", () => 5), ("GetMaxStarted", (Func<DateTimeOffset, int>)(time => 1)));
+        var timing = new MakeStationTiming([], [], [], 10, limits, now,
+            Fake.Of<IDurationCalculator>(("Calculate", (Func<IProductionItem, int>)(item => 60))),
+            new SlotLocatorFactory(), Microsoft.Extensions.Logging.Abstractions.NullLogger.Instance);
+        var item = Fake.Of<IMakeItem>();
+        var reservation = timing.ReserveFromRelease(item, now);
+        Assert.Equal(item, Assert.Single(timing.Released).MakeItem);
+
+        timing.Release(item, reservation);
+        timing.Restore(item, reservation);
+
+        Assert.Empty(timing.Backlog);
+        Assert.Equal(item, Assert.Single(timing.Released).MakeItem);
+    }
 }

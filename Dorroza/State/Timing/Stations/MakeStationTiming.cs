@@ -144,10 +144,10 @@ internal class MakeStationTiming : IStationTiming
         }
         else
         {
-            // Only backlog entries are created without a replacement, so Release never needs one
-            // for them.
+            // Entries of items not yet released are created without a replacement, so Release
+            // never needs one for them. They go back into the queue Reserve chose for the same times.
             var restored = new StationItem(make, reservation.Release, reservation.Start, reservation.Finish);
-            InsertBacklog(restored);
+            Insert(restored, reservation.InProgress ? SlotStatus.Started : reservation.Release <= _currentTimeTruncated ? SlotStatus.Released : SlotStatus.Backlog);
         }
     }
 
