@@ -5,5 +5,5 @@ namespace Dorroza.Messaging.Texts;
 /// </summary>
 internal interface IReplaceableProvider
 {
-    IDictionary<string, string> GetReplaceables(IEnumerable<string> names, IMessagingOrder order, string siteName);
+    IDictionary<string, string> GetReplaceables(IEnumerable<string> names, IMessagingOrder? order, string siteName);
 }

@@ -15,7 +15,7 @@ namespace Dorroza.Messaging.Texts
         /// <summary>
         /// Names must be distinct, since Dictionary.Add throws on a duplicate key.
         /// </summary>
-        public IDictionary<string, string> GetReplaceables(IEnumerable<string> names, IMessagingOrder order, string siteName)
+        public IDictionary<string, string> GetReplaceables(IEnumerable<string> names, IMessagingOrder? order, string siteName)
         {
             var result = new Dictionary<string, string>();
 
@@ -28,17 +28,17 @@ namespace Dorroza.Messaging.Texts
             return result;
         }
 
-        private string GetValue(string name, IMessagingOrder order, string siteName)
+        private string GetValue(string name, IMessagingOrder? order, string siteName)
         {
             switch (name)
             {
                 case "ExpectedFinishTime":
                     // "t" is the short time pattern of the current culture. A missing expected
                     // time gives empty text, while a missing requested time gives the ASAP text.
-                    return order.ExpectedFinishTime?.ToString("t") ?? string.Empty;
+                    return order?.ExpectedFinishTime?.ToString("t") ?? string.Empty;
 
                 case "RequestedTime":
-                    return order.RequestedFinishTime?.ToString("t") ?? Resources.ASAP;
+                    return order?.RequestedFinishTime?.ToString("t") ?? Resources.ASAP;
 
                 case "SiteName":
                     return siteName;

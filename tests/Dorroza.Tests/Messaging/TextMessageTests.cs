@@ -1,6 +1,9 @@
 using Dorroza.Messaging;
 using Dorroza.Messaging.Client;
+using Dorroza.Messaging.Texts;
+using Dorroza.Settings.Site;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging.Abstractions;
 
 namespace Dorroza.Tests.Messaging;
 
@@ -30,5 +33,17 @@ public class TextMessageTests
         var exception = Assert.Throws<InvalidReplaceableException>(() => parser.Parse("Hi {GuestName}"));
         Assert.Equal("GuestName", exception.Replaceable);
         Assert.Throws<ParserException>(() => parser.Parse(""));
+    }
+
+    [Fact]
+    public void ATextWithNoOrder_FillsItsRequestedTimeWithAsap()
+    {
+        var parsed = _services.GetRequiredService<ITextMessageParser>().Parse("Ready at {RequestedTime}");
+        var builder = new RequestBuilder(_services.GetRequiredService<ITextMessageBuilder>(), new ReplaceableProvider(NullLogger<TextService>.Instance));
+
+        var request = builder.Build(new TextMessage(parsed.Message, parsed.Replaceables, new GuestMessage()), "5550123",
+            DateTimeOffset.Now, 30, null, null, "Main St", TextTrigger.OrderReady);
+
+        Assert.Equal("Ready at " + Resources.ASAP, request.Message);
     }
 }
