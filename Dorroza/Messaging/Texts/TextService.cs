@@ -122,8 +122,9 @@ internal class TextService : ITextService
                     // in order, 15 seconds apart while failing.
                     return RetryIntervalMilliseconds;
                 }
-                // Only regular orders are recorded as sent; advance-order texts are not recorded.
-                if (!IsAdvanceOrder(request))
+                // Only regular orders are recorded as sent; advance-order texts and texts with no
+                // order are not recorded.
+                if (!IsAdvanceOrder(request) && request.Order != null)
                 {
                     GuestMessageSend guestMessageSend = new GuestMessageSend
                     {

@@ -1,7 +1,13 @@
 using Dorroza.Messaging;
 using Dorroza.Messaging.Client;
+using Dorroza.Messaging.Persistence;
+using Dorroza.Messaging.Server;
+using Dorroza.Messaging.Site;
 using Dorroza.Messaging.Texts;
 using Dorroza.Settings.Site;
+using Dorroza.SiteInfo;
+using Dorroza.State.Services;
+using Dorroza.Threading;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging.Abstractions;
 
@@ -45,5 +51,20 @@ public class TextMessageTests
             DateTimeOffset.Now, 30, null, null, "Main St", TextTrigger.OrderReady);
 
         Assert.Equal("Ready at " + Resources.ASAP, request.Message);
+    }
+
+    [Fact]
+    public async Task ASentTextWithNoOrder_IsDeletedFromTheQueue()
+    {
+        var deleted = new List<Guid>();
+        var service = new TextService(
+            Fake.Of<IMessagingRepository>(("DeleteTextAsync", (Func<Guid, Task>)(id => { deleted.Add(id); return Task.CompletedTask; }))),
+            Fake.Of<ITextsServiceClient>(), Fake.Of<IMessageProvider>(), Fake.Of<ISiteInfoService>(), Fake.Of<IRequestBuilder>(),
+            Fake.Of<IStateService>(), Fake.Of<IBackgrounderFactory>(), NullLogger<TextService>.Instance);
+        var request = new TextRequest { Id = Guid.NewGuid(), Expiry = DateTimeOffset.UtcNow.AddMinutes(30), Trigger = TextTrigger.OrderReady };
+        service.Requests.Enqueue(request);
+
+        Assert.Equal(-1, await service.ProcessAsync(CancellationToken.None));
+        Assert.Equal([request.Id], deleted);
     }
 }
