@@ -41,10 +41,13 @@ internal class SiteInfoRefreshTarget : IRefreshTarget
         _serverCommunication.SubscribeNotification<SiteInfoChangedMessage>(Server_SiteInfoChanged);
         _notificationService.Subscribe<SiteInfoChangedMessage>(Leader_SiteInfoChanged);
         _refreshHost = refreshHost;
-        // The current state is read before subscribing to Loaded, so a load in between still sets
-        // the flag and wakes the host.
-        _siteInfoLoaded = _siteInfoService.IsLoaded;
+        // The handler is attached before the current state is read, and the read only raises the
+        // flag, so a load in between still sets the flag and wakes the host.
         _siteInfoService.Loaded += SiteInfoService_Loaded;
+        if (_siteInfoService.IsLoaded)
+        {
+            _siteInfoLoaded = true;
+        }
     }
     public async Task<bool> ProcessAsync(RefreshContext context, CancellationToken cancellationToken)
     {

@@ -15,6 +15,7 @@ using Dorroza.Tests.State;
 using Dorroza.Threading;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Logging.Abstractions;
 
 namespace Dorroza.Tests.Site;
 
@@ -137,5 +138,23 @@ public class SiteInfoServiceTests
 
         Assert.Equal("Main Street", siteInfo.GetSiteInfo()?.SiteName);
         await services.GetRequiredService<ISystemRepository>().TerminateAsync();
+    }
+
+    [Fact]
+    public async Task SiteInfoLoadedWhileTheRefreshTargetStarts_IsStillRefreshed()
+    {
+        var refreshed = 0;
+        ISiteInfoServiceInternal siteInfo = null!;
+        // The load completes as the target reads that it has not.
+        siteInfo = Fake.Of<ISiteInfoServiceInternal>(
+            ("get_IsLoaded", () => { Fake.Raise(siteInfo, "Loaded"); return false; }),
+            ("RefreshSiteInfoAsync", (RefreshContext _, CancellationToken _) => { refreshed++; return Task.FromResult(true); }));
+        var target = new SiteInfoRefreshTarget(siteInfo, Fake.Of<IServerCommunication>(), Fake.Of<INotificationService>(),
+            NullLogger<SiteInfoService>.Instance);
+        target.Initialize(Fake.Of<IRefreshHost>());
+
+        Assert.True(await target.ProcessAsync(new RefreshContext(RefreshTriggers.Initial, true, true, 1, false), CancellationToken.None));
+
+        Assert.Equal(1, refreshed);
     }
 }
