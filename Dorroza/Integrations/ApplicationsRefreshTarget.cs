@@ -43,11 +43,12 @@ internal class ApplicationsRefreshTarget : IRefreshTarget
         _notificationService.Subscribe<ApplicationsChangedMessage>(Leader_ApplicationsChanged);
 
         _refreshHost = refreshHost;
-        // Captures a load that finished before the Loaded subscription below, so the target does
-        // not wait for an event that already fired.
-        _applicationsLoaded = _applicationService.IsLoaded;
-
         _applicationService.Loaded += ApplicationService_Loaded;
+        // Captures a load that finished before the Loaded subscription above, so the target does
+        // not wait for an event that already fired; the read only raises the flag, so a load in
+        // between, caught by the handler, is kept.
+        if (_applicationService.IsLoaded) _applicationsLoaded = true;
+
         _applicationService.RefreshNeeded += ApplicationService_RefreshNeeded;
     }
 

@@ -8,6 +8,7 @@ using Dorroza.Device.Services;
 using Dorroza.Device.Services.Refresh;
 using Dorroza.Devices;
 using Dorroza.Devices.Synchronization;
+using Dorroza.Integrations;
 using Dorroza.Persistence.System;
 using Dorroza.SiteInfo;
 using Dorroza.Tests.Persistence;
@@ -151,6 +152,24 @@ public class SiteInfoServiceTests
             ("RefreshSiteInfoAsync", (RefreshContext _, CancellationToken _) => { refreshed++; return Task.FromResult(true); }));
         var target = new SiteInfoRefreshTarget(siteInfo, Fake.Of<IServerCommunication>(), Fake.Of<INotificationService>(),
             NullLogger<SiteInfoService>.Instance);
+        target.Initialize(Fake.Of<IRefreshHost>());
+
+        Assert.True(await target.ProcessAsync(new RefreshContext(RefreshTriggers.Initial, true, true, 1, false), CancellationToken.None));
+
+        Assert.Equal(1, refreshed);
+    }
+
+    [Fact]
+    public async Task ApplicationsLoadedWhileTheirRefreshTargetStarts_AreStillRefreshed()
+    {
+        var refreshed = 0;
+        IApplicationServiceInternal applications = null!;
+        // The load completes as the target reads that it has not.
+        applications = Fake.Of<IApplicationServiceInternal>(
+            ("get_IsLoaded", () => { Fake.Raise(applications, "Loaded"); return false; }),
+            ("RefreshApplicationsAsync", (RefreshContext _, CancellationToken _) => { refreshed++; return Task.FromResult(true); }));
+        var target = new ApplicationsRefreshTarget(applications, Fake.Of<IServerCommunication>(), Fake.Of<INotificationService>(),
+            new UpgradeDataResetState(), NullLogger<ApplicationService>.Instance);
         target.Initialize(Fake.Of<IRefreshHost>());
 
         Assert.True(await target.ProcessAsync(new RefreshContext(RefreshTriggers.Initial, true, true, 1, false), CancellationToken.None));
