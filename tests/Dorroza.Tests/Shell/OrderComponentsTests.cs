@@ -1,7 +1,13 @@
+using Dorroza.Application;
 using Dorroza.Components.Device;
+using Dorroza.Ordering.Settings.Layout.Controls.ButtonFunctions.Parameters;
+using Dorroza.Ordering.State;
 using Dorroza.Settings;
 using Dorroza.Settings.Site;
 using Dorroza.Shell;
+using Dorroza.Shell.ButtonFunctions;
+using Dorroza.Shell.ButtonFunctions.Handlers.Helpers;
+using Dorroza.Shell.ButtonFunctions.Handlers.Ordering.Helpers;
 using Dorroza.Shell.Components.Buttons;
 using Dorroza.Shell.Dialogs.OrderDetails;
 using Dorroza.Shell.Handlers;
@@ -10,12 +16,17 @@ using Dorroza.Shell.Monitors;
 using Dorroza.Shell.Providers;
 using Dorroza.Shell.Resolvers;
 using Dorroza.Shell.Services;
+using Dorroza.Shell.Services.Modifier;
 using Dorroza.Shell.Services.UI;
 using Dorroza.Shell.Stations.Make.Dialogs;
 using Dorroza.Shell.Stations.Make.MakeItem;
 using Dorroza.Shell.Stations.Make.Released;
+using Dorroza.Shell.TemporarySettings;
+using Dorroza.Shell.TemporarySettings.PanelControls;
 using Dorroza.Shell.Utilities;
 using Dorroza.Shell.Views.Bases;
+using Dorroza.Shell.Views.Components.PanelControls;
+using Item = Dorroza.Shell.TemporarySettings.Item;
 using Dorroza.State;
 using Dorroza.State.Changes;
 using Dorroza.State.Services;
@@ -97,6 +108,27 @@ public class OrderComponentsTests
             renderer.RenderComponentAsync<T>(ParameterView.FromDictionary(new Dictionary<string, object?> { [name] = value })));
         return (renderer, () => renderer.Dispatcher.InvokeAsync(root.ToHtmlString));
     }
+
+    /// <summary>
+    /// What a panel button takes, over a current order the ordering UI state hands out; a test
+    /// adds the settings, stock or UI state it needs after these.
+    /// </summary>
+    private static ServiceCollection ButtonServices(OrderView order) => (ServiceCollection)Collection(Fake.Of<IState>())
+        .AddSingleton(Fake.Of<IOrderingUIState>(("GetCurrentOrderView", () => order)))
+        .AddSingleton(Fake.Of<Dorroza.Shell.Services.Settings.ISettingsService>())
+        .AddSingleton(Fake.Of<IOrderingState>())
+        .AddSingleton(Fake.Of<Dorroza.Ordering.Services.IOrderingService>())
+        .AddSingleton(Fake.Of<Dorroza.Ordering.User.IUserOrderingService>())
+        .AddSingleton(Fake.Of<Dorroza.Ordering.User.IUserOrderingState>())
+        .AddSingleton(Fake.Of<Serilog.ILogger>())
+        .AddSingleton(Fake.Of<IUIState>())
+        .AddSingleton(Fake.Of<IButtonFunctionProcessor>())
+        .AddSingleton(Fake.Of<IMessageDialogService>())
+        .AddSingleton(Fake.Of<IWaitService>())
+        .AddSingleton(Fake.Of<IModifierService>())
+        .AddSingleton(Fake.Of<IDeviceHost>())
+        .AddSingleton(Fake.Of<IValidationHelper>())
+        .AddSingleton(Fake.Of<IAccessHelper>());
 
     [Fact]
     public async Task ReleasedCard_TurnsDarkWithoutItsTimerWhenTheOrderIsCancelled()
@@ -261,5 +293,29 @@ public class OrderComponentsTests
         for (var i = 0; i < 50 && !(await html()).Contains(">0/0<"); i++)
             await Task.Delay(100);
         Assert.Contains(">0/0<", await html());
+    }
+
+    [Fact]
+    public async Task OrderItemButton_ComesBackWhenASoldOutItemIsRestocked()
+    {
+        var id = Guid.NewGuid();
+        var stock = new Dorroza.Ordering.State.Item(id);
+        await using var services = ButtonServices(new OrderView())
+            .AddSingleton(Fake.Of<Dorroza.Shell.Services.Settings.ISettingsService>(("GetItem", (Guid _) => new Item { Id = id, Active = true })))
+            .AddSingleton(Fake.Of<IOrderingState>(("GetItem", (Guid _) => (IItem?)stock)))
+            .BuildServiceProvider();
+        var (renderer, html) = await RenderAsync<ButtonComponent>(services, nameof(ButtonComponent.Settings),
+            new Button { Function = "OrderItem", Parameters = new OrderItemParameters { ItemId = id }, Font = new() });
+        await using var _ = renderer;
+        stock.UpdateQuantityAvailable(0);
+        for (var i = 0; i < 50 && !(await html()).Contains("disabled"); i++)
+            await Task.Delay(100);
+        Assert.Contains("disabled", await html());
+
+        stock.UpdateQuantityAvailable(5);
+
+        for (var i = 0; i < 50 && (await html()).Contains("disabled"); i++)
+            await Task.Delay(100);
+        Assert.DoesNotContain("disabled", await html());
     }
 }

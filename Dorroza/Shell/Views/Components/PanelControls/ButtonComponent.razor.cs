@@ -1493,10 +1493,14 @@ namespace Dorroza.Shell.Views.Components.PanelControls
 
         /// <summary>
         /// Clears the availability badge first, so an item that stops being tracked loses its
-        /// badge.
+        /// badge; a button that its sold-out badge disabled is enabled again with it.
         /// </summary>
         private void UpdateItemAvailability(IItem? item)
         {
+            if (BadgeBottomLeft.Visible && BadgeBottomLeft.Color == Color.Error)
+            {
+                Disabled = false;
+            }
             BadgeBottomLeft.Visible = false;
             BadgeBottomLeft.Icon = string.Empty;
             BadgeBottomLeft.Text = string.Empty;
