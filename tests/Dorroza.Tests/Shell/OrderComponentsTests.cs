@@ -296,6 +296,20 @@ public class OrderComponentsTests
     }
 
     [Fact]
+    public async Task ClearItemMessageButton_StaysEnabledThroughAUIUpdate()
+    {
+        var order = new OrderView { Items = [new OrderItemView { Id = Guid.NewGuid(), Message = "No ice", Selected = true }] };
+        await using var services = ButtonServices(order).BuildServiceProvider();
+        var (renderer, html) = await RenderAsync<ButtonComponent>(services, nameof(ButtonComponent.Settings), new Button { Function = "ClearItemMessage", Font = new() });
+        await using var _ = renderer;
+        Assert.DoesNotContain("disabled", await html());
+
+        await renderer.Dispatcher.InvokeAsync(() => Fake.Raise(services.GetRequiredService<IOrderingUIState>(), nameof(IOrderingUIState.UIUpdated), null, new UIUpdatedEventArgs(UIUpdateType.Quantity)));
+
+        Assert.DoesNotContain("disabled", await html());
+    }
+
+    [Fact]
     public async Task OrderItemButton_ComesBackWhenASoldOutItemIsRestocked()
     {
         var id = Guid.NewGuid();

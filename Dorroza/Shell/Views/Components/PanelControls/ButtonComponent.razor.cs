@@ -629,9 +629,6 @@ namespace Dorroza.Shell.Views.Components.PanelControls
                 case UpdateType.SelectionsChanged:
                     break;
                 default:
-                    // Unlike most functions, an unrelated update type such as a party or UI event
-                    // disables this button instead of leaving it unchanged.
-                    Disabled = true;
                     return;
             }
 
