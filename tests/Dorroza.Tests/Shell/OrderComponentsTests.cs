@@ -296,6 +296,17 @@ public class OrderComponentsTests
     }
 
     [Fact]
+    public async Task DeleteButton_IsDisabledOnAnOrderWithNothingToDeleteOrSelected()
+    {
+        await using var services = ButtonServices(new OrderView()).BuildServiceProvider();
+
+        var (renderer, html) = await RenderAsync<ButtonComponent>(services, nameof(ButtonComponent.Settings), new Button { Function = "Delete", Font = new() });
+        await using var _ = renderer;
+
+        Assert.Contains("disabled", await html());
+    }
+
+    [Fact]
     public async Task ClearItemMessageButton_StaysEnabledThroughAUIUpdate()
     {
         var order = new OrderView { Items = [new OrderItemView { Id = Guid.NewGuid(), Message = "No ice", Selected = true }] };

@@ -818,13 +818,12 @@ namespace Dorroza.Shell.Views.Components.PanelControls
 
             if (!canDelete)
             {
-                // This branch disables only when no deletable item exists and all four selection
-                // kinds are non-empty at the same time. In every other case the button ends up
-                // enabled.
-                if (Order.SelectedItems.Any() &&
-                    Order.SelectedModifiers.Any() &&
-                    Order.SelectedPayments.Any() &&
-                    Order.SelectedSurcharges.Any())
+                // With no deletable item, the button stays enabled only while an item, modifier,
+                // payment or surcharge is selected to delete.
+                if (!Order.SelectedItems.Any() &&
+                    !Order.SelectedModifiers.Any() &&
+                    !Order.SelectedPayments.Any() &&
+                    !Order.SelectedSurcharges.Any())
                 {
                     Disabled = true;
                     return;
