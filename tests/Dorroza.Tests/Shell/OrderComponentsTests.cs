@@ -343,4 +343,27 @@ public class OrderComponentsTests
             await Task.Delay(100);
         Assert.DoesNotContain("disabled", await html());
     }
+
+    [Fact]
+    public async Task ModifierCodeButton_MarksTheCodeTheUIStateMakesActive()
+    {
+        var code = new ModifierCode { Id = Guid.NewGuid() };
+        Guid? active = null;
+        var order = new OrderView();
+        await using var services = ButtonServices(order)
+            .AddSingleton(Fake.Of<IOrderingUIState>(("GetCurrentOrderView", () => order), ("get_ModifierCodeId", () => active)))
+            .AddSingleton(Fake.Of<Dorroza.Shell.Services.Settings.ISettingsService>(("GetModifierCode", (Guid _) => code)))
+            .BuildServiceProvider();
+        var (renderer, html) = await RenderAsync<ButtonComponent>(services, nameof(ButtonComponent.Settings),
+            new Button { Function = "ModifierCode", Parameters = new ModifierCodeParameters { ModifierCodeId = code.Id }, Font = new() });
+        await using var _ = renderer;
+        Assert.DoesNotContain("mud-badge-icon", await html());
+
+        active = code.Id;
+        // Raised while the renderer is busy, as with a tap, so the button's render waits for its handler.
+        await renderer.Dispatcher.InvokeAsync(() => Task.Run(() => Fake.Raise(services.GetRequiredService<IOrderingUIState>(),
+            nameof(IOrderingUIState.UIUpdated), null, new UIUpdatedEventArgs(UIUpdateType.ModifierCode))).Wait());
+
+        Assert.Contains("mud-badge-icon", await html());
+    }
 }

@@ -1211,6 +1211,9 @@ namespace Dorroza.Shell.Views.Components.PanelControls
                 case UpdateType.OrderChanged:
                 case UpdateType.OrderUpdated:
                 case UpdateType.SelectionsChanged:
+                // Also listens to UIUpdated because the active modifier code lives in the ordering
+                // UI state.
+                case UpdateType.UIUpdated:
                     break;
                 default:
                     return;
@@ -1233,7 +1236,7 @@ namespace Dorroza.Shell.Views.Components.PanelControls
             _ = InvokeAsync(StateHasChanged);
 
             // The check badge marks the modifier code that is currently active in the ordering UI
-            // state. It is recalculated on every order or selection update.
+            // state. It is recalculated on every order, selection or UI-state update.
             BadgeTopLeft.Visible = _modifierCode.Id == OrderingUIState.ModifierCodeId;
             BadgeTopLeft.Icon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M9 16.17L4.83 12l-1.42 1.41L9 19 21 7l-1.41-1.41z\"/>";
             BadgeTopLeft.Color = Color.Primary;
