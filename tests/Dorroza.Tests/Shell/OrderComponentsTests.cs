@@ -366,4 +366,26 @@ public class OrderComponentsTests
 
         Assert.Contains("mud-badge-icon", await html());
     }
+
+    [Fact]
+    public async Task DynamicModifierButton_DropsTheQuantityOfAnEarlierSelection()
+    {
+        var (burger, cheese) = (new Item { Id = Guid.NewGuid() }, new Item { Id = Guid.NewGuid(), Name = "Cheese" });
+        burger.Ingredients.Add(new Ingredient { ItemId = cheese.Id, Position = 1 });
+        var first = new OrderItemView { Id = Guid.NewGuid(), ItemId = burger.Id, Selected = true, Modifiers = [new OrderItemModifierView { ItemId = cheese.Id, Quantity = 3 }] };
+        var second = new OrderItemView { Id = Guid.NewGuid(), ItemId = burger.Id };
+        var order = new OrderView { Items = [first, second] };
+        await using var services = ButtonServices(order)
+            .AddSingleton(Fake.Of<Dorroza.Shell.Services.Settings.ISettingsService>(("GetItem", (Guid id) => id == burger.Id ? burger : cheese)))
+            .BuildServiceProvider();
+        var (renderer, html) = await RenderAsync<ButtonComponent>(services, nameof(ButtonComponent.Settings),
+            new Button { Function = "DynamicModifer", Parameters = new DynamicModifierParameters { Position = 1 }, Font = new() });
+        await using var _ = renderer;
+        Assert.Contains(">3<", await html());
+
+        // Raised while the renderer is busy, as with a tap, so the button's render waits for its handler.
+        await renderer.Dispatcher.InvokeAsync(() => Task.Run(() => order.SetItemSelection(second.Id, true, true, true)).Wait());
+
+        Assert.DoesNotContain(">3<", await html());
+    }
 }

@@ -989,10 +989,11 @@ namespace Dorroza.Shell.Views.Components.PanelControls
 
             // Perform the Sent check.
             BadgeTopLeft.Visible = false;
+            BadgeTopRight.Visible = false;
 
             // There must be only one selected item.
             List<Guid> selectedOrderItemIds = Order.SelectedItems.Select(i => i.Id).ToList();
-            // With anything other than exactly one selected item, Disabled and the badge keep the
+            // With anything other than exactly one selected item, Disabled and the badges keep the
             // values from the lines above.
             if (selectedOrderItemIds.Count == 1)
             {
@@ -1078,9 +1079,8 @@ namespace Dorroza.Shell.Views.Components.PanelControls
                                 BadgeTopLeft.Icon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M9 16.17L4.83 12l-1.42 1.41L9 19 21 7l-1.41-1.41z\"/>";
                                 BadgeTopLeft.Color = Color.Success;
 
-                                // The quantity badge appears only above one. The top-right badge
-                                // is not hidden again here, so it can still show a count from an
-                                // earlier selection.
+                                // The quantity badge appears only above one; it was hidden above
+                                // before each check.
                                 if (modifier.Quantity > 1)
                                 {
                                     BadgeTopRight.Visible = true;
