@@ -388,4 +388,20 @@ public class OrderComponentsTests
 
         Assert.DoesNotContain(">3<", await html());
     }
+
+    [Fact]
+    public async Task SetItemMessageButton_DropsTheMessageBadgeOfAnEarlierSelection()
+    {
+        var (first, second) = (new OrderItemView { Id = Guid.NewGuid(), Message = "No ice", Selected = true }, new OrderItemView { Id = Guid.NewGuid() });
+        var order = new OrderView { Items = [first, second] };
+        await using var services = ButtonServices(order).BuildServiceProvider();
+        var (renderer, html) = await RenderAsync<ButtonComponent>(services, nameof(ButtonComponent.Settings), new Button { Function = "SetItemMessage", Font = new() });
+        await using var _ = renderer;
+        Assert.Contains("mud-badge-icon", await html());
+
+        // Raised while the renderer is busy, as with a tap, so the button's render waits for its handler.
+        await renderer.Dispatcher.InvokeAsync(() => Task.Run(() => order.SetItemSelection(second.Id, true, true, true)).Wait());
+
+        Assert.DoesNotContain("mud-badge-icon", await html());
+    }
 }

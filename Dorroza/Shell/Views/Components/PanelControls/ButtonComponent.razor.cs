@@ -2160,6 +2160,11 @@ namespace Dorroza.Shell.Views.Components.PanelControls
                 return;
             }
 
+            // The message badge is hidden before each check, so switching to an item without a
+            // message clears it.
+            BadgeTopLeft.Visible = false;
+            _ = InvokeAsync(StateHasChanged);
+
             // There must be only one selected item.
             List<Guid> selectedOrderItemIds = Order.SelectedItems.Select(i => i.Id).ToList();
             // With zero or several items selected, Disabled keeps its previous value.
@@ -2185,8 +2190,7 @@ namespace Dorroza.Shell.Views.Components.PanelControls
                     return;
                 }
 
-                // The badge shows that the item already has a message. It is not hidden here, so
-                // it relies on ResetBadges or a later state to clear it.
+                // The badge shows that the item already has a message.
                 if (!string.IsNullOrEmpty(orderItem.Message))
                 {
                     BadgeTopLeft.Visible = true;
