@@ -404,4 +404,21 @@ public class OrderComponentsTests
 
         Assert.DoesNotContain("mud-badge-icon", await html());
     }
+
+    [Fact]
+    public async Task ToggleOrderTaxExemptButton_DropsItsCheckWhenTheOrderIsTaxedAgain()
+    {
+        await using var services = ButtonServices(new OrderView { TaxExempt = true }).BuildServiceProvider();
+        var (renderer, html) = await RenderAsync<ButtonComponent>(services, nameof(ButtonComponent.Settings), new Button { Function = "ToggleOrderTaxExempt", Font = new() });
+        await using var _ = renderer;
+        Assert.Contains("mud-badge-icon", await html());
+
+        // Raised while the renderer is busy, as with a tap, so the button's render waits for its handler.
+        await renderer.Dispatcher.InvokeAsync(() => Task.Run(() => Fake.Raise(services.GetRequiredService<IOrderingUIState>(),
+            nameof(IOrderingUIState.CurrentOrderUpdated), null, new CurrentOrderUpdatedEventArgs(new OrderView(), default))).Wait());
+
+        for (var i = 0; i < 50 && (await html()).Contains("mud-badge-icon"); i++)
+            await Task.Delay(100);
+        Assert.DoesNotContain("mud-badge-icon", await html());
+    }
 }

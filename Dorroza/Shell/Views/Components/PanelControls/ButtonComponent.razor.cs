@@ -2422,14 +2422,15 @@ namespace Dorroza.Shell.Views.Components.PanelControls
                 return;
             }
 
-            // The check badge is set only while the order is tax exempt. It is never hidden in
-            // this method.
+            // The check badge shows only while the order is tax exempt.
+            BadgeTopLeft.Visible = false;
             if (Order.TaxExempt)
             {
                 BadgeTopLeft.Visible = true;
                 BadgeTopLeft.Icon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M9 16.17L4.83 12l-1.42 1.41L9 19 21 7l-1.41-1.41z\"/>";
                 BadgeTopLeft.Color = Color.Success;
             }
+            _ = InvokeAsync(StateHasChanged);
             Disabled = false;
         }
         #endregion
