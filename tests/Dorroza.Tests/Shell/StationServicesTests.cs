@@ -5,6 +5,7 @@ using Dorroza.Settings.Site;
 using Dorroza.Shell.Calculators;
 using Dorroza.Shell.Services;
 using Dorroza.Shell.Stations.Expo.Providers;
+using Dorroza.Shell.Stations.Expo.Services;
 using Dorroza.Shell.Stations.Fulfillment.Providers;
 using Dorroza.Shell.Stations.Make.Providers;
 using Dorroza.Shell.Stations.Overwatch.Providers;
@@ -116,5 +117,31 @@ public class StationServicesTests
         harness.Apply(StateHarness.NewOrder("Ann"));
 
         await changed.Task.WaitAsync(TimeSpan.FromSeconds(5));
+    }
+
+    [Fact]
+    public async Task ActionableExpoOrders_FollowTheExpoQueueAfterAStateReload()
+    {
+        using var harness = new StateHarness();
+        var order = StateHarness.NewOrder("Ann");
+        harness.Apply(order);
+        var station = At(StateHarness.ExpoStation);
+        using var provider = new ExpoOrdersProvider(station, new SelectedFilterService(station, Fake.Of<ISettingsService>()), harness.State, NullLogger<ExpoOrdersProvider>.Instance);
+        using var service = new ActionableExpoOrdersService(provider, harness.State, station);
+        var loaded = new TaskCompletionSource();
+        harness.State.StateLoaded += () => loaded.TrySetResult();
+        harness.Processor.ProcessEvents(harness.Applied, true, default);
+        await loaded.Task.WaitAsync(TimeSpan.FromSeconds(5));
+        Assert.Empty(service.GetData().ActionableIds);
+
+        var item = Assert.Single(harness.State.GetMakeQueue(StateHarness.MakeStation).GetItems());
+        harness.Apply(new MakeItemReleaseCommand { Order = order.Id, Item = item.Id, Station = StateHarness.MakeStation });
+        harness.Apply(new MakeItemStartCommand { Order = order.Id, Item = item.Id, Station = StateHarness.MakeStation });
+        harness.Apply(new MakeItemFinishCommand { Order = order.Id, Item = item.Id, Station = StateHarness.MakeStation });
+
+        // The state raises its events on its dispatcher's thread.
+        for (var attempt = 0; attempt < 50 && service.GetData().ActionableIds.Count == 0; attempt++)
+            await Task.Delay(100);
+        Assert.Equal([order.Id], service.GetData().ActionableIds);
     }
 }

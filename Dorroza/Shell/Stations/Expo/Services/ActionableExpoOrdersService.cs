@@ -17,7 +17,9 @@ internal sealed class ActionableExpoOrdersService : IActionableQueueItemsService
 	private readonly List<Guid>				_allIds = [ ];
 	private readonly object					_lock = new();
 	private readonly IExpoOrdersProvider	_ordersProvider;
-	private readonly IExpoQueue				_queue;
+	private readonly IState					_state;
+	private readonly int					_station;
+	private IExpoQueue						_queue;
 	private	bool							_reload;
 
 	public event Action? Changed;
@@ -25,7 +27,9 @@ internal sealed class ActionableExpoOrdersService : IActionableQueueItemsService
 	public ActionableExpoOrdersService(IExpoOrdersProvider ordersProvider, IState state, ICurrentStation currentStation)
 	{
 		_ordersProvider = ordersProvider;
-		_queue = state.GetExpoQueue(currentStation.Settings.Number, true);
+		_state = state;
+		_station = currentStation.Settings.Number;
+		_queue = state.GetExpoQueue(_station, true);
 
 		_ordersProvider.Added += OnAdded;
 		_ordersProvider.Removed += OnRemoved;
@@ -34,6 +38,7 @@ internal sealed class ActionableExpoOrdersService : IActionableQueueItemsService
 		_queue.ItemMakeStatusChanged += OnItemMakeStatusChanged;
 		_queue.OrderCanceled += OnOrderCanceled;
 		_queue.OrderReleased += OnOrderReleased;
+		_state.StateLoaded += OnStateLoaded;
 
 		LoadData();
 	}
@@ -47,6 +52,20 @@ internal sealed class ActionableExpoOrdersService : IActionableQueueItemsService
 		_queue.ItemMakeStatusChanged -= OnItemMakeStatusChanged;
 		_queue.OrderCanceled -= OnOrderCanceled;
 		_queue.OrderReleased -= OnOrderReleased;
+		_state.StateLoaded -= OnStateLoaded;
+	}
+
+	private void OnStateLoaded()
+	{
+		// A reload replaces the queues, so the handlers move to the station's new queue, as the
+		// orders provider's do.
+		_queue.ItemMakeStatusChanged -= OnItemMakeStatusChanged;
+		_queue.OrderCanceled -= OnOrderCanceled;
+		_queue.OrderReleased -= OnOrderReleased;
+		_queue = _state.GetExpoQueue(_station, true);
+		_queue.ItemMakeStatusChanged += OnItemMakeStatusChanged;
+		_queue.OrderCanceled += OnOrderCanceled;
+		_queue.OrderReleased += OnOrderReleased;
 	}
 
 	private void LoadData()
