@@ -7,6 +7,7 @@ using Dorroza.Shell.Services;
 using Dorroza.Shell.Stations.Expo.Providers;
 using Dorroza.Shell.Stations.Expo.Services;
 using Dorroza.Shell.Stations.Fulfillment.Providers;
+using Dorroza.Shell.Stations.Fulfillment.Services;
 using Dorroza.Shell.Stations.Make.Providers;
 using Dorroza.Shell.Stations.Overwatch.Providers;
 using Dorroza.State;
@@ -140,6 +141,44 @@ public class StationServicesTests
         harness.Apply(new MakeItemFinishCommand { Order = order.Id, Item = item.Id, Station = StateHarness.MakeStation });
 
         // The state raises its events on its dispatcher's thread.
+        for (var attempt = 0; attempt < 50 && service.GetData().ActionableIds.Count == 0; attempt++)
+            await Task.Delay(100);
+        Assert.Equal([order.Id], service.GetData().ActionableIds);
+    }
+
+    [Fact]
+    public async Task ActionableFulfillmentOrders_FollowTheFulfillmentQueueAfterAStateReload()
+    {
+        using var harness = new StateHarness();
+        harness.Apply(new DayPartSetCommand
+        {
+            Id = Guid.NewGuid(),
+            DayPart = 1,
+            Stations =
+            [
+                new StationInfo { Number = StateHarness.MakeStation, Type = StationType.Make, Capacity = 2 },
+                new StationInfo { Number = StateHarness.ExpoStation, Type = StationType.Expo },
+                new StationInfo { Number = 3, Type = StationType.Fulfillment }
+            ]
+        });
+        var order = StateHarness.NewOrder("Ann");
+        order.Workflows[0].Steps = [.. order.Workflows[0].Steps, new OrderAddCommand.Step { Number = 3, Station = 3, Duration = 10 }];
+        harness.Apply(order);
+        var station = At(3);
+        using var provider = new FulfillmentOrdersProvider(station, new SelectedFilterService(station, Fake.Of<ISettingsService>()), harness.State, NullLogger<FulfillmentOrdersProvider>.Instance);
+        using var service = new ActionableFulfillmentOrdersService(provider, harness.State, station);
+        var loaded = new TaskCompletionSource();
+        harness.State.StateLoaded += () => loaded.TrySetResult();
+        harness.Processor.ProcessEvents(harness.Applied, true, default);
+        await loaded.Task.WaitAsync(TimeSpan.FromSeconds(5));
+        Assert.Empty(service.GetData().ActionableIds);
+
+        var item = Assert.Single(harness.State.GetMakeQueue(StateHarness.MakeStation).GetItems());
+        var expoOrder = Assert.Single(harness.State.GetExpoQueue(StateHarness.ExpoStation).GetOrders());
+        harness.Apply(new MakeItemStartCommand { Order = order.Id, Item = item.Id, Station = StateHarness.MakeStation });
+        harness.Apply(new MakeItemFinishCommand { Order = order.Id, Item = item.Id, Station = StateHarness.MakeStation });
+        harness.Apply(new ExpoOrderFinishCommand { Order = order.Id, ExpoOrder = expoOrder.Id, Station = StateHarness.ExpoStation });
+
         for (var attempt = 0; attempt < 50 && service.GetData().ActionableIds.Count == 0; attempt++)
             await Task.Delay(100);
         Assert.Equal([order.Id], service.GetData().ActionableIds);

@@ -10,7 +10,9 @@ namespace Dorroza.Shell.Stations.Fulfillment.Services;
 internal sealed class ActionableFulfillmentOrdersService : IActionableQueueItemsService<IFulfillmentOrder>, IDisposable
 {
     private readonly IFulfillmentOrdersProvider _ordersProvider;
-    private readonly IFulfillmentQueue _queue;
+    private readonly IState _state;
+    private readonly int _station;
+    private IFulfillmentQueue _queue;
 
     private readonly List<Guid> _actionableIds = [];
     private readonly List<Guid> _allIds = [];
@@ -24,7 +26,9 @@ internal sealed class ActionableFulfillmentOrdersService : IActionableQueueItems
     public ActionableFulfillmentOrdersService(IFulfillmentOrdersProvider ordersProvider, IState state, ICurrentStation currentStation)
     {
         _ordersProvider = ordersProvider;
-        _queue = state.GetFulfillmentQueue(currentStation.Settings.Number, true);
+        _state = state;
+        _station = currentStation.Settings.Number;
+        _queue = state.GetFulfillmentQueue(_station, true);
 
         _ordersProvider.Added += OnAdded;
         _ordersProvider.Removed += OnRemoved;
@@ -32,6 +36,7 @@ internal sealed class ActionableFulfillmentOrdersService : IActionableQueueItems
         _ordersProvider.Updated += OnUpdated;
 
         _queue.OrderStatusChanged += OnOrderStatusChanged;
+        _state.StateLoaded += OnStateLoaded;
 
         // Fills both lists up front, because GetData reloads only after an event has set the flag.
         LoadData();
@@ -45,6 +50,16 @@ internal sealed class ActionableFulfillmentOrdersService : IActionableQueueItems
         _ordersProvider.Updated -= OnUpdated;
 
         _queue.OrderStatusChanged -= OnOrderStatusChanged;
+        _state.StateLoaded -= OnStateLoaded;
+    }
+
+    private void OnStateLoaded()
+    {
+        // A reload replaces the queues, so the handler moves to the station's new queue, as the
+        // orders provider's do.
+        _queue.OrderStatusChanged -= OnOrderStatusChanged;
+        _queue = _state.GetFulfillmentQueue(_station, true);
+        _queue.OrderStatusChanged += OnOrderStatusChanged;
     }
 
     #region ActionableQueueItemsService Implementation
