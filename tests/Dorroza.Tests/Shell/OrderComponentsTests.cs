@@ -24,8 +24,8 @@ using Dorroza.Shell.Stations.Make.Released;
 using Dorroza.Shell.TemporarySettings;
 using Dorroza.Shell.TemporarySettings.PanelControls;
 using Dorroza.Shell.Utilities;
-using Dorroza.Shell.Views.Bases;
 using Dorroza.Shell.Views.Components.PanelControls;
+using Dorroza.Shell.Views.Bases;
 using Item = Dorroza.Shell.TemporarySettings.Item;
 using Dorroza.State;
 using Dorroza.State.Changes;
@@ -99,6 +99,20 @@ public class OrderComponentsTests
         .AddSingleton(Fake.Of<IFinishMakeItemHandler>())
         .AddSingleton<NavigationManager, Navigation>()
         .AddSingleton(Fake.Of<IJSRuntime>());
+
+    /// <summary>
+    /// What the shell's views inject through BaseComponent, with the given ordering UI state and
+    /// shell settings.
+    /// </summary>
+    private static ServiceProvider Views(IOrderingUIState ui, Dorroza.Shell.Services.Settings.ISettingsService settings) => Collection(Fake.Of<IState>())
+        .AddSingleton(ui)
+        .AddSingleton(settings)
+        .AddSingleton(Fake.Of<Serilog.ILogger>())
+        .AddSingleton(Fake.Of<IUIState>())
+        .AddSingleton(Fake.Of<Dorroza.Shell.ButtonFunctions.IButtonFunctionProcessor>())
+        .AddSingleton(Fake.Of<IMessageDialogService>())
+        .AddSingleton(Fake.Of<IWaitService>())
+        .BuildServiceProvider();
 
     private static async Task<(HtmlRenderer Renderer, Func<Task<string>> Html)> RenderAsync<T>(IServiceProvider services, string name, object value)
         where T : IComponent
@@ -420,5 +434,17 @@ public class OrderComponentsTests
         for (var i = 0; i < 50 && (await html()).Contains("mud-badge-icon"); i++)
             await Task.Delay(100);
         Assert.DoesNotContain("mud-badge-icon", await html());
+    }
+
+    [Fact]
+    public async Task Label_LeavesOutTheEmployeeWhenNoneIsConfigured()
+    {
+        await using var services = Views(Fake.Of<IOrderingUIState>(),
+            Fake.Of<Dorroza.Shell.Services.Settings.ISettingsService>(("GetEmployees", () => (IReadOnlyList<Dorroza.Settings.Site.Employee>)[])));
+
+        var (renderer, html) = await RenderAsync<LabelComponent>(services, nameof(LabelComponent.Settings), new Label { Text = "By %CurrentEmployeeDisplayName%" });
+        await using var _ = renderer;
+
+        Assert.Contains(">By </div>", await html());
     }
 }

@@ -95,9 +95,10 @@ public partial class LabelComponent
 
         if (Settings.Text.Contains(employeeToken))
         {
-            // Always shows the first configured employee; throws if the employee list is empty.
-            var employee = SettingsService.GetEmployees()[0];
-            TextToDisplay = TextToDisplay.Replace(employeeToken, employee.Name, true, null);
+            // Shows the first configured employee, whom the validation helper also takes as the
+            // current one; with no employees configured the token is replaced by empty text.
+            var employee = SettingsService.GetEmployees().FirstOrDefault();
+            TextToDisplay = TextToDisplay.Replace(employeeToken, employee?.Name, true, null);
             InvokeAsync(StateHasChanged);
         }
 
