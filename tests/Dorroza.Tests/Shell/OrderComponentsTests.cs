@@ -447,4 +447,20 @@ public class OrderComponentsTests
 
         Assert.Contains(">By </div>", await html());
     }
+
+    [Fact]
+    public async Task Label_StopsFollowingTheOrderOnceRemoved()
+    {
+        var ui = Fake.Of<IOrderingUIState>();
+        var reads = 0;
+        await using var services = Views(ui,
+            Fake.Of<Dorroza.Shell.Services.Settings.ISettingsService>(("GetEmployees", () => { reads++; return (IReadOnlyList<Employee>)[new Employee { Name = "Ann" }]; })));
+        var (renderer, _) = await RenderAsync<LabelComponent>(services, nameof(LabelComponent.Settings), new Label { Text = "%CurrentEmployeeDisplayName%" });
+        await renderer.DisposeAsync();
+        reads = 0;
+
+        Fake.Raise(ui, nameof(IOrderingUIState.CurrentOrderChanged), null, new CurrentOrderChangedEventArgs(new OrderView()));
+
+        Assert.Equal(0, reads);
+    }
 }

@@ -4,7 +4,7 @@ using Dorroza.Shell.TemporarySettings.PanelControls;
 
 namespace Dorroza.Shell.Views.Components.PanelControls;
 
-public partial class LabelComponent
+public partial class LabelComponent : IDisposable
 {
     [Inject]
     public IOrderingUIState OrderingUIState { get; set; } = null!;
@@ -17,25 +17,42 @@ public partial class LabelComponent
     {
         base.OnInitialized();
 
-        // Handlers are lambdas added once per instance, so they cannot be unsubscribed.
-        OrderingUIState.CurrentPartyChanged += (s, e) => UpdateParameterizedElements();
-        OrderingUIState.CurrentOrderChanged += (s, e) => UpdateParameterizedElements();
-        OrderingUIState.CurrentOrderUpdated += (s, e) =>
+        // Handlers are named methods added once per instance, so Dispose can remove them.
+        OrderingUIState.CurrentPartyChanged += OnCurrentPartyChanged;
+        OrderingUIState.CurrentOrderChanged += OnCurrentOrderChanged;
+        OrderingUIState.CurrentOrderUpdated += OnCurrentOrderUpdated;
+        OrderingUIState.UIUpdated += OnUIUpdated;
+    }
+
+    private void OnCurrentPartyChanged(object? s, CurrentPartyChangedEventArgs e) => UpdateParameterizedElements();
+
+    private void OnCurrentOrderChanged(object? s, CurrentOrderChangedEventArgs e) => UpdateParameterizedElements();
+
+    private void OnCurrentOrderUpdated(object? s, CurrentOrderUpdatedEventArgs e)
+    {
+        // Only the default update type refreshes the text; other order updates are ignored
+        // here.
+        if (e.Type == default)
         {
-            // Only the default update type refreshes the text; other order updates are ignored
-            // here.
-            if (e.Type == default)
-            {
-                UpdateParameterizedElements();
-            }
-        };
-        OrderingUIState.UIUpdated += (s, e) =>
+            UpdateParameterizedElements();
+        }
+    }
+
+    private void OnUIUpdated(object? s, UIUpdatedEventArgs e)
+    {
+        if (e.Type == UIUpdateType.Quantity)
         {
-            if (e.Type == UIUpdateType.Quantity)
-            {
-                UpdateParameterizedElements();
-            }
-        };
+            UpdateParameterizedElements();
+        }
+    }
+
+    // Removes the handlers so a disposed label is no longer kept alive or updated.
+    public void Dispose()
+    {
+        OrderingUIState.CurrentPartyChanged -= OnCurrentPartyChanged;
+        OrderingUIState.CurrentOrderChanged -= OnCurrentOrderChanged;
+        OrderingUIState.CurrentOrderUpdated -= OnCurrentOrderUpdated;
+        OrderingUIState.UIUpdated -= OnUIUpdated;
     }
 
     // When the settings change, then update the UI.
