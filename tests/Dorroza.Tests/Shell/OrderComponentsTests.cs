@@ -24,6 +24,7 @@ using Dorroza.Shell.Stations.Make.Released;
 using Dorroza.Shell.TemporarySettings;
 using Dorroza.Shell.TemporarySettings.PanelControls;
 using Dorroza.Shell.Utilities;
+using Dorroza.Shell.Views.Components.ItemAvailability;
 using Dorroza.Shell.Views.Components.PanelControls;
 using Dorroza.Shell.Views.Bases;
 using Item = Dorroza.Shell.TemporarySettings.Item;
@@ -104,15 +105,14 @@ public class OrderComponentsTests
     /// What the shell's views inject through BaseComponent, with the given ordering UI state and
     /// shell settings.
     /// </summary>
-    private static ServiceProvider Views(IOrderingUIState ui, Dorroza.Shell.Services.Settings.ISettingsService settings) => Collection(Fake.Of<IState>())
+    private static ServiceCollection Views(IOrderingUIState ui, Dorroza.Shell.Services.Settings.ISettingsService settings) => (ServiceCollection)Collection(Fake.Of<IState>())
         .AddSingleton(ui)
         .AddSingleton(settings)
         .AddSingleton(Fake.Of<Serilog.ILogger>())
         .AddSingleton(Fake.Of<IUIState>())
         .AddSingleton(Fake.Of<Dorroza.Shell.ButtonFunctions.IButtonFunctionProcessor>())
         .AddSingleton(Fake.Of<IMessageDialogService>())
-        .AddSingleton(Fake.Of<IWaitService>())
-        .BuildServiceProvider();
+        .AddSingleton(Fake.Of<IWaitService>());
 
     private static async Task<(HtmlRenderer Renderer, Func<Task<string>> Html)> RenderAsync<T>(IServiceProvider services, string name, object value)
         where T : IComponent
@@ -440,7 +440,7 @@ public class OrderComponentsTests
     public async Task Label_LeavesOutTheEmployeeWhenNoneIsConfigured()
     {
         await using var services = Views(Fake.Of<IOrderingUIState>(),
-            Fake.Of<Dorroza.Shell.Services.Settings.ISettingsService>(("GetEmployees", () => (IReadOnlyList<Dorroza.Settings.Site.Employee>)[])));
+            Fake.Of<Dorroza.Shell.Services.Settings.ISettingsService>(("GetEmployees", () => (IReadOnlyList<Dorroza.Settings.Site.Employee>)[]))).BuildServiceProvider();
 
         var (renderer, html) = await RenderAsync<LabelComponent>(services, nameof(LabelComponent.Settings), new Label { Text = "By %CurrentEmployeeDisplayName%" });
         await using var _ = renderer;
@@ -454,7 +454,7 @@ public class OrderComponentsTests
         var ui = Fake.Of<IOrderingUIState>();
         var reads = 0;
         await using var services = Views(ui,
-            Fake.Of<Dorroza.Shell.Services.Settings.ISettingsService>(("GetEmployees", () => { reads++; return (IReadOnlyList<Employee>)[new Employee { Name = "Ann" }]; })));
+            Fake.Of<Dorroza.Shell.Services.Settings.ISettingsService>(("GetEmployees", () => { reads++; return (IReadOnlyList<Employee>)[new Employee { Name = "Ann" }]; }))).BuildServiceProvider();
         var (renderer, _) = await RenderAsync<LabelComponent>(services, nameof(LabelComponent.Settings), new Label { Text = "%CurrentEmployeeDisplayName%" });
         await renderer.DisposeAsync();
         reads = 0;
@@ -462,5 +462,36 @@ public class OrderComponentsTests
         Fake.Raise(ui, nameof(IOrderingUIState.CurrentOrderChanged), null, new CurrentOrderChangedEventArgs(new OrderView()));
 
         Assert.Equal(0, reads);
+    }
+
+    /// <summary>
+    /// The dialog without its drawing, whose strings are not in this build.
+    /// </summary>
+    private sealed class BareItemAvailability : ItemAvailabilityDialogComponent
+    {
+        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
+        {
+        }
+    }
+
+    [Fact]
+    public async Task ItemAvailability_LeavesNoHandlerOnItsItemsOnceClosed()
+    {
+        var id = Guid.NewGuid();
+        var handlers = 0;
+        var item = Fake.Of<Dorroza.Ordering.State.IItem>(("get_ItemId", () => id),
+            ("add_ItemChanged", (EventHandler<Dorroza.Ordering.State.ItemChangedEventArgs> _) => handlers++),
+            ("remove_ItemChanged", (EventHandler<Dorroza.Ordering.State.ItemChangedEventArgs> _) => handlers--));
+        await using var services = Views(Fake.Of<IOrderingUIState>(),
+                Fake.Of<Dorroza.Shell.Services.Settings.ISettingsService>(("GetItems", () => (IReadOnlyList<Dorroza.Shell.TemporarySettings.Item>)[new() { Id = id, Name = "Fries" }])))
+            .AddSingleton(Fake.Of<Dorroza.Ordering.State.IOrderingState>(("GetItem", (Guid _) => item)))
+            .BuildServiceProvider();
+        var renderer = new HtmlRenderer(services, services.GetRequiredService<ILoggerFactory>());
+        await renderer.Dispatcher.InvokeAsync(() => renderer.RenderComponentAsync<BareItemAvailability>());
+        Assert.Equal(1, handlers);
+
+        await renderer.DisposeAsync();
+
+        Assert.Equal(0, handlers);
     }
 }

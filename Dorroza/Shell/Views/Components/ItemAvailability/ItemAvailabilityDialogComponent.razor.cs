@@ -12,7 +12,7 @@ using MudBlazor;
 
 namespace Dorroza.Shell.Views.Components.ItemAvailability;
 
-public class ItemAvailabilityDialogComponent : BaseComponent {
+public class ItemAvailabilityDialogComponent : BaseComponent, IDisposable {
     [Inject]
     public IOrderingState OrderingState { get; set; } = null!;
 
@@ -191,6 +191,16 @@ public class ItemAvailabilityDialogComponent : BaseComponent {
     /// </summary>
     public void ClearSearch() {
         Search = "";
+    }
+
+    /// <summary>
+    /// A closed dialog is disposed; its handlers go with it, so the shared state items no longer
+    /// keep it alive or update its rows.
+    /// </summary>
+    public void Dispose() {
+        foreach (IItem subscribed in stateItems) {
+            subscribed.ItemChanged -= StateItemChanged;
+        }
     }
 
     protected override void BuildRenderTree(RenderTreeBuilder __builder) {
