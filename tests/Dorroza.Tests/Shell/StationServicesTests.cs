@@ -120,6 +120,17 @@ public class StationServicesTests
         await changed.Task.WaitAsync(TimeSpan.FromSeconds(5));
     }
 
+    /// <summary>
+    /// Loads the state again from the events applied so far, as a reload does, and waits for it.
+    /// </summary>
+    private static async Task ReloadAsync(StateHarness harness)
+    {
+        var loaded = new TaskCompletionSource();
+        harness.State.StateLoaded += () => loaded.TrySetResult();
+        harness.Processor.ProcessEvents(harness.Applied, true, default);
+        await loaded.Task.WaitAsync(TimeSpan.FromSeconds(5));
+    }
+
     [Fact]
     public async Task ActionableExpoOrders_FollowTheExpoQueueAfterAStateReload()
     {
@@ -129,10 +140,7 @@ public class StationServicesTests
         var station = At(StateHarness.ExpoStation);
         using var provider = new ExpoOrdersProvider(station, new SelectedFilterService(station, Fake.Of<ISettingsService>()), harness.State, NullLogger<ExpoOrdersProvider>.Instance);
         using var service = new ActionableExpoOrdersService(provider, harness.State, station);
-        var loaded = new TaskCompletionSource();
-        harness.State.StateLoaded += () => loaded.TrySetResult();
-        harness.Processor.ProcessEvents(harness.Applied, true, default);
-        await loaded.Task.WaitAsync(TimeSpan.FromSeconds(5));
+        await ReloadAsync(harness);
         Assert.Empty(service.GetData().ActionableIds);
 
         var item = Assert.Single(harness.State.GetMakeQueue(StateHarness.MakeStation).GetItems());
@@ -167,10 +175,7 @@ public class StationServicesTests
         var station = At(3);
         using var provider = new FulfillmentOrdersProvider(station, new SelectedFilterService(station, Fake.Of<ISettingsService>()), harness.State, NullLogger<FulfillmentOrdersProvider>.Instance);
         using var service = new ActionableFulfillmentOrdersService(provider, harness.State, station);
-        var loaded = new TaskCompletionSource();
-        harness.State.StateLoaded += () => loaded.TrySetResult();
-        harness.Processor.ProcessEvents(harness.Applied, true, default);
-        await loaded.Task.WaitAsync(TimeSpan.FromSeconds(5));
+        await ReloadAsync(harness);
         Assert.Empty(service.GetData().ActionableIds);
 
         var item = Assert.Single(harness.State.GetMakeQueue(StateHarness.MakeStation).GetItems());
