@@ -454,7 +454,7 @@ public class OrderComponentsTests
         var ui = Fake.Of<IOrderingUIState>();
         var reads = 0;
         await using var services = Views(ui,
-            Fake.Of<Dorroza.Shell.Services.Settings.ISettingsService>(("GetEmployees", () => { reads++; return (IReadOnlyList<Employee>)[new Employee { Name = "Ann" }]; }))).BuildServiceProvider();
+            Fake.Of<Dorroza.Shell.Services.Settings.ISettingsService>(("GetEmployees", () => { reads++; return (IReadOnlyList<Dorroza.Settings.Site.Employee>)[new Dorroza.Settings.Site.Employee { Name = "Ann" }]; }))).BuildServiceProvider();
         var (renderer, _) = await RenderAsync<LabelComponent>(services, nameof(LabelComponent.Settings), new Label { Text = "%CurrentEmployeeDisplayName%" });
         await renderer.DisposeAsync();
         reads = 0;
