@@ -127,18 +127,12 @@ public class OrderComponentsTests
     /// What a panel button takes, over a current order the ordering UI state hands out; a test
     /// adds the settings, stock or UI state it needs after these.
     /// </summary>
-    private static ServiceCollection ButtonServices(OrderView order) => (ServiceCollection)Collection(Fake.Of<IState>())
-        .AddSingleton(Fake.Of<IOrderingUIState>(("GetCurrentOrderView", () => order)))
-        .AddSingleton(Fake.Of<Dorroza.Shell.Services.Settings.ISettingsService>())
+    private static ServiceCollection ButtonServices(OrderView order) => (ServiceCollection)Views(
+            Fake.Of<IOrderingUIState>(("GetCurrentOrderView", () => order)), Fake.Of<Dorroza.Shell.Services.Settings.ISettingsService>())
         .AddSingleton(Fake.Of<IOrderingState>())
         .AddSingleton(Fake.Of<Dorroza.Ordering.Services.IOrderingService>())
         .AddSingleton(Fake.Of<Dorroza.Ordering.User.IUserOrderingService>())
         .AddSingleton(Fake.Of<Dorroza.Ordering.User.IUserOrderingState>())
-        .AddSingleton(Fake.Of<Serilog.ILogger>())
-        .AddSingleton(Fake.Of<IUIState>())
-        .AddSingleton(Fake.Of<IButtonFunctionProcessor>())
-        .AddSingleton(Fake.Of<IMessageDialogService>())
-        .AddSingleton(Fake.Of<IWaitService>())
         .AddSingleton(Fake.Of<IModifierService>())
         .AddSingleton(Fake.Of<IDeviceHost>())
         .AddSingleton(Fake.Of<IValidationHelper>())
