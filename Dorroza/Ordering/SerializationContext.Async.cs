@@ -17,7 +17,7 @@ using Dorroza.State.Services;
 [JsonSerializable(typeof(Dorroza.State.AdvanceOrders.Site.ReconcileRequest))]
 [JsonSerializable(typeof(Dorroza.State.AdvanceOrders.Site.ReconcileReply))]
 [JsonSerializable(typeof(Dorroza.State.Services.NewOrder))]
-[CodeDom.Compiler.GeneratedCode("System.Text.Json.SourceGeneration", "10.0.14.21808")]
+[global::System.CodeDom.Compiler.GeneratedCode("System.Text.Json.SourceGeneration", "10.0.14.21808")]
 internal partial class SerializationSourceGenerationContext : JsonSerializerContext, IJsonTypeInfoResolver
 {
     private readonly static global::System.Reflection.BindingFlags InstanceMemberBindingFlags = global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic;
