@@ -188,4 +188,23 @@ public class StationServicesTests
             await Task.Delay(100);
         Assert.Equal([order.Id], service.GetData().ActionableIds);
     }
+
+    [Fact]
+    public async Task MakeBacklog_FollowsTheMakeQueueAfterAStateReload()
+    {
+        using var harness = new StateHarness();
+        var order = StateHarness.NewOrder("Ann");
+        harness.Apply(order);
+        using var provider = new MakeQueueBacklogCacheProvider(harness.State, Fake.Of<IOrderChangeNotifier>());
+        var backlog = provider.Get(StateHarness.MakeStation);
+        await ReloadAsync(harness);
+
+        var item = Assert.Single(harness.State.GetMakeQueue(StateHarness.MakeStation).GetItems());
+        harness.Apply(new MakeItemStartCommand { Order = order.Id, Item = item.Id, Station = StateHarness.MakeStation });
+
+        // The state raises its events on its dispatcher's thread.
+        for (var attempt = 0; attempt < 50 && backlog.GetItems().Count > 0; attempt++)
+            await Task.Delay(100);
+        Assert.Empty(backlog.GetItems());
+    }
 }

@@ -9,7 +9,8 @@ internal class MakeQueueBacklogCache : IMakeQueueBacklogCache, IDisposable
 
     private readonly IState _state;
     private readonly IOrderChangeNotifier _orderChangeNotifier;
-    private readonly IMakeQueue _queue;
+    private readonly int _station;
+    private IMakeQueue _queue;
     private readonly ConcurrentDictionary<Guid, IMakeItem> _items;
 
     public MakeQueueBacklogCache
@@ -21,6 +22,7 @@ internal class MakeQueueBacklogCache : IMakeQueueBacklogCache, IDisposable
     {
         _state = state;
         _orderChangeNotifier = orderChangeNotifier;
+        _station = station;
         _queue = _state.GetMakeQueue(station, true);
         _items = new ConcurrentDictionary<Guid, IMakeItem>();
 
@@ -35,6 +37,7 @@ internal class MakeQueueBacklogCache : IMakeQueueBacklogCache, IDisposable
         _queue.QueueChanged += Queue_QueueChanged;
         _queue.ItemStatusChanged += Queue_ItemStatusChanged;
         _orderChangeNotifier.ExpectedFinishTimeChanged += OnExpectedFinishTimeChanged;
+        _state.StateLoaded += OnStateLoaded;
     }
 
     public void Dispose()
@@ -42,6 +45,27 @@ internal class MakeQueueBacklogCache : IMakeQueueBacklogCache, IDisposable
         _queue.QueueChanged -= Queue_QueueChanged;
         _queue.ItemStatusChanged -= Queue_ItemStatusChanged;
         _orderChangeNotifier.ExpectedFinishTimeChanged -= OnExpectedFinishTimeChanged;
+        _state.StateLoaded -= OnStateLoaded;
+    }
+
+    private void OnStateLoaded()
+    {
+        // A reload replaces the queues, so the cache moves to the station's new queue and refills
+        // from its items.
+        _queue.QueueChanged -= Queue_QueueChanged;
+        _queue.ItemStatusChanged -= Queue_ItemStatusChanged;
+        _queue = _state.GetMakeQueue(_station, true);
+        _items.Clear();
+        foreach (var makeItem in _queue.GetItems())
+        {
+            if (ShouldConsiderItem(makeItem))
+            {
+                _items[makeItem.Id] = makeItem;
+            }
+        }
+        _queue.QueueChanged += Queue_QueueChanged;
+        _queue.ItemStatusChanged += Queue_ItemStatusChanged;
+        Notify();
     }
 
     private void OnExpectedFinishTimeChanged(OrderTimeChange change)
