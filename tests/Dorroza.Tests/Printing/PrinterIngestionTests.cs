@@ -192,6 +192,20 @@ public class PrinterIngestionTests : IDisposable
     }
 
     [Fact]
+    public async Task ItemWithoutTheOptionalLineThatStartedTheItemBeforeIt_IsAnItemOfItsOwn()
+    {
+        await using var provider = Build(Guid.NewGuid(), new(), Fake<ICommunicationStatus>.With());
+        var template = provider.GetRequiredService<IPrintTemplateBodyParser>().Parse(
+            "<Body><Line><Text>Order {OrderName}</Text></Line><Items><Item><Line Optional=\"true\"><Text>Seat {ItemGuest}</Text></Line>" +
+            "<Line><Text>{ItemQuantity} {ItemName}</Text></Line></Item></Items></Body>");
+        var document = new Document { Lines = [Text("Order 42"), Text("Seat 1"), Text("2 Burger"), Text("1 Fries")] };
+
+        var order = provider.GetRequiredService<IOrderGeneratorFactory>().CreateGenerator(document, template).Generate();
+
+        Assert.Equal(["Burger", "Fries"], order.Items!.Select(i => i.Name));
+    }
+
+    [Fact]
     public async Task LineStartingWithItsFill_BecomesTheOrder()
     {
         await using var provider = Build(Guid.NewGuid(), new(), Fake<ICommunicationStatus>.With());

@@ -39,15 +39,16 @@ namespace Dorroza.Ingestion.Printer.Generation
 		private void EnsureItem(TemplateMatch match)
 		{
 			// A new item starts when none exists yet or when the match's item index does not
-			// increase, meaning the template has restarted its item section.
+			// increase over the last item match's, meaning the template has restarted its item
+			// section.
 			if (_lastItemIndex == null || match.ItemIndex <= _lastItemIndex.Value)
 			{
 				var item = new NewOrderItem() { Name = string.Empty, Quantity = 1, Price = 0, Ignore = match.IgnoreItem };
 				_context.Order.Items ??= new List<NewOrderItem>();
 				_context.Order.Items.Add(item);
 				_context.Item = item;
-				_lastItemIndex = match.ItemIndex;
 			}
+			_lastItemIndex = match.ItemIndex;
 		}
 
 
