@@ -160,16 +160,15 @@ public class PrinterIngestionTests : IDisposable
     [Fact]
     public async Task ModifierOutdentedBySeveralLevels_IsNestedUnderItsOwnParent()
     {
-        await using var provider = Build(Guid.NewGuid(), new(), Fake<ICommunicationStatus>.With());
-        var template = provider.GetRequiredService<IPrintTemplateBodyParser>().Parse(
+        var template =
             "<Body><Line><Text>Order {OrderName}</Text></Line><Items><Item><Line><Text>{ItemQuantity} {ItemName}</Text></Line>" +
-            "<Modifiers><Modifier><Line><Text>{ModifierName}</Text></Line></Modifier></Modifiers></Item></Items></Body>");
+            "<Modifiers><Modifier><Line><Text>{ModifierName}</Text></Line></Modifier></Modifiers></Item></Items></Body>";
         var document = new Document
         {
             Lines = [Text("Order 42"), Text("2 Burger"), Text("  Cheese"), Text("    Extra"), Text("      Lots"), Text("  Bacon")]
         };
 
-        var order = provider.GetRequiredService<IOrderGeneratorFactory>().CreateGenerator(document, template).Generate();
+        var order = await GenerateAsync(template, document);
 
         var modifiers = Assert.Single(order.Items!).Modifiers!;
         Assert.Equal(["Cheese", "Bacon"], modifiers.Select(i => i.Name));
@@ -179,13 +178,12 @@ public class PrinterIngestionTests : IDisposable
     [Fact]
     public async Task ItemWithAFeedBeforeItsModifiers_BecomesTheItemWithItsModifiers()
     {
-        await using var provider = Build(Guid.NewGuid(), new(), Fake<ICommunicationStatus>.With());
-        var template = provider.GetRequiredService<IPrintTemplateBodyParser>().Parse(
+        var template =
             "<Body><Line><Text>Order {OrderName}</Text></Line><Items><Item><Line><Text>{ItemQuantity} {ItemName}</Text></Line><Feed/>" +
-            "<Modifiers><Modifier><Line><Text>{ModifierName}</Text></Line></Modifier></Modifiers></Item></Items></Body>");
+            "<Modifiers><Modifier><Line><Text>{ModifierName}</Text></Line></Modifier></Modifiers></Item></Items></Body>";
         var document = new Document { Lines = [Text("Order 42"), Text("2 Burger"), new Line { Feed = 1 }, Text("  Cheese")] };
 
-        var order = provider.GetRequiredService<IOrderGeneratorFactory>().CreateGenerator(document, template).Generate();
+        var order = await GenerateAsync(template, document);
 
         var item = Assert.Single(order.Items!);
         Assert.Equal(("Burger", "Cheese"), (item.Name, Assert.Single(item.Modifiers!).Name));
@@ -194,13 +192,12 @@ public class PrinterIngestionTests : IDisposable
     [Fact]
     public async Task ItemWithoutTheOptionalLineThatStartedTheItemBeforeIt_IsAnItemOfItsOwn()
     {
-        await using var provider = Build(Guid.NewGuid(), new(), Fake<ICommunicationStatus>.With());
-        var template = provider.GetRequiredService<IPrintTemplateBodyParser>().Parse(
+        var template =
             "<Body><Line><Text>Order {OrderName}</Text></Line><Items><Item><Line Optional=\"true\"><Text>Seat {ItemGuest}</Text></Line>" +
-            "<Line><Text>{ItemQuantity} {ItemName}</Text></Line></Item></Items></Body>");
+            "<Line><Text>{ItemQuantity} {ItemName}</Text></Line></Item></Items></Body>";
         var document = new Document { Lines = [Text("Order 42"), Text("Seat 1"), Text("2 Burger"), Text("1 Fries")] };
 
-        var order = provider.GetRequiredService<IOrderGeneratorFactory>().CreateGenerator(document, template).Generate();
+        var order = await GenerateAsync(template, document);
 
         Assert.Equal(["Burger", "Fries"], order.Items!.Select(i => i.Name));
     }
@@ -208,13 +205,12 @@ public class PrinterIngestionTests : IDisposable
     [Fact]
     public async Task LineStartingWithItsFill_BecomesTheOrder()
     {
-        await using var provider = Build(Guid.NewGuid(), new(), Fake<ICommunicationStatus>.With());
-        var template = provider.GetRequiredService<IPrintTemplateBodyParser>().Parse(
+        var template =
             "<Body><Line><Fill>*</Fill><Text>Order {OrderName}</Text></Line>" +
-            "<Items><Item><Line><Text>{ItemQuantity} {ItemName}</Text></Line></Item></Items></Body>");
+            "<Items><Item><Line><Text>{ItemQuantity} {ItemName}</Text></Line></Item></Items></Body>";
         var document = new Document { Lines = [Text("***Order 42"), Text("2 Burger")] };
 
-        var order = provider.GetRequiredService<IOrderGeneratorFactory>().CreateGenerator(document, template).Generate();
+        var order = await GenerateAsync(template, document);
 
         Assert.Equal(("42", "Burger"), (order.Name, Assert.Single(order.Items!).Name));
     }
@@ -274,6 +270,16 @@ public class PrinterIngestionTests : IDisposable
     }
 
     private static Line Text(string text) => new() { Blocks = [new TextBlock { Text = text }] };
+
+    /// <summary>
+    /// Generates the order of a document through the template body, as printer ingestion does.
+    /// </summary>
+    private async Task<NewOrderInternal> GenerateAsync(string template, Document document)
+    {
+        await using var provider = Build(Guid.NewGuid(), new(), Fake<ICommunicationStatus>.With());
+        var body = provider.GetRequiredService<IPrintTemplateBodyParser>().Parse(template);
+        return provider.GetRequiredService<IOrderGeneratorFactory>().CreateGenerator(document, body).Generate();
+    }
 
     private static async Task<TcpClient> ConnectAsync()
     {
